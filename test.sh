@@ -1,0 +1,15 @@
+#!/bin/bash
+# Builds every project that is in the build and runs the xunit tests under Mono (xvfb-run for windows).
+set -eo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build -nologo -v q Accomplice.slnx
+runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+out=$(mktemp)
+status=0
+xvfb-run -a mono "$runner" bin/Tests/Tests.dll -noshadow "$@" 2>&1 | tee "$out" || status=$?
+# The plain closing line: N passed, N failed.
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$out" |
+  { read total errors failed skipped; echo "xunit: $((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"; }
+rm -f "$out"
+exit $status
