@@ -83,8 +83,8 @@ namespace Infragistics.Win.UltraWinCalcManager
 					{
 						(int)CalcManagerEventIds.FormulaCircularityError, 
 						(int)CalcManagerEventIds.FormulaSyntaxError, 
-						(int)CalcManagerEventIds.ParseValueRequested, 
-						(int)CalcManagerEventIds.FormatValueRequested
+						(int)CalcManagerEventIds.ParseValue, 
+						(int)CalcManagerEventIds.FormatValue
 					};
 				}
 
