@@ -564,23 +564,23 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 				Infragistics.Win.UltraWinTree.UltraTreeNode addNode = null;
 				int prevActivityId = Controller.NULLID;
 				try {
-					using (FirebirdSql.Data.Firebird.FbConnection con = Persistor.NewConnection()) {
+					using (FirebirdSql.Data.FirebirdClient.FbConnection con = Persistor.NewConnection()) {
 						con.Open();
-						using (FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(sql, con)) {
-							cmd.Parameters.Add(new FirebirdSql.Data.Firebird.FbParameter("@startDate", startDate));
-							cmd.Parameters.Add(new FirebirdSql.Data.Firebird.FbParameter("@endDate", endDate));
+						using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, con)) {
+							cmd.Parameters.Add(new FirebirdSql.Data.FirebirdClient.FbParameter("@startDate", startDate));
+							cmd.Parameters.Add(new FirebirdSql.Data.FirebirdClient.FbParameter("@endDate", endDate));
 							if (restrictToActivityBaseId != Controller.NULLID) {
-								cmd.Parameters.Add(new FirebirdSql.Data.Firebird.FbParameter("@activityBaseId", restrictToActivityBaseId));
+								cmd.Parameters.Add(new FirebirdSql.Data.FirebirdClient.FbParameter("@activityBaseId", restrictToActivityBaseId));
 							}
 							if (changesByIds != "") {
 								for (int i=0; i<changesBy.Length; i++) {
-									cmd.Parameters.Add(new FirebirdSql.Data.Firebird.FbParameter("@changedBy" + i, changesBy[i].Id));
+									cmd.Parameters.Add(new FirebirdSql.Data.FirebirdClient.FbParameter("@changedBy" + i, changesBy[i].Id));
 								}
 							}
 							if (!includeReceivedNotices) {
-								cmd.Parameters.Add(new FirebirdSql.Data.Firebird.FbParameter("@identityId", App.Identity.Id));
+								cmd.Parameters.Add(new FirebirdSql.Data.FirebirdClient.FbParameter("@identityId", App.Identity.Id));
 							}
-							using (FirebirdSql.Data.Firebird.FbDataReader rdr = cmd.ExecuteReader()) {
+							using (FirebirdSql.Data.FirebirdClient.FbDataReader rdr = cmd.ExecuteReader()) {
 								int index = 0;
 								while (rdr.Read()) {
 									int colIndex = 0;
@@ -591,7 +591,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 									rdr.GetInt32(colIndex++);
 									rdr.GetString(colIndex++);
 									string userName = rdr.GetString(colIndex++);
-									DateTime dateTime = rdr.GetDateTime(colIndex++);
+									DateTime dateTime = day + (TimeSpan)rdr.GetValue(colIndex++); // changetime is a TIME column
 									int objectType = rdr.GetInt32(colIndex++);
 									int actionType = rdr.GetInt32(colIndex++);
 									int contactId = rdr.GetInt32(colIndex++);

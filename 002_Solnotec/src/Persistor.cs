@@ -21,7 +21,7 @@ namespace Solnotec
 			/// The full constructor. The others call it with defaults: ChangeDate marking, not a
 			/// key, no enum type, CommunicateWhen.Always and TableType.None.
 			/// </summary>
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey, Type enumType, CommunicateWhen communicateWhen, Controller.Ids.TableType tableType) {
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey, Type enumType, CommunicateWhen communicateWhen, Controller.Ids.TableType tableType) {
 				this.name = name;
 				// DatasetName starts equal to Name. The SQL builders use Name for database columns
 				// and DatasetName for parameter names, so setting it apart changes the parameter
@@ -37,28 +37,28 @@ namespace Solnotec
 				this.tableType = tableType;
 			}
 
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey, Type enumType, CommunicateWhen communicateWhen)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey, Type enumType, CommunicateWhen communicateWhen)
 				: this(name, type, length, markOnModification, communicateAs, isPrimaryKey, enumType, communicateWhen, Controller.Ids.TableType.None) {
 			}
 
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs, bool isPrimaryKey)
 				: this(name, type, length, markOnModification, communicateAs, isPrimaryKey, null, CommunicateWhen.Always, Controller.Ids.TableType.None) {
 			}
 
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs) : this(name, type, length, markOnModification, communicateAs, false)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, MarkOnModification markOnModification, CommunicateTypes communicateAs) : this(name, type, length, markOnModification, communicateAs, false)
 			{}
 
 			/// <summary>
 			/// Columns built with this overload are marked on modification (ChangeDate); the id and
 			/// timestamp columns pass MarkOnModification.None explicitly.
 			/// </summary>
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, CommunicateTypes communicateAs) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, false)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, CommunicateTypes communicateAs) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, false)
 			{}
 
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, CommunicateTypes communicateAs, Type enumType) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, false, enumType, CommunicateWhen.Always, Controller.Ids.TableType.None)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, CommunicateTypes communicateAs, Type enumType) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, false, enumType, CommunicateWhen.Always, Controller.Ids.TableType.None)
 			{}
 
-			public DbColumn(string name, FirebirdSql.Data.Firebird.FbDbType type, int length, CommunicateTypes communicateAs, bool isPrimaryKey) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, isPrimaryKey)
+			public DbColumn(string name, FirebirdSql.Data.FirebirdClient.FbDbType type, int length, CommunicateTypes communicateAs, bool isPrimaryKey) : this(name, type, length, MarkOnModification.ChangeDate, communicateAs, isPrimaryKey)
 			{}
 
 			public string Name
@@ -81,7 +81,7 @@ namespace Solnotec
 				}
 			}
 
-			public FirebirdSql.Data.Firebird.FbDbType Type
+			public FirebirdSql.Data.FirebirdClient.FbDbType Type
 			{
 				get
 				{
@@ -175,7 +175,7 @@ namespace Solnotec
 
 			private string name;
 			private string datasetName;
-			private FirebirdSql.Data.Firebird.FbDbType type;
+			private FirebirdSql.Data.FirebirdClient.FbDbType type;
 			private int length;
 			private MarkOnModification markOnModification;
 			private CommunicateTypes communicateAs;
@@ -264,18 +264,18 @@ namespace Solnotec
 		/// The connection string comes from the "localDatabaseConnectionString" setting, with {0}
 		/// filled by the server type and {1} by the database path.
 		/// </summary>
-		public static FirebirdSql.Data.Firebird.FbConnection NewConnection(string databasePath) {
+		public static FirebirdSql.Data.FirebirdClient.FbConnection NewConnection(string databasePath) {
 			databaseServerType = Settings.Get("defaultServerType");
-			return new FirebirdSql.Data.Firebird.FbConnection(String.Format(Settings.Get("localDatabaseConnectionString"), databaseServerType, databasePath));
+			return new FirebirdSql.Data.FirebirdClient.FbConnection(String.Format(Settings.Get("localDatabaseConnectionString"), databaseServerType, databasePath));
 		}
 
-		public static FirebirdSql.Data.Firebird.FbConnection NewConnection() {
+		public static FirebirdSql.Data.FirebirdClient.FbConnection NewConnection() {
 			return NewConnection(Settings.DBFile);
 		}
 
-		private FirebirdSql.Data.Firebird.FbConnection connection = null;
+		private FirebirdSql.Data.FirebirdClient.FbConnection connection = null;
 
-		public FirebirdSql.Data.Firebird.FbConnection Connection {
+		public FirebirdSql.Data.FirebirdClient.FbConnection Connection {
 			get {
 				return connection;
 			}
@@ -367,7 +367,7 @@ namespace Solnotec
 		private string sqlRolesEnumSelect;
 
 		// Table Columns
-		public static FirebirdSql.Data.Firebird.FbDbType guidDbType = FirebirdSql.Data.Firebird.FbDbType.Char;
+		public static FirebirdSql.Data.FirebirdClient.FbDbType guidDbType = FirebirdSql.Data.FirebirdClient.FbDbType.Char;
 		/// <summary>
 		/// Public ids are stored as fixed-length 32-character CHAR columns.
 		/// </summary>
@@ -379,235 +379,235 @@ namespace Solnotec
 		/// DataSet table.
 		/// </summary>
 		public static DbColumn[] activityBasesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Sharing", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "DueDate", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Requestor", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "NotificationLevel", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Sharing", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "DueDate", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Requestor", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "NotificationLevel", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None)
 		};
 		public static DbColumn[] activitiesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityBaseId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
-			new DbColumn( "LocalId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Name", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, CommunicateTypes.Element),
-			new DbColumn( "Importance", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.Importances)),
-			new DbColumn( "OnMyPlate", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.OnMyPlates)),
-			new DbColumn( "OnMyPlateDate", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
-			new DbColumn( "DatePlateStarted", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
-			new DbColumn( "DueDate", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
-			new DbColumn( "CompletionDate", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Status", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.Statuses)),
-			new DbColumn( "Comment", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, CommunicateTypes.Element),
-			new DbColumn( "WhereWith", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, CommunicateTypes.Element),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Owner", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "OriginalId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "FYISource", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "Tentative", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Review", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "OwnerRole", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "LinkedNotes", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Requestor", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NumContributors", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NumOutstandingContributors", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityBaseId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
+			new DbColumn( "LocalId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Name", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, CommunicateTypes.Element),
+			new DbColumn( "Importance", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.Importances)),
+			new DbColumn( "OnMyPlate", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.OnMyPlates)),
+			new DbColumn( "OnMyPlateDate", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
+			new DbColumn( "DatePlateStarted", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
+			new DbColumn( "DueDate", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
+			new DbColumn( "CompletionDate", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Status", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute, typeof(Controller.Statuses)),
+			new DbColumn( "Comment", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, CommunicateTypes.Element),
+			new DbColumn( "WhereWith", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, CommunicateTypes.Element),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Owner", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "OriginalId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "FYISource", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "Tentative", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Review", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "OwnerRole", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "LinkedNotes", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Requestor", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NumContributors", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NumOutstandingContributors", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] notesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "Contents", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element),
-			new DbColumn( "Owner", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "UIHeight", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute, false, null, CommunicateWhen.FirstShareOnly),
-			new DbColumn( "Privacy", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "Contents", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element),
+			new DbColumn( "Owner", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "UIHeight", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute, false, null, CommunicateWhen.FirstShareOnly),
+			new DbColumn( "Privacy", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute)
 		};
 		public static DbColumn[] contactsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "Alias", FirebirdSql.Data.Firebird.FbDbType.VarChar, 32, CommunicateTypes.None),
-			new DbColumn( "FirstName", FirebirdSql.Data.Firebird.FbDbType.VarChar, 100, CommunicateTypes.None),
-			new DbColumn( "LastName", FirebirdSql.Data.Firebird.FbDbType.VarChar, 100, CommunicateTypes.None),
-			new DbColumn( "Email", FirebirdSql.Data.Firebird.FbDbType.VarChar, 255, CommunicateTypes.None),
-			new DbColumn( "Validated", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationLevel", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None),
-			new DbColumn( "Invitation", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1024, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "Alias", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 32, CommunicateTypes.None),
+			new DbColumn( "FirstName", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 100, CommunicateTypes.None),
+			new DbColumn( "LastName", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 100, CommunicateTypes.None),
+			new DbColumn( "Email", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 255, CommunicateTypes.None),
+			new DbColumn( "Validated", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationLevel", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None),
+			new DbColumn( "Invitation", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1024, CommunicateTypes.None)
 		};
 		public static DbColumn[] activitiesNotesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityBaseId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
-			new DbColumn( "NoteId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityBaseId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
+			new DbColumn( "NoteId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
 		};
 		public static DbColumn[] activitiesSharesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityBaseId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
-			new DbColumn( "ContactId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "RoleType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Acceptance", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Sharer", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityBaseId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
+			new DbColumn( "ContactId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "RoleType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Acceptance", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Sharer", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact)
 		};
 		public static DbColumn[] notesSharesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "NoteId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
-			new DbColumn( "ContactId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "NoteId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
+			new DbColumn( "ContactId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
 		};
 		public static DbColumn[] noteAttachmentsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "NoteId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "AttachmentType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Name", FirebirdSql.Data.Firebird.FbDbType.VarChar, 100, CommunicateTypes.Element),
-			new DbColumn( "Description", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, CommunicateTypes.Element),
-			new DbColumn( "Address", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, CommunicateTypes.Element)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "NoteId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Note),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "AttachmentType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Name", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 100, CommunicateTypes.Element),
+			new DbColumn( "Description", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, CommunicateTypes.Element),
+			new DbColumn( "Address", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, CommunicateTypes.Element)
 		};
 		public static DbColumn[] activitiesRelationsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "ParentId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "NextPeerId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "FirstChildId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
-			new DbColumn( "Owner", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "SharedTo", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "ParentId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "NextPeerId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "FirstChildId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Activity),
+			new DbColumn( "Owner", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "SharedTo", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
 		};
 		public static DbColumn[] settingsColumns = {
-			new DbColumn( "settingsName", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element, true),
-			new DbColumn( "stringValue", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element),
-			new DbColumn( "intValue", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Element)
+			new DbColumn( "settingsName", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element, true),
+			new DbColumn( "stringValue", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element),
+			new DbColumn( "intValue", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Element)
 		};
 		public static DbColumn[] outlookSyncsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityId", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element),
-			new DbColumn( "EntryId", FirebirdSql.Data.Firebird.FbDbType.Binary, 0, CommunicateTypes.Element),
-			new DbColumn( "HashEntryId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Element),
-			new DbColumn( "SyncHash", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element),
-			new DbColumn( "LastSyncTime", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.Element)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityId", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element),
+			new DbColumn( "EntryId", FirebirdSql.Data.FirebirdClient.FbDbType.Binary, 0, CommunicateTypes.Element),
+			new DbColumn( "HashEntryId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Element),
+			new DbColumn( "SyncHash", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element),
+			new DbColumn( "LastSyncTime", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.Element)
 		};
 		public static DbColumn[] appLogEntriesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None, true),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ObjectType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ObjectId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ActionType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ContactId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "SharedOutTime", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Description", FirebirdSql.Data.Firebird.FbDbType.VarChar, 500, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ContainerId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationStatus", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationMessage", FirebirdSql.Data.Firebird.FbDbType.VarChar, 500, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationSnoozed", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "NotificationCategory", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None, true),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ObjectType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ObjectId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ActionType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ContactId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "SharedOutTime", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Description", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 500, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ContainerId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationStatus", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationMessage", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 500, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationSnoozed", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "NotificationCategory", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] appLogFieldEntriesColumns = {
-			new DbColumn( "FE_Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None, true),
-			new DbColumn( "FE_Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, CommunicateTypes.None),
-			new DbColumn( "FE_EntryId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None),
-			new DbColumn( "FE_ObjectId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None),
-			new DbColumn( "FE_FieldName", FirebirdSql.Data.Firebird.FbDbType.VarChar, 100, CommunicateTypes.None),
-			new DbColumn( "FE_ValueBefore", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, CommunicateTypes.None),
-			new DbColumn( "FE_ValueAfter", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, CommunicateTypes.None)
+			new DbColumn( "FE_Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None, true),
+			new DbColumn( "FE_Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, CommunicateTypes.None),
+			new DbColumn( "FE_EntryId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None),
+			new DbColumn( "FE_ObjectId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None),
+			new DbColumn( "FE_FieldName", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 100, CommunicateTypes.None),
+			new DbColumn( "FE_ValueBefore", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, CommunicateTypes.None),
+			new DbColumn( "FE_ValueAfter", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, CommunicateTypes.None)
 		};
 
 		public static DbColumn[] rolesenumColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.None, true),
-			new DbColumn( "RoleName", FirebirdSql.Data.Firebird.FbDbType.Char, 50, CommunicateTypes.None )
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.None, true),
+			new DbColumn( "RoleName", FirebirdSql.Data.FirebirdClient.FbDbType.Char, 50, CommunicateTypes.None )
 		};
 		public static DbColumn[] shareChangesColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ActivityBaseId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
-			new DbColumn( "SenderContact", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "DestinationContact", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "ActionType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "RoleType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "PreviousRole", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Acceptance", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "ShareId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Share)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ActivityBaseId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.ActivityBase),
+			new DbColumn( "SenderContact", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "DestinationContact", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "ActionType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "RoleType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "PreviousRole", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Acceptance", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "ShareId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Share)
 		};
 		public static DbColumn[] syncsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
-			new DbColumn( "ObjectId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.None),
-			new DbColumn( "ContactId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
-			new DbColumn( "ActionType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, CommunicateTypes.Attribute),
-			new DbColumn( "Acceptance", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "ObjectId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.None),
+			new DbColumn( "ContactId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, false, null, CommunicateWhen.Always, Controller.Ids.TableType.Contact),
+			new DbColumn( "ActionType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, CommunicateTypes.Attribute),
+			new DbColumn( "Acceptance", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.Attribute)
 		};
 		public static DbColumn[] filterListsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "Name", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, CommunicateTypes.None),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "DisplayOrder", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Contents", FirebirdSql.Data.Firebird.FbDbType.VarChar, 0, CommunicateTypes.None),
-			new DbColumn( "Visible", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Description", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, CommunicateTypes.None),
-			new DbColumn( "Code", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "Name", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, CommunicateTypes.None),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "DisplayOrder", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Contents", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 0, CommunicateTypes.None),
+			new DbColumn( "Visible", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Description", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, CommunicateTypes.None),
+			new DbColumn( "Code", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] adsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "ObjectId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "ObjectType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Provider", FirebirdSql.Data.Firebird.FbDbType.VarChar, 100, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ContentsHash", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Title", FirebirdSql.Data.Firebird.FbDbType.VarChar, 256, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Body", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ServerLink", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "RedirectTo", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ExpirationDate", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Impr_1_9", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "SOS_1_9", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Impr_10_29", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "SOS_10_29", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Impr_30_300", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "SOS_30_300", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Clicks", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "ClickTimes", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Bookmarks", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "BookmarkTimes", FirebirdSql.Data.Firebird.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Expired", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "ObjectId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "ObjectType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Provider", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 100, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ContentsHash", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Title", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 256, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Body", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ServerLink", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "RedirectTo", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ExpirationDate", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Impr_1_9", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "SOS_1_9", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Impr_10_29", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "SOS_10_29", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Impr_30_300", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "SOS_30_300", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Clicks", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "ClickTimes", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Bookmarks", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "BookmarkTimes", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 1000, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Expired", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] commsColumns = {
 			new DbColumn( "PublicId", guidDbType, guidDbTypeLength, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "LocalId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "SyncState", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "SyncReason", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "SyncTime", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None, true)
+			new DbColumn( "LocalId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "SyncState", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "SyncReason", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "SyncTime", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None, true)
 		};
 		public static DbColumn[] emailsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "ContactId", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Email", FirebirdSql.Data.Firebird.FbDbType.VarChar, 255, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Code", FirebirdSql.Data.Firebird.FbDbType.VarChar, 16, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Status", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
-			new DbColumn( "Modified", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "ContactId", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Email", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 255, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Code", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar, 16, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Status", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None),
+			new DbColumn( "Modified", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] publicIdMappingsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
 			new DbColumn( "OldPublicId", guidDbType, guidDbTypeLength, MarkOnModification.None, CommunicateTypes.None, true),
 			new DbColumn( "NewPublicId", guidDbType, guidDbTypeLength, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "Created", FirebirdSql.Data.Firebird.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None)
+			new DbColumn( "Created", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp, 0, MarkOnModification.None, CommunicateTypes.None)
 		};
 		public static DbColumn[] missingRowsColumns = {
-			new DbColumn( "Id", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
+			new DbColumn( "Id", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.PublicId, true),
 			new DbColumn( "PublicId", guidDbType, guidDbTypeLength, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "needs", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "has", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
-			new DbColumn( "objectType", FirebirdSql.Data.Firebird.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true)
+			new DbColumn( "needs", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "has", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true),
+			new DbColumn( "objectType", FirebirdSql.Data.FirebirdClient.FbDbType.Integer, 0, MarkOnModification.None, CommunicateTypes.None, true)
 		};
 
 		// Hashtables
@@ -643,7 +643,7 @@ namespace Solnotec
 		/// so creating a second Persistor replaces the static Hashtables that other instances also
 		/// read.
 		/// </summary>
-		public Persistor(FirebirdSql.Data.Firebird.FbConnection connection)
+		public Persistor(FirebirdSql.Data.FirebirdClient.FbConnection connection)
 		{
 			this.connection = connection;
 			this.databasePath = connection.Database;
@@ -819,7 +819,7 @@ namespace Solnotec
 		/// Looks up the column array for tableName in tableColumnArrays, which the constructor
 		/// fills; a name that is not registered gives a null array.
 		/// </summary>
-		private FirebirdSql.Data.Firebird.FbDataAdapter GetPersistAdapter(string tableName, string sqlSelect, string sqlInsert, string sqlUpdate, string sqlDelete, FirebirdSql.Data.Firebird.FbConnection connection, FirebirdSql.Data.Firebird.FbTransaction transaction)
+		private FirebirdSql.Data.FirebirdClient.FbDataAdapter GetPersistAdapter(string tableName, string sqlSelect, string sqlInsert, string sqlUpdate, string sqlDelete, FirebirdSql.Data.FirebirdClient.FbConnection connection, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
 		{
 			return GetPersistAdapter(tableName, sqlSelect, sqlInsert, sqlUpdate, sqlDelete, (DbColumn[])tableColumnArrays[tableName], connection, transaction);
 		}
@@ -829,31 +829,31 @@ namespace Solnotec
 		/// connection and transaction. An empty string for a command's SQL leaves that command
 		/// unset.
 		/// </summary>
-		private FirebirdSql.Data.Firebird.FbDataAdapter GetPersistAdapter(string tableName, string sqlSelect, string sqlInsert, string sqlUpdate, string sqlDelete, DbColumn[] columnArray, FirebirdSql.Data.Firebird.FbConnection connection, FirebirdSql.Data.Firebird.FbTransaction transaction)
+		private FirebirdSql.Data.FirebirdClient.FbDataAdapter GetPersistAdapter(string tableName, string sqlSelect, string sqlInsert, string sqlUpdate, string sqlDelete, DbColumn[] columnArray, FirebirdSql.Data.FirebirdClient.FbConnection connection, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
 		{
-			FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sqlSelect, connection, transaction);
+			FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlSelect, connection, transaction);
 			AddSqlParameters(command.Parameters, columnArray);
 			
 			// The adapter's select command is built from the text alone, without the transaction.
 			// It is used only to create the adapter; Persist never fills through it.
-			FirebirdSql.Data.Firebird.FbDataAdapter result = new FirebirdSql.Data.Firebird.FbDataAdapter(command.CommandText, connection);
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter result = new FirebirdSql.Data.FirebirdClient.FbDataAdapter(command.CommandText, connection);
 
 			// Now add the other commands.			
 			if (sqlInsert != "") {
-				FirebirdSql.Data.Firebird.FbCommand insertCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlInsert, connection, transaction);
+				FirebirdSql.Data.FirebirdClient.FbCommand insertCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlInsert, connection, transaction);
 				AddSqlParameters(insertCommand.Parameters, columnArray);
 				result.InsertCommand = insertCommand;
 			}
 
 			if (sqlUpdate != "") {
-				FirebirdSql.Data.Firebird.FbCommand updateCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlUpdate, connection, transaction);
+				FirebirdSql.Data.FirebirdClient.FbCommand updateCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlUpdate, connection, transaction);
 				// Update needs the original key values to find the row whose key may have changed.
 				AddSqlParameters(updateCommand.Parameters, columnArray, true);
 				result.UpdateCommand = updateCommand;
 			}
 
 			if (sqlDelete != "") {
-				FirebirdSql.Data.Firebird.FbCommand deleteCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlDelete, connection, transaction);
+				FirebirdSql.Data.FirebirdClient.FbCommand deleteCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlDelete, connection, transaction);
 				// Delete takes only the original key parameters; column values are not bound.
 				AddSqlParameters(deleteCommand.Parameters, columnArray, true, true);
 				result.DeleteCommand = deleteCommand;
@@ -867,9 +867,9 @@ namespace Solnotec
 		/// this mapping Fill would create new upper-case columns instead of filling the existing
 		/// ones.
 		/// </summary>
-		private FirebirdSql.Data.Firebird.FbDataAdapter GetLoadAdapter(string tableName, string selectCommandText, FirebirdSql.Data.Firebird.FbConnection selectConnection)
+		private FirebirdSql.Data.FirebirdClient.FbDataAdapter GetLoadAdapter(string tableName, string selectCommandText, FirebirdSql.Data.FirebirdClient.FbConnection selectConnection)
 		{
-			FirebirdSql.Data.Firebird.FbDataAdapter result = new FirebirdSql.Data.Firebird.FbDataAdapter(selectCommandText, selectConnection);
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter result = new FirebirdSql.Data.FirebirdClient.FbDataAdapter(selectCommandText, selectConnection);
 			DbColumn[] columnArray = (DbColumn[])tableColumnArrays[tableName];
 
 			// The source table name and DataSet table name are the same, so Fill(dataSet,
@@ -914,33 +914,33 @@ namespace Solnotec
 				throw new DatabaseUnavailableException(String.Format("Cannot persist: database {0} unavailable", databasePath));
 			}
 
-			FirebirdSql.Data.Firebird.FbDataAdapter activitiesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter activityBasesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter notesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter contactsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter activitiesNotesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter activitiesSharesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter notesSharesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter noteAttachmentsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter activitiesRelationsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter settingsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter outlookSyncsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter auditdA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter appLogFieldEntriesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter shareChangesDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter syncsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter filterListsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter adsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter commsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter emailsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter publicIdMappingsDA = null;
-			FirebirdSql.Data.Firebird.FbDataAdapter missingRowsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter activityBasesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter notesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter contactsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesNotesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesSharesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter notesSharesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter noteAttachmentsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesRelationsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter settingsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter outlookSyncsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter auditdA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter appLogFieldEntriesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter shareChangesDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter syncsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter filterListsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter adsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter commsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter emailsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter publicIdMappingsDA = null;
+			FirebirdSql.Data.FirebirdClient.FbDataAdapter missingRowsDA = null;
 
 			System.Text.StringBuilder traceMsg = new System.Text.StringBuilder();
 			int rowsUpdated;
 
-			FirebirdSql.Data.Firebird.FbConnection transConnection = null;
-			FirebirdSql.Data.Firebird.FbTransaction transaction	= null;
+			FirebirdSql.Data.FirebirdClient.FbConnection transConnection = null;
+			FirebirdSql.Data.FirebirdClient.FbTransaction transaction	= null;
 
 			// The connection is opened here and closed in the finally block, so callers must not
 			// expect it to stay open after Persist returns or throws.
@@ -1474,66 +1474,66 @@ namespace Solnotec
 
 				// RolesEnum is read first and is load-only; it has no insert, update or delete
 				// SQL.
-				using (FirebirdSql.Data.Firebird.FbDataAdapter rolesEnumDA = GetLoadAdapter(ROLESENUM_TABLE, sqlRolesEnumSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter rolesEnumDA = GetLoadAdapter(ROLESENUM_TABLE, sqlRolesEnumSelect, connection)) {
 					rolesEnumDA.Fill(controller.RolesEnum);
 				}
 				// ActivityBases and Contacts are filled before the tables that refer to them, so
 				// rows are added to the DataSet parents first.
-				using (FirebirdSql.Data.Firebird.FbDataAdapter activityBasesDA = GetLoadAdapter(ACTIVITYBASES_TABLE, sqlActivityBasesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter activityBasesDA = GetLoadAdapter(ACTIVITYBASES_TABLE, sqlActivityBasesSelect, connection)) {
 					activityBasesDA.Fill(controller.ActivityBases);
 				}
-				using (FirebirdSql.Data.Firebird.FbDataAdapter contactsDA = GetLoadAdapter(CONTACTS_TABLE, sqlContactsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter contactsDA = GetLoadAdapter(CONTACTS_TABLE, sqlContactsSelect, connection)) {
 					contactsDA.Fill(controller.Contacts);
 				}
-				using (FirebirdSql.Data.Firebird.FbDataAdapter activitiesDA = GetLoadAdapter(ACTIVITIES_TABLE, sqlActivitiesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesDA = GetLoadAdapter(ACTIVITIES_TABLE, sqlActivitiesSelect, connection)) {
 					activitiesDA.Fill(controller.Activities);
 				}
-				using (FirebirdSql.Data.Firebird.FbDataAdapter notesDA = GetLoadAdapter(NOTES_TABLE, sqlNotesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter notesDA = GetLoadAdapter(NOTES_TABLE, sqlNotesSelect, connection)) {
 					notesDA.Fill(controller.Notes);
 				}
-				using (FirebirdSql.Data.Firebird.FbDataAdapter activitiesNotesDA = GetLoadAdapter(ACTIVITIES_NOTES_TABLE, sqlActivitiesNotesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesNotesDA = GetLoadAdapter(ACTIVITIES_NOTES_TABLE, sqlActivitiesNotesSelect, connection)) {
 					activitiesNotesDA.Fill(controller.ActivitiesNotes);
 				}			
-				using (FirebirdSql.Data.Firebird.FbDataAdapter activitiesSharesDA = GetLoadAdapter(ACTIVITIES_SHARES_TABLE, sqlActivitiesSharesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesSharesDA = GetLoadAdapter(ACTIVITIES_SHARES_TABLE, sqlActivitiesSharesSelect, connection)) {
 					activitiesSharesDA.Fill(controller.ActivitiesShares);
 				}			
-				using (FirebirdSql.Data.Firebird.FbDataAdapter notesSharesDA = GetLoadAdapter(NOTES_SHARES_TABLE, sqlNotesSharesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter notesSharesDA = GetLoadAdapter(NOTES_SHARES_TABLE, sqlNotesSharesSelect, connection)) {
 					notesSharesDA.Fill(controller.NotesShares);
 				}			
-				using (FirebirdSql.Data.Firebird.FbDataAdapter noteAttachmentsDA = GetLoadAdapter(NOTEATTACHMENTS_TABLE, sqlNoteAttachmentsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter noteAttachmentsDA = GetLoadAdapter(NOTEATTACHMENTS_TABLE, sqlNoteAttachmentsSelect, connection)) {
 					noteAttachmentsDA.Fill(controller.NoteAttachments);
 				}	
-				using (FirebirdSql.Data.Firebird.FbDataAdapter activitiesRelationsDA = GetLoadAdapter(ACTIVITIES_RELATIONS_TABLE, sqlActivitiesRelationsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter activitiesRelationsDA = GetLoadAdapter(ACTIVITIES_RELATIONS_TABLE, sqlActivitiesRelationsSelect, connection)) {
 					activitiesRelationsDA.Fill(controller.ActivitiesRelations);
 				}	
-				using (FirebirdSql.Data.Firebird.FbDataAdapter settingsDA = GetLoadAdapter(SETTINGS_TABLE, sqlSettingsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter settingsDA = GetLoadAdapter(SETTINGS_TABLE, sqlSettingsSelect, connection)) {
 					settingsDA.Fill(controller.Settings);
 				}			
-				using (FirebirdSql.Data.Firebird.FbDataAdapter outlookSyncsDA = GetLoadAdapter(OUTLOOKSYNCS_TABLE, sqlOutlookSyncsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter outlookSyncsDA = GetLoadAdapter(OUTLOOKSYNCS_TABLE, sqlOutlookSyncsSelect, connection)) {
 					outlookSyncsDA.Fill(controller.OutlookSyncs);
 				}	
-				using (FirebirdSql.Data.Firebird.FbDataAdapter shareChangesDA = GetLoadAdapter(SHARECHANGES_TABLE, sqlShareChangesSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter shareChangesDA = GetLoadAdapter(SHARECHANGES_TABLE, sqlShareChangesSelect, connection)) {
 					shareChangesDA.Fill(controller.ShareChanges);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter syncsDA = GetLoadAdapter(SYNCS_TABLE, sqlSyncsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter syncsDA = GetLoadAdapter(SYNCS_TABLE, sqlSyncsSelect, connection)) {
 					syncsDA.Fill(controller.Syncs);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter filterListsDA = GetLoadAdapter(FILTER_LISTS_TABLE, sqlFilterListsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter filterListsDA = GetLoadAdapter(FILTER_LISTS_TABLE, sqlFilterListsSelect, connection)) {
 					filterListsDA.Fill(controller.FilterLists);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter adsDA = GetLoadAdapter(ADS_TABLE, sqlAdsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter adsDA = GetLoadAdapter(ADS_TABLE, sqlAdsSelect, connection)) {
 					adsDA.Fill(controller.Ads);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter commsDA = GetLoadAdapter(COMMS_TABLE, sqlCommsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter commsDA = GetLoadAdapter(COMMS_TABLE, sqlCommsSelect, connection)) {
 					commsDA.Fill(controller.Comms);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter emailsDA = GetLoadAdapter(EMAILS_TABLE, sqlEmailsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter emailsDA = GetLoadAdapter(EMAILS_TABLE, sqlEmailsSelect, connection)) {
 					emailsDA.Fill(controller.Emails);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter publicIdMappingsDA = GetLoadAdapter(PUBLICIDMAPPINGS_TABLE, sqlPublicIdMappingsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter publicIdMappingsDA = GetLoadAdapter(PUBLICIDMAPPINGS_TABLE, sqlPublicIdMappingsSelect, connection)) {
 					publicIdMappingsDA.Fill(controller.PublicIdMappings);
 				}		
-				using (FirebirdSql.Data.Firebird.FbDataAdapter missingRowsDA = GetLoadAdapter(MISSINGROWS_TABLE, sqlMissingRowsSelect, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbDataAdapter missingRowsDA = GetLoadAdapter(MISSINGROWS_TABLE, sqlMissingRowsSelect, connection)) {
 					missingRowsDA.Fill(controller.MissingRows);
 				}	
 				// Loads log entries that are New, Viewed or Acknowledged, plus any created since
@@ -1580,11 +1580,11 @@ namespace Solnotec
 				if (connection.State == System.Data.ConnectionState.Closed)
 					connection.Open();
 
-				FirebirdSql.Data.Firebird.FbDataAdapter appLogEntriesDA = this.GetLoadAdapter(APPLOGENTRIES_TABLE, sqlSelectAppLogEntries, connection);
+				FirebirdSql.Data.FirebirdClient.FbDataAdapter appLogEntriesDA = this.GetLoadAdapter(APPLOGENTRIES_TABLE, sqlSelectAppLogEntries, connection);
 				// Fills by table name into the Controller DataSet, so rows merge into the existing
 				// AppLogEntries table rather than into a new one.
 				appLogEntriesDA.Fill(controller, APPLOGENTRIES_TABLE);
-				FirebirdSql.Data.Firebird.FbDataAdapter appLogFieldEntriesDA = this.GetLoadAdapter(APPLOGFIELDENTRIES_TABLE, sqlSelectAppLogFieldEntries, connection);
+				FirebirdSql.Data.FirebirdClient.FbDataAdapter appLogFieldEntriesDA = this.GetLoadAdapter(APPLOGFIELDENTRIES_TABLE, sqlSelectAppLogFieldEntries, connection);
 				// Field entries are filled after their parent entries, so any relation from field
 				// entries to entries finds its parent rows already present.
 				appLogFieldEntriesDA.Fill(controller, APPLOGFIELDENTRIES_TABLE);
@@ -1689,7 +1689,7 @@ namespace Solnotec
 		/// <summary>
 		/// Insert and select form: one parameter per column, bound to the row's current value.
 		/// </summary>
-		private void AddSqlParameters(FirebirdSql.Data.Firebird.FbParameterCollection cparams, DbColumn[] columnArray) {
+		private void AddSqlParameters(FirebirdSql.Data.FirebirdClient.FbParameterCollection cparams, DbColumn[] columnArray) {
 			AddSqlParameters(cparams, columnArray, false, false);
 		}
 
@@ -1697,11 +1697,11 @@ namespace Solnotec
 		/// Update form: the column parameters plus one original-value parameter per primary key
 		/// column.
 		/// </summary>
-		private void AddSqlParameters(FirebirdSql.Data.Firebird.FbParameterCollection cparams, DbColumn[] columnArray, bool primaryKeysOriginalValue) {
+		private void AddSqlParameters(FirebirdSql.Data.FirebirdClient.FbParameterCollection cparams, DbColumn[] columnArray, bool primaryKeysOriginalValue) {
 			AddSqlParameters(cparams, columnArray, primaryKeysOriginalValue, false);
 		}
 
-		private void AddSqlParameters(FirebirdSql.Data.Firebird.FbParameterCollection cparams, DbColumn[] columnArray, bool primaryKeysOriginalValue, bool isDeleteCmd)
+		private void AddSqlParameters(FirebirdSql.Data.FirebirdClient.FbParameterCollection cparams, DbColumn[] columnArray, bool primaryKeysOriginalValue, bool isDeleteCmd)
 		{
 			// Only insert and update need the column values; delete simply references the primary key.
 			if (!isDeleteCmd) {
@@ -1712,12 +1712,12 @@ namespace Solnotec
 
 			// Update and delete also need the primary keys' original values.
 			string paramName;
-			// Delete commands get only these key parameters. For NotesShares, whose where clause
-			// uses NoteId and ContactId, only Id is flagged as primary key, so those __Original__
-			// parameters are not created here.
+			// Delete commands get only these key parameters. NotesShares' where clause uses
+			// NoteId and ContactId, which are not flagged as primary key, so all its columns get
+			// one; parameters the SQL does not name are ignored.
 			if (primaryKeysOriginalValue) {
 				foreach(DbColumn c in columnArray) {
-					if (c.IsPrimaryKey) {
+					if (c.IsPrimaryKey || columnArray == notesSharesColumns) {
 						paramName = "@__Original__" + c.DatasetName;
 						cparams.Add(paramName, c.Type, c.Length, c.Name);
 						// The Original version is used so the WHERE clause matches the row as it
@@ -2044,10 +2044,13 @@ namespace Solnotec
 			}
 			using (System.Diagnostics.Process gbakProcess = new System.Diagnostics.Process())
 			{
-				gbakProcess.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]), "gbak.exe");
+				string gbak = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]), "gbak.exe");
+				gbakProcess.StartInfo.FileName = System.IO.File.Exists(gbak) ? gbak : "gbak";
 				// -b makes a backup and -L ignores limbo transactions; the file paths are quoted
 				// so paths with spaces work.
-				gbakProcess.StartInfo.Arguments = String.Format(" -user GBAK_USER -password GBAK_PASSWORD \"{0}\" -b \"{1}\" -L", inputFile, outputFile);
+				// gbak runs as the connection's user: the engine lets only SYSDBA or the owner back up.
+				FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder csb = new FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder(connection.ConnectionString);
+				gbakProcess.StartInfo.Arguments = String.Format(" -user {2} -password \"{3}\" \"{0}\" -b \"{1}\" -L", inputFile, outputFile, csb.UserID, csb.Password);
 				gbakProcess.StartInfo.CreateNoWindow = true;
 				gbakProcess.StartInfo.ErrorDialog = false;
 				gbakProcess.StartInfo.UseShellExecute = false;
@@ -2055,7 +2058,7 @@ namespace Solnotec
 
 				// Need to make sure there isn't any pooled connections on the database to make sure
 				// we aren't trying to back up a database that is being used.
-				FirebirdSql.Data.Firebird.FbConnection.ClearAllPools();
+				FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
 				gbakProcess.Start();
 				// Blocks until gbak exits. Standard output is redirected but never read, so very
 				// large output could fill the pipe before the process ends.
@@ -2081,11 +2084,13 @@ namespace Solnotec
 			// original outputFile [in case, for example, we ran out of space while writing it out]).
 			using (System.Diagnostics.Process gbakProcess = new System.Diagnostics.Process())
 			{
-				gbakProcess.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]), "gbak.exe");
-				// -c creates a new database from the backup; -R replaces any existing file at
+				string gbak = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]), "gbak.exe");
+				gbakProcess.StartInfo.FileName = System.IO.File.Exists(gbak) ? gbak : "gbak";
+				// -c creates a new database from the backup; -REP replaces any existing file at
 				// tempOut, which matters because GetTempFileName has already created an empty file
 				// there.
-				gbakProcess.StartInfo.Arguments = String.Format(" -user GBAK_USER -password GBAK_PASSWORD \"{0}\" -c \"{1}\" -R -K", inputFile, tempOut);
+				FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder csb = new FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder(connection.ConnectionString);
+				gbakProcess.StartInfo.Arguments = String.Format(" -user {2} -password \"{3}\" \"{0}\" -c \"{1}\" -REP -K", inputFile, tempOut, csb.UserID, csb.Password);
 				gbakProcess.StartInfo.CreateNoWindow = true;
 				gbakProcess.StartInfo.ErrorDialog = false;
 				gbakProcess.StartInfo.UseShellExecute = false;
@@ -2187,10 +2192,10 @@ namespace Solnotec
 
 			// process all source sub-directories
 			foreach( DirectoryInfo sourceSubDirectory in sourceSubDirectories )
-				Copy(sourceSubDirectory, new DirectoryInfo(destinationDirectory.FullName + @"\" + sourceSubDirectory.Name),
+				Copy(sourceSubDirectory, new DirectoryInfo(System.IO.Path.Combine(destinationDirectory.FullName, sourceSubDirectory.Name)),
 					sourceDirectoryFilter, sourceFileFilter, overwrite );
 			foreach( FileInfo sourceFile in sourceFiles )
-				sourceFile.CopyTo(destinationDirectory.FullName + @"\" + sourceFile.Name, overwrite);
+				sourceFile.CopyTo(System.IO.Path.Combine(destinationDirectory.FullName, sourceFile.Name), overwrite);
 		}
 
 		/// <summary>
@@ -2209,7 +2214,7 @@ namespace Solnotec
 				if (oldSizeI.Length > newSizeI.Length) {
 					// Need to make sure there isn't any pooled connections on the database to make sure
 					// we aren't trying to back up a database that is being used (if there are, gbak hangs).
-					FirebirdSql.Data.Firebird.FbConnection.ClearAllPools();
+					FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
 					System.IO.File.Copy(tempOut, databasePath, true);
 				}
 				return new long[] {oldSizeI.Length, newSizeI.Length};
@@ -2229,7 +2234,7 @@ namespace Solnotec
 		{
 			if (createDBFile) {
 				System.IO.File.Delete(databasePath);
-				FirebirdSql.Data.Firebird.FbConnection.CreateDatabase(this.connection.ConnectionString, true);
+				FirebirdSql.Data.FirebirdClient.FbConnection.CreateDatabase(this.connection.ConnectionString, overwrite: true);
 			}
 			ExecuteSqlFile("Solnotec.CreateSchema.sql");
 			ExecuteSqlFile("Solnotec.CreateConstraints.sql");
@@ -2302,7 +2307,7 @@ namespace Solnotec
 				if (openConnection && connection.State == System.Data.ConnectionState.Closed)
 					connection.Open(); // throws fbexception that I catch at main
 
-				using (FirebirdSql.Data.Firebird.FbCommand myCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlQuery, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlQuery, connection)) {
 					return myCommand.ExecuteScalar();
 				}
 			} finally {
@@ -2318,8 +2323,8 @@ namespace Solnotec
 				if (openConnection && connection.State == System.Data.ConnectionState.Closed)
 					connection.Open(); // throws fbexception that I catch at main
 
-				using (FirebirdSql.Data.Firebird.FbCommand myCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlQuery, connection)) {
-					using (FirebirdSql.Data.Firebird.FbDataReader myReader = myCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlQuery, connection)) {
+					using (FirebirdSql.Data.FirebirdClient.FbDataReader myReader = myCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult)) {
 						// We have to loop thru and add them to an arraylist because the reader is closed before the caller
 						// can call Read.
 						System.Collections.ArrayList ret = new System.Collections.ArrayList();
@@ -2342,8 +2347,8 @@ namespace Solnotec
 				if (openConnection && connection.State == System.Data.ConnectionState.Closed)
 					connection.Open(); // throws fbexception that I catch at main
 
-				using (FirebirdSql.Data.Firebird.FbCommand myCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlQuery, connection)) {
-					using (FirebirdSql.Data.Firebird.FbDataReader myFbDataReader = myCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlQuery, connection)) {
+					using (FirebirdSql.Data.FirebirdClient.FbDataReader myFbDataReader = myCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult)) {
 						System.Collections.ArrayList rows = new System.Collections.ArrayList();
 						
 						while (myFbDataReader.Read()) {
@@ -2376,7 +2381,7 @@ namespace Solnotec
 				if (openConnection)
 					connection.Open(); // throws fbexception that I catch at main
 
-				using (FirebirdSql.Data.Firebird.FbCommand myCommand = new FirebirdSql.Data.Firebird.FbCommand(sqlCommand, connection)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(sqlCommand, connection)) {
 					myCommand.ExecuteNonQuery();
 				}
 			}

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Firebird=FirebirdSql.Data.Firebird;
+using Firebird=FirebirdSql.Data.FirebirdClient;
 using System.Xml;
 using System.Collections;
 using System.Text.RegularExpressions;
