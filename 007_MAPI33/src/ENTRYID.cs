@@ -19,7 +19,7 @@ namespace MAPI33
     /// <see href="https://docs.microsoft.com/en-us/previous-versions/office/developer/exchange-server-2003/cc842271(v=exchg.65)#entry-identifier-format" />
     [Serializable()]
     [MiscellaneousBits(1)]
-    public class ENTRYID
+    public partial class ENTRYID
     {
         /// <summary>
         /// Flags specified in the entry-identifier flags field (Flags) define characteristics of

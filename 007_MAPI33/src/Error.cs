@@ -199,6 +199,7 @@ namespace MAPI33
         /// The only zero value; any code without bit 31 set also counts as success.
         /// </summary>
         Success = 0,
+        OK = 0, SUCCESS = 0, NO_ERROR = 0, NO_SUPPORT = NoSupport, ERRORS_RETURNED = ErrorsReturned,
         Submitted = 0x80040608,
         Cancel = 0x80040501,
         Timeout = 0x80040401,

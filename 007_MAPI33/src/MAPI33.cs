@@ -16,7 +16,7 @@ namespace MAPI33
 		/// with no shared buffer in either direction.
 		/// </summary>
 		[Serializable]
-		public class MapiBinary: Value
+		public partial class MapiBinary: Value
 		{
 			public System.Byte[] Value;
 			public MapiBinary( System.Byte[] Value) : base(Tags.PT_BINARY)
@@ -335,7 +335,7 @@ namespace MAPI33
 		/// enumeration throws if Value is null.
 		/// </summary>
 		[Serializable]
-		public class MapiInt16Array: Value, System.Collections.IEnumerable
+		public partial class MapiInt16Array: Value, System.Collections.IEnumerable
 		{
 			public System.Int16[] Value;
 			public MapiInt16Array( System.Int16[] Value) : base(Tags.PT_MV_I2)
@@ -348,7 +348,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiInt16Array
 		[Serializable]
-		public class MapiInt32Array: Value, System.Collections.IEnumerable
+		public partial class MapiInt32Array: Value, System.Collections.IEnumerable
 		{
 			public System.Int32[] Value;
 			public MapiInt32Array( System.Int32[] Value) : base(Tags.PT_MV_LONG)
@@ -361,7 +361,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiInt32Array
 		[Serializable]
-		public class MapiSingleArray: Value, System.Collections.IEnumerable
+		public partial class MapiSingleArray: Value, System.Collections.IEnumerable
 		{
 			public System.Single[] Value;
 			public MapiSingleArray( System.Single[] Value) : base(Tags.PT_MV_R4)
@@ -374,7 +374,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiSingleArray
 		[Serializable]
-		public class MapiDoubleArray: Value, System.Collections.IEnumerable
+		public partial class MapiDoubleArray: Value, System.Collections.IEnumerable
 		{
 			public System.Double[] Value;
 			public MapiDoubleArray( System.Double[] Value) : base(Tags.PT_MV_DOUBLE)
@@ -387,7 +387,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiDoubleArray
 		[Serializable]
-		public class MapiBinaryArray: Value, System.Collections.IEnumerable
+		public partial class MapiBinaryArray: Value, System.Collections.IEnumerable
 		{
 			public System.Array[] Value;
 			public MapiBinaryArray( System.Array[] Value) : base(Tags.PT_MV_BINARY)
@@ -400,7 +400,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiBinaryArray
 		[Serializable]
-		public class MapiStringArray: Value, System.Collections.IEnumerable
+		public partial class MapiStringArray: Value, System.Collections.IEnumerable
 		{
 			public System.String[] Value;
 			public MapiStringArray( System.String[] Value) : base(Tags.PT_MV_STRING8)
@@ -413,7 +413,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiStringArray
 		[Serializable]
-		public class MapiUnicodeArray: Value, System.Collections.IEnumerable
+		public partial class MapiUnicodeArray: Value, System.Collections.IEnumerable
 		{
 			public System.String[] Value;
 			public MapiUnicodeArray( System.String[] Value) : base(Tags.PT_MV_UNICODE)
@@ -484,7 +484,7 @@ namespace MAPI33
 			}
 		} // End Of Class MapiGuidArray
 		[Serializable]
-		public class MapiInt64Array: Value, System.Collections.IEnumerable
+		public partial class MapiInt64Array: Value, System.Collections.IEnumerable
 		{
 			public System.Int64[] Value;
 			public MapiInt64Array( System.Int64[] Value) : base(Tags.PT_MV_I8)
@@ -500,7 +500,7 @@ namespace MAPI33
 ///<summary>
 /// Abstract class that forms the base of the Extended MAPI functions.
 /// </summary>
-	public abstract class MAPI
+	public abstract partial class MAPI
 	{
 		/// <summary>
 		/// Abstract class; the empty constructor only lets derived classes be created.

@@ -9,6 +9,7 @@ namespace MAPI33 {
     {
         Default = 0,
         NoName = 1,
-        NoOpen = 2
+        NoOpen = 2,
+        NONAME = NoName
     }
 }

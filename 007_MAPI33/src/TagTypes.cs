@@ -36,6 +36,8 @@ namespace MAPI33 {
         TypeInt32 = 3,
         TypeInt16 = 2,
         TypeNull = 1,
-        TypeUnspecified = 0
+        TypeUnspecified = 0,
+        PT_LONG = TypeInt32, PT_DOUBLE = TypeDouble, PT_BOOLEAN = TypeBoolean, PT_UNICODE = TypeUnicode, PT_STRING8 = TypeString8,
+        PT_SYSTIME = TypeSysTime, PT_BINARY = TypeBinary, PT_MV_UNICODE = 0x101f, PT_MV_STRING8 = 0x101e
     }
 }

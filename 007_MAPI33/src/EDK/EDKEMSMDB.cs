@@ -7,7 +7,7 @@ namespace MAPI33.EDK
 	/// <summary>
 	/// RTF (Rich Text Format) helper functions
 	/// </summary>
-	public abstract class RTF
+	public abstract partial class RTF
 	{
 		/// <summary>
 		/// Several members share a value because they belong to different calls. Modify and
@@ -17,7 +17,9 @@ namespace MAPI33.EDK
 		[Flags()]
 		public enum FLAGS:uint
 		{
+			None = 0,
 			Modify = 1,
+			SyncBodyChanged = 2,
 			RtfSyncBodyChanged = 2,
 			RtfSyncRtfChanged = 1,
 			StoreUncompressedRtf = 0x8000,

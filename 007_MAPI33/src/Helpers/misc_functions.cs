@@ -21,7 +21,7 @@ using MAPI33.W2K.WindowsAuthorization;
 		/// <summary>
 		/// Property helper methods
 		/// </summary>
-		public abstract class Property
+		public abstract partial class Property
 		{
 		
 			// ---------------- Value manipulating methods ----------------------

@@ -8,7 +8,7 @@ namespace MAPI33.MapiNotifications
     /// </summary>
     [Serializable]
     [MiscellaneousBits(1)]
-    public class CriticalError : NOTIFICATION
+    public partial class CriticalError : NOTIFICATION
     {
         /// <summary>
         /// Entry identifier

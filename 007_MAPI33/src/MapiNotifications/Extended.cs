@@ -8,7 +8,7 @@ namespace MAPI33.MapiNotifications
     /// </summary>
     [Serializable]
     [MiscellaneousBits(1)]
-    public class Extended : NOTIFICATION
+    public partial class Extended : NOTIFICATION
     {
         /// <summary>
         /// event code

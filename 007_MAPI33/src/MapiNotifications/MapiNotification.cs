@@ -8,7 +8,7 @@ namespace MAPI33.MapiNotifications
 	/// NOTIFICATION
 	/// </summary>
 	[Serializable]
-	public class NOTIFICATION
+	public partial class NOTIFICATION
 	{
 		public IMAPIAdviseSink.EventTypes EventType;
 		/// <summary>
@@ -118,13 +118,13 @@ namespace MAPI33.MapiNotifications
 	/// TableModified structure
 	/// </summary>
 	[Serializable]
-	public class TableModified:NOTIFICATION
+	public partial class TableModified:NOTIFICATION
 	{
 		
 		/// <summary>
 		/// TableEvent
 		/// </summary> 
-		public enum y: uint
+		public new enum EventType: uint
 		{
 			Error = 2,
 			Reload = 9,
@@ -134,13 +134,14 @@ namespace MAPI33.MapiNotifications
 			RowModified = 5,
 			RowDeleted = 4,
 			RowAdded = 3,
-			Changed = 1
+			Changed = 1,
+			TableChanged = 1
 		}
 		
 		// Variables
 		// ----------
 		
-		public TableModified.y TableEvent;
+		public TableModified.EventType TableEvent;
 		public Error	Result;
 		public MapiTypes.Value Index;
 		public MapiTypes.Value Prior;
@@ -153,7 +154,7 @@ namespace MAPI33.MapiNotifications
 		{
 			// The table event, result and both index values are always converted, whichever event
 			// occurred.
-			TableEvent = (TableModified.y)lpNotification->info.tab.ulTableEvent;
+			TableEvent = (TableModified.EventType)lpNotification->info.tab.ulTableEvent;
 			Result = (Error)lpNotification->info.tab.hResult;
 			Index = EDKAPI.ToValue(&(lpNotification->info.tab.propIndex));
 			Prior = EDKAPI.ToValue(&(lpNotification->info.tab.propPrior));

@@ -8,7 +8,7 @@ namespace MAPI33.MapiNotifications
     /// </summary>
     [Serializable]
     [MiscellaneousBits(1)]
-    public class Object : NOTIFICATION
+    public partial class Object : NOTIFICATION
     {
         /// <summary>
         /// entryID for new or modified object
@@ -38,6 +38,6 @@ namespace MAPI33.MapiNotifications
         /// <summary>
         /// the properties of a modified `object'
         /// </summary>
-        public global::MAPI33.MapiNotifications.Tags[] Tags;
+        public global::MAPI33.Tags[] Tags;
     }
 }

@@ -10,6 +10,7 @@ namespace MAPI33.WellKnownValues
         CompanyConfidential = 3,
         Private = 2,
         Personal = 1,
-        None = 0
+        None = 0,
+        Normal = None
     }
 }

@@ -1310,7 +1310,7 @@ namespace MAPI33.Helpers.Outlook
 		}
 		
 
-		public class ContactPhoneNumbers : Adjustable
+		public partial class ContactPhoneNumbers : Adjustable
 		{
 			
 			

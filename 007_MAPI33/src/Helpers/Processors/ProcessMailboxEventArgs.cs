@@ -11,7 +11,7 @@ namespace MAPI33.Helpers.Processors
     /// extended value for large mailboxes.
     /// </summary>
     [Serializable]
-    public class ProcessMailboxEventArgs : ProcessObjectEventArgs
+    public partial class ProcessMailboxEventArgs : ProcessObjectEventArgs
     {
         /// <summary>
         /// Gets the parent session.

@@ -10,7 +10,7 @@ namespace MAPI33.Helpers.Processors
     /// large folders, so the *Extended 64-bit counterparts should be preferred for totals.
     /// </summary>
     [Serializable]
-    public class ProcessPublicFolderEventArgs : ProcessObjectEventArgs
+    public partial class ProcessPublicFolderEventArgs : ProcessObjectEventArgs
     {
         /// <summary>
         /// Gets the parent session.
