@@ -1,0 +1,5 @@
+// Stand-in for the Infragistics library (Infragistics.Win.Layout).
+namespace Infragistics.Win.Layout
+{
+	public enum FlowLayoutAlignment { Near, Center, Far }
+}
