@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml.Xsl;
 using System.Xml.Serialization;
 using System.Management;
-using MAPI;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTabControl;
@@ -21,13 +20,13 @@ using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinExplorerBar;
 
 using System.Diagnostics;
-using Controller = Solnotec.Accomplice_Controller;
-using Datasource = Solnotec.Accomplice_Datasource;
-using Page = Solnotec.Accomplice_Page;
+using Controller = Solnotec.Controller;
 namespace Solnotec
 {
 	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber
 	{
+		// backing fields of the events raised in this file
+		EventHandler bc => FilterChanged; ActivityFilteredInEventHandler bd => ActivityFilteredIn; OwnerChangedEventHandler bf; ActivitiesSelectedEventHandler bg;
 
 		#region Properties
 
@@ -827,7 +826,7 @@ namespace Solnotec
 			Controller.InheritedActivity[] filteredInActivities = new Controller.InheritedActivity[selectedRows.Length];
 			for(int i = 0 ; i < selectedRows.Length ; i++)
 			{
-				filteredInActivities[i] = this.RowToActivity(selectedRows[i]);
+				filteredInActivities[i] = RowToActivity(selectedRows[i]);
 			}
 			return filteredInActivities;
 		}

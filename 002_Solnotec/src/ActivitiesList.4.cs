@@ -9,6 +9,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolbars;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Solnotec
 {
@@ -29,7 +30,7 @@ namespace Solnotec
       bool complete = (object) cell.Column == (object) nameColumn &&
         (activity.Status == (short) Util.Statuses.COMPLETED ||
         activity.Status == (short) Util.Statuses.CANCELED);
-      bool onList = activity.OnMyPlate == (short) OnMyPlateValues.Yes;
+      bool onList = activity.OnMyPlate == (short) Controller.OnMyPlates.On;
       bool stub = (object) cell.Column == (object) nameColumn &&
         GetDisplayState(cell.Row) == DisplayStates.Stub;
 
@@ -102,7 +103,7 @@ namespace Solnotec
       DisplayStates displayState = GetDisplayState(row);
 
       // In these cases cells keep whatever hidden state they already had.
-      if ((viewType == ViewTypes.Tree && displayState == DisplayStates.Normal) ||
+      if ((viewType == ViewTypes.Tree && displayState == DisplayStates.Visible) ||
         (viewType == ViewTypes.List && !GetFilteredIn(row))) {
         // Not doing anything right now; trying it out.
         return;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
-using Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec {
    public partial class ActivitiesList : UserControl, IActivitiesFilterable, ISubscriber {
@@ -21,7 +21,7 @@ namespace Solnotec {
       /// rowStructCollection. The parent must be an InheritedActivity.
       /// </summary>
       internal RowStruct[] GetSubRowStructs( int parentId ) {
-         Activity activity = App.Controller.Activities.FindById( parentId );
+         SchemaTDS.Activity activity = App.Controller.Activities.FindById( parentId );
          InheritedActivity parentActivity = activity as InheritedActivity;
          InheritedActivity[] subActivities = parentActivity.GetSubActivities();
          RowStruct[] results = new RowStruct[subActivities.Length];

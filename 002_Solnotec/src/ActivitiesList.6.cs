@@ -7,6 +7,8 @@ using System.Diagnostics;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+using ColumnHeader = Infragistics.Win.UltraWinGrid.ColumnHeader;
 
 namespace Solnotec
 {

@@ -9,8 +9,9 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinListBar;
 using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinToolbars;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 using Solnotec;
+using ColumnHeader = Infragistics.Win.UltraWinGrid.ColumnHeader;
 
 namespace Solnotec
 {
@@ -63,10 +64,10 @@ namespace Solnotec
             // The expression is false only when the activity is both Mine and Tentative.
             activitiesListToolbarsManager.Tools["Row_Snooze"].SharedProps.Enabled = ((!isMine || !isTentative) && (aCopy != null));
             activitiesListToolbarsManager.Tools["Row_OnMyPlate"].SharedProps.Enabled = ((!isMine || !isTentative) && (aCopy != null) 
-                && (aCopy.OnMyPlate != (byte)OnMyPlateStates.On));
+                && (aCopy.OnMyPlate != (byte)OnMyPlates.On));
             // Taking something off the plate is offered when the user's copy is snoozed or not
             // already fully Off.
-            activitiesListToolbarsManager.Tools["Row_OffMyPlate"].SharedProps.Enabled = ((!isMine || !isTentative) && ((aCopy != null) && ((aCopy.Snoozed == true) || (aCopy.OnMyPlate != (byte)OnMyPlateStates.Off))));
+            activitiesListToolbarsManager.Tools["Row_OffMyPlate"].SharedProps.Enabled = ((!isMine || !isTentative) && ((aCopy != null) && ((aCopy.Snoozed == true) || (aCopy.OnMyPlate != (byte)OnMyPlates.Off))));
             activitiesListToolbarsManager.Tools["Row_MakeRoot"].SharedProps.Enabled = CanPromoteToRoot(row);
             activitiesListToolbarsManager.Tools["Row_Promote"].SharedProps.Enabled = CanPromote(row);
             activitiesListToolbarsManager.Tools["Row_Demote"].SharedProps.Enabled = CanDemote(row);
@@ -464,14 +465,14 @@ namespace Solnotec
                 case "Row_SubActivities_OnMyPlate_On":
                     {
                         ApplyToChildrenCallback callback = new ApplyToChildrenCallback(SetOnMyPlateIfAllowed);
-                        ApplyToChildren(callback, true, activity, (int)OnMyPlateStates.On);
+                        ApplyToChildren(callback, true, activity, (int)OnMyPlates.On);
                         break;
                     }
 
                 case "Row_SubActivities_OnMyPlate_Off":
                     {
                         ApplyToChildrenCallback callback = new ApplyToChildrenCallback(SetOnMyPlateIfAllowed);
-                        ApplyToChildren(callback, true, activity, (int)OnMyPlateStates.Off);
+                        ApplyToChildren(callback, true, activity, (int)OnMyPlates.Off);
                         break;
                     }
 
@@ -485,7 +486,7 @@ namespace Solnotec
                 case "Row_OnMyPlate":
                     {
                         if (originalActivity != null)
-                            originalActivity.SetOnMyPlate((int)OnMyPlateStates.On);
+                            originalActivity.SetOnMyPlate((int)OnMyPlates.On);
                         break;
                     }
 
@@ -495,7 +496,7 @@ namespace Solnotec
                         {
                             // The plate date is cleared before the state is set to Off.
                             originalActivity.SetOnMyPlateDateNull();
-                            originalActivity.SetOnMyPlate((int)OnMyPlateStates.Off);
+                            originalActivity.SetOnMyPlate((int)OnMyPlates.Off);
                         }
                         break;
                     }

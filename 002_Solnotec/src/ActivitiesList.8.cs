@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win.UltraWinToolbars;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec {
 	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber {

@@ -18,8 +18,6 @@ namespace Solnotec
 	/// </summary>
 	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber
 	{
-		private System.ComponentModel.IContainer components;
-
 		private string watermark = "";
 		public event System.EventHandler FilterChanged;
 		private string name = null;
@@ -548,8 +546,8 @@ namespace Solnotec
 			grid.ControlRemoved += new ControlEventHandler(grid_ControlRemoved);
 
 			textCellAction = App.Preferences.NameColumnAutoEdit
-				? TextCellActions.EditTextCell
-				: TextCellActions.SelectTextCell;
+				? TextCellActions.AutoDoubleClick
+				: TextCellActions.SeparateSelectAndEdit;
 			
 			// A click is treated as a single click only if no second click comes within the system
 			// double-click time.

@@ -28,7 +28,7 @@ namespace Solnotec
 				this.grid.MoveDraggedRow(clientPoint);
 			}
 			Infragistics.Win.UltraWinGrid.UltraGridRow row = grid.PointToRow(screenPoint);
-			Controller.InheritedActivity activity = this.RowToActivity(row);
+			Controller.InheritedActivity activity = RowToActivity(row);
 			if (activity == null)
 			{
 				// Away from any activity only e-mail data is accepted, as a link; the drop turns
@@ -127,7 +127,7 @@ namespace Solnotec
 			System.Drawing.Point screenPoint = new Point(e.X, e.Y);
 			Infragistics.Win.UltraWinGrid.UltraGridRow row = grid.PointToRow(screenPoint);
 			Infragistics.Win.UltraWinGrid.UltraGridCell cell = grid.PointToCell(screenPoint);
-			Controller.InheritedActivity activity = this.RowToActivity(row);
+			Controller.InheritedActivity activity = RowToActivity(row);
 			if (ClipboardUtil.HasActivity(e.Data) || ClipboardUtil.HasEmailData(e.Data))
 			{
 				// The drop line position has to be read here, before ClearDropHighlight below
@@ -254,7 +254,7 @@ namespace Solnotec
 							result = activity.DoDrop(e.Data, relativePosition, false);
 						// Outline positions only show in Tree view, so a drop made in the Default
 						// view switches to it.
-						if (this.ViewType == ViewTypes.Default)
+						if (this.ViewType == ViewTypes.List)
 						{
 							this.ViewType = ViewTypes.Tree;
 						}
@@ -267,7 +267,7 @@ namespace Solnotec
 						result = activity.DoDrop(e.Data);
 						if (result is Controller.InheritedActivity)
 						{
-							if (this.ViewType == ViewTypes.Default)
+							if (this.ViewType == ViewTypes.List)
 							{
 								this.ViewType = ViewTypes.Tree;
 							}
@@ -329,7 +329,7 @@ namespace Solnotec
 				result = activity.DoDrop(e.Data);
 				if (result is Controller.InheritedActivity)
 				{
-					if (this.ViewType == ViewTypes.Default)
+					if (this.ViewType == ViewTypes.List)
 					{
 						this.ViewType = ViewTypes.Tree;
 					}
@@ -466,7 +466,7 @@ namespace Solnotec
 			if (this.GetDisplayState(row) == DisplayStates.Stub)
 				return "This activity is currently \'filtered out\'; click it to filter it in";
 			Controller.InheritedActivity activity;
-			activity = this.RowToActivity(row);
+			activity = RowToActivity(row);
 			if (activity == null)
 				return "";
 			// Only tentative activities get a row tooltip; all others fall through to the cell
@@ -475,9 +475,9 @@ namespace Solnotec
 			{
 				Controller.TentativeReason tentativeReason;
 				tentativeReason = activity.GetTentativeReason();
-				if (tentativeReason == Controller.TentativeReason.Share && activity.Mine)
+				if (tentativeReason == Controller.TentativeReason.ShareNotAccepted && activity.Mine)
 					return "This activity has been shared with you. Click to Accept or Reject.";
-				else if (tentativeReason == Controller.TentativeReason.Share && !activity.Mine)
+				else if (tentativeReason == Controller.TentativeReason.ShareNotAccepted && !activity.Mine)
 					return "This person has not yet accepted this activity.";
 				else if (tentativeReason == Controller.TentativeReason.ShareDeleted)
 					return "This activity is no longer being shared with you. Click to Delete it or to Keep a Copy.";
@@ -561,7 +561,7 @@ namespace Solnotec
 			System.Text.StringBuilder sb;
 			sb = new System.Text.StringBuilder();
 			Controller.InheritedActivity activity;
-			activity = this.RowToActivity(cell.Row);
+			activity = RowToActivity(cell.Row);
 			if (Util.IsRowThere(activity))
 			{
 				Controller.InheritedActivity[] activities;
@@ -600,7 +600,7 @@ namespace Solnotec
 			System.Text.StringBuilder sb;
 			Controller.InheritedActivity activity;
 			sb = new System.Text.StringBuilder();
-			activity = this.RowToActivity(cell.Row);
+			activity = RowToActivity(cell.Row);
 			if (!Util.IsRowThere(activity))
 				return "";
 			sb.Append(activity.OnMyPlateOrSnoozedDescription);
@@ -633,7 +633,7 @@ namespace Solnotec
 					// Only team copies whose owner is the requestor or holds the Owner role are
 					// listed. The list owner's own copy is skipped only when the list owner is the
 					// current user.
-					if (Util.IsRowThere(a) && (a.Owner != this.owner || this.owner != App.Identity.Id) && (a.Owner == a.Requestor || a.OwnerRole == Controller.Roles.Owner))
+					if (Util.IsRowThere(a) && (a.Owner != this.owner || this.owner != App.Identity.Id) && (a.Owner == a.Requestor || a.OwnerRole == (int)Controller.Roles.Contributor))
 					{
 						// The header is added once, just before the first listed member.
 						if (!anyActiveTeamMembers)
@@ -653,7 +653,7 @@ namespace Solnotec
 			System.Text.StringBuilder sb;
 			Controller.InheritedActivity activity;
 			sb = new System.Text.StringBuilder();
-			activity = this.RowToActivity(cell.Row);
+			activity = RowToActivity(cell.Row);
 			if (!Util.IsRowThere(activity))
 				return "";
 			// if it's shared
@@ -678,7 +678,7 @@ namespace Solnotec
 					Controller.InheritedContact contact = share.Contact as Controller.InheritedContact;
 					if (Util.IsRowThere(share) && Util.IsRowThere(contact))
 					{
-						if (share.RoleType == Controller.Roles.Owner)
+						if (share.RoleType == (int)Controller.Roles.Contributor)
 							sb.AppendFormat("\r\n   {0} (Owner): {1}", contact.Alias, Controller.AcceptanceDescriptions[share.Acceptance]);
 						else
 							sb.AppendFormat("\r\n   {0}: {1}", contact.Alias, Controller.AcceptanceDescriptions[share.Acceptance]);
@@ -787,7 +787,7 @@ namespace Solnotec
 				if (row == null)
 					return;
 				Controller.InheritedActivity activity;
-				activity = this.RowToActivity(row);
+				activity = RowToActivity(row);
 				if (activity == null)
 					return;
 				ImageAndTextButtonUIElementEx imageAndTextButtonUI = null;
@@ -940,7 +940,7 @@ namespace Solnotec
 
 		internal void ShowStatusDropdown(Infragistics.Win.UltraWinGrid.UltraGridCell cell)
 		{
-			Controller.InheritedActivity activity = this.RowToActivity(cell.Row);
+			Controller.InheritedActivity activity = RowToActivity(cell.Row);
 			// Other people's activities and tentative activities get no status menu. The row is
 			// activated before the popup opens.
 			if (!activity.Mine || activity.Tentative)

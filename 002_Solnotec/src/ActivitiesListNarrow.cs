@@ -9,7 +9,7 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinToolbars;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -60,7 +60,7 @@ namespace Solnotec
             // Only rows owned by the current identity and marked on the plate reach the tree. A
             // row that stops matching, for example after being taken off the plate, drops out of
             // the list.
-            view.RowFilter = string.Format("Owner = '{0}' AND OnMyPlate = {1}", App.Identity.Id, (int)BoolEditor.BoolYes);
+            view.RowFilter = string.Format("Owner = '{0}' AND OnMyPlate = {1}", App.Identity.Id, (int)OnMyPlates.On);
             // This matches the order ActivityComparer gives the tree: importance descending, then
             // due date, then name.
             view.Sort = "Importance DESC, DueDate, Name";
@@ -660,7 +660,7 @@ namespace Solnotec
             else
                 e.Node.Override.NodeAppearance = a.Overdue ? this.overdueAppearance : this.notOverdueAppearance;
             // Off-My-Plate-ness
-            e.Node.LeftImages.Add(a.OnMyPlate == (int)BoolEditor.BoolYes ? this.iOnMyPlate : this.iOffMyPlate);
+            e.Node.LeftImages.Add(a.OnMyPlate == (int)OnMyPlates.On ? this.iOnMyPlate : this.iOffMyPlate);
             // Importance
             e.Node.LeftImages.Add(this.importanceIndices[a.Importance]);
             // Status
@@ -904,16 +904,16 @@ namespace Solnotec
                 switch (e.Tool.Key)
                 {
                     case "Must Do":
-                        a.SetImportance((int)Importances.MustDo);
+                        a.SetImportance((int)Importances.Must);
                         break;
                     case "Should Do":
-                        a.SetImportance((int)Importances.ShouldDo);
+                        a.SetImportance((int)Importances.Should);
                         break;
                     case "Want To Do":
-                        a.SetImportance((int)Importances.WantToDo);
+                        a.SetImportance((int)Importances.Want);
                         break;
                     case "No Importance":
-                        a.SetImportance((int)Importances.NoImportance);
+                        a.SetImportance((int)Importances.None);
                         break;
                 }
                 AppLog.CloseContainerEntry();
@@ -960,7 +960,7 @@ namespace Solnotec
                         // Taking an activity off the plate clears its plate date first, then sets
                         // the flag to No.
                         activity.SetOnMyPlateDateNull();
-                        activity.SetOnMyPlate((int)BoolEditor.BoolNo);
+                        activity.SetOnMyPlate((int)OnMyPlates.Off);
                         break;
                 }
                 AppLog.CloseContainerEntry();

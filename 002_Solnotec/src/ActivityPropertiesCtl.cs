@@ -760,7 +760,7 @@ namespace Solnotec
 			// Runs after the chosen values are stored: a plate date that has already been reached
 			// overrides the radio choice with Yes.
 			if (!activity.IsOnMyPlateDateNull() && activity.OnMyPlateDate <= System.DateTime.Now)
-				activity.SetOnMyPlate((int) Controller.OnMyPlates.Yes);
+				activity.SetOnMyPlate((int) Controller.OnMyPlates.On);
 			activity.EndEdit();
 			AppLog.CloseContainerEntry(true);
 		}
@@ -776,15 +776,15 @@ namespace Solnotec
 		{
 			// force onMyPlate manually if status (in)appropriate
 			if (sender == cmbStatus && 
-				(int) cmbStatus.Value != (int) Controller.Statuses.Actionable && 
-				(int) cmbStatus.Value != (int) Controller.Statuses.Waiting)
-				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.No;
+				(int) cmbStatus.Value != (int) Controller.Statuses.Active && 
+				(int) cmbStatus.Value != (int) Controller.Statuses.Pending)
+				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.Off;
 
 			// when an on-my-plate date has been set, force 'No'
 			// and warn if the date is not in the future
 			if (sender == datOnMyPlate && !IsOnMyPlateDateNull)
 			{
-				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.No;
+				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.Off;
 				// Compared with Now including the time of day, so a date earlier today already
 				// counts as past.
 				if ((System.DateTime) datOnMyPlate.Value <= System.DateTime.Now)
@@ -800,7 +800,7 @@ namespace Solnotec
 
 			if (sender == rdoOnMyPlate)
 			{
-				if ((int) rdoOnMyPlate.Value == (int) Controller.OnMyPlates.Yes)
+				if ((int) rdoOnMyPlate.Value == (int) Controller.OnMyPlates.On)
 				{
 					// Yes and a plate date exclude each other: choosing Yes drops the date and its
 					// warning, and setting a date (above) switches back to No.

@@ -8,7 +8,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.FormattedLinkLabel;
 using Infragistics.Win.Misc;
-using Controller;
+using static Solnotec.Controller;
 using System.Diagnostics;
 
 namespace Solnotec

@@ -7,7 +7,6 @@ using System.Security.Principal;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 
-using MAPITrace.MapiDotNetExt;
 using MAPI33;
 using MAPI33.MapiTypes;
 
@@ -497,6 +496,67 @@ namespace Solnotec
                 Trace.WriteLineIf(App.TraceSwitch.TraceError, string.Format("Error while opening an appointment: {0}\n{1}", ex.Message, ex.StackTrace), "TRACE");
 			}
 
+		}
+
+		/// <summary>
+		/// Fills the row from a contents-table row in contTableTags order; false when the row has
+		/// no entry id. Times come from MAPI in UTC and are kept in local time; the named
+		/// Start/End are preferred to PR_START_DATE/PR_END_DATE, as Save writes them.
+		/// </summary>
+		internal bool Populate( Value[] row )
+		{
+			Value id = row[(int)TagNdx.LongTermEntryId] is MapiBinary ? row[(int)TagNdx.LongTermEntryId] : row[(int)TagNdx.EntryId];
+			if( !(id is MapiBinary) )
+				return false;
+			mapiNotification = true;
+			try
+			{
+				EntryId = ((MapiBinary)id).Value;
+				InstanceKey = row[(int)TagNdx.InstanceKey] is MapiBinary key ? key.Value : EntryId;
+				Subject = Text( row[(int)TagNdx.Subject] ) ?? string.Empty;
+				Location = Text( row[(int)TagNdx.Location] ) ?? string.Empty;
+				Value start = row[(int)TagNdx.Start] is MapiSysTime ? row[(int)TagNdx.Start] : row[(int)TagNdx.StartDate];
+				Value end = row[(int)TagNdx.End] is MapiSysTime ? row[(int)TagNdx.End] : row[(int)TagNdx.EndDate];
+				StartTime = start is MapiSysTime s ? s.Value.ToLocalTime() : DateTime.Now;
+				EndTime = end is MapiSysTime e ? e.Value.ToLocalTime() : StartTime;
+				AllDayEvent = row[(int)TagNdx.AllDayEvent] is MapiBoolean allDay && allDay.Value;
+				Categories = row[(int)TagNdx.Categories] is MapiUnicodeArray cats ? string.Join( ", ", cats.Value ) : string.Empty;
+				Private = row[(int)TagNdx.Private] is MapiBoolean priv && priv.Value;
+				Importance = row[(int)TagNdx.Importance] is MapiInt32 imp ? (SyncImportance)imp.Value : SyncImportance.Normal;
+				base.Label = row[(int)TagNdx.Label] is MapiInt32 label ? label.Value : 0;
+				base.ShowTimeAs = row[(int)TagNdx.ShowTimeAs] is MapiInt32 busy ? busy.Value : (int)SyncShowTimeAs.Busy;
+				ReminderSet = row[(int)TagNdx.ReminderSet] is MapiBoolean rem && rem.Value;
+				ReminderMinBeforeStart = row[(int)TagNdx.ReminderMinBeforeStart] is MapiInt32 min ? min.Value : 0;
+				ReminderNextTime = row[(int)TagNdx.ReminderNextTime] is MapiSysTime next ? next.Value.ToLocalTime() : StartTime.AddMinutes( -ReminderMinBeforeStart );
+				ReminderUnits = 0;
+				HasAttachments = row[(int)TagNdx.HasAttach] is MapiBoolean att && att.Value;
+				Read = row[(int)TagNdx.MessageFlags] is MapiInt32 flags && (flags.Value & 1) != 0;
+				if( row[(int)TagNdx.OLInternalVersion] is MapiInt32 iv ) olInternalVersion = iv.Value;
+				if( row[(int)TagNdx.OLVersion] is MapiUnicode v ) olVersion = v.Value;
+				IsRecurring = row[(int)TagNdx.IsRecurring] is MapiBoolean rec && rec.Value;
+				// The time zone matters only to a recurrence pattern.
+				tzi = IsRecurring && row[(int)TagNdx.TimeZoneInfo] is MapiBinary zone ? new TimeZoneInfo( zone.Value ) : null;
+				if( row[(int)TagNdx.RecurrenceData] is MapiBinary blob )
+				{
+					RecurrencePatternBlob = blob.Value;
+					recPattern = IsRecurring ? new RecurrencePattern( this, blob.Value, tzi ) : null;
+				}
+				else
+				{
+					this[((Calendar)Table).RecurrencePatternBlobColumn] = DBNull.Value;
+					recPattern = null;
+				}
+			}
+			finally
+			{
+				mapiNotification = false;
+			}
+			return true;
+		}
+
+		private static string Text( Value v )
+		{
+			return v is MapiUnicode ? ((MapiUnicode)v).Value : v is MapiString ? ((MapiString)v).Value : null;
 		}
 
 		internal void SetRead( bool readValue )

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Globalization;
-using Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {

@@ -6,7 +6,7 @@ namespace Solnotec {
 	using System.Diagnostics;
 	using Solnotec.IOutlook;
 	using MAPI33;
-	using Controller;
+	using static Solnotec.Controller;
 
 	/// <summary>
 	/// Helpers that detect and extract the kinds of data a drop or paste can carry, and resolve
@@ -255,7 +255,7 @@ namespace Solnotec {
 				if (contact != null) { recipients.Add(contact); }
 			}
 			foreach (object r in email.Recipients) {
-				Recipient recipient = (Recipient)COMWrapper.Wrap(r, typeof(Recipient));
+				IOutlook.Recipient recipient = (IOutlook.Recipient)COMWrapper.Wrap(r, typeof(IOutlook.Recipient));
 				using(recipient) {
 					contact = FindContact(recipientString, recipient.AddressEntry.Type, recipient.Address,
 						recipient.Name, false);

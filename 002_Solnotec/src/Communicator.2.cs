@@ -55,7 +55,7 @@ namespace Solnotec
                             xmlMsg.WriteStartElement("activitiesRelations");
                             foreach (Controller.InheritedActivitiesRelation activitiesRelation in found)
                             {
-                                Communicator.WriteRow(
+                                WriteRow(
                                   xmlMsg,
                                   "activitiesRelation",
                                   activitiesRelation,
@@ -383,7 +383,7 @@ namespace Solnotec
                                        String.Join("|", changedColumns)
                                     };
 
-                                WriteRow(xmlMsg, "activity", activity, Persistor.activitiesColumns, optionalColumns);
+                                WriteRow(xmlMsg, "activity", activity, Persistor.activitiesColumns, new string[][] { optionalColumns });
                             }
                             xmlMsg.WriteEndElement(); //close activities
 
@@ -610,7 +610,7 @@ namespace Solnotec
 
             // Rows are marked as sent only when the service reported normal severity. Otherwise
             // they stay as they were and will be picked up again.
-            if (returnSeverityLevel != Communicator.ReturnSeverityLevel.Normal)
+            if (returnSeverityLevel != Communicator.ReturnSeverityLevel.Continue)
             {
                 App.StatusBarData.StatusBarMessage = string.Empty;
                 return;
@@ -643,9 +643,9 @@ namespace Solnotec
                     {
                         // Only shares with no response yet become AutoAccepted; an explicit answer
                         // is never overwritten.
-                        if (share.Acceptance == Controller.AcceptanceStates.NoResponse)
+                        if (share.Acceptance == (int)Controller.Acceptances.NotSent)
                         {
-                            share.Acceptance = Controller.AcceptanceStates.AutoAccepted;
+                            share.Acceptance = (int)Controller.Acceptances.Accepted;
                         }
                     }
                 }
@@ -674,8 +674,8 @@ namespace Solnotec
                  * returns a certain 'sent' status, marking these contacts as sent
                  * should be harmless.
                  */
-                comm.SyncState = Controller.SyncStates.Sent;
-                comm.SyncReason = Controller.SyncReasons.NoChange;
+                comm.SyncState = (int)Controller.SyncStates.Synced;
+                comm.SyncReason = (int)Controller.SyncReasons.None;
             }
 
             // Pending relation fix responses count as delivered once this callback gets here.

@@ -197,9 +197,9 @@ namespace Solnotec
 					}
 					else if (column.CommunicateAs == Persistor.CommunicateTypes.Attribute)
 					{
-						if (column.Type == FirebirdSql.Data.Firebird.FbDbType.Time
+						if (column.Type == FirebirdSql.Data.FirebirdClient.FbDbType.Time
 							||
-							column.Type == FirebirdSql.Data.Firebird.FbDbType.TimeStamp
+							column.Type == FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp
 							)
 						{
 							// DBNull.ToString() gives "", so a null time or timestamp becomes an
@@ -249,9 +249,9 @@ namespace Solnotec
 
 						xmlWriter.WriteStartElement(column.Name);
 						string value = null;
-						if (column.Type == FirebirdSql.Data.Firebird.FbDbType.Time
+						if (column.Type == FirebirdSql.Data.FirebirdClient.FbDbType.Time
 							||
-							column.Type == FirebirdSql.Data.Firebird.FbDbType.TimeStamp
+							column.Type == FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp
 							)
 						{
 							// Unlike the attribute branch, this cast has no empty-value guard, so
@@ -357,7 +357,7 @@ namespace Solnotec
 					// A recipient whose client is too old is treated like success, so the request
 					// is postponed and not resent at once.
 					if (rv.returnCode == Solnotec.AccompliceService.ReturnCode.RecipientClientVersionTooOld
-						|| rv.returnCode == Solnotec.AccompliceService.ReturnCode.Success)
+						|| rv.returnCode == Solnotec.AccompliceService.ReturnCode.OK)
 					{
 						int contactId = App.Controller.Comms.GetLocalId(entry.Key.ToString());
 						if (contactId != Controller.NULLID)

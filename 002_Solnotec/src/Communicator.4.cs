@@ -173,7 +173,7 @@ namespace Solnotec
 							string foundEmail = null;
 							string newId = null; 
 							Controller.ContactStatus senderStatus =
-								UserStatusFromServer((UserRegistrationType)(contactMessage.Attributes["status"] == null ? (int)UserRegistrationType.Unverified : 
+								UserStatusFromServer((UserRegistrationType)(contactMessage.Attributes["status"] == null ? (int)UserRegistrationType.New : 
 								int.Parse(((XmlAttribute)contactMessage.Attributes["status"]).Value)));
 							if (contactMessage.Attributes["newId"] != null)
 							{

@@ -112,7 +112,7 @@ namespace Solnotec
 									new_sc.ShareId = (int)de.Key;
 									new_sc.ActivityBaseId = abid;
 									new_sc.ActionType = (int)Controller.ShareChangeTypes.OtherChange;
-									new_sc.RoleType = (int)Controller.RoleTypes.RoleObserver;
+									new_sc.RoleType = (int)Controller.Roles.Observer;
 									App.Controller.Comms.NeedsSync(new_sc.Id);
 									App.Controller.ShareChanges.AddShareChange(new_sc);
 								}
@@ -140,7 +140,7 @@ namespace Solnotec
 						if (sharechanges.Length > 0 && sci.Id != senderId)
 						{
 							// Check in sharechanges for this share, and skip [unless it's a fix up response then remove the share change]
-							if (messageType == MessageType.ShareChanges)
+							if (messageType == MessageType.Content)
 							{
 								SyncLog(App.TraceSwitch.TraceWarning, string.Format("New share incoming, but we have deletion record for it: from {0} id of {1}", senderId, id));
 								continue;
@@ -183,9 +183,9 @@ namespace Solnotec
 							foreach(Controller.InheritedActivitiesShare otherShare in deleteShares)
 							{
 								// Work out if we need to restore the accepted status of the old share
-								if (share.Acceptance != (int)Controller.ShareAcceptances.Accepted && otherShare.Acceptance == (int)Controller.ShareAcceptances.Accepted)
+								if (share.Acceptance != (int)Controller.Acceptances.Accepted && otherShare.Acceptance == (int)Controller.Acceptances.Accepted)
 								{
-									share.Acceptance = (int)Controller.ShareAcceptances.Accepted;
+									share.Acceptance = (int)Controller.Acceptances.Accepted;
 
 									// Resend anyway - may have been sent before we send it to the earlier one
 									share.SyncState = Controller.SyncStates.NeedsSync;
@@ -207,7 +207,7 @@ namespace Solnotec
 								{
 									// Make sure we don't have any changes to process, 
 									const string FIND_CHANGE = "shareId = {0} AND acceptance = {1}";
-									string fwhere = string.Format(FIND_CHANGE, share.Id, (int)Controller.ShareAcceptances.Ours);
+									string fwhere = string.Format(FIND_CHANGE, share.Id, (int)Controller.Acceptances.Accepted);
 									Controller.InheritedShareChange[] shareChange = (Controller.InheritedShareChange[])App.Controller.ShareChanges.Select(fwhere);
 									if (shareChange.Length == 0)
 										act.Tentative = false;					
@@ -215,30 +215,30 @@ namespace Solnotec
 							}
 
 							// If this is a relevant share change message - Provide a notification for it
-							if (share.ContactId == App.Identity.Id && messageType == MessageType.ShareChanges)
+							if (share.ContactId == App.Identity.Id && messageType == MessageType.Content)
 							{
 								// Record that we should automatically propagate to this activity
 								gotNewShareRequests = true;
 
 								// set new shares to pending if they weren't accepted by us already 
-								if (share.Acceptance == (int)Controller.ShareAcceptances.Tentative || share.Acceptance == (int)Controller.ShareAcceptances.Observed)
+								if (share.Acceptance == (int)Controller.Acceptances.Tentative || share.Acceptance == (int)Controller.Acceptances.Received)
 								{
 									string message = "";
 									string shareSourceName = App.Controller.Contacts.FindById(senderId).Alias;
 									message += shareSourceName;
 									switch (share.RoleType)
 									{
-										case (int)Controller.RoleTypes.RoleObserver:
+										case (int)Controller.Roles.Observer:
 											message += " would like to inform you of";
 											break;
-										case (int)Controller.RoleTypes.RoleAssisting:
-										case (int)Controller.RoleTypes.RoleDeveloper:
+										case (int)Controller.Roles.Lead:
+										case (int)Controller.Roles.Contributor:
 											message += " would like you to work on";
 											break;
 									}
 									AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare, share.Id, AppLog.UserActions.ReceiveShare, senderId, share.Modified, message);
 									AppLog.CloseContainerEntry();
-									share.Acceptance = (int)Controller.ShareAcceptances.Ours;
+									share.Acceptance = (int)Controller.Acceptances.Accepted;
 
 									// Even thought the share has arrived already, we need to accept it locally
 									App.Controller.Comms.SetSync(share.Id,Controller.SyncStates.NeedsSync,Controller.SyncReasons.Added);
@@ -263,7 +263,7 @@ namespace Solnotec
 								}							
 							}
 							// Record that this base activity is shared - good for client db performance
-							ab.Sharing = (int)Controller.ShareTypes.Shared;
+							ab.Sharing = (int)Controller.ShareStatus.Shared;
 						}
 						else
 						{
@@ -301,9 +301,9 @@ namespace Solnotec
 						App.Controller.SuspendModificationRecording();
 
 						// Once shares are accepted, we don't need to resend->overwrite local change anymore
-						if (acceptanceTMP == (int)Controller.ShareAcceptances.Ours)
+						if (acceptanceTMP == (int)Controller.Acceptances.Accepted)
 						{
-							share.Acceptance = (int)Controller.ShareAcceptances.Ours;
+							share.Acceptance = (int)Controller.Acceptances.Accepted;
 						}
 						else
 						{
@@ -314,7 +314,7 @@ namespace Solnotec
 						App.Controller.ResumeModificationRecording();
 
 						// If this is a relevant share change message - record it for the UI and others
-						if (messageType == MessageType.ShareChanges)
+						if (messageType == MessageType.Content)
 						{
 							// If it's attributing something on me
 							if ((((XmlNode)(m.Attributes["ContactId"])).Value == App.Identity.PublicId) )
@@ -336,8 +336,8 @@ namespace Solnotec
 									gotNewShareRequests = true;
 
 									// Log this event for some ui provider integration
-									if ((share.RoleType == (int)Controller.RoleTypes.RoleDeveloper || share.RoleType == (int)Controller.RoleTypes.RoleAssisting)
-										&& type == (int)Controller.RoleTypes.RoleObserver) // Changing us from observer to team role
+									if ((share.RoleType == (int)Controller.Roles.Contributor || share.RoleType == (int)Controller.Roles.Lead)
+										&& type == (int)Controller.Roles.Observer) // Changing us from observer to team role
 									{
 										AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.ChangeShare, senderId, share.Modified, "Your role changed to Owner");
 										AppLog.CloseContainerEntry();
@@ -346,7 +346,7 @@ namespace Solnotec
 										act.Tentative = true;
 										App.Controller.Comms.SetSync(act.Id,Controller.SyncStates.NeedsSync,Controller.SyncReasons.Added);
 									}
-									else if ((type == (int)Controller.RoleTypes.RoleDeveloper || type == (int)Controller.RoleTypes.RoleAssisting) && share.RoleType == (int)Controller.RoleTypes.RoleObserver)
+									else if ((type == (int)Controller.Roles.Contributor || type == (int)Controller.Roles.Lead) && share.RoleType == (int)Controller.Roles.Observer)
 									{
 										AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.ChangeShare, senderId, share.Modified, "Your role changed from Owner to just a team member");
 										AppLog.CloseContainerEntry();
@@ -363,14 +363,14 @@ namespace Solnotec
 									}
 						
 									// Resend any unaccepted shares
-									share.Acceptance = (int)Controller.ShareAcceptances.Ours;
+									share.Acceptance = (int)Controller.Acceptances.Accepted;
 									App.Controller.Comms.SetSync(share.Id,Controller.SyncStates.NeedsSync,Controller.SyncReasons.Changed);
 								}
 							}
 							else
 							{
-								if ((share.RoleType == (int)Controller.RoleTypes.RoleDeveloper || share.RoleType == (int)Controller.RoleTypes.RoleAssisting)
-									&& (type == (int)Controller.RoleTypes.RoleObserver))
+								if ((share.RoleType == (int)Controller.Roles.Contributor || share.RoleType == (int)Controller.Roles.Lead)
+									&& (type == (int)Controller.Roles.Observer))
 								{
 									// Make best guess at role
 									if (share.Sharer == share.ContactId)
@@ -379,7 +379,7 @@ namespace Solnotec
 										AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.ChangeShare, senderId, share.Modified, "Has changed the role of " + share.Contact.Alias + " to Owner");
 									AppLog.CloseContainerEntry();
 								}
-								else if ((type == (int)Controller.RoleTypes.RoleDeveloper || type == (int)Controller.RoleTypes.RoleAssisting) && (share.RoleType == (int)Controller.RoleTypes.RoleObserver))
+								else if ((type == (int)Controller.Roles.Contributor || type == (int)Controller.Roles.Lead) && (share.RoleType == (int)Controller.Roles.Observer))
 								{
 									string shareType = "Has changed from Owner to just a team member";
 									if (share.Sharer != share.ContactId)
@@ -388,9 +388,9 @@ namespace Solnotec
 									AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.ChangeShare, senderId, share.Modified, shareType);
 									AppLog.CloseContainerEntry();
 								}
-								else if (acceptance != share.Acceptance && share.Acceptance == (int)Controller.ShareAcceptances.Accepted)
+								else if (acceptance != share.Acceptance && share.Acceptance == (int)Controller.Acceptances.Accepted)
 								{
-									if (share.RoleType == (int)Controller.RoleTypes.RoleObserver)
+									if (share.RoleType == (int)Controller.Roles.Observer)
 										AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.AcceptShare, senderId, share.Modified, "Has agreed to observe");
 									else
 										AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.AcceptShare, senderId, share.Modified, "Has agreed to work on");
@@ -399,7 +399,7 @@ namespace Solnotec
 
 								// Only resend if they've accepted this, after they've changed something on us,
 								// so we also SEND an activity here.
-								if (acceptance != share.Acceptance && share.Acceptance == (int)Controller.ShareAcceptances.Accepted)
+								if (acceptance != share.Acceptance && share.Acceptance == (int)Controller.Acceptances.Accepted)
 								{
 									Controller.InheritedActivity localAct = App.Controller.Activities.FindByActivityBaseIdOwner(share.ActivityBaseId,App.Identity.Id);
 									if (localAct != null)
@@ -418,7 +418,7 @@ namespace Solnotec
 										// To just the person we're sharing with
 										newSync.ContactId = share.ContactId;
 										// Sync action for the activity
-										newSync.ActionType = (int)Controller.SyncActionTypes.DeleteActivity;
+										newSync.ActionType = (int)Controller.SyncObjectTypes.Activities;
 										App.Controller.Syncs.AddSync(newSync);
 
 										Controller.InheritedActivitiesRelation localRelation = localAct.GetActivitiesRelation();
@@ -479,7 +479,7 @@ namespace Solnotec
 
 					// If we've already seen it, don't process it again
 					Controller.InheritedShareChange sc = (Controller.InheritedShareChange)App.Controller.ShareChanges.FindById(id);
-					if (sc != null && acceptance != (int)Controller.ShareAcceptances.DeletedShare)
+					if (sc != null && acceptance != (int)Controller.Acceptances.Deleted)
 					{
 						SyncLog(App.TraceSwitch.TraceWarning,string.Format("Already received share change {0} from other source, ignoring",xmlId));
 						continue;
@@ -535,7 +535,7 @@ namespace Solnotec
 										{
 											locShare.Delete(Controller.BroadcastMode.BroadcastClearCache);
 										}
-										loc_act.ActivityBase.Sharing = (int)Controller.ShareTypes.Unshared;
+										loc_act.ActivityBase.Sharing = (int)Controller.ShareStatus.Unshared;
 									}
 								}
 							}
@@ -548,10 +548,10 @@ namespace Solnotec
 								AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityShare,share.Id, AppLog.UserActions.DropShare, senderId,share.Modified, "Has stopped sharing activity with you");									
 								AppLog.CloseContainerEntry();
 
-								sc.Acceptance = (int)Controller.ShareAcceptances.Ours;
+								sc.Acceptance = (int)Controller.Acceptances.Accepted;
 								
 								loc_act = App.Controller.Activities.FindByActivityBaseIdOwner(share.ActivityBaseId,App.Identity.Id);
-								if (share.Acceptance != (int)Controller.ShareAcceptances.Ours)
+								if (share.Acceptance != (int)Controller.Acceptances.Accepted)
 								{
 									// Mark it as someone else changing the activity
 									if (loc_act != null)
@@ -624,7 +624,7 @@ namespace Solnotec
 						FillRow(newSync,m,Persistor.syncsColumns);
 
 						SyncLog(App.TraceSwitch.TraceInfo,string.Format("Received sync object {0}",newSync.Id));
-						if (newSync.ActionType == (int)Controller.SyncActionTypes.DeleteActivity)
+						if (newSync.ActionType == (int)Controller.SyncObjectTypes.Activities)
 						{
 							SyncLog(App.TraceSwitch.TraceInfo,string.Format("Processing deleted activity {0}",newSync.ObjectId));
 							Controller.InheritedActivity loc_act = (Controller.InheritedActivity)App.Controller.Activities.FindById(newSync.ObjectId);
@@ -643,7 +643,7 @@ namespace Solnotec
 								loc_act.DeleteTheirActivity();
 							}
 						}
-						else if (newSync.ActionType == (int)Controller.SyncActionTypes.DeleteRelation)
+						else if (newSync.ActionType == (int)Controller.SyncObjectTypes.ActivitiesRelations)
 						{
 							SyncLog(App.TraceSwitch.TraceInfo,string.Format("Processing deleted activityrelation {0}",newSync.ObjectId));
 							Controller.InheritedActivitiesRelation loc_ar = (Controller.InheritedActivitiesRelation)App.Controller.ActivitiesRelations.FindById(newSync.ObjectId);
@@ -663,7 +663,7 @@ namespace Solnotec
 							}
 
 						}
-						else if (newSync.ActionType == (int)Controller.SyncActionTypes.DeleteActivitiesNotes)
+						else if (newSync.ActionType == (int)Controller.SyncObjectTypes.ActivitiesNotes)
 						{
 							Controller.InheritedActivitiesNotesLink loc_an = (Controller.InheritedActivitiesNotesLink)App.Controller.ActivitiesNotes.FindById(newSync.ObjectId);
 							if (loc_an != null)
@@ -682,7 +682,7 @@ namespace Solnotec
 								SyncLog(App.TraceSwitch.TraceWarning,"SyncIn: error, request to delete AN, but AN not found - " + newSync.ObjectId);
 							}
 						}
-						else if (newSync.ActionType == (int)Controller.SyncActionTypes.DeleteNote)
+						else if (newSync.ActionType == (int)Controller.SyncObjectTypes.Notes)
 						{
 							Controller.InheritedNote loc_n = (Controller.InheritedNote)App.Controller.Notes.FindById(newSync.ObjectId);
 							if (loc_n != null)

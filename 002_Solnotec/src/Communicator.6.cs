@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Collections;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
@@ -94,7 +94,7 @@ namespace Solnotec
 							// to see a complete row.
 							activity.okToAdd = true;
 							// If the sender didn't send a dummy (which means that they didn't mean to share it with us
-							if (messageType == MessageType.Activity)
+							if (messageType == MessageType.Content)
 							{
 								// Set owner and unflag
 								activity.Owner = senderId;
@@ -114,7 +114,7 @@ namespace Solnotec
 							// Rows from a real Activity message are marked Synced so they are not
 							// sent back. Other message types leave the sync state as AddActivity
 							// set it.
-							if (messageType == MessageType.Activity)
+							if (messageType == MessageType.Content)
 							{
 								// Set not dirty
 								App.Controller.Comms.SetSync( activity.Id, Controller.SyncStates.Synced, Controller.SyncReasons.None ) ;
@@ -132,8 +132,8 @@ namespace Solnotec
 
 							//If the activity is already shared with me then work with it.
 							Controller.InheritedShareChange[] foundShareChanges = (Controller.InheritedShareChange[])App.Controller.ShareChanges.Select(
-								"activityBaseId = " + activity.ActivityBaseId + " and (actionType = " + (int)Controller.ShareActions.Share +
-								"or actionType = " + (int)Controller.ShareActions.ShareReinstatement + ") and acceptance <> " + (int)AcceptanceState.Rejected);
+								"activityBaseId = " + activity.ActivityBaseId + " and (actionType = " + (int)Controller.ShareChangeTypes.Share +
+								"or actionType = " + (int)Controller.ShareChangeTypes.ShareReinstatement + ") and acceptance <> " + (int)Controller.Acceptances.Rejected);
 							// The filter below reads share changes for this base with Share or
 							// ShareReinstatement actions that were not rejected. The concatenated
 							// string has no space before "or", so the expression depends on the
@@ -177,7 +177,7 @@ namespace Solnotec
 								"activityBaseId = " + activity.ActivityBaseId + " and  contactId = " + App.Identity.Id);
 							foreach (Controller.InheritedActivitiesShare newShare in newShares)
 							{
-								if (newShare.RoleType == (int)RoleType.WorkSharee)
+								if (newShare.RoleType == (int)Controller.Roles.Contributor)
 								{
 									amWorkSharee = true;
 								}
@@ -230,7 +230,7 @@ namespace Solnotec
 								// Flag as tentative
 								// No specific need to protect this data, since the fact that it is tentative
 								// is secret in itself, so we don't do the full "synced/unsynced" deal
-								if (messageType == Communicator.MessageType.Activity)
+								if (messageType == Communicator.MessageType.Content)
 								{
 									// A plain Activity message always makes the copy tentative. It
 									// stays that way until the user accepts.
@@ -246,7 +246,7 @@ namespace Solnotec
 									// Tentative is left at its default.
 									foreach(Controller.InheritedActivitiesShare s in temp)
 									{
-										if(s.Acceptance == (int)AcceptanceState.Accepted)
+										if(s.Acceptance == (int)Controller.Acceptances.Accepted)
 										{
 											ourCopy.Tentative = false;
 											break;
@@ -439,7 +439,7 @@ namespace Solnotec
 							{
 								// fyi becomes true for WorkSharee or WorkSharer shares. It is not
 								// read again in this method.
-								if (newShare.RoleType == (int)RoleType.WorkSharee || newShare.RoleType == (int)RoleType.WorkSharer)
+								if (newShare.RoleType == (int)Controller.Roles.Contributor || newShare.RoleType == (int)Controller.Roles.Lead)
 								{
 									fyi = true;
 								}

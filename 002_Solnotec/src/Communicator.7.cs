@@ -8,7 +8,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
 using Solnotec.AccompliceService;
 using System.Globalization;
@@ -616,7 +616,7 @@ namespace Solnotec
 			if(!App.Identity.Registered || !_LoggedIn)
 				return;
 
-			Controller.InheritedEmail[] toDelete = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status=" + (byte) Controller.EmailStatus.WaitingToDelete + " AND ContactId=" + App.Identity.Id);
+			Controller.InheritedEmail[] toDelete = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status=" + (byte) Controller.EmailStatus.Deleted + " AND ContactId=" + App.Identity.Id);
 			if(toDelete.Length == 0)
 				return;
 
@@ -649,7 +649,7 @@ namespace Solnotec
 
 				// Get all identity emails
 				Controller.InheritedEmail[] identityEmails = App.Identity.Contact.GetEmailsRows();
-				Controller.InheritedEmail[] toDelete = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status=" + (byte) Controller.EmailStatus.WaitingToDelete + " AND ContactId=" + App.Identity.Id);
+				Controller.InheritedEmail[] toDelete = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status=" + (byte) Controller.EmailStatus.Deleted + " AND ContactId=" + App.Identity.Id);
 				if(toDelete.Length == 0)
 					return true;
 	
@@ -833,7 +833,7 @@ namespace Solnotec
 
 			// The pre-check only queues when some unvalidated address has a code. The queued
 			// action itself sends every unvalidated address, including those without a code.
-			Controller.InheritedEmail[] toVerify = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status<>" + (byte) Controller.EmailStatus.Validated + " AND ContactId=" + App.Identity.Id + " AND Code<>''");
+			Controller.InheritedEmail[] toVerify = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status<>" + (byte) Controller.EmailStatus.Verified + " AND ContactId=" + App.Identity.Id + " AND Code<>''");
 			if(toVerify.Length == 0)
 				return;
 
@@ -849,7 +849,7 @@ namespace Solnotec
 					return true;
 
 				// Get all emails
-				Controller.InheritedEmail[] toVerify = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status<>" + (byte) Controller.EmailStatus.Validated + " AND ContactId=" + App.Identity.Id);
+				Controller.InheritedEmail[] toVerify = (Controller.InheritedEmail[]) App.Controller.Emails.Select("Status<>" + (byte) Controller.EmailStatus.Verified + " AND ContactId=" + App.Identity.Id);
 				if(toVerify.Length == 0)
 					return true;
 
@@ -934,7 +934,7 @@ namespace Solnotec
 			Communicator.ReturnSeverityLevel retsl = ProcessReturnValues(accompliceService.FindUserByGuid1(App.Identity.Token, App.Identity.PublicId, senderId, out items));
 
 			// If the request succeeded
-			if (retsl == ReturnSeverityLevel.Success)		
+			if (retsl == ReturnSeverityLevel.Continue)		
 			{
 				// check to see whether this contact is already in the database
 				if (items != null)
@@ -1034,7 +1034,7 @@ namespace Solnotec
 				Communicator.ReturnSeverityLevel retsl = ProcessReturnValues(accompliceService.FindUserByEmail2(App.Identity.Token, App.Identity.PublicId, email, invite, firstName, lastName, invitationMessage, out result));
 
 				// If the request succeeded
-				if (retsl == ReturnSeverityLevel.Success)		
+				if (retsl == ReturnSeverityLevel.Continue)		
 				{
 					return result;
 				}

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 
 using Solnotec.AccompliceService;
-using Controller;
+using static Solnotec.Controller;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Net;
@@ -58,7 +58,7 @@ namespace Solnotec
 					);
 
 				// Any severity other than Success returns null, the same as a caught exception.
-				if( returnSeverityLevel == ReturnSeverityLevel.Success )
+				if( returnSeverityLevel == ReturnSeverityLevel.Continue )
 					return outputData;
 			}
 			catch( SoapException ex )
@@ -85,7 +85,7 @@ namespace Solnotec
                 return;
 
 			// Check if there is anything to invite
-			Controller.InheritedContact[] contacts = (Controller.InheritedContact[] ) App.Controller.Contacts.Select( "Validated = " + ((int) ContactStatus.Inviting) + " OR Validated = " + ((int) ContactStatus.UndoingRegistration) );
+			Controller.InheritedContact[] contacts = (Controller.InheritedContact[] ) App.Controller.Contacts.Select( "Validated = " + ((int) ContactStatus.ToBeInvited) + " OR Validated = " + ((int) ContactStatus.UndoingRegistration) );
 			if( contacts == null || contacts.Length == 0 )
 				return;
 			
@@ -103,7 +103,7 @@ namespace Solnotec
 					return true;
 			
 				//array des contacts revalidés
-				Controller.InheritedContact[] contacts = (Controller.InheritedContact[]) App.Controller.Contacts.Select( "Validated = " + ((int) ContactStatus.Inviting) );
+				Controller.InheritedContact[] contacts = (Controller.InheritedContact[]) App.Controller.Contacts.Select( "Validated = " + ((int) ContactStatus.ToBeInvited) );
 				if( contacts == null || contacts.Length == 0 )
 					return true;
 			
@@ -155,7 +155,7 @@ namespace Solnotec
 					);
 
 				// Only a successful result with at least one entry updates any contacts.
-				if( returnSeverityLevel != Communicator.ReturnSeverityLevel.Success 
+				if( returnSeverityLevel != Communicator.ReturnSeverityLevel.Continue 
 					|| result == null || result.Length == 0 )
 					return;
 
@@ -354,7 +354,7 @@ namespace Solnotec
 			// Any return code other than Success yields the error text from the status bar, which
 			// ProcessReturnValues has already set. On success, an empty string means the license
 			// had no problem.
-			if(retVals.returnCode != ReturnCode.Success)
+			if(retVals.returnCode != ReturnCode.OK)
 				return "Could not process license code:\n" + App.StatusBarData.LineStatusTip;
 			else if(licenseProblem == null)
 				return "";
@@ -895,7 +895,7 @@ namespace Solnotec
 					this.accompliceService.EndGetNMessages1( ar, out countSyncIn )
 					);
 
-				if( returnSeverityLevel == Communicator.ReturnSeverityLevel.Success )
+				if( returnSeverityLevel == Communicator.ReturnSeverityLevel.Continue )
 				{
 					// The incoming count is stored before the test below, so the test sees the new
 					// value.

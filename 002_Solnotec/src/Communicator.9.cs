@@ -7,7 +7,7 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using Infragistics.Win;
 using System.Windows.Forms;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Text;
 using Solnotec.AccompliceService;
 using System.Runtime.Serialization.Formatters.Soap;
@@ -136,7 +136,7 @@ public partial class Communicator{
 	    		Controller.NotificationType notificationType, Controller.NotificationCategory category) {
         	unprocessedEntry.NotificationType = (int)notificationType;
         	unprocessedEntry.NotificationCategory = (int)category;
-       		unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unseen;
+       		unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unread;
 	       	// Lets later notification processing know that at least one entry became Unseen.
 	       	gotNewNotifications = true;
     	}
@@ -153,30 +153,30 @@ public partial class Communicator{
 	           		// never notify.
 	           		if(unprocessedEntry.Description.IndexOf("Solnotec") >= 0)
 				{
-	    		    unprocessedEntry.NotificationType = (int)Controller.NotificationType.None;
-	    		    unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Control;
-				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Seen;
+	    		    unprocessedEntry.NotificationType = (int)Controller.NotificationType.Unknown;
+	    		    unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.None;
+				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Read;
 	            		}
 	            	else
 	               		switch (unprocessedEntry.ObjectType) {
-	               			case (int)Controller.ObjectType.ActivitiesShares:
+	               			case (int)AppLog.ObjectTypes.ActivityShare:
 	               				Controller.InheritedActivitiesShare origShr = (Controller.InheritedActivitiesShare)
 	               					App.Controller.ActivitiesShares.FindById(unprocessedEntry.ObjectId);
 		               			if (origShr != null) {
 					                   	Controller.InheritedContact origOwner = (Controller.InheritedContact)origShr.Contact;
 	               						Controller.InheritedActivityBase origBase = (Controller.InheritedActivityBase)origShr.ActivityBase;
 		           				switch (unprocessedEntry.ActionType) {
-				               		case (int)Controller.ActionType.Invite:
+				               		case (int)AppLog.UserActions.ReceiveShare:
 								if (origShr.ContactId == App.Identity.Id) { // my request
 									SetNotification(unprocessedEntry, Controller.NotificationType.MyShareInvitation, Controller.NotificationCategory.Request);
-								} else if (origShr.Acceptance == (int)Controller.ShareAcceptance.Pending) {
+								} else if (origShr.Acceptance == (int)Controller.Acceptances.Received) {
 									if (origOwner.IsWatched || origBase.IsWatched)
 										SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareInvitation, Controller.NotificationCategory.Watch);
 									else
 										SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareInvitation, Controller.NotificationCategory.Update);
 								}
 				 				break;
-		 		               		case (int)Controller.ActionType.Execute:
+		 		               		case (int)AppLog.UserActions.AcceptShare:
 								if (origShr.ContactId != App.Identity.Id) {
 									if (origOwner.IsWatched || origBase.IsWatched)
 										SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareAcceptance, Controller.NotificationCategory.Watch);
@@ -184,10 +184,10 @@ public partial class Communicator{
 										SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareAcceptance, Controller.NotificationCategory.Update);
 								}
 		               				break;
- 				               	case (int)Controller.ActionType.Reject:
+ 				               	case (int)AppLog.UserActions.RejectShare:
 							SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareRejected, Controller.NotificationCategory.Alert);
 				                  		break;
- 				               	case (int)Controller.ActionType.Drop:
+ 				               	case (int)AppLog.UserActions.DropShare:
 							// A drop made by another user on a share whose contact is me is
 							// MyShareDrop. Every other drop, including my own, is TheirShareDrop.
 							if (unprocessedEntry.ContactId != App.Identity.Id && origShr.ContactId == App.Identity.Id)
@@ -195,7 +195,7 @@ public partial class Communicator{
 							else
 								SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareDrop, Controller.NotificationCategory.Alert);
 				                  		break;
- 				               	case (int)Controller.ActionType.ShareChange:
+ 				               	case (int)AppLog.UserActions.ChangeShare:
 							if (unprocessedEntry.ContactId != App.Identity.Id && origShr.ContactId == App.Identity.Id)
 								SetNotification(unprocessedEntry, Controller.NotificationType.MyShareChange, Controller.NotificationCategory.Request);
 							else
@@ -206,10 +206,10 @@ public partial class Communicator{
 		    		   	}
 			} else if (unprocessedEntry.ContactId != App.Identity.Id) {
 		           				switch (unprocessedEntry.ActionType) {
-				               		case (int)Controller.ActionType.Reject:
+				               		case (int)AppLog.UserActions.RejectShare:
 							SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareRejected, Controller.NotificationCategory.Alert);
 				                  		break;
-				               		case (int)Controller.ActionType.Drop:
+				               		case (int)AppLog.UserActions.DropShare:
 							SetNotification(unprocessedEntry, Controller.NotificationType.TheirShareDrop, Controller.NotificationCategory.Alert);
 				                  		break;
   				              	default:
@@ -217,11 +217,11 @@ public partial class Communicator{
 		    		   		}
 					}
 	               				break;
-	               			case (int)Controller.ObjectType.Activities:
+	               			case (int)AppLog.ObjectTypes.Activity:
 	               				// Creating an activity never notifies. Only updates made by other
 	               				// users do.
-	               				if (unprocessedEntry.ActionType == (int)Controller.ActionType.Create);
-	               				else if (unprocessedEntry.ActionType == (int)Controller.ActionType.Update
+	               				if (unprocessedEntry.ActionType == (int)AppLog.UserActions.CreateActivity);
+	               				else if (unprocessedEntry.ActionType == (int)AppLog.UserActions.ChangeActivity
 		            				&& unprocessedEntry.ContactId != App.Identity.Id) {
 	               					Controller.InheritedActivity mod = (Controller.InheritedActivity)
 		    		            	App.Controller.Activities.FindById(unprocessedEntry.ObjectId);
@@ -236,12 +236,12 @@ public partial class Communicator{
 				                  			unprocessedEntry.NotificationType = (int)Controller.NotificationType.TheirActivityChange;
 				                  			unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Update;
 				                  		}
-				                  		unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unseen;
+				                  		unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unread;
 				 		  		gotNewNotifications = true;
      			                   		}
-		    		   	} // (unprocessedEntry.ActionType == (int)Controller.ActionType.Update
+		    		   	} // (unprocessedEntry.ActionType == (int)AppLog.UserActions.ChangeActivity
 	               				break;
-	               			case (int)Controller.ObjectType.ActivitiesNotes:
+	               			case (int)AppLog.ObjectTypes.ActivityNote:
 	               				Controller.InheritedActivitiesNotesLink noteLink = (Controller.InheritedActivitiesNotesLink)
 	               					App.Controller.ActivitiesNotes.FindById(unprocessedEntry.ObjectId);
 	               				// Only links on notes owned by someone else notify.
@@ -249,7 +249,7 @@ public partial class Communicator{
 						SetNotification(unprocessedEntry, Controller.NotificationType.TheirNoteLink, Controller.NotificationCategory.Update);
 					}
 	               				break;
-	               			case (int)Controller.ObjectType.Notes:
+	               			case (int)AppLog.ObjectTypes.Note:
 		    		       		Controller.InheritedNote note = (Controller.InheritedNote)
 			               			App.Controller.Notes.FindById(unprocessedEntry.ObjectId);
 					    	if (note!=null) {
@@ -269,7 +269,7 @@ public partial class Communicator{
 		    		        					amCommonSaint = true;
 									}
 					   		   	switch (unprocessedEntry.ActionType) {
-		               					case (int)Controller.ActionType.Add:
+		               					case (int)AppLog.UserActions.CreateActivity:
 				                                        if (amCommonSaint) {
 				 	  						unprocessedEntry.NotificationType = (int)Controller.NotificationType.TheirNewNote;
 		    		            					unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Alert;
@@ -280,10 +280,10 @@ public partial class Communicator{
 		    		            			unprocessedEntry.NotificationType = (int)Controller.NotificationType.TheirNewNote;
 				                                  		unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Update;
 									}
-		    		            				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unseen;
+		    		            				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unread;
 				 		    			gotNewNotifications = true;
 					   		                	break;
-		 		               			case (int)Controller.ActionType.Modify:
+		 		               			case (int)AppLog.UserActions.ChangeActivity:
 				                    				if (onTheWatchList || ((noteOwner != null)? noteOwner.IsWatched: false)) {
 		    		            					unprocessedEntry.NotificationType = (int)Controller.NotificationType.TheirChangedNote;
 				                  					unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Watch;
@@ -291,13 +291,13 @@ public partial class Communicator{
 		    		            					unprocessedEntry.NotificationType = (int)Controller.NotificationType.TheirChangedNote;
 				                  					unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Update;
 									}
-		    		            				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unseen;
+		    		            				unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Unread;
 				 		    			gotNewNotifications = true;
 		               					break;
  		               				}
 					}
 				} else if(unprocessedEntry.ContactId != App.Identity.Id
-					&& unprocessedEntry.ActionType == (int)Controller.ActionType.Delete) {
+					&& unprocessedEntry.ActionType == (int)AppLog.UserActions.DeleteActivity) {
 						SetNotification(unprocessedEntry, Controller.NotificationType.TheirDeletedNote, Controller.NotificationCategory.Alert);
 	                		}
 		    		   	break;
@@ -305,9 +305,9 @@ public partial class Communicator{
 				// Whatever no branch notified is closed as Seen/Control rather than left
 				// unclassified.
 				if(unprocessedEntry.NotificationStatus == (int)Controller.NotificationStatus.None){// needs marking as processed
-	                	unprocessedEntry.NotificationType = (int)Controller.NotificationType.None;
-	                	unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.Control;
-	                	unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Seen;
+	                	unprocessedEntry.NotificationType = (int)Controller.NotificationType.Unknown;
+	                	unprocessedEntry.NotificationCategory = (int)Controller.NotificationCategory.None;
+	                	unprocessedEntry.NotificationStatus = (int)Controller.NotificationStatus.Read;
 				}
 			}
                	} catch (Exception xc) {

@@ -843,7 +843,6 @@ PLEASE READ the Help topic about multiple computer use BEFORE PROCEEDING.";
 
         #endregion
 
-		private delegate void SendMessagesHandler(bool trueSync);
 		private SendMessagesHandler dlgtSendMessages;
 		private static System.Drawing.Bitmap inBoxEmptyBmp;
 		private static System.Drawing.Bitmap inBoxFullBmp;
@@ -943,6 +942,9 @@ PLEASE READ the Help topic about multiple computer use BEFORE PROCEEDING.";
 				beforeSync -= value;
 			}
 		}
+		// names the raise code (Communicator.4/.6/.8/.9) uses for the events' backing fields
+		ActivitiesForeignAddedEventHandler bt => activitiesForeignAdded; NewShareRequestEventHandler bu => newShareRequest; BeforeSyncEventHandler bv => beforeSync;
+		System.EventHandler bw, bx, bz, ca; // incomingMessagesBmp/TipChanged, outgoingMessagesBmp/TipChanged (Communicator.8)
 
 		private System.EventHandler syncInStarted;
 		private System.EventHandler syncInFinished;

@@ -7,9 +7,8 @@ namespace Solnotec
 	using System.Runtime.Serialization.Formatters.Soap; 
 	using System.Management;
 
-	using Solnotec.Controller;
+	using static Solnotec.Controller;
 
-	using SolnotecImports;
 
 	#endregion
 
@@ -68,7 +67,8 @@ namespace Solnotec
 			RelationFixRequest,
 			RelationFixResponse,
 			ActivityFixRequest,
-			ActivityFixResponse
+			ActivityFixResponse,
+			MissingRows
 		}
 
 		#endregion

@@ -12,6 +12,8 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 
 using AccompliceService = Solnotec.AccompliceService;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 
 namespace Solnotec
 {
@@ -775,7 +777,7 @@ namespace Solnotec
             // Contacts still in the Added state show a Validate button in the Verified? column;
             // the draw filter paints its caption. Other states show a check mark when validated
             // and an hourglass otherwise.
-            if (c.Validated == Controller.ContactStatus.Added)
+            if (c.Validated == Controller.ContactStatus.New)
             {
                 vcell.Style = ColumnStyle.Button;
                 vcell.CellDisplayStyle = CellDisplayStyle.PlainText;

@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 using Infragistics.Win;
 
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -397,7 +397,7 @@ namespace Solnotec
 				return null;
 			}
 
-			if (iAS.Acceptance != Acceptance.Accepted)
+			if (iAS.Acceptance != (int)Acceptances.Accepted)
 			{
 				return imgNotAccepted;
 			}

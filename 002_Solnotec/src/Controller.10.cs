@@ -98,9 +98,9 @@ namespace Solnotec
 			nContacts = App.Controller.Contacts.Count;
 			// The enum value is cast to int so that the DataTable filter compares against the
 			// stored integer.
-			nInvitedContacts = App.Controller.Contacts.Select("Validated = " + ((int) Controller.ValidationStates.Invited)).Length;
+			nInvitedContacts = App.Controller.Contacts.Select("Validated = " + ((int) Controller.ContactStatus.Invited)).Length;
 			nNotes = App.Controller.Notes.Select("Owner = " + App.Identity.Id).Length;
-			nPublicNotes = App.Controller.Notes.Select("Owner = " + App.Identity.Id + " and Privacy = " + (int) Controller.Privacy.Public).Length;
+			nPublicNotes = App.Controller.Notes.Select("Owner = " + App.Identity.Id + " and Privacy = " + (int) Controller.NotePrivacy.Public).Length;
 			nActivityRelations = App.Controller.ActivitiesRelations.Select("Owner = " + App.Identity.Id).Length;
 			nCustomFilters = App.Controller.FilterLists.Count;
 			localTimeZone = System.TimeZone.CurrentTimeZone.StandardName;

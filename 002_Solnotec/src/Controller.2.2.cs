@@ -288,7 +288,7 @@ namespace Solnotec {
                     App.Controller.Comms.SetSync(syncObject.Id, SyncStates.NeedsSync, SyncReasons.Deleted, false);
                     syncObject.ObjectId = inheritedNote.Id;
                     syncObject.ContactId = App.Identity.Id;
-                    syncObject.ActionType = ActionTypes.NoteDeleted;
+                    syncObject.ActionType = (int)SyncObjectTypes.Notes;
                     App.Controller.Syncs.AddSync(syncObject);
                 }
                 base.OnRowDeleting(e);

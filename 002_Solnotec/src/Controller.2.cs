@@ -236,7 +236,7 @@ public partial class Controller: SchemaTDS
                     App.Persistor.Connection.Open();
                 }
 
-                using (FirebirdSql.Data.Firebird.FbCommand command = App.Persistor.Connection.CreateCommand())
+                using (FirebirdSql.Data.FirebirdClient.FbCommand command = App.Persistor.Connection.CreateCommand())
                 {
                     // Log ids are taken from the database maximum rather than only the in-memory
                     // rows. On an empty table MAX returns a database null, which fails the int
@@ -249,7 +249,7 @@ public partial class Controller: SchemaTDS
                     }
                 }
 
-                using (FirebirdSql.Data.Firebird.FbCommand command = App.Persistor.Connection.CreateCommand())
+                using (FirebirdSql.Data.FirebirdClient.FbCommand command = App.Persistor.Connection.CreateCommand())
                 {
                     command.CommandText = "SELECT MAX(fe_id) FROM AppLogFieldEntries";
                     object idObj = command.ExecuteScalar();
@@ -919,12 +919,12 @@ public partial class Controller: SchemaTDS
         {
             get
             {
-                return (this.NotificationLevel == (int)Controller.NotificationLevel.Watched);
+                return (this.NotificationLevel == (int)Controller.NotificationLevel.High);
             }
             // Setting false writes Normal, which also clears a Suppressed level.
             set
             {
-                this.NotificationLevel = value ? (int)Controller.NotificationLevel.Watched : (int)Controller.NotificationLevel.Normal;
+                this.NotificationLevel = value ? (int)Controller.NotificationLevel.High : (int)Controller.NotificationLevel.Normal;
             }
         }
 
@@ -1172,28 +1172,11 @@ public partial class Controller: SchemaTDS
         ///<summary>
         ///Called When the name (title) on an Activity Changes
         ///</summary>
-        public delegate void ActivitiesNameChangedEventHandler(object sender, DataRowChangeEventArgs e);
         public event ActivitiesNameChangedEventHandler ActivitiesNameChanged;
         ///<summary>
         ///Called When a TextField (not just name) on an Activity Changes
         ///</summary>
-        public delegate void ActivitiesTextFieldChangedEventHandler(object sender, DataRowChangeEventArgs e);
         public event ActivitiesTextFieldChangedEventHandler ActivitiesTextFieldChanged;
-        ///<summary>
-        ///Called when Status on an Activity Changes
-        ///</summary>
-        public delegate void ActivitiesStatusChangedEventHandler(object sender, DataRowChangeEventArgs e);
-        public event ActivitiesStatusChangedEventHandler ActivitiesStatusChanged;
-        ///<summary>
-        ///Called When Importance on an Activity Changes
-        ///</summary>
-        public delegate void ActivitiesImportanceChangedEventHandler(object sender, DataRowChangeEventArgs e);
-        public event ActivitiesImportanceChangedEventHandler ActivitiesImportanceChanged;
-        ///<summary>
-        ///Called When OwnerRole on an Activity Changes and a collaborator becomes the owner
-        ///</summary>
-        public delegate void ActivitiesOwnerRoleChangedEventHandler(object sender, DataRowChangeEventArgs e);
-        public event ActivitiesOwnerRoleChangedEventHandler ActivitiesOwnerRoleChanged;
 
         private static int nextLocalId;
 

@@ -37,6 +37,9 @@ using Infragistics.Win.UltraWinTree;
 																			DataColumnChangeEventArgs e);
 				public delegate void ActivitiesImportanceChangedEventHandler(object sender, DataColumnChangeEventArgs e);
 				public delegate void ActivitiesOwnerRoleChangedEventHandler(object sender, DataColumnChangeEventArgs e);
+				// backing fields of the events above and of ActivitiesNameChanged/ActivitiesTextFieldChanged (Controller.2)
+				ActivitiesNameChangedEventHandler gf => ActivitiesNameChanged; ActivitiesTextFieldChangedEventHandler gg => ActivitiesTextFieldChanged;
+				ActivitiesStatusChangedEventHandler gh; ActivitiesImportanceChangedEventHandler gi; ActivitiesOwnerRoleChangedEventHandler gj; DataRowChangeEventHandler gk;
 
 				bool hasChanges = false;
 

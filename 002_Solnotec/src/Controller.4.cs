@@ -117,8 +117,8 @@ namespace Solnotec
 				if (master.Owner != App.Identity.Id)
 					master = App.Controller.Activities.FindByActivityBaseIdOwner(ActivityBaseId, App.Identity.Id);
 
-				master.ActivityBase.Sharing = (int)Controller.SharingState.NotShared;
-				master.OwnerRole = (int)Controller.OwnerRole.Solo;
+				master.ActivityBase.Sharing = (int)Controller.ShareStatus.Unshared;
+				master.OwnerRole = (int)Controller.Roles.NotShared;
 				master.Tentative = false;
 			}
 
@@ -140,7 +140,7 @@ namespace Solnotec
 					// notification.
 					foreach (InheritedAppLogEntry item in logEntries)
 					{
-						item.NotificationStatus = (int)NotificationStatus.Consumed;
+						item.NotificationStatus = (int)NotificationStatus.Completed;
 					}
 					InheritedAppLogEntry notificationEntry = (InheritedAppLogEntry)AppLog.OpenContainerEntry(
 						AppLog.ObjectTypes.ActivityShare,
@@ -157,7 +157,7 @@ namespace Solnotec
 					myShare.Delete(BroadcastMode.BroadcastShareChanges);
 				}
 
-				OwnerRole = (int)Controller.OwnerRole.Solo;
+				OwnerRole = (int)Controller.Roles.NotShared;
 
 				// Now drop each share as well.
 				InheritedActivitiesShare[] shares = App.Controller.ActivitiesShares.GetSharesByBase(ActivityBaseId);
@@ -191,14 +191,14 @@ namespace Solnotec
 					// With restrictToFYIs set, only shares whose role type is Participant are
 					// accepted. Without it, every share of the current user on this base is
 					// accepted.
-					if (share.RoleType == (int)RoleType.Participant
+					if (share.RoleType == (int)Controller.Roles.Observer
 						|| !restrictToFYIs)
 					{
 						// Already accepted shares are skipped, so calling this again writes no
 						// second notification and marks nothing for sync.
-						if (share.Acceptance != (int)ShareAcceptance.Accepted)
+						if (share.Acceptance != (int)Acceptances.Accepted)
 						{
-							share.Acceptance = (int)ShareAcceptance.Accepted;
+							share.Acceptance = (int)Acceptances.Accepted;
 							App.Controller.Comms.NeedsSync(share.Id);
 
 							InheritedActivity privateCopy =
@@ -243,7 +243,7 @@ namespace Solnotec
 
 							foreach (InheritedAppLogEntry item in logEntries)
 							{
-								item.NotificationStatus = (int)NotificationStatus.Consumed;
+								item.NotificationStatus = (int)NotificationStatus.Completed;
 							}
 
 							InheritedAppLogEntry notificationEntry = (InheritedAppLogEntry)AppLog.OpenContainerEntry(
@@ -253,7 +253,7 @@ namespace Solnotec
 								App.Identity.Id,
 								System.DateTime.Now,
 								"Accept Participation");
-							notificationEntry.NotificationStatus = (int)NotificationStatus.New;
+							notificationEntry.NotificationStatus = (int)NotificationStatus.Unread;
 							AppLog.CloseContainerEntry();
 						}
 					}
@@ -290,7 +290,7 @@ namespace Solnotec
 						foreach (InheritedShareChange share in shareChanges)
 						{
 							if (share.ActivityBaseId == ActivityBaseId
-								&& share.Acceptance == (int)ShareAcceptance.Deleted
+								&& share.Acceptance == (int)Acceptances.Deleted
 								)
 							{
 								found = share;
@@ -308,10 +308,10 @@ namespace Solnotec
 					{
 						// A deleted share is reported before any deletion changes are looked up,
 						// so ShareNotAccepted wins over ShareDeleted for the same share.
-						if (share.Acceptance == (int)ShareAcceptance.Deleted)
+						if (share.Acceptance == (int)Acceptances.Deleted)
 							return TentativeReason.ShareNotAccepted;
 
-						string filter = String.Format("shareId = {0} and acceptance = {1}", share.Id, (int)ShareAcceptance.Deleted);
+						string filter = String.Format("shareId = {0} and acceptance = {1}", share.Id, (int)Acceptances.Deleted);
 						InheritedShareChange[] r = 
 							(InheritedShareChange[])App.Controller.ShareChanges.Select(filter);
 						if (r.Length > 0)
@@ -332,7 +332,7 @@ namespace Solnotec
 				foreach (InheritedShareChange shareChange in shareChanges)
 				{
 					if (shareChange.ActivityBaseId == ActivityBaseId
-						&& shareChange.Acceptance == (int)ShareAcceptance.Deleted
+						&& shareChange.Acceptance == (int)Acceptances.Deleted
 						)
 					{
 						found = shareChange;
@@ -367,23 +367,23 @@ namespace Solnotec
 				// Notifications for the share are consumed whatever the choice, including Accept.
 				foreach (InheritedAppLogEntry item in logEntries)
 				{
-					item.NotificationStatus = (int)NotificationStatus.Consumed;
+					item.NotificationStatus = (int)NotificationStatus.Completed;
 				}
 
 				// Accept keeps the activity and the share. Only the deletion change is marked so
 				// that it no longer shows as unconsumed.
-				if (choice == DropChoices.Accept)
+				if (choice == DropChoices.Undrop)
 				{
 					if (myShare != null)
 					{
-						myShare.Acceptance = (int)ShareAcceptance.Accepted;
+						myShare.Acceptance = (int)Acceptances.Accepted;
 						App.Controller.Comms.NeedsSync(myShare.Id);
 
 						Tentative = false;
 						App.Controller.Comms.NeedsSync(Id);
 
 						// So the "Received Comm Logs" won't appear as unconsumed.
-						found.Acceptance = (int)ShareAcceptance.DroppedOrRejected;
+						found.Acceptance = (int)Acceptances.Rejected;
 						App.Controller.Comms.NeedsSync(found.Id);
 					}
 					else
@@ -402,7 +402,7 @@ namespace Solnotec
 					CopyOurDroppedActivity();
 				}
 
-				found.Acceptance = (int)ShareAcceptance.Accepted;
+				found.Acceptance = (int)Acceptances.Accepted;
 				App.Controller.Comms.NeedsSync(found.Id);
 
 				InheritedActivitiesShare[] shares =
@@ -496,9 +496,9 @@ namespace Solnotec
 						return false;
 					// Done, cancelled and waiting activities are never overdue, whatever their due
 					// date.
-					if (Status == (int)Controller.Status.Done
-						|| Status == (int)Controller.Status.Cancelled
-						|| Status == (int)Controller.Status.Waiting)
+					if (Status == (int)Controller.Statuses.Completed
+						|| Status == (int)Controller.Statuses.Canceled
+						|| Status == (int)Controller.Statuses.Pending)
 						return false;
 					// This compares dates only, so an activity due today is not yet overdue. For
 					// example, due on the 4th is overdue from the 5th on.
@@ -513,7 +513,7 @@ namespace Solnotec
 				get
 				{
 					// An Obvious entry never counts as snoozed, even if a plate date is stored.
-					if (OnMyPlate == (int)OnMyPlateType.Obvious)
+					if (OnMyPlate == (int)OnMyPlates.Obvious)
 						return false;
 					return !IsOnMyPlateDateNull();
 				}
@@ -522,8 +522,8 @@ namespace Solnotec
 			public void Snooze(DateTime onMyPlateDate)
 			{
 				// Snooze certainly implies OnMyPlate.
-				if (OnMyPlate != (int)OnMyPlateType.OnMyPlate)
-					OnMyPlate = (int)Controller.OnMyPlateType.OnMyPlate;
+				if (OnMyPlate != (int)OnMyPlates.On)
+					OnMyPlate = (int)Controller.OnMyPlates.On;
 				OnMyPlateDate = onMyPlateDate;
 			}
 
@@ -1190,7 +1190,7 @@ namespace Solnotec
 					"ActivityBaseId = {0} AND " +
 					" OwnerRole = {1}",
 					ActivityBaseId,
-					(int)Controller.OwnerRole.Work);
+					(int)Controller.Roles.Contributor);
 				// The work copies of this base are returned ordered by Id.
 				return (InheritedActivity[])App.Controller.Activities.Select(
 					filter, "Id", DataViewRowState.CurrentRows);

@@ -14,7 +14,7 @@ namespace Solnotec {
 		/// <summary>
 		/// Represents a row in the InheritedActivities table (and adds some convenience methods).
 		/// </summary>
-		public partial class InheritedActivity : SchemaTDS.Activity, Infragistics.Win.IDropTarget, IComparable {
+		public partial class InheritedActivity : SchemaTDS.Activity, IDropTarget, IComparable {
 			// A struct to nest within InheritedActivity.
 			public struct Assignment {
 				private Controller.InheritedContact contact;

@@ -29,6 +29,7 @@ namespace Solnotec {
             }
 
             public delegate void ShareAcceptedRejectedEventHandler(object sender, ShareAcceptedRejectedEventArgs e);
+            ShareAcceptedRejectedEventHandler gm => ShareAcceptedRejectedEventHandleList; // raises ShareAcceptedRejected (InheritedActivitiesRelation.2)
 
             /// <summary>
             /// Returns every share row held by the given contact, across all items; the filter is
@@ -84,7 +85,7 @@ namespace Solnotec {
                         // The event fires only for a move out of the received state that ends in
                         // Accepted or Rejected; any other new value just clears the flag.
                         if (acceptanceChangingFromReceived) {                            
-                            if (share.Acceptance == Controller.AcceptStates.Accepted || share.Acceptance == Controller.AcceptStates.Rejected) {
+                            if (share.Acceptance == (int)Controller.Acceptances.Accepted || share.Acceptance == (int)Controller.Acceptances.Rejected) {
                                 gm(this, new ShareAcceptedRejectedEventArgs(share));
                             }
                         }
@@ -134,9 +135,9 @@ namespace Solnotec {
                 share.SenderContact = App.Identity.Id;
                 share.DestinationContact = personToSendTo;
                 share.RoleType = RoleType;
-                if (unshareMode == UnshareMode.Drop) share.ActionType = ShareChangeTypes.Deleted;
-                else share.ActionType = ShareChangeTypes.Dropped;
-                share.Acceptance = AcceptStates.NotAccepted;
+                if (unshareMode == UnshareMode.Drop) share.ActionType = (int)ShareChangeTypes.Deleted;
+                else share.ActionType = (int)ShareChangeTypes.Dropped;
+                share.Acceptance = (int)Acceptances.NotSent;
                 // The change id is marked as needing sync before the row is added to ShareChanges.
                 App.Controller.Comms.NeedsSync(share.Id);
                 App.Controller.ShareChanges.AddShareChange(share);
@@ -200,7 +201,7 @@ namespace Solnotec {
                             sb.Append("process a new contact\n");
                             // Shares still in the Unknown acceptance state send nothing to anyone,
                             // though the contact loop still runs.
-                            if (Acceptance != AcceptStates.Unknown) {
+                            if (Acceptance != (int)Acceptances.NotSent) {
                                 CreateShareChange(contact.Id, unshareMode);
                                 sb.Append("end create share change\n");
                             }
@@ -238,11 +239,11 @@ namespace Solnotec {
                         sb.Append("end get requests \n");
                         foreach (InheritedAppLogEntry request in requests) {
                             sb.Append("set status on request\n");
-                            request.NotificationStatus = (int)NotificationStatus.Handled;
+                            request.NotificationStatus = (int)NotificationStatus.Completed;
                         }
                         {
                             InheritedActivity activityToRemove = App.Controller.Activities.FindByActivityBaseIdOwner(ActivityBaseId, ContactId);
-                            if (Util.IsRowThere(activityToRemove)) activityToRemove.OwnerRole = AccompliceRole.None;
+                            if (Util.IsRowThere(activityToRemove)) activityToRemove.OwnerRole = (int)Roles.NotShared;
                             // The sync entry is set to NotShared with reason Deleted before the
                             // row goes, while Id can still be read.
                             App.Controller.Comms.SetSync(Id, SyncStates.NotShared, SyncReasons.Deleted, false);
@@ -320,7 +321,7 @@ namespace Solnotec {
                 // Leaving a lead or contributor role for observer removes the other contact's
                 // activity; for our own share the activity keeps a FYI source instead.
                 if ((previousRole == Roles.Contributor) || (previousRole == Roles.Lead)) {
-                    if (RoleType == AccompliceRole.Observer) {
+                    if (RoleType == (int)Roles.Observer) {
                         InheritedActivity activity = App.Controller.Activities.FindByActivityBaseIdOwner(ActivityBaseId, ContactId);
                         if (activity == null) return;
                         if (ContactId != App.Identity.Id) {
@@ -336,7 +337,7 @@ namespace Solnotec {
                 // Moving from observer to lead or contributor only looks up the activity and makes
                 // no change.
                 if (previousRole == Roles.Observer) {
-                    if (RoleType == AccompliceRole.Lead || RoleType == AccompliceRole.Contributor) {
+                    if (RoleType == (int)Roles.Lead || RoleType == (int)Roles.Contributor) {
                         InheritedActivity activity = App.Controller.Activities.FindByActivityBaseIdOwner(ActivityBaseId, ContactId);
                     }
                 }
@@ -346,7 +347,7 @@ namespace Solnotec {
             /// Acceptance is set before NeedsSync so the synced row carries the accepted state.
             /// </summary>
             public void Accept() {
-                Acceptance = AcceptStates.Accepted;
+                Acceptance = (int)Acceptances.Accepted;
                 App.Controller.Comms.NeedsSync(Id);
             }
 
@@ -393,9 +394,9 @@ namespace Solnotec {
             internal void ChangeRoles(int newRole) {
                 InheritedActivity ourActivity = App.Controller.Activities.FindByActivityBaseIdOwner(ActivityBaseId, ContactId);
                 
-                if ((newRole == AccompliceRole.Lead || newRole == AccompliceRole.Contributor) && RoleType == AccompliceRole.Observer) {
+                if ((newRole == (int)Roles.Lead || newRole == (int)Roles.Contributor) && RoleType == (int)Roles.Observer) {
                     App.Controller.Comms.NeedsSync(ourActivity.Id);
-                } else if ((RoleType == AccompliceRole.Lead || RoleType == AccompliceRole.Contributor) && newRole == AccompliceRole.Observer) {
+                } else if ((RoleType == (int)Roles.Lead || RoleType == (int)Roles.Contributor) && newRole == (int)Roles.Observer) {
                     // Demoting to observer points the FYI source at the first lead when there is
                     // one; otherwise the source is left as it is.
                     if (ourActivity.GetLeads().Length > 0) ourActivity.FYISource = ourActivity.GetLeads()[0].Id;
@@ -418,8 +419,8 @@ namespace Solnotec {
                if (!Util.IsRowThere(this)) return 1;
                if(!Util.IsRowThere(other)) return -1;
                if(RoleType == other.RoleType) return ((InheritedContact)Contact).CompareTo((InheritedContact)other.Contact);
-               if(RoleType == AccompliceRole.Lead) return 1;
-               if(other.RoleType == AccompliceRole.Lead) return -1; 
+               if(RoleType == (int)Roles.Lead) return 1;
+               if(other.RoleType == (int)Roles.Lead) return -1; 
                 return 0;
             }
             #endregion IComparable Members

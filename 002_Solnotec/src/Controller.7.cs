@@ -1421,7 +1421,7 @@ namespace Solnotec
 						App.Persistor.Connection.Open();
 					}
 
-					using (FirebirdSql.Data.Firebird.FbCommand command = App.Persistor.Connection.CreateCommand())
+					using (FirebirdSql.Data.FirebirdClient.FbCommand command = App.Persistor.Connection.CreateCommand())
 					{
 						command.CommandText = "SELECT MAX(id) FROM OutlookSyncs";
 						object objMaxId = command.ExecuteScalar();

@@ -30,7 +30,7 @@ namespace Solnotec
 			{
 				// Select returns an empty array rather than null when nothing matches, so the null
 				// branch returns 0 only if the cast fails.
-				InheritedAppLogEntry[] unReadNotifications = Select("notificationcategory = " + ((int)category) + " AND notificationstatus = " + ((int)NotificationStatus.New)) as InheritedAppLogEntry[];
+				InheritedAppLogEntry[] unReadNotifications = Select("notificationcategory = " + ((int)category) + " AND notificationstatus = " + ((int)NotificationStatus.Unread)) as InheritedAppLogEntry[];
 				if (unReadNotifications == null)
 				{
 					return 0;
@@ -93,15 +93,15 @@ namespace Solnotec
 				// Each object type leads to the activity differently: directly by id, by contact
 				// and base id, through the share's base and contact, or through the first activity
 				// linked to the note. Any other type, or a missing share or note, gives null.
-				if (ObjectType == (int)Controller.ObjectTypes.Activity)
+				if (ObjectType == (int)AppLog.ObjectTypes.Activity)
 				{
 					relatedActivity = (InheritedActivity)App.Controller.Activities.FindById(ObjectId);
 				}
-				else if (ObjectType == (int)Controller.ObjectTypes.Contact)
+				else if (ObjectType == (int)AppLog.ObjectTypes.ActivityBase)
 				{
 					relatedActivity = App.Controller.Activities.FindByActivityBaseIdOwner(ObjectId, ContactId);
 				}
-				else if (ObjectType == (int)Controller.ObjectTypes.Share)
+				else if (ObjectType == (int)AppLog.ObjectTypes.ActivityShare)
 				{
 					InheritedActivitiesShare share = (InheritedActivitiesShare)App.Controller.ActivitiesShares.FindById(ObjectId);
 					if (share != null)
@@ -109,7 +109,7 @@ namespace Solnotec
 						relatedActivity = App.Controller.Activities.FindByActivityBaseIdOwner(share.ActivityBaseId, share.ContactId);
 					}
 				}
-				else if (ObjectType == (int)Controller.ObjectTypes.Note)
+				else if (ObjectType == (int)AppLog.ObjectTypes.Note)
 				{
 					// A note was edited, find the first (derived) activity this note is linked to)
 					InheritedNote note = (InheritedNote)App.Controller.Notes.FindById(ObjectId);
@@ -127,7 +127,7 @@ namespace Solnotec
 
 			internal InheritedNote GetRelatedNote()
 			{
-				if (ObjectType == (int)Controller.ObjectTypes.Note)
+				if (ObjectType == (int)AppLog.ObjectTypes.Note)
 				{
 					return (InheritedNote)App.Controller.Notes.FindById(ObjectId);
 				}
@@ -377,7 +377,7 @@ namespace Solnotec
 				{
 					Id = App.Controller.ids.GetNewShareChangeId();
 					// assume this is an add change since it's new
-					Acceptance = (int)SharingAcceptance.Offered;
+					Acceptance = (int)Acceptances.NotSent;
 					Created = Modified = DateTime.Now;
 				}
 			}

@@ -18,6 +18,7 @@ namespace Solnotec {
 			Declined = 5,
 			Canceled = 6,
 			Registered = 7,
+			UndoingRegistration = 8,
 		} ;
 		public enum EmailStatus {
 			New = 0,
@@ -76,7 +77,8 @@ namespace Solnotec {
 
         public enum OnMyPlates {
             Off = 0,
-            On = 1
+            On = 1,
+            Obvious = 2
         }
 		public enum AdObjectType {
 			Activity,
@@ -85,7 +87,8 @@ namespace Solnotec {
 		public enum NoteAttachmentTypes {
 			OutlookEmail,
 			File,
-			URL
+			URL,
+			Text
 		}
 		public enum NotePrivacy {
 			Private = 0,
@@ -115,6 +118,8 @@ namespace Solnotec {
 			Drop,
 			Unshare
 		}
+		/// <summary>ShareChanges.ActionType (named by its callers; no other enum held these values)</summary>
+		public enum ShareChangeTypes { Share, ShareReinstatement, OtherChange, MyShareDeletion, Dropped, Deleted }
 		public partial class InheritedCommsDataTable : CommsDataTable {
             /// <summary>
             /// Makes sure localId maps to publicId: an existing mapping for localId has its
@@ -777,7 +782,5 @@ namespace Solnotec {
 		}
 		public delegate void HierarchyChangeEventHandler(object sender, HierarchyChangeEventArgs e);
 
-		public delegate void DataLoadedEventHandler(object sender, System.EventArgs e);
-		public delegate void PersistEventHandler(object sender, System.EventArgs e);
 	}
 }

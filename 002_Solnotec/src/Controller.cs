@@ -743,7 +743,7 @@ namespace Solnotec {
 						changeModifyDate = (dbCol.MarkOnModification == Solnotec.Persistor.MarkOnModification.ChangeDate);
 						// A change needs syncing only when the column is sent at all and is sent
 						// on every change.
-						needSync = dbCol.CommunicateAs != SchemaTDS.UpdateFields.No && dbCol.CommunicateWhen == Persistor.CommunicateWhen.Always;
+						needSync = dbCol.CommunicateAs != Persistor.CommunicateTypes.None && dbCol.CommunicateWhen == Persistor.CommunicateWhen.Always;
 						break;
 					}
 				}
@@ -755,7 +755,7 @@ namespace Solnotec {
 				int id = (int)row["id"];
 				// A row already waiting to sync as Changed stays Changed; any other state becomes
 				// Added, so a row never synced is still sent whole.
-				if(needSync && !(dontSync) && App.Controller.Comms.GetSyncState(id) != Controller.SyncStates.None) {
+				if(needSync && !(dontSync) && App.Controller.Comms.GetSyncState(id) != Controller.SyncStates.NotShared) {
 					if(App.Controller.Comms.SyncReason(id) ==
 						Controller.SyncReasons.Changed) {
 						App.Controller.Comms.SetSync(id, Controller.SyncStates.NeedsSync, Controller.SyncReasons.Changed);

@@ -605,13 +605,13 @@ namespace Solnotec
 
 			public bool IsSuppressed()
 			{
-				return (NotificationLevel == (int)NotificationLevels.Suppressed);
+				return (NotificationLevel == (int)Controller.NotificationLevel.Suppressed);
 			}
 
 			public bool IsWatched
 			{	
-                get { return NotificationLevel == (int)NotificationLevels.Watched; }
-                set { NotificationLevel = (value) ? (int)NotificationLevels.Watched : (int)NotificationLevels.Normal; }
+                get { return NotificationLevel == (int)Controller.NotificationLevel.High; }
+                set { NotificationLevel = (value) ? (int)Controller.NotificationLevel.High : (int)Controller.NotificationLevel.Normal; }
 			}
 
 			public new ContactStatus Validated 
@@ -694,7 +694,7 @@ namespace Solnotec
 					Created = Modified = System.DateTime.Now;
 					Alias = FullName;
 					Validated = ContactStatus.New;
-					NotificationLevel = (int)NotificationLevels.Normal;
+					NotificationLevel = (int)Controller.NotificationLevel.Normal;
 				}
 			}
 
@@ -837,13 +837,13 @@ namespace Solnotec
 
 			internal InheritedActivitiesShare[] GetReceivedActivityShares()
 			{
-				InheritedActivitiesShare[] res = (InheritedActivitiesShare[])App.Controller.ActivitiesShares.Select("contactId = " + this.Id + " and acceptance = " + (uint)AcceptedModes.Accepted);
+				InheritedActivitiesShare[] res = (InheritedActivitiesShare[])App.Controller.ActivitiesShares.Select("contactId = " + this.Id + " and acceptance = " + (uint)Acceptances.Accepted);
 				return res;
 			}
 
 			internal InheritedShareChange[] GetReceivedShareChanges()
 			{
-				InheritedShareChange[] res = (InheritedShareChange[])App.Controller.ShareChanges.Select("destinationContact = " + this.Id + " and acceptance = " + (uint)AcceptedModes.Accepted);
+				InheritedShareChange[] res = (InheritedShareChange[])App.Controller.ShareChanges.Select("destinationContact = " + this.Id + " and acceptance = " + (uint)Acceptances.Accepted);
 				return res;
 			}
 

@@ -180,7 +180,7 @@ namespace Solnotec
 
 			// Outline depths depend on who owns and shares each activity. They are recomputed
 			// once, after all reassignments are done.
-			Solnotec.ActivitiesRelations.SetOutlineDepths(null, App.Identity.Id, NULLID, newContact.Id);
+			this.ActivitiesRelations.SetOutlineDepths(null, App.Identity.Id, NULLID, newContact.Id);
 		}
 
 		internal void DoNotifications()

@@ -1329,7 +1329,7 @@ namespace Solnotec
                     break;
                 // None and any unknown value remove the control from both the box and the helper
                 // pane.
-                case ShowInOutGroupBox.None:
+                case ShowInOutGroupBox.Hide:
                 default:
                     RemoveFromGroupBox(grpBox, control);
                     App.MainForm.RemoveFromHelper(control);

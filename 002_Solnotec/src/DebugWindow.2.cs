@@ -15,8 +15,6 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
-using Solnotec.CDO;
-using Solnotec.DataAccess;
 
 namespace Solnotec
 {
@@ -2644,6 +2642,7 @@ namespace Solnotec
 		}
 		#endregion
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void btnEscape_Click(object sender, System.EventArgs e)
 		{
 			txtEscapedFileName.Text = Solnotec.DataAccess.SchemaUpgradeHelper.EscapeString(this.txtRawFileName.Text);
@@ -2658,6 +2657,7 @@ namespace Solnotec
 		{
 		}
 
+#endif
 		private void btnShowMinimode_Click(object sender, System.EventArgs e)
 		{
 		}
@@ -2666,6 +2666,7 @@ namespace Solnotec
 		{
 		}
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void UpdateDateTimeTestFields()
 		{
 			if (this.mAccompliceData != null)
@@ -2885,6 +2886,7 @@ namespace Solnotec
 			txtMarkTime.Text = DateTime.Now.ToString();
 		}
 
+#endif
 		private void btnCheckCloneIsolation_Click(object sender, System.EventArgs e)
 		{
 		}
@@ -2899,6 +2901,7 @@ namespace Solnotec
 			this.rtbTest.Rtf = s;
 		}
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void btnChangeProfile_Click(object sender, System.EventArgs e)
 		{
 			if(true)
@@ -3324,10 +3327,12 @@ namespace Solnotec
 			btnSetHelper_Click(sender, e);
 		}
 
+#endif
 		private void btnSetAbsoluteHelperWidth_Click(object sender, System.EventArgs e)
 		{
 		}
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void btnSetHelperAbsolute_Click(object sender, System.EventArgs e)
 		{
 			MainWindow mainWindow = (MainWindow)this.MdiParent;
@@ -3344,11 +3349,13 @@ namespace Solnotec
 
 		#endregion EmailHeight Debugging Shortcuts
 
+#endif
 		private void rtbTest_ContentsResized(object sender, System.Windows.Forms.ContentsResizedEventArgs e)
 		{
 			Console.WriteLine("rtbTest_ContentsResized() .width {0}, .height {1}", e.NewRectangle.Width, e.NewRectangle.Height);
 		}
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void btnAlertSignUpPortal_Click(object sender, System.EventArgs e)
 		{
 			objTransactHelper.ExecuteDebugSql(Solnotec.DataAccess.SchemaUpgradeHelper.InsertSignUpPortalAlertedRow(Solnotec.DataAccess.GuidHelper.CreateNewGuid(), DateTime.Now, DateTime.Now));
@@ -3405,6 +3412,7 @@ namespace Solnotec
 			objTransactHelper.dsSynapse.WriteXml(Path.Combine(sPath, "chunk.xml.txt"));
 		}
 
+#endif
 		#region DataColumnChangeEventHandler
 		#region ColumnChanged
 		///<summary>Dataset handler for synapse column change; writes the column name and proposed value to the debug output.</summary>
@@ -3423,6 +3431,7 @@ namespace Solnotec
 		#endregion ColumnChanging
 		#endregion DataColumnChangeEventHandler
 
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void treeProperties_AfterSelect(object sender, Infragistics.Win.UltraWinTree.AfterNodeSelectEventArgs e)
 		{
 			eUltraMenu = UltraMenu.wmoPropertiesTreeProperties;
@@ -3666,7 +3675,9 @@ namespace Solnotec
 		{
 		}
 
+#endif
 		#region Key Handling
+#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
 		private void DebugWindow_KeyDown(object sender, KeyEventArgs e)
 		{
 			Console.WriteLine("DebugWindow key {0} event: {1}", e.ToString(), e.Handled);
@@ -3685,6 +3696,7 @@ namespace Solnotec
 			}
 		}
 
+#endif
 		private void DebugWindow_KeyUp(object sender, KeyEventArgs e)
 		{
 			Console.WriteLine("DebugWindow key {0} event: {1}", e.ToString(), e.Handled);

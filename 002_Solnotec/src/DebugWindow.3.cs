@@ -472,7 +472,7 @@ namespace Solnotec {
       PopulateDatasetSizeNode(App.Controller, root);
 
 	    // The sync dataset is listed only when a sync is in progress.
-	    if (App.SyncController != null && App.SyncController.SyncSet != Sync.SyncSet.None) {
+	    if (App.SyncController != null && App.SyncController.SyncSet != SyncSet.None) {
 		    root = tree.Nodes.Add("SyncController");
 		    root.Expanded = true;
 		    

@@ -7,7 +7,7 @@ namespace Solnotec
 	using System.Data;
   using System.Text.RegularExpressions;
   using Infragistics.Win.UltraWinGrid;
-  using Controller;
+  using static Solnotec.Controller;
   using Solnotec.AccompliceService;
 
   public partial class DebugWindow : System.Windows.Forms.Form
@@ -229,7 +229,7 @@ namespace Solnotec
               share2.Created = share2.Modified = DateTime.Now;
               share2.ActivityBaseId = share1.ActivityBaseId;
               share2.ContactId = contact2.Id;
-              share2.Acceptance = (int)Acceptances.Pending;
+              share2.Acceptance = (int)Acceptances.Received;
               share2.RoleType = share1.RoleType;
               share2.Sharer = App.Identity.Id;
               App.Controller.Comms.SetSync(share2.Id, 
@@ -243,7 +243,7 @@ namespace Solnotec
               share2.Sharer = App.Identity.Id;
               // The changed share goes back to Pending and is flagged for sync as Changed so the
               // contact has to accept the new role.
-              share2.Acceptance = (int)Acceptances.Pending;
+              share2.Acceptance = (int)Acceptances.Received;
               App.Controller.Comms.SetSync(share2.Id, SyncStates.NeedsSync,
                 SyncReasons.Changed, true);
             }

@@ -1,10 +1,8 @@
 namespace Solnotec {
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using FirebirdSql.Data.Firebird;
+	using FirebirdSql.Data.FirebirdClient;
 	using System.Runtime.Serialization.Formatters.Soap;
-	using Supremion.Weltclock;
-	using Accomplice.Taurus.Controls;
 
 	using Infragistics.Win.UltraWinTree;
 	using Infragistics.Win.Misc;
@@ -14,8 +12,6 @@ namespace Solnotec {
 	using Infragistics.Win.UltraWinSchedule;
 	using Infragistics.Win.UltraWinGrid;
 	using Infragistics.Shared.Serialization;
-	using Solnotec.AccompliceControl;
-	using Solnotec.Controls.Generic;
 
 	public partial class DebugWindow : System.Windows.Forms.Form	
 	{

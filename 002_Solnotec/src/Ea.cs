@@ -10,8 +10,6 @@ using System.Security;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Solnotec.Utility;
-using Solnotec.Win32API;
 
 namespace Solnotec
 {
@@ -56,6 +54,7 @@ namespace Solnotec
 	[FlagsAttribute()]
 	public enum ChangedProp : short
 	{ 
+		None = 0x0000,
 		/// <summary>Dates.</summary>
 		Dates = 0x0000,                        // 指出startDate 和 endDate是否已改变
 		/// <summary>Subject.</summary>
@@ -877,8 +876,6 @@ GuidAttribute("0000000c-0000-0000-C000-000000000046")]
 		OnlyOnce = 4
 	}
 
-	public delegate void		LookupExtendedChangedHandler(object sender, LookupExtendedChangedEventArgs extendEvent);
-
 	public enum LookupVisible
 	{
 		Hidden = 0,
@@ -910,7 +907,8 @@ GuidAttribute("0000000c-0000-0000-C000-000000000046")]
 	{
 		DownRight,
 		MinusRight,
-		DownMinus
+		DownMinus,
+		None
 	}
 	#endregion	
 	public enum OutlookVersion
@@ -1208,10 +1206,6 @@ GuidAttribute("0000000c-0000-0000-C000-000000000046")]
 	
 	public delegate void		BeforeViewSwitchEventHandler(object sender, BeforeViewSwitchEventArgs e);
 
-	public delegate void		ContactBookChangedHandler(object sender, ContactBookChangedEventArgs e);
-	
-	public delegate void		ContactDblClickedHandler(object sender, ContactDblClickedEventArgs e);
-	
 	public delegate void		ExpansionClickEventHandler(object sender, ExpansionClickEventArgs e);	
 	#endregion
 }

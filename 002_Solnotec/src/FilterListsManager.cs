@@ -10,7 +10,7 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
-using Controller = Solnotec.Controller2;
+using Controller2 = Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -400,7 +400,7 @@ namespace Solnotec
 		{
 			// Deleted or detached rows are rejected before scanning. Only top-level nodes are
 			// searched, which is enough because the lists are a flat tree.
-			if (!Controller2.Util.IsRowThere(filterList)) return null;
+			if (!Util.IsRowThere(filterList)) return null;
 
 			foreach (Infragistics.Win.UltraWinTree.UltraTreeNode node in tree.Nodes)
 				if ((object)((DataRowView)node.ListObject).Row == filterList) return node;
@@ -489,7 +489,7 @@ namespace Solnotec
 			string msg = "";
 			// The notice about built-in lists comes first, so a mixed selection shows both the
 			// notice and the question.
-			if (invisibles.Count > 0) msg += string.Format("({0} are built in and cannot be deleted, only modified.)\r\n", Controller.Util.SingularPlural(invisibles.Count, "", "list", "lists"));
+			if (invisibles.Count > 0) msg += string.Format("({0} are built in and cannot be deleted, only modified.)\r\n", Util.SingularPlural(invisibles.Count, "", "list", "lists"));
 
 			// Display message
 			MessageBoxButtons buttons;

@@ -41,6 +41,23 @@ namespace Solnotec
 				(Tags) PR_DEFAULT_STORE, (Tags) PR_MDB_PROVIDER};
 
 		/// <summary>
+		/// Sets EntryId (the long-term one when the row has it) and Name from the first three
+		/// columns, which getFolderContTableTags and getStoreContTableTags share; null when the row
+		/// has no entry id.
+		/// </summary>
+		internal MAPI33.ENTRYID Populate (MapiTypes.Value[] mapiRow)
+		{
+			MapiTypes.Value val = mapiRow[1] is MapiTypes.MapiBinary ? mapiRow[1] : mapiRow[0];
+			if (!(val is MapiTypes.MapiBinary))
+				return null;
+			MAPI33.ENTRYID eid = MAPI33.ENTRYID.Create (((MapiTypes.MapiBinary) val).Value);
+			EntryId = eid.ToString ();
+			val = mapiRow[2];
+			Name = val is MapiTypes.MapiString ? ((MapiTypes.MapiString) val).Value : val is MapiTypes.MapiUnicode ? ((MapiTypes.MapiUnicode) val).Value : string.Empty;
+			return eid;
+		}
+
+		/// <summary>
 		/// mapiRow must follow getFolderContTableTags order: index 3 is PR_CONTENT_UNREAD and index
 		/// 4 is PR_CONTAINER_CLASS.
 		/// </summary>

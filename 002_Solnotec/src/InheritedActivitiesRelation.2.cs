@@ -1183,7 +1183,7 @@ namespace Solnotec
 
                 sync.ObjectId = this.ActivityId;
                 sync.ContactId = this.SharedTo;
-                sync.ActionType = (int)SchemaTDS.Sync.SyncActions.ROW_DELETED;
+                sync.ActionType = (int)Controller.SyncObjectTypes.Activities;
                 App.Controller.Syncs.AddSync(sync);
 
                 App.Controller.Comms.SetSync(sync.Id, SyncStates.NeedsSync, SyncReasons.Deleted);

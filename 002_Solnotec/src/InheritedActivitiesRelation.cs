@@ -125,7 +125,7 @@ namespace Solnotec
 				}
 				set
 				{
-					bool isNoSharing = (value == SyncStates.NoSharing);
+					bool isNoSharing = (value == SyncStates.NotShared);
 					// Sync state is recorded only for shared copies or other people's rows, unless
 					// the state being set is NoSharing.
 					bool sharedToIsNonNull = (Owner != App.Identity.Id) || (SharedTo != NULLID);

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Data;
 using System.Diagnostics;
 using Infragistics.Win;
@@ -8,7 +8,6 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinDataSource;
 
-using Solnotec.Drawing;
 
 namespace Solnotec {
 	public partial class Controller {
@@ -291,12 +290,12 @@ namespace Solnotec {
 					return;
 	
 				// finish dates: indirect logging...
-				if(oldStatus != (int)Controller.Statuses.Finished && newStatus == (int)Controller.Statuses.Finished) {
+				if(oldStatus != (int)Controller.Statuses.Completed && newStatus == (int)Controller.Statuses.Completed) {
 					string oldFinishDate = this.IsCompletionDateNull()? "": Date.ToDateTimeString(this.CompletionDate);
 					this.CompletionDate = System.DateTime.Now;
 					AppLog.AddFieldEntry(this.Id, App.Controller.Activities.CompletionDateColumn.ColumnName, oldFinishDate, Date.ToDateTimeString(this.CompletionDate));
 				}
-				if(oldStatus == (int)Controller.Statuses.Finished && newStatus != (int)Controller.Statuses.Finished) {
+				if(oldStatus == (int)Controller.Statuses.Completed && newStatus != (int)Controller.Statuses.Completed) {
 					string oldFinishDate = this.IsCompletionDateNull()? "": Date.ToDateTimeString(this.CompletionDate);
 					this.SetCompletionDateNull();
 					AppLog.AddFieldEntry(this.Id, App.Controller.Activities.CompletionDateColumn.ColumnName, oldFinishDate, "");
@@ -306,8 +305,7 @@ namespace Solnotec {
 				switch (newStatus) { // the list of statuses that demand `off' my-plating
 					// Only Proceeding and NotStarted keep an activity on the plate. Any other new
 					// status takes it off and clears its snooze date.
-					case((int)Statuses.Proceeding):
-					case((int)Statuses.NotStarted): {
+					case((int)Statuses.Active): {
 						break;
 					}
 					default: {
@@ -764,7 +762,7 @@ namespace Solnotec {
 							// A changed role resets acceptance to Unknown for everyone except the
 							// current user, and marks the share for sync.
 							if (foundShare.ContactId != App.Identity.Id)
-								foundShare.Acceptance = (int)Controller.Acceptance.Unknown;
+								foundShare.Acceptance = (int)Controller.Acceptances.NotSent;
 							App.Controller.Comms.SetSync(foundShare.Id, Controller.SyncStates.NeedsSync, Controller.SyncReasons.Changed);
 							foundShare.Sharer = App.Identity.Id;
 							foundShare.ProcessModification(oldRole);
@@ -783,9 +781,9 @@ namespace Solnotec {
 						// The current user's own new share is accepted at once. Shares for anyone
 						// else start as Unknown until they respond.
 						if (foundShare.Contact.Id == App.Identity.Id)
-							foundShare.Acceptance = (int)Controller.Acceptance.Definitely;
+							foundShare.Acceptance = (int)Controller.Acceptances.Accepted;
 						else
-							foundShare.Acceptance = (int)Controller.Acceptance.Unknown;
+							foundShare.Acceptance = (int)Controller.Acceptances.NotSent;
 						string publicId = App.Controller.Comms.GetPublicId(foundShare.Id, true);
 						App.Controller.ActivitiesShares.AddActivitiesShare(foundShare, publicId);
 
@@ -824,7 +822,7 @@ namespace Solnotec {
 						App.Controller.Comms.SetSync(note.Id, Controller.SyncStates.NeedsSync, Controller.SyncReasons.Added);
 				}
 
-				this.ActivityBase.Sharing = (int)Controller.Sharings.Shared;
+				this.ActivityBase.Sharing = (int)Controller.ShareStatus.Shared;
 				App.Controller.Comms.SetSync(this.ActivityBase.Id, Controller.SyncStates.NeedsSync, Controller.SyncReasons.Changed);
 				App.Controller.Comms.SetSync(this.Id, Controller.SyncStates.NeedsSync, Controller.SyncReasons.Changed);
 	

@@ -124,7 +124,7 @@ namespace Solnotec
 		{
 			string filter = String.Format("{0} <> {1}",
 				App.Controller.Emails.StatusColumn,
-				(int) Controller.EmailStatus.Rejected);
+				(int) Controller.EmailStatus.Deleted);
 			string sort = App.Controller.Emails.EmailColumn.ColumnName;
 			Controller.InheritedEmail[] rows =
 				App.Controller.Emails.Select(filter, sort)
@@ -603,8 +603,8 @@ namespace Solnotec
 						{
 							int status2Set = e.SubActivitiesAction ==
 								DeleteActivityDialog.SubActivityActions.File ?
-								(int) Controller.InheritedActivity.Statuses.Filed :
-								(int) Controller.InheritedActivity.Statuses.Canceled;
+								(int) Controller.Statuses.Filed :
+								(int) Controller.Statuses.Canceled;
 							foreach (Controller.InheritedActivity sub in e.SubActivities)
 								sub.Status = status2Set;
 						}
@@ -643,10 +643,10 @@ namespace Solnotec
 				switch (e.MainActivityAction)
 				{
 					case DeleteActivityDialog.ActivityActions.Cancel:
-						e.Activity.Status = (int) Controller.InheritedActivity.Statuses.Canceled;
+						e.Activity.Status = (int) Controller.Statuses.Canceled;
 						break;
 					case DeleteActivityDialog.ActivityActions.File:
-						e.Activity.Status = (int) Controller.InheritedActivity.Statuses.Filed;
+						e.Activity.Status = (int) Controller.Statuses.Filed;
 						break;
 					default:
 						throw new System.Exception(
@@ -678,14 +678,14 @@ namespace Solnotec
 						{
 							int status2Set = e.SubActivitiesAction ==
 								DeleteActivityDialog.SubActivityActions.File ?
-								(int) Controller.InheritedActivity.Statuses.Filed :
-								(int) Controller.InheritedActivity.Statuses.Canceled;
+								(int) Controller.Statuses.Filed :
+								(int) Controller.Statuses.Canceled;
 							foreach (Controller.InheritedActivity sub in e.SubActivities)
 								sub.Status = status2Set;
 						}
 						if (e.SubActivitiesMoveAction != null &&
 							(DeleteActivityDialog.SubActivityMoveActions) e.SubActivitiesMoveAction !=
-								DeleteActivityDialog.SubActivityMoveActions.NotMove)
+								DeleteActivityDialog.SubActivityMoveActions.KeepLink)
 						{
 							switch ((DeleteActivityDialog.SubActivityMoveActions)
 								e.SubActivitiesMoveAction)

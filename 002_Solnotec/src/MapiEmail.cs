@@ -118,6 +118,66 @@ namespace Solnotec
 			}
 		}
 
+        /// <summary>
+        /// Fills the row from a contents-table row in getContTableTags order; false when the row
+        /// has no entry id. The long-term entry id is kept when the table gives one.
+        /// </summary>
+        internal bool Populate(MapiTypes.Value[] row)
+        {
+            MapiTypes.Value id = row[(int)TagNdx.LongTermEntryId] is MapiTypes.MapiBinary ? row[(int)TagNdx.LongTermEntryId] : row[(int)TagNdx.EntryId];
+            if (!(id is MapiTypes.MapiBinary))
+                return false;
+            mapiNotification = true;
+            try
+            {
+                eid = null;
+                EntryId = ((MapiTypes.MapiBinary)id).Value;
+                InstanceKey = row[(int)TagNdx.InstanceKey] is MapiTypes.MapiBinary key ? key.Value : EntryId;
+                string type = Text(row[(int)TagNdx.SenderAddressType]) ?? Text(row[(int)TagNdx.SentRepresentingAddressType]) ?? string.Empty;
+                string address = Text(row[(int)TagNdx.SenderEmailAddress]) ?? Text(row[(int)TagNdx.SentRepresentingEmailAddress]) ?? string.Empty;
+                string smtp = Text(row[(int)TagNdx.SmtpAddress]);
+                // An Exchange sender is shown by the SMTP address when the store gives one.
+                if (String.Compare(type, "EX", true) == 0 && !String.IsNullOrEmpty(smtp)) { type = "SMTP"; address = smtp; }
+                SenderEmailType = type;
+                SenderEmailAddress = address;
+                SenderName = Text(row[(int)TagNdx.SenderName]) ?? Text(row[(int)TagNdx.SentRepresentingName]) ?? address;
+                Subject = Text(row[(int)TagNdx.Subject]) ?? string.Empty;
+                RecipientsNames = Text(row[(int)TagNdx.DisplayTo]) ?? string.Empty;
+                SentTime = row[(int)TagNdx.SubmitTime] is MapiTypes.MapiSysTime sent ? sent.Value.ToLocalTime() : DateTime.MinValue;
+                ReceivedTime = row[(int)TagNdx.DeliveryTime] is MapiTypes.MapiSysTime received ? received.Value.ToLocalTime() : SentTime;
+                Importance = row[(int)TagNdx.Importance] is MapiTypes.MapiInt32 importance ? (SyncImportance)importance.Value : SyncImportance.Normal;
+                HasAttachments = row[(int)TagNdx.HasAttachments] is MapiTypes.MapiBoolean attach && attach.Value;
+                base.Read = row[(int)TagNdx.MessageFlags] is MapiTypes.MapiInt32 flags && (flags.Value & 1) != 0;
+                FollowupFlag = row[(int)TagNdx.FlagStatus] is MapiTypes.MapiInt32 status ? (FollowupFlag)status.Value : FollowupFlag.None;
+                FlagColor = row[(int)TagNdx.FlagIcon] is MapiTypes.MapiInt32 icon ? (FollowupFlagColor)icon.Value : FollowupFlagColor.None;
+            }
+            finally
+            {
+                mapiNotification = false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Fills the row from the message's own properties in getContTableTags order; a message
+        /// has no table columns (instance key, long-term entry id), so the entry id stands in.
+        /// </summary>
+        internal bool PopulateFromProps(MapiTypes.Value[] props)
+        {
+            if (!(props[(int)TagNdx.EntryId] is MapiTypes.MapiBinary))
+                return false;
+            props = (MapiTypes.Value[])props.Clone();
+            props[(int)TagNdx.LongTermEntryId] = props[(int)TagNdx.EntryId];
+            if (!(props[(int)TagNdx.InstanceKey] is MapiTypes.MapiBinary))
+                props[(int)TagNdx.InstanceKey] = props[(int)TagNdx.EntryId];
+            return Populate(props);
+        }
+
+        private static string Text(MapiTypes.Value v)
+        {
+            return v is MapiTypes.MapiUnicode ? ((MapiTypes.MapiUnicode)v).Value : v is MapiTypes.MapiString ? ((MapiTypes.MapiString)v).Value : null;
+        }
+
 		internal void Delete() { Delete(App.MainForm, true); }
         internal void Delete(IWin32Window wnd){ Delete( wnd, true); }
         #region Implement abstract methods
@@ -464,12 +524,12 @@ namespace Solnotec
 
                     msgUnknown = null;
                     // try to read unicode body first
-                    hr = msg.OpenProperty(Tags.ptagBody, IStream.IID, NativeConstants.STGM_READ, 0, out msgUnknown);
+                    hr = msg.OpenProperty(Tags.ptagBody, MAPI33.IStream.IID, NativeConstants.STGM_READ, 0, out msgUnknown);
                     if (hr != Error.OK)
                     {
                         isUnicode = false;
                         // then try ASCII
-                        hr = msg.OpenProperty(Tags.ptagBodyAscii, IStream.IID, NativeConstants.STGM_READ, 0, out msgUnknown);
+                        hr = msg.OpenProperty(Tags.ptagBodyAscii, MAPI33.IStream.IID, NativeConstants.STGM_READ, 0, out msgUnknown);
                         if (hr != Error.OK)
                         {
                             Trace.WriteLineIf(App.TraceSwitch.TraceError, "Error opening e-mail body property: " + hr.ToString(), "TRACE");
@@ -480,7 +540,7 @@ namespace Solnotec
 
                     // Cast first, then dispose the wrapper; the stream keeps its own reference for
                     // the using block.
-                    IStream stream = (IStream)msgUnknown;
+                    MAPI33.IStream stream = (MAPI33.IStream)msgUnknown;
                     using (stream)
                     {
                         msgUnknown.Dispose();

@@ -103,7 +103,7 @@ namespace Solnotec
 				hr != (MAPI33.Error)MAPI33.ErrorCodes.OK && 
 				(int)hr != 0x00040380 && 
 				hr != (MAPI33.Error)1 &&
-				hr != (MAPI33.Error)unchecked((int)0x80040113);
+				hr != (MAPI33.Error)0x80040113;
 		}
 
 		internal static bool Succeeded(MAPI33.Error hr)

@@ -7,8 +7,8 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
-using Controller;
-using SchemaTDS;
+using static Solnotec.Controller;
+using static Solnotec.SchemaTDS;
 
 namespace Solnotec
 {

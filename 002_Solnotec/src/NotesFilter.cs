@@ -10,7 +10,6 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinTabControl;
 using Solnotec;
-using CM = Solnotec.ConfigManager;
 
 namespace Solnotec
 {

@@ -9,7 +9,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinEditors;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -1940,7 +1940,7 @@ namespace Solnotec
 		public void Subscribe()
 		{
 			// Designer hosting has no controller, so nothing is subscribed there.
-			if(this.DesignMode || Solnotec.Controller.Settings.InDesignMode)
+			if(this.DesignMode || Solnotec.Settings.InDesignMode)
 			{
 				return;
 			}

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Diagnostics;
 
-using Util = Solnotec.Utility;
+using Util = Solnotec.Util;
 
 namespace Solnotec
 {
@@ -699,7 +699,7 @@ namespace Solnotec
             // activity has changed, so update task
             if (activityOverridesTask || taskOMPToActivity)
               // delete tasks that have deleted=true in Deleted Items on user's Outlook computer
-              if (activityOverridesTask && activity.Status == Controller.Statuses.Deleted)
+              if (activityOverridesTask && activity.Status == (int)Controller.Statuses.Canceled)
                 syncTasksState.tasksToDelete.Add(new SyncData(activity, sync, task));
               else
                 syncTasksState.tasksToUpdate.Add(
@@ -767,9 +767,9 @@ namespace Solnotec
 
       // Get status, and sync info
       bool shouldBeInOutlook = !(
-        activity.Status == Controller.Statuses.Completed || 
-        activity.Status == Controller.Statuses.Deleted || 
-        activity.Status == Controller.Statuses.Deferred);
+        activity.Status == (int)Controller.Statuses.Completed || 
+        activity.Status == (int)Controller.Statuses.Canceled || 
+        activity.Status == (int)Controller.Statuses.Filed);
       Solnotec.Controller.InheritedOutlookSync sync =
         (Solnotec.Controller.InheritedOutlookSync)App.Controller.OutlookSyncs.FindByActivityId(activity.Id);
 
@@ -786,7 +786,7 @@ namespace Solnotec
         // task) then we skip it too.
         if (activity.IsShared() || 
           (!App.Preferences.DeletedTasksCauseActivityDeletion && 
-          activity.Status == Controller.Statuses.Deleted) ||
+          activity.Status == (int)Controller.Statuses.Canceled) ||
           // If the tasks look fishy, hold off on marking activities deleted.
           syncTasksState.tasksMayNotBeComplete)
           ++syncTasksState.activitiesSkipped;
@@ -1086,8 +1086,8 @@ namespace Solnotec
       {
         // When not actually deleting, the activity is marked Deleted and taken off the plate. Its
         // sync record is still removed, so the activity will not be matched again.
-        activity.Status = Solnotec.Controller.Statuses.Deleted;
-        activity.SetOnMyPlate(Solnotec.Controller.OnMyPlates.No);
+        activity.Status = (int)Solnotec.Controller.Statuses.Canceled;
+        activity.SetOnMyPlate((int)Solnotec.Controller.OnMyPlates.Off);
         syncRecord.Delete();
       }
     } // DoActivityDeletion()
@@ -1255,20 +1255,20 @@ namespace Solnotec
     static string GetHashFromActivity(Controller.InheritedActivity activity, bool ignoreOnMyPlate)
     {
       string retVal = "";
-      if (activity.Status==Controller.Statuses.Pending)
+      if (activity.Status==(int)Controller.Statuses.Pending)
         retVal += "A";
-      else if (activity.Status == Controller.Statuses.Completed)
+      else if (activity.Status == (int)Controller.Statuses.Completed)
         retVal += "C";
-      else if (activity.Status == Controller.Statuses.Waiting)
+      else if (activity.Status == (int)Controller.Statuses.Pending)
         retVal += "P";
-      else if (activity.Status == Controller.Statuses.Deferred)
+      else if (activity.Status == (int)Controller.Statuses.Filed)
         retVal += "F";
       else
         retVal += "X";
-      if (activity.Importance == Controller.Importances.High)
+      if (activity.Importance == (int)Controller.Importances.Must)
         retVal += "3";
-      else if (activity.Importance == Controller.Importances.Normal || 
-        activity.Importance == Controller.Importances.NotSet)
+      else if (activity.Importance == (int)Controller.Importances.Should || 
+        activity.Importance == (int)Controller.Importances.None)
         retVal += "2";
       else
         retVal += "1";
@@ -1326,8 +1326,8 @@ namespace Solnotec
     /// <returns>On My Plate value (-1 on error)</returns>
     static int GetOnMyPlateFromHash(string hash)
     {
-      int shouldBeNO = Controller.OnMyPlates.No;
-      int shouldBeYES = Controller.OnMyPlates.Yes;
+      int shouldBeNO = (int)Controller.OnMyPlates.Off;
+      int shouldBeYES = (int)Controller.OnMyPlates.On;
 
       int retVal = -1;
       // The hash ends with the On My Plate value (activity.OnMyPlate or the task's 0/1 category
@@ -1356,24 +1356,24 @@ namespace Solnotec
       else
         activity.SetNullableDueDate(task.DueDate);
       if (task.Complete || task.Status == SyncTaskStatus.Complete)
-        activity.SetStatus(Controller.Statuses.Completed);
+        activity.SetStatus((int)Controller.Statuses.Completed);
       else if (task.Status == SyncTaskStatus.Waiting)
-        activity.SetStatus(Controller.Statuses.Waiting);
+        activity.SetStatus((int)Controller.Statuses.Pending);
       else if (task.Status == SyncTaskStatus.Deferred)
       {
         // Can't autoundelete superseded activities (i.e. disappear from Outlook.)
-        if (activity.Status != Controller.Statuses.Deleted)
-          activity.SetStatus(Controller.Statuses.Deferred);
+        if (activity.Status != (int)Controller.Statuses.Canceled)
+          activity.SetStatus((int)Controller.Statuses.Filed);
       }
       else // task.Status==SyncTaskStatus.InProgress || task.Status==SyncTaskStatus.NotStarted
-        activity.SetStatus(Controller.Statuses.Pending);
+        activity.SetStatus((int)Controller.Statuses.Pending);
       
       if (task.Importance == SyncImportance.High)
-        activity.SetImportance(Controller.Importances.High);
+        activity.SetImportance((int)Controller.Importances.Must);
       if (task.Importance == SyncImportance.Normal)
-        activity.SetImportance(Controller.Importances.Normal);
+        activity.SetImportance((int)Controller.Importances.Should);
       if (task.Importance == SyncImportance.Low)
-        activity.SetImportance(Controller.Importances.Low);
+        activity.SetImportance((int)Controller.Importances.Want);
       
       if (updateOMP)
         UpdateActivityOMPFromTask(activity, task);
@@ -1390,9 +1390,9 @@ namespace Solnotec
       // call these methods directly on the Activity object so as to change row state
       if (task.Categories != null && task.Categories.Length>0 &&
         reCatOnMyPlate.IsMatch(task.Categories))
-        activity.SetOnMyPlate(Controller.OnMyPlates.Yes);
+        activity.SetOnMyPlate((int)Controller.OnMyPlates.On);
       else
-        activity.SetOnMyPlate(Controller.OnMyPlates.No);
+        activity.SetOnMyPlate((int)Controller.OnMyPlates.Off);
     } // UpdateActivityOMPFromTask()
 
 
@@ -1409,23 +1409,23 @@ namespace Solnotec
       // A null activity due date leaves the task's existing due date as it is.
       if (!activity.IsDueDateNull())
         task.DueDate = activity.DueDate.ToUniversalTime();
-      if (activity.Status == Controller.Statuses.Completed)
+      if (activity.Status == (int)Controller.Statuses.Completed)
       {
         task.Status = SyncTaskStatus.Complete;
         task.Complete = true;
       }
-      else if (activity.Status == Controller.Statuses.Waiting)
+      else if (activity.Status == (int)Controller.Statuses.Pending)
       {
         task.Status = SyncTaskStatus.Waiting;
         task.Complete = false;
       }
-      else if (activity.Status == Controller.Statuses.Deferred ||
-        activity.Status == Controller.Statuses.Deleted)
+      else if (activity.Status == (int)Controller.Statuses.Filed ||
+        activity.Status == (int)Controller.Statuses.Canceled)
       {
         task.Status = SyncTaskStatus.Deferred;
         task.Complete = false;
       }
-      else if (activity.Status == Controller.Statuses.Pending)
+      else if (activity.Status == (int)Controller.Statuses.Pending)
       {
         // For a Pending activity, InProgress and NotStarted are both kept as they are, since both
         // hash to "A".
@@ -1434,13 +1434,13 @@ namespace Solnotec
         task.Complete = false;
       }
       
-      if (activity.Importance == Controller.Importances.Low)
+      if (activity.Importance == (int)Controller.Importances.Want)
         task.Importance = SyncImportance.Low;
-      else if (activity.Importance == Controller.Importances.Normal)
+      else if (activity.Importance == (int)Controller.Importances.Should)
         task.Importance = SyncImportance.Normal;
-      else if (activity.Importance == Controller.Importances.NotSet)
+      else if (activity.Importance == (int)Controller.Importances.None)
         task.Importance = SyncImportance.Normal;
-      else if (activity.Importance == Controller.Importances.High)
+      else if (activity.Importance == (int)Controller.Importances.Must)
         task.Importance = SyncImportance.High;
 
       if (updateOMP)
@@ -1454,7 +1454,7 @@ namespace Solnotec
     /// <param name="task"></param>
     static void UpdateTaskFromActivityOMP(Controller.InheritedActivity activity, Task task)
     {
-      if (activity.OnMyPlate == Controller.OnMyPlates.Yes)
+      if (activity.OnMyPlate == (int)Controller.OnMyPlates.On)
       {
         // The category is appended only when the regex finds no match. The regex allows any case
         // and spacing, so an existing "on  my plate" is never added twice.

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
-using Solnotec.UI;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -60,7 +59,7 @@ namespace Solnotec
 			Controller.InheritedActivity gettingStarted = App.Controller.Activities.NewActivity();
 			gettingStarted.Name = "Get started with Accomplice";
 			gettingStarted.OnMyPlate = 0;
-			gettingStarted.Importance = (int) Importances.MustDo;
+			gettingStarted.Importance = (int) Importances.Must;
 			gettingStarted.okToAdd = true;
 			// The last argument is false in every AddActivity call here. Sub-activities are
 			// attached to gettingStarted with AsLastChild, so that parent must be added first.
@@ -76,7 +75,7 @@ namespace Solnotec
 			Controller.InheritedActivity completeRegistration = App.Controller.Activities.NewActivity();
 			completeRegistration.Name = "Complete your registration process";
 			completeRegistration.OnMyPlate = 1;
-			completeRegistration.Importance = (int) Importances.MustDo;
+			completeRegistration.Importance = (int) Importances.Must;
 			completeRegistration.okToAdd = true;
 			// Added as the last child, so the children keep the order they were added in:
 			// registration, then learnMore.
@@ -161,7 +160,7 @@ namespace Solnotec
 			NumberListExpressionFilter plateCurrent = new NumberListExpressionFilter(App.Controller.Activities.OnMyPlateColumn.ColumnName, typeof(OnMyPlates));
 			setChoices = new bool[plateCurrent.Choices.Length];
 			for (int i = 0; i < setChoices.Length; i++)
-				setChoices[i] = (plateCurrent.ChoiceValues[i] == (int) OnMyPlates.Current);
+				setChoices[i] = (plateCurrent.ChoiceValues[i] == (int) OnMyPlates.On);
 			plateCurrent.SetAll(plateCurrent.ChoiceNames, setChoices);
 
 			OnMyPlateOrDueExpressionFilter onMyPlateOrDueToday = new OnMyPlateOrDueExpressionFilter("OnMyPlateOrDueToday");
@@ -174,13 +173,13 @@ namespace Solnotec
 			NumberListExpressionFilter importanceMustDo = new NumberListExpressionFilter(App.Controller.Activities.ImportanceColumn.ColumnName, typeof(Importances));
 			setChoices = new bool[importanceMustDo.Choices.Length];
 			for (int i = 0; i < setChoices.Length; i++)
-				setChoices[i] = (importanceMustDo.ChoiceValues[i] == (int) Importances.MustDo);
+				setChoices[i] = (importanceMustDo.ChoiceValues[i] == (int) Importances.Must);
 			importanceMustDo.SetAll(importanceMustDo.ChoiceNames, setChoices);
 			
 			NumberListExpressionFilter importanceMustDoAndShould = new NumberListExpressionFilter(App.Controller.Activities.ImportanceColumn.ColumnName, typeof(Importances));
 			setChoices = new bool[importanceMustDoAndShould.Choices.Length];
 			for (int i = 0; i < setChoices.Length; i++)
-				setChoices[i] = (importanceMustDoAndShould.ChoiceValues[i] == (int) Importances.MustDo ||
+				setChoices[i] = (importanceMustDoAndShould.ChoiceValues[i] == (int) Importances.Must ||
 					importanceMustDoAndShould.ChoiceValues[i] == (int) Importances.Should);
 			importanceMustDoAndShould.SetAll(importanceMustDoAndShould.ChoiceNames, setChoices);
 			

@@ -758,6 +758,23 @@ namespace Solnotec
 			return ( modified < d )? modified : d;
 		}
 
+		/// <summary>
+		/// The inverse of AdjustOccurrences: the end date becomes the date of the last of the
+		/// occurrences counted from the start date, or no end for an unbounded series.
+		/// </summary>
+		private void AdjustEndDate()
+		{
+			if ( noEndDate || occurrences >= maxOccurrences )
+			{
+				endDate = DateTime.MaxValue;
+				return;
+			}
+			DateTime d = startDate;
+			for ( int i = 1; i < occurrences && d != DateTime.MaxValue; i++ )
+				d = NextDate( d );
+			endDate = d;
+		}
+
 		private void AdjustOccurrences()
 		{
 			if ( noEndDate || endDate == DateTime.MaxValue )

@@ -6,7 +6,7 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinSchedule;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec {
 	/// <summary>

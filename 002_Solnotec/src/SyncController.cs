@@ -59,7 +59,7 @@ namespace Solnotec
 				// The rest of the code does not throw exceptions so we do not have to unregister in case of an error afterwards.
 				Settings.Register (this); 
 
-				emailClient = App.Preferences.UseEmailClient == UseEmailClient.Default ?
+				emailClient = App.Preferences.UseEmailClient == UseEmail.Default ?
 					GetDefaultEmailClient()	: App.Preferences.EmailClient;
 
 				if (emailClient == null || emailClient.Length == 0)

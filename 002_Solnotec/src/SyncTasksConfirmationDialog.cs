@@ -7,6 +7,7 @@ using Infragistics.Win.UltraWinProgressBar;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.Misc;
 using Solnotec;
+using Appearance = Infragistics.Win.Appearance;
 
 namespace Solnotec
 {

@@ -147,6 +147,7 @@ namespace Solnotec
 		Default = 0,
 		Specific = 1,
 		Ask = 2,
+		No = 3,
 	}
 
 	/// <summary>

@@ -120,6 +120,27 @@ namespace Solnotec {
 			iUnknown.Dispose(); iUnknown = null;
 			return message;
 			}
+		/// <summary>
+		/// Fills the row from a contents-table row in GetContentsTableTags order; false when the
+		/// row has no entry id. The long-term entry id is kept when the table gives one.
+		/// </summary>
+		internal bool Populate( Value[] row ) {
+			Value eid = row[(int)TagNdx.LongTermEntryId] is MapiBinary ? row[(int)TagNdx.LongTermEntryId] : row[(int)TagNdx.EntryId];
+			if (!(eid is MapiBinary)) return false;
+			this.EntryId = ((MapiBinary)eid).Value;
+			this.InstanceKey = row[(int)TagNdx.InstanceKey] is MapiBinary key ? key.Value : this.EntryId;
+			this.Subject = row[(int)TagNdx.Subject] is MapiUnicode s ? s.Value : row[(int)TagNdx.Subject] is MapiString a ? a.Value : string.Empty;
+			this.Importance = row[(int)TagNdx.Importance] is MapiInt32 imp ? (SyncImportance)imp.Value : SyncImportance.Normal;
+			if (row[(int)TagNdx.DueDate] is MapiSysTime due) this.DueDate = due.Value; else this.SetDueDateNull();
+			this.Status = row[(int)TagNdx.Status] is MapiInt32 st ? (SyncTaskStatus)st.Value : SyncTaskStatus.NotStarted;
+			this.Complete = row[(int)TagNdx.Complete] is MapiBoolean c && c.Value;
+			this.PercentComplete = row[(int)TagNdx.PercentComplete] is MapiDouble p ? p.Value : 0d;
+			this.Categories = row[(int)TagNdx.Categories] is MapiUnicodeArray cat ? string.Join(", ", cat.Value) : string.Empty;
+			this.ActivityId = row[(int)TagNdx.AccompliceId] is MapiInt32 id ? id.Value : Controller.NULLID;
+			if (row[(int)TagNdx.OLInternalVersion] is MapiInt32 iv) olInternalVersion = iv.Value;
+			if (row[(int)TagNdx.OLVersion] is MapiUnicode v) olVersion = v.Value;
+			return true;
+			}
 		internal void Open( IWin32Window wnd ) {
 			}
 		internal void Save() {
@@ -296,10 +317,10 @@ namespace Solnotec {
 					int codePage = values[1] is MapiInt32 ? ((MapiInt32)values[1]).Value : 0;
 					// If the property could not be fetched inline (for example, too large), the
 					// body is streamed instead: Unicode plain text first, then the 8-bit body.
-					if (msg.OpenProperty( Tags.PlainText, IStream.IID, 0, IMAPIProp.FLAGS.Default, out IUnknown unk)
+					if (msg.OpenProperty( Tags.PlainText, MAPI33.IStream.IID, 0, IMAPIProp.FLAGS.Default, out IUnknown unk)
 						!= 0) {
 						unicodeStream = false;
-						if (msg.OpenProperty( Tags.Body, IStream.IID, 0
+						if (msg.OpenProperty( Tags.Body, MAPI33.IStream.IID, 0
 							, IMAPIProp.FLAGS.Default, out unk) != 0) {
 							Trace.WriteLineIf(App.TraceSwitch.TraceError
 								, "Error opening e-mail body property: " +error.ToString(), "TRACE");
@@ -307,11 +328,11 @@ namespace Solnotec {
 							}
 						}
 					ArrayList	buffers = new ArrayList();
-					IStream		junkStream;
-					using (junkStream = ((IStream)unk)) {
+					MAPI33.IStream		junkStream;
+					using (junkStream = ((MAPI33.IStream)unk)) {
 						unk.Dispose();
 						unk = null;
-						if (junkStream.Stat( out STATSTG stat, STATFLAG.NONAME ) != 0) {
+						if (junkStream.Stat( out MAPI33.STATSTG stat, STATFLAG.NONAME ) != 0) {
 							Trace.WriteLineIf(App.TraceSwitch.TraceError
 								, "Error getting the status of the e-mail body's stream: " +error.ToString(), "TRACE");
 							return null;
@@ -364,7 +385,7 @@ namespace Solnotec {
 		/// </summary>
 		internal string GetRtfBody() {
 			IUnknown compressedUnknown;
-			IStream	 rtfStream;
+			MAPI33.IStream	 rtfStream;
 			try {
 				IMessage msg = GetMapiMessage();
 				if (msg == null) {
@@ -373,19 +394,19 @@ namespace Solnotec {
 				using (msg) {
 					SyncPlainRTFTexts( msg );
 					Trace.WriteLineIf(App.MapiTrace.TraceInfo, "calling: message.OpenProperty( Tags.PR_RTF_COMPRESSED, MAPI33.IStream.IID, 0, IMAPIProp.FLAGS.Default, out unk )", "MAPI TRACE");
-					Error error = msg.OpenProperty( Tags.RTFCompressed, IStream.IID, 0, IMAPIProp.FLAGS.Default, out compressedUnknown );
+					Error error = msg.OpenProperty( Tags.RTFCompressed, MAPI33.IStream.IID, 0, IMAPIProp.FLAGS.Default, out compressedUnknown );
 					if (error == Error.NotFound) {
 						return null;
 						}
 					MapiException.Call( error, msg );
-					IStream compressedStream;
-					using (compressedStream = ((IStream)compressedUnknown)) {
+					MAPI33.IStream compressedStream;
+					using (compressedStream = ((MAPI33.IStream)compressedUnknown)) {
 						compressedUnknown.Dispose();
 						compressedUnknown = null;
 						Trace.WriteLineIf(App.MapiTrace.TraceInfo, "calling: RTF.WrapCompressedRTFStream(compStream, 0, out rtfStream)", "MAPI TRACE");
 						MapiException.Call( RTF.WrapCompressedRTFStream( compressedStream, RTF.FLAGS.None, out rtfStream), null );
-						IStream rtfStreamFinal;
-						using (rtfStreamFinal = (IStream)rtfStream) {
+						MAPI33.IStream rtfStreamFinal;
+						using (rtfStreamFinal = (MAPI33.IStream)rtfStream) {
 							byte[] buff = new byte[ 4096 ];
 							StringBuilder	builder = new StringBuilder();
 							uint read = 0;
@@ -416,7 +437,7 @@ namespace Solnotec {
 		/// the plain body changed and RTF must be rebuilt from it.
 		/// </summary>
 		protected void SyncPlainRTFTexts( IMessage message ) {
-			if ((((Tasks)Table).StoreSupportMask & (uint)0x0000800) == 0) {
+			if (((uint)((Tasks)Table).StoreSupportMask & (uint)0x0000800) == 0) {
 				Trace.WriteLineIf(App.MapiTrace.TraceInfo, "calling: Property.Get(message, Tags.PR_RTF_IN_SYNC, out inSync)", "MAPI TRACE");
 				MapiException.Call(
 					Property.Get( message, Tags.RTFInSync, out Value value)

@@ -355,7 +355,7 @@ namespace Solnotec {
 					// call succeeded, and the store's count equals the rows held here. A row that
 					// Populate rejected, or an item added during the load, therefore leaves the
 					// state Failed.
-					this.state = ( !err && MapiException.Succeeded( mapiRes ) && l == base.Rows.Count ) ? SyncTableState.Complete : SyncTableState.Failed;
+					this.state = ( !err && MapiException.Succeeded( mapiRes ) && l == base.Rows.Count ) ? SyncTableState.Filled : SyncTableState.Failed;
 
 					this.mapiNotification = false;
 					this.mapiNav.SyncObjectsChanged += new SyncObjectsChangedEventHandler( mapiNav_SyncObjectsChanged );

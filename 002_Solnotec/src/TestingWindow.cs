@@ -18,7 +18,6 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinListBar;
 using Infragistics.Shared;
-using SolnotecActivity;
 
 namespace Solnotec
 {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Solnotec.Controller;
+using static Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -79,23 +79,23 @@ namespace Solnotec
 			string filter = "";
 			if(updateFilter == UpdateFilter.Requests)
 			{
-				filter = "notificationcategory = " + ((int)NotificationCategory.IncomingRequests).ToString();
+				filter = "notificationcategory = " + ((int)NotificationCategory.Request).ToString();
 			}
 			if(updateFilter == UpdateFilter.Alerts)
 			{
-				filter = "notificationcategory = " + ((int)NotificationCategory.Alerts).ToString();
+				filter = "notificationcategory = " + ((int)NotificationCategory.Alert).ToString();
 			}
 			if(updateFilter == UpdateFilter.Watches)
 			{
-				filter = "notificationcategory = " + ((int)NotificationCategory.Watches).ToString();
+				filter = "notificationcategory = " + ((int)NotificationCategory.Watch).ToString();
 			}
 			if(updateFilter == UpdateFilter.Updates)
 			{
-				filter = "notificationcategory = " + ((int)NotificationCategory.Updates).ToString();
+				filter = "notificationcategory = " + ((int)NotificationCategory.Update).ToString();
 			}
 			if(updateFilter == UpdateFilter.All)
 			{
-				filter = "notificationType <> " + ((int)NotificationType.None).ToString();
+				filter = "notificationType <> " + ((int)NotificationType.Unknown).ToString();
 			}
 			// Each checkbox is written only when its state differs, so no CheckedChanged event
 			// fires for a box that is already right. Exactly one box ends up checked, which makes
@@ -516,7 +516,7 @@ namespace Solnotec
 				// Boldness is decided from the status before the switch. If the switch then marks
 				// the entry read because its target is gone, this row stays bold until it is
 				// initialized again or selected.
-				if(e1.NotificationStatus == (int)NotificationReadStatus.Unread)
+				if(e1.NotificationStatus == (int)NotificationStatus.Unread)
 				{
 					e.Row.Appearance.FontData.Bold = DefaultableBoolean.True;
 				}
@@ -527,16 +527,16 @@ namespace Solnotec
 				InheritedActivity activity = null;
 				switch(e1.ObjectType)
 				{
-					case (int)TreeNodeType.Activity:
+					case (int)AppLog.ObjectTypes.Activity:
 						// For Activity entries, the activity is looked up by its base id together
 						// with the sending contact, so each contact's copy resolves separately.
 						activity = App.Controller.Activities.FindByActivityBaseIdOwner(e1.ObjectId, contactId);
 						if(activity == null)
 						{
-							e1.NotificationStatus = (int)NotificationReadStatus.Read;
+							e1.NotificationStatus = (int)NotificationStatus.Read;
 						}
 						break;
-					case (int)TreeNodeType.ActivityShare:
+					case (int)AppLog.ObjectTypes.ActivityShare:
 						InheritedActivitiesShare actShare = (InheritedActivitiesShare)App.Controller.ActivitiesShares.FindById(e1.ObjectId);
 						if(actShare != null)
 						{
@@ -544,10 +544,10 @@ namespace Solnotec
 						}
 						else
 						{
-							e1.NotificationStatus = (int)NotificationReadStatus.Read;
+							e1.NotificationStatus = (int)NotificationStatus.Read;
 						}
 						break;
-					case (int)TreeNodeType.ActivityBase:
+					case (int)AppLog.ObjectTypes.ActivityBase:
 						InheritedActivity a = (InheritedActivity)App.Controller.Activities.FindById(e1.ObjectId);
 						if(a != null)
 						{
@@ -555,14 +555,14 @@ namespace Solnotec
 						}
 						else
 						{
-							e1.NotificationStatus = (int)NotificationReadStatus.Read;
+							e1.NotificationStatus = (int)NotificationStatus.Read;
 						}
 						break;
-					case (int)TreeNodeType.Note:
+					case (int)AppLog.ObjectTypes.Note:
 						InheritedNote note = (InheritedNote)App.Controller.Notes.FindById(e1.ObjectId);
 						if(note == null)
 						{
-							e1.NotificationStatus = (int)NotificationReadStatus.Read;
+							e1.NotificationStatus = (int)NotificationStatus.Read;
 							break;
 						}
 						InheritedActivity[] activities = note.GetLinkedActivities();
@@ -648,7 +648,7 @@ namespace Solnotec
 
 			if(entry != null)
 			{
-				if(entry.NotificationStatus == (int)NotificationReadStatus.Read)
+				if(entry.NotificationStatus == (int)NotificationStatus.Read)
 				{
 					row.Appearance.FontData.Bold = DefaultableBoolean.False;
 					return;
@@ -658,7 +658,7 @@ namespace Solnotec
 				// addressed to this identity that has not been answered stays unread and bold.
 				switch(entry.ObjectType)
 				{
-					case((int)TreeNodeType.ActivityShare):
+					case((int)AppLog.ObjectTypes.ActivityShare):
 						InheritedActivitiesShare share = (InheritedActivitiesShare)App.Controller.ActivitiesShares.FindById(entry.ObjectId);
 						if(share != null)
 						{
@@ -666,24 +666,24 @@ namespace Solnotec
 							// carries nothing to answer, so it is marked read at once.
 							if(share.ContactId != App.Identity.Id)
 							{
-								entry.NotificationStatus = (int)NotificationReadStatus.Read;
+								entry.NotificationStatus = (int)NotificationStatus.Read;
 							}
-							else if(share.Acceptance != 2 && entry.NotificationType != (int)NotificationType.RequestShareActivity)
+							else if(share.Acceptance != 2 && entry.NotificationType != (int)NotificationType.TheirShareInvitation)
 							{
 								//The only notification type with acceptance of pending (0) is the RequestShareActivity notification, so don't mark those as read
-								entry.NotificationStatus = (int)NotificationReadStatus.Read;
+								entry.NotificationStatus = (int)NotificationStatus.Read;
 							}
 						}
 						else
 						{
-							entry.NotificationStatus = (int)NotificationReadStatus.Read;
+							entry.NotificationStatus = (int)NotificationStatus.Read;
 						}
 						break;
 					default:
-						entry.NotificationStatus = (int)NotificationReadStatus.Read;
+						entry.NotificationStatus = (int)NotificationStatus.Read;
 						break;
 				}
-				if(entry.NotificationStatus == (int)NotificationReadStatus.Read)
+				if(entry.NotificationStatus == (int)NotificationStatus.Read)
 				{
 					row.Appearance.FontData.Bold = DefaultableBoolean.False;
 				}
@@ -696,7 +696,7 @@ namespace Solnotec
 			InheritedAppLogEntry entry = RowToLogEntry(row);
 			if(entry != null)
 			{
-				entry.NotificationStatus = (int)NotificationReadStatus.Unread;
+				entry.NotificationStatus = (int)NotificationStatus.Unread;
 			}
 			// The row is bolded even when no log entry is found for it.
 			row.Appearance.FontData.Bold = DefaultableBoolean.True;

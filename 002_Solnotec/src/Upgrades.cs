@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Soap;
 using System.Windows.Forms;
 using System.Globalization;
 
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Diagnostics;
 using System.Text;
 using System.Collections.Generic;

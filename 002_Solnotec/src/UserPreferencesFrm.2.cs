@@ -6,12 +6,9 @@ using System.Resources;
 using System.Diagnostics;
 using System.Globalization;
 
-using Accomplice.Contacts;
 using Infragistics.Win;
 using Microsoft.Win32;
 using FirebirdSql.Data.FirebirdClient;
-using Accomplice.Utilities;
-using Garlenex.WinForms;
 using Solnotec.WebProxy;
 
 using IWshRuntimeLibrary;

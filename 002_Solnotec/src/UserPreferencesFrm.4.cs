@@ -10,13 +10,6 @@ namespace Solnotec
 	public partial class UserPreferencesFrm : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Compared with the client name to decide whether the calendar options apply.
-		/// </summary>
-		private const string msOutlookHive = "Microsoft Outlook";
-
-		private bool runningFromU3;
-
-		/// <summary>
 		/// Tag of each profile entry, holding the profile name and how it is used. The Ask entry
 		/// carries an empty name.
 		/// </summary>
@@ -44,107 +37,6 @@ namespace Solnotec
 		}
 
 		public enum Page { General, Personal, Activities, Sharing, Notes, Search, AutomaticActions, Connection, EmailsCalendar, ImportExport, SightsSounds };
-
-		private Infragistics.Win.UltraWinTabControl.UltraTabControl tabCtl;
-		private Infragistics.Win.UltraWinListBar.UltraListBar lbarSelector;
-
-		private ContactInfoCtl contactInfoCtl;
-
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkEnableAutoSync;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkSyncOnStart;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkStartWithWindows;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkSyncOnExit;
-		private Infragistics.Win.UltraWinEditors.UltraNumericEditor numEdLineCheckInterval;
-		private Infragistics.Win.Misc.UltraLabel lblSeconds;
-		private Infragistics.Win.Misc.UltraLabel lblLineCheckInterval;
-		private Infragistics.Win.Misc.UltraButton btnBrowse;
-		private Infragistics.Win.UltraWinEditors.UltraTextEditor edBackupFolder;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet rdoBackupLocation;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkShowEmails;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkLoadEmailsAtStart;
-		private Infragistics.Win.UltraWinEditors.UltraComboEditor cmbEmailClients;
-		private Infragistics.Win.UltraWinEditors.UltraComboEditor cmbEmailProfiles;
-		private Infragistics.Win.Misc.UltraLabel lblEmailProfiles;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optTasksSyncMode;
-		private Infragistics.Win.Misc.UltraLabel lblEmailClients;
-
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkStartCalCtl;
-		private string lastMapiClient;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkShowEmailBodyInTooltip;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optDeleteOnOutlookSyncDelete;
-		private LicenseControl licenseControl2;
-		private Infragistics.Win.UltraWinEditors.UltraCheckEditor chkShowCalendar;
-
-
-		public AppFormState InitialAppFormState { get; set; }
-		public bool MiniBarEnabled { get; set; }
-
-		public string FirstName { get; set; }
-		public string LastName { get; set; }
-		public string Alias { get; set; }
-		public IDictionary Emails { get; set; }
-
-		public Controller.Importances InitialImportance { get; set; }
-		public Controller.OnMyPlates InitialOnMyPlate { get; set; }
-		public ActivitiesListMode StartActivitiesListMode { get; set; }
-		public bool SubsInheritSuperActivities { get; set; }
-		public bool NameColumnAutoEdit { get; set; }
-		public int DefaultSnoozeDays { get; set; }
-		public bool NewActivityOnClick { get; set; }
-		public bool NewNoteInEditor { get; set; }
-		public bool NewNoteOnClick { get; set; }
-		public Controller.NotePrivacy NewNotesPrivacy { get; set; }
-		public Controller.NotePrivacy NewNotesOnSharedActivityPrivacy { get; set; }
-		public Font NewNotesFont { get; set; }
-		public Color NewNotesColor { get; set; }
-		public bool AutoResolveFileAttachment { get; set; }
-		public Controller.InitialOwners InitialOwner { get; set; }
-		public Controller.Roles DraggedContactRole { get; set; }
-		public Controller.Roles DraggedContactMyInitialRole { get; set; }
-		public bool IncludeForeignActivities { get; set; }
-		public bool IncludeForeignNotes { get; set; }
-		public bool SyncOnStart { get; set; }
-		public bool SyncOnExit { get; set; }
-		public bool EnableAutoSync { get; set; }
-		public int LineCheckInterval { get; set; }
-		public bool BackupOnStart { get; set; }
-		public bool BackupOnExit { get; set; }
-		public string BackupFolder { get; set; }
-		public bool BackupHourly { get; set; }
-		public bool BackupDaily { get; set; }
-		public bool BackupWeekly { get; set; }
-		public bool DoNotUseProxy { get; set; }
-		public bool UseIEProxySettings { get; set; }
-		public bool UseProxyServer { get; set; }
-		public bool DiscoverProxy { get; set; }
-		public bool UsePACScript { get; set; }
-		public string UrlPACScript { get; set; }
-		public bool UseProxyServerAddress { get; set; }
-		public string ProxyAddress { get; set; }
-		public ushort ProxyPort { get; set; }
-		public bool BypassProxyForLocal { get; set; }
-		public string BypassProxy { get; set; }
-		public bool UseProxyCredentials { get; set; }
-		public string ProxyDomain { get; set; }
-		public string ProxyUser { get; set; }
-		public bool ProxyPasswordChanged { get; }
-		public string ProxyPassword { get; set; }
-		public bool ShowEMail { get; set; }
-		public bool UseEmailImportance { get; set; }
-		public UseEmail UseEmailClient { get; set; }
-		public string EmailClient { get; set; }
-		public UseEmail UseEmailProfile { get; set; }
-		public string EmailProfile { get; set; }
-		public bool LoadEMailsAtStartup { get; set; }
-		public bool ShowEmailBodyInTooltip { get; set; }
-		public bool ShowCalendar { get; set; }
-		public bool LoadCalendarAtStartup { get; set; }
-		public bool ActivitiesOverrideOutlookTasks { get; set; }
-		public bool DeletedTasksCauseActivityDeletion { get; set; }
-		public bool ShowWatermarks { get; set; }
-		public bool DrawVerticalDividers { get; set; }
-		public bool SoundsEnabled { get; set; }
-		public bool ReminderSoundsEnabled { get; set; }
 
 		private void Save()
 		{
@@ -432,7 +324,6 @@ namespace Solnotec
 			base.OnLoad(e);
 		}
 
-		int prevIndex;
 		/// <summary>
 		/// Moves the arrow image from the previously selected item to the new one. prevIndex starts
 		/// at 0 and also indexes tabCtl.Tabs, so list bar items and tabs must be in the same order.
@@ -469,7 +360,6 @@ namespace Solnotec
 		/// exit and automatic sync exclude each other, but this is enforced only while userClick is
 		/// true, and it starts false.
 		/// </summary>
-		bool userClick;
 
 		private void chkSyncOnStartExit_CheckedChanged(object sender, System.EventArgs e)
 		{
@@ -635,8 +525,6 @@ namespace Solnotec
 			SetProfiles(client);
 		}
 
-		private Hashtable emailClientProfiles;
-		private IList currentProfiles;
 
 		/// <summary>
 		/// Profiles are fetched once per client and cached in emailClientProfiles, including empty

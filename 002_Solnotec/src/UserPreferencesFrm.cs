@@ -2,25 +2,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 
-using Solnotec.DAL;
-using Solnotec.DSO;
-using Solnotec.Util;
 using System.Resources;
 using Microsoft.Win32;
-using FirebirdSql.Data.Firebird;
-using Solnotec.SyncHandlers.Outlook;
-using Solnotec.SyncHandlers.Outlook.OutlookProvider;
+using FirebirdSql.Data.FirebirdClient;
 using IWshRuntimeLibrary;
 
 
-using Solnotec.UI.WinForms.SyncHandlers.iCalendar;
 using System.ComponentModel;
-using Solnotec.Util.Email;
-using Solnotec.UI.WinForms.Util;
 
-using Solnotec.UI.WinForms.SyncHandlers.GoogleGmail;
-using MapiObject = Solnotec.SyncHandlers.Outlook.OutlookProvider.MapiObject;
-using Solnotec.Util.Mapi;
 using Solnotec.WebProxy;
 
 namespace Solnotec

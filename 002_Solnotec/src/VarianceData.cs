@@ -145,7 +145,7 @@ namespace Solnotec
 				showTimeAs = (SyncShowTimeAs)r.ReadInt32();
 
 			//  AllDayEvent
-			if ( ( changes & ChangedProp.AllDayEvent ) != ChangedProp.None )
+			if ( ( changes & ChangedProp.AllDay ) != ChangedProp.None )
 				allDayEvent = ( 0 != r.ReadInt32() );
 
 			//  Label
@@ -215,7 +215,7 @@ namespace Solnotec
 				w.Write( (int)showTimeAs );
 
 			//  AllDayEvent
-			if ( ( changes & ChangedProp.AllDayEvent ) != ChangedProp.None )
+			if ( ( changes & ChangedProp.AllDay ) != ChangedProp.None )
 				w.Write( allDayEvent ? 1 : 0 );
 
 			//  Label
@@ -404,7 +404,7 @@ namespace Solnotec
 			if ( ( changes & ChangedProp.ShowTimeAs ) != ChangedProp.None )
 				size += sizeof( int );
 
-			if ( ( changes & ChangedProp.AllDayEvent ) != ChangedProp.None )
+			if ( ( changes & ChangedProp.AllDay ) != ChangedProp.None )
 				size += sizeof( int );
 
 			if ( ( changes & ChangedProp.Label ) != ChangedProp.None )

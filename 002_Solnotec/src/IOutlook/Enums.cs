@@ -313,4 +313,30 @@ namespace Solnotec.IOutlook
 		olMinimized = 1,
 		olNormalWindow = 2,
 	}
+
+	public enum OlDefaultFolders : int
+	{
+		olFolderDeletedItems = 3,
+		olFolderOutbox = 4,
+		olFolderSentMail = 5,
+		olFolderInbox = 6,
+		olFolderCalendar = 9,
+		olFolderContacts = 10,
+		olFolderJournal = 11,
+		olFolderNotes = 12,
+		olFolderTasks = 13,
+		olFolderDrafts = 16,
+	}
+
+	public enum OlItemType : int
+	{
+		olMailItem = 0,
+		olAppointmentItem = 1,
+		olContactItem = 2,
+		olTaskItem = 3,
+		olJournalItem = 4,
+		olNoteItem = 5,
+		olPostItem = 6,
+		olDistributionListItem = 7,
+	}
 }

@@ -407,4 +407,33 @@ namespace Solnotec.IOutlook
 		object this[object index] { get; }
 		View Add(string name, OlViewType viewType, OlViewSaveOption saveOption);
 	}
+
+	public interface Attachment : Common, System.IDisposable
+	{
+		string DisplayName { get; set; }
+		string FileName { get; }
+		void SaveAsFile(string Path);
+	}
+
+	public interface Inspector : Common, System.IDisposable
+	{
+		object CurrentItem { get; }
+		void Display(object Modal);
+	}
+
+	/// <summary>
+	/// The items of a folder or a selection; enumeration gives the raw items, which callers wrap
+	/// as the item interface they expect.
+	/// </summary>
+	public interface Items : Collection, Common, System.IDisposable, System.Collections.IEnumerable
+	{
+		object this[object index] { get; }
+	}
+
+	public interface UserProperty : Common, System.IDisposable
+	{
+		string Name { get; }
+		OlUserPropertyType Type { get; }
+		object Value { get; set; }
+	}
 }
