@@ -90,6 +90,16 @@ namespace Solnotec
 
 		#region System Construction / Destruction
 
+		public Form1()
+		{
+			InitializeComponent();
+			// The Get Latest button is shown bold while a newer version is recommended.
+			getLatestNotEmphasized = new Infragistics.Win.Appearance();
+			getLatestEmphasized = new Infragistics.Win.Appearance();
+			getLatestEmphasized.FontData.Bold = Infragistics.Win.DefaultableBoolean.True;
+			AddHowDoIItems();
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing )
@@ -122,12 +132,12 @@ namespace Solnotec
             Infragistics.Win.UltraWinToolbars.PopupMenuTool shareMenu = new Infragistics.Win.UltraWinToolbars.PopupMenuTool("Share");
             Infragistics.Win.UltraWinToolbars.PopupMenuTool toolsMenu = new Infragistics.Win.UltraWinToolbars.PopupMenuTool("Tools");
             Infragistics.Win.UltraWinToolbars.PopupMenuTool helpMenu = new Infragistics.Win.UltraWinToolbars.PopupMenuTool("Help");
-            Infragistics.Win.UltraWinToolbars.ButtonTool btnSendReceive = new Infragistics.Win.UltraWinToolbars.ButtonTool("Send/Receive");
+            btnSendReceive = new Infragistics.Win.UltraWinToolbars.ButtonTool("Send/Receive");
             Infragistics.Win.UltraWinToolbars.ButtonTool btnExpandOrCollapseToDashboard = new Infragistics.Win.UltraWinToolbars.ButtonTool("ExpandCollapseToDashboard");
             Infragistics.Win.UltraWinToolbars.LabelTool expandingSpacer = new Infragistics.Win.UltraWinToolbars.LabelTool("ExpandingSpacer");
             Infragistics.Win.UltraWinToolbars.ControlContainerTool verifyEmailsContainer = new Infragistics.Win.UltraWinToolbars.ControlContainerTool("VerifyEmailsContainer");
             Infragistics.Win.UltraWinToolbars.ControlContainerTool feedbackContainer = new Infragistics.Win.UltraWinToolbars.ControlContainerTool("FeedbackContainer");
-            Infragistics.Win.UltraWinToolbars.ComboBoxTool howDoITool = new Infragistics.Win.UltraWinToolbars.ComboBoxTool("HowDoI");
+            howDoITool = new Infragistics.Win.UltraWinToolbars.ComboBoxTool("HowDoI");
             Infragistics.Win.Appearance appearance7 = new Infragistics.Win.Appearance();
             Infragistics.Win.UltraWinToolbars.PopupMenuTool fileMPM = new Infragistics.Win.UltraWinToolbars.PopupMenuTool("File");
             Infragistics.Win.UltraWinToolbars.PopupMenuTool createNewMPM = new Infragistics.Win.UltraWinToolbars.PopupMenuTool("New");
@@ -211,7 +221,7 @@ namespace Solnotec
             Infragistics.Win.UltraWinToolbars.ButtonTool importNotesMenuTool = new Infragistics.Win.UltraWinToolbars.ButtonTool("Import Notes from Rich Text Files");
             Infragistics.Win.UltraWinToolbars.ButtonTool exportNotesMenuTool = new Infragistics.Win.UltraWinToolbars.ButtonTool("Export Notes to Rich Text Files");
             Infragistics.Win.Appearance appearance13 = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinToolbars.ButtonTool syncTasks = new Infragistics.Win.UltraWinToolbars.ButtonTool("Activities with Outlook Tasks");
+            Infragistics.Win.UltraWinToolbars.ButtonTool syncTasks = btnSyncTasks = new Infragistics.Win.UltraWinToolbars.ButtonTool("Activities with Outlook Tasks");
             Infragistics.Win.UltraWinToolbars.ButtonTool syncContacts = new Infragistics.Win.UltraWinToolbars.ButtonTool("Contacts with Outlook Contacts");
             Infragistics.Win.Appearance appearance14 = new Infragistics.Win.Appearance();
             Infragistics.Win.UltraWinToolbars.ButtonTool cut = new Infragistics.Win.UltraWinToolbars.ButtonTool("Cut");
@@ -256,7 +266,7 @@ namespace Solnotec
             Infragistics.Win.UltraWinToolbars.ButtonTool AboutBox = new Infragistics.Win.UltraWinToolbars.ButtonTool("About Accomplice");
             Infragistics.Win.UltraWinToolbars.ButtonTool printIt2 = new Infragistics.Win.UltraWinToolbars.ButtonTool("Print...");
             Infragistics.Win.Appearance appearance24 = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinToolbars.StateButtonTool autoSync = new Infragistics.Win.UltraWinToolbars.StateButtonTool("Autosynchronize", "");
+            Infragistics.Win.UltraWinToolbars.StateButtonTool autoSync = autoSyncStateButton = new Infragistics.Win.UltraWinToolbars.StateButtonTool("Autosynchronize", "");
             Infragistics.Win.UltraWinToolbars.StateButtonTool viewModeList = new Infragistics.Win.UltraWinToolbars.StateButtonTool("List View", "ViewType");
             Infragistics.Win.Appearance appearance25 = new Infragistics.Win.Appearance();
             Infragistics.Win.UltraWinToolbars.StateButtonTool viewModeOutline = new Infragistics.Win.UltraWinToolbars.StateButtonTool("Indented Outline View", "ViewType");
@@ -288,7 +298,7 @@ namespace Solnotec
             Infragistics.Win.UltraWinToolbars.ButtonTool showWelcomeScreenAgainMenuTool = new Infragistics.Win.UltraWinToolbars.ButtonTool("Welcome Screen");
             Infragistics.Win.UltraWinToolbars.ButtonTool showAdsMonitorMenuTool = new Infragistics.Win.UltraWinToolbars.ButtonTool("Ads Monitor");
             Infragistics.Win.UltraWinToolbars.ControlContainerTool btnVerifyEmails2 = new Infragistics.Win.UltraWinToolbars.ControlContainerTool("VerifyEmailsContainer");
-            Infragistics.Win.UltraWinToolbars.ButtonTool Help_GetLatest = new Infragistics.Win.UltraWinToolbars.ButtonTool("Get Latest Version...");
+            Infragistics.Win.UltraWinToolbars.ButtonTool Help_GetLatest = btnGetLatestVersion = new Infragistics.Win.UltraWinToolbars.ButtonTool("Get Latest Version...");
             this.lblVerifyEmails = new Infragistics.Win.Misc.UltraLabel();
             this.lblUserFeedback = new Infragistics.Win.Misc.UltraLabel();
             this.Form1_Fill_Panel = new System.Windows.Forms.Panel();
@@ -938,7 +948,7 @@ namespace Solnotec
 
 				Application.Exit();
 
-				FirebirdSql.Data.Firebird.FbConnection.ClearAllPools();
+				FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
 				Environment.Exit(0);
 
 				// Never reached after Environment.Exit. The compiler still needs a return value.
@@ -999,7 +1009,7 @@ namespace Solnotec
 				// Dispose of resources used in application
 				Trace.WriteLine("FirebirdSql.Data.Firebird.FbConnection.ClearAllPools();","TEMP Form1::Main()");
 				Trace.Close();
-				FirebirdSql.Data.Firebird.FbConnection.ClearAllPools();
+				FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
 			}
 			catch
 			{
@@ -1106,7 +1116,7 @@ namespace Solnotec
 					return;
 
 				case App.ExceptionCatchModes.HandlingNonFatal:
-					logId = App.Communicator.LogAtServer( Solnotec.AccompliceService.LogActionType.LOG_EXCEPTION, exceptionData );
+					logId = App.Communicator.LogAtServer( Solnotec.AccompliceService.LogActionType.ClientUnexpectedExceptionContinue, exceptionData );
 					DialogResult		dr = ShowNonFatalErrorDialog( Util.GetInnermostException(exception).Message, App.LogFileName, logId );
 					// Yes keeps the application running. No falls through to the shared exit path
 					// below, as a fatal error does.
@@ -1115,7 +1125,7 @@ namespace Solnotec
 					break;
 
 				case App.ExceptionCatchModes.HandlingFatal:
-					logId = App.Communicator.LogAtServer( Solnotec.AccompliceService.LogActionType.LOG_EXCEPTION_END, exceptionData );
+					logId = App.Communicator.LogAtServer( Solnotec.AccompliceService.LogActionType.ClientUnexpectedExceptionClose, exceptionData );
 					ShowFatalErrorDialog( Util.GetInnermostException(exception).Message, App.LogFileName, logId );
 					break;
 			}
@@ -1213,7 +1223,7 @@ namespace Solnotec
 					if (alist != null)
 					{
 						((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["List View"]).Checked = (alist.ViewType == ActivitiesList.ViewTypes.List);
-						((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["Indented Outline View"]).Checked = (alist.ViewType == ActivitiesList.ViewTypes.Outline);
+						((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["Indented Outline View"]).Checked = (alist.ViewType == ActivitiesList.ViewTypes.Tree);
 					}
 					break;
 				#endregion View
@@ -1274,7 +1284,7 @@ namespace Solnotec
 				#endregion List View
 				#region Indented Outline View
 				case "Indented Outline View":
-					mainForm1.ShowActivitiesList().ViewType = ActivitiesList.ViewTypes.Outline;
+					mainForm1.ShowActivitiesList().ViewType = ActivitiesList.ViewTypes.Tree;
 					break;
 				#endregion Indented Outline View
 				#region Expand All Activities
@@ -1350,7 +1360,7 @@ namespace Solnotec
 				#endregion Test Window
 				#region Verify and Add E-mail(s)...
 				case "Verify and Add E-mail(s)...":
-					mainForm1.ShowPreferences(UserPreferencesFrm.Page.Emails);
+					mainForm1.ShowPreferences(UserPreferencesFrm.Page.Personal);
 					break;
 				#endregion Verify and Add E-mail(s)...
 				#region Preferences
@@ -1457,7 +1467,7 @@ namespace Solnotec
 				case "Activities with Outlook Tasks":
 					// Runs only in the TasksWithOutlook sync set. OnLoad enables the tool on the
 					// same condition.
-					if (App.SyncSet == SyncSet.TasksWithOutlook)
+					if (App.SyncSet == SyncSet.MAPI)
 					{
 						Cursor.Current = Cursors.WaitCursor;
 						mainForm1.SyncToOutlookTasks();
@@ -1613,21 +1623,21 @@ namespace Solnotec
 		/// Persisted window state. PrevFormState is changed only by a real move into or out of a
 		/// state, or by the dashboard toggle. Expanding from the dashboard relies on it.
 		/// </summary>
-		[AppSetting( DefaultValue=AppFormState.Default )]	public AppFormState		PrevFormState
+		[AppSetting( DefaultValue=AppFormState.Normal )]	public AppFormState		PrevFormState
 		{
 			get				{	return prevState;				}
 			set				{	prevState = value;				}
 		} /* PrevFormState */
 
-		AppFormState			prevState				= AppFormState.Default;
+		AppFormState			prevState				= AppFormState.Normal;
 
-		[AppSetting( DefaultValue=AppFormState.Default )]	public AppFormState		FormState
+		[AppSetting( DefaultValue=AppFormState.Normal )]	public AppFormState		FormState
 		{
 			get				{	return state;					}
 			set				{	state = value;					}
 		} /* FormState */
 
-		AppFormState			state					= AppFormState.Default;
+		AppFormState			state					= AppFormState.Normal;
 
 		[AppSetting]									public Point			FormLocation
 		{
@@ -1715,7 +1725,7 @@ namespace Solnotec
 			Settings.SettingsChanged += new Settings.SettingsChangedHandler( Settings_SettingsChanged );
 
 			// Evaluated once at load. A later change to App.SyncSet does not update the button.
-			btnSyncTasks.SharedProps.Enabled = (App.SyncSet == SyncSet.TasksWithOutlook);
+			btnSyncTasks.SharedProps.Enabled = (App.SyncSet == SyncSet.MAPI);
 			SetVerificationsButton();
 			mainForm1.VerificationsChanged += new EventHandler(mainForm1_VerificationsChanged);
 
@@ -1733,13 +1743,13 @@ namespace Solnotec
 				PrevFormState = FormState = Convert( base.WindowState );
 
 				// User Preferences run setting overrides persistent values
-				if( App.Preferences.InitialAppFormState!=AppFormState.Unspecified  ||  base.WindowState!=FormWindowState.Normal )
+				if( App.Preferences.InitialAppFormState!=AppFormState.Last  ||  base.WindowState!=FormWindowState.Normal )
 				{
-					if( App.Preferences.InitialAppFormState!=AppFormState.Unspecified )
+					if( App.Preferences.InitialAppFormState!=AppFormState.Last )
 						curState = FormState = App.Preferences.InitialAppFormState;
 					else
 						curState = FormState = Convert( base.WindowState );
-					prevState = PrevFormState = AppFormState.Default;
+					prevState = PrevFormState = AppFormState.Normal;
 					// User preferences only overwrite current form state, but not previous, so that
 					// the next manual change of the window state will be shown correctly
 					Trace.WriteLineIf( App.TraceSwitch.TraceVerbose, String.Format("User requested: PrevState={0}; Cur.State={1}",PrevFormState,FormState), "APP.FORM PERSISTENCE" );
@@ -1767,16 +1777,16 @@ namespace Solnotec
 				// DashboardView and cur = Maximized. This collapses to the dashboard, then
 				// maximizes. OnSizeChanged's Maximized case expands from the dashboard and keeps
 				// DashboardView as the previous state.
-				if( prevState == AppFormState.DashboardView )
+				if( prevState == AppFormState.DashboardOnly )
 					mainForm1.CollapseToDashboard();
 				else	
 					// at this point OnSizeChanged() and OnLocationChanged() events are still not fired, in other words, PrevFormState = curState, FormLocation & FormHeight are from the last app run 
 					this.WindowState = Convert( prevState );
 
 				// if Dashboard was maximized, now we have to expand, as the app. is still expanded at this point
-				if( curState == AppFormState.DashboardView )
+				if( curState == AppFormState.DashboardOnly )
 					mainForm1.CollapseToDashboard();
-				else if( prevState == AppFormState.DashboardView  &&  curState == AppFormState.Default )
+				else if( prevState == AppFormState.DashboardOnly  &&  curState == AppFormState.Normal )
 					mainForm1.ExpandFromDashboard();					
 				else
 					this.WindowState = Convert( curState );
@@ -1897,7 +1907,7 @@ namespace Solnotec
 				else
 					FormLocationDbo = base.Location;
 
-				SetFormState( AppFormState.DashboardView );
+				SetFormState( AppFormState.DashboardOnly );
 			}
 				#endregion Collapse
 			else
@@ -1955,13 +1965,13 @@ namespace Solnotec
 				// (Minimized with a previous DashboardView).
 				case FormWindowState.Maximized:
 					// this is only occurring the first time this form is opened, when the app is in DashboardView
-					if( FormState == AppFormState.DashboardView  ||  FormState == AppFormState.Minimized  &&  PrevFormState == AppFormState.DashboardView )
+					if( FormState == AppFormState.DashboardOnly  ||  FormState == AppFormState.Minimized  &&  PrevFormState == AppFormState.DashboardOnly )
 					{
 						// ExpandFromDashboard overwrites FormState, so the dashboard state is
 						// saved first and restored as PrevFormState. This keeps the dashboard as
 						// the state to return to.
 						AppFormState		curState = FormState;	
-						mainForm1.ExpandFromDashboard();				// sets FormState = AppFormState.Default
+						mainForm1.ExpandFromDashboard();				// sets FormState = AppFormState.Normal
 						PrevFormState = curState;						
 						FormState = AppFormState.Maximized;
 					}
@@ -1974,7 +1984,7 @@ namespace Solnotec
 					break;
 
 				case FormWindowState.Normal:
-					SetFormState( mainForm1.IsCollapsedToDashboard ? AppFormState.DashboardView : AppFormState.Default );
+					SetFormState( mainForm1.IsCollapsedToDashboard ? AppFormState.DashboardOnly : AppFormState.Normal );
 					break;
 				}
 			System.Diagnostics.Trace.WriteLineIf( App.TraceSwitch.TraceVerbose, String.Format("New states: PrevState={0}; Cur.State={1}",PrevFormState,FormState), "APP.FORM PERSISTENCE" );
@@ -2023,7 +2033,7 @@ namespace Solnotec
 				case FormWindowState.Minimized:		return AppFormState.Minimized;
 				case FormWindowState.Maximized:		return AppFormState.Maximized;
 			}
-			return AppFormState.Default;
+			return AppFormState.Normal;
 		} /* Convert() */
 
 		static FormWindowState Convert( AppFormState afs )
@@ -2069,8 +2079,8 @@ namespace Solnotec
 		/// </summary>
 		void ActivitiesList_ActivityViewModeChanged(object sender, ActivitiesList.ActivityViewChangeEventArgs e)
 		{
-			((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["List View"]).Checked = ( e.ViewMode == ActivitiesListMode.Mini );
-			((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["Indented Outline View"]).Checked = ( e.ViewMode != ActivitiesListMode.Mini );
+			((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["List View"]).Checked = ( e.ViewMode == ActivitiesListMode.List );
+			((Infragistics.Win.UltraWinToolbars.StateButtonTool)this.mainAppToolbarsManager.Tools["Indented Outline View"]).Checked = ( e.ViewMode != ActivitiesListMode.List );
 		} /* ActivitiesList_ActivityViewModeChanged() */
 
 		static void MainForm_UnexpectedExceptionThrown(object sender, MainForm.UnexpectedExceptionThrownEventArgs e)
@@ -2135,7 +2145,7 @@ namespace Solnotec
 
 		private void lblVerifyEmails_Click(object sender, System.EventArgs e)
 		{
-			mainForm1.ShowPreferences( UserPreferencesFrm.Page.Emails );
+			mainForm1.ShowPreferences( UserPreferencesFrm.Page.Personal );
 		}
 
 		#endregion Methods
