@@ -398,13 +398,13 @@ namespace Solnotec
 
     public void NewComment(Controller.InheritedActivity activity) {
       string text = Util.TextToRtf(activity.Comment);
-      // The note goes under the Personal_Notes activity id, with this activity as its only parent
-      // and the comment converted to RTF.
-      int activityId = (int) MagicActivities.Personal_Notes;
+      // The note has this activity as its only parent, the comment converted to RTF, and the
+      // height the notes list gives a text note of that length.
+      int height = 45 + 15 * activity.Comment.Length / 80;
       Controller.InheritedActivity[] parents = new
         Controller.InheritedActivity[] {activity};
       Controller.NotePrivacy privacy = activity.DefaultNotePrivacy;
-      App.Controller.Notes.AddNote(text, activityId, parents, privacy);
+      App.Controller.Notes.AddNote(text, height, parents, privacy);
     }
 
 

@@ -418,6 +418,34 @@ namespace Solnotec {
 
 		}
 
+		// Reads what ColumnStructsToString writes; an entry that does not parse is skipped.
+		internal ColumnStruct[] StringToColumnStructs(string columnsString) {
+			ArrayList list = new ArrayList();
+			foreach (string item in columnsString.Split('|')) {
+				string[] props = item.Split('~');
+				bool visible;
+				int width;
+				if (props.Length == 4 && bool.TryParse(props[1], out visible) && int.TryParse(props[2], out width))
+					list.Add(new ColumnStruct(props[0], visible, width, props[3]));
+			}
+			return (ColumnStruct[])list.ToArray(typeof(ColumnStruct));
+		}
+
+		// Takes the order, widths and visibility the user gave the columns in the grid.
+		private void GrabUserColumns() {
+			ColumnStruct[] cols = (ColumnStruct[])userColumns.Clone();
+			Array.Sort(cols, delegate(ColumnStruct a, ColumnStruct b) {
+				return primaryBand.Columns[a.key].Header.VisiblePosition.CompareTo(primaryBand.Columns[b.key].Header.VisiblePosition);
+			});
+			for (int i = 0; i < cols.Length; ++i) {
+				UltraGridColumn column = primaryBand.Columns[cols[i].key];
+				cols[i].width = column.Width;
+				cols[i].visible = !column.Hidden;
+			}
+			userColumns = cols;
+			UserColumns = ColumnStructsToString(userColumns);
+		}
+
 		// Changes userColumns to match the input string of user's current columns config.
 		internal void SetUserColumns(string desiredUserColumnsString) {
 			if (desiredUserColumnsString == null || desiredUserColumnsString == "") return;

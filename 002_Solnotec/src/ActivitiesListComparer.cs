@@ -38,7 +38,7 @@ namespace Solnotec
 				UltraGridCell gridCellX = x as UltraGridCell;
 				UltraGridCell gridCellY = y as UltraGridCell;
 				string columnKey = gridCellX.Column.Key;
-				UltraGridSortIndicator priority1Sort = activitiesList.PrimaryBand.Columns[columnKey].SortIndicator;
+				SortIndicator priority1Sort = activitiesList.PrimaryBand.Columns[columnKey].SortIndicator;
 
 				UltraGridRow rowX = gridCellX.Row;
 				UltraGridRow rowY = gridCellY.Row;

@@ -505,7 +505,7 @@ namespace Solnotec
 			// Without received notices, Create entries made by anyone other than the current
 			// identity are excluded. This filter needs the @identityId parameter, which is added
 			// below only on this same condition.
-			string excludeReceivedStr = includeReceivedNotices ? "" : String.Format(" AND NOT (AE.objecttype = {0} AND AE.actiontype = {1} AND AE.contactid <> @identityId) ", (int) Controller.ApplogModifyObjectTypes.Activity, (int) Controller.ApplogModifyActionTypes.Create);
+			string excludeReceivedStr = includeReceivedNotices ? "" : String.Format(" AND NOT (AE.objecttype = {0} AND AE.actiontype = {1} AND AE.contactid <> @identityId) ", (int) AppLog.ObjectTypes.Activity, (int) AppLog.UserActions.CreateActivity);
 			isValid &= this.startDate <= this.endDate;
 
 			// Day grouping orders by calendar day first, so each day's rows arrive together and
@@ -543,9 +543,9 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 				restrictStr,
 				changeByStr,
 				excludeReceivedStr,
-				(int) Controller.ApplogModifyObjectTypes.Activity,
-				(int) Controller.ApplogModifyActionTypes.Execute,
-				(int) Controller.ApplogModifyActionTypes.Modify,
+				(int) AppLog.ObjectTypes.Activity,
+				(int) AppLog.UserActions.AcceptShare,
+				(int) AppLog.UserActions.ChangeActivity,
 				Math.Round(oneMinute, 5).ToString(System.Globalization.CultureInfo.InvariantCulture),
 				orderBy
 				);
@@ -602,7 +602,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 									// The field columns are read only for Modify rows. For other
 									// rows they come from the LEFT OUTER JOIN and may be null, and
 									// GetString would fail on them.
-									if (objectType == (int) Controller.ApplogModifyObjectTypes.Activity && actionType == (int) Controller.ApplogModifyActionTypes.Modify) {
+									if (objectType == (int) AppLog.ObjectTypes.Activity && actionType == (int) AppLog.UserActions.ChangeActivity) {
 										fieldName = rdr.GetString(colIndex++);
 										valueBefore = rdr.GetString(colIndex++);
 										valueAfter = rdr.GetString(colIndex++);
@@ -612,7 +612,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 									// An activity is skipped as an FYI only when its owner role is
 									// Requestor and the current identity is the requestor.
 									// Checking the option includes every activity.
-									if (includeFYIActivities || (activity.OwnerRole != (int) Controller.ActivityContactRoles.Requestor || !activity.IsRequestor(App.Identity.Id))) {
+									if (includeFYIActivities || (activity.OwnerRole != (int) Controller.Roles.Requestor || !activity.IsRequestor(App.Identity.Id))) {
 										if (groupByDay && day != prevDay) {
 											dayNode = logTree.Nodes.Add((index++).ToString(), day.ToLongDateString()); ;
 											dayNode.Expanded = true;
@@ -654,7 +654,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 												activityBases.Add(activityBaseId, activity.ActivityBase);
 											}
 										}
-										if (objectType == (int) Controller.ApplogModifyObjectTypes.Activity && actionType == (int) Controller.ApplogModifyActionTypes.Modify && fieldName != "") {
+										if (objectType == (int) AppLog.ObjectTypes.Activity && actionType == (int) AppLog.UserActions.ChangeActivity && fieldName != "") {
 											String nodeText;
 											if (groupByDay) {
 												nodeText = String.Format("({0}) {2} [{1}]", userName, dateTime.ToShortTimeString(), FormatFieldChange(fieldName, valueBefore, valueAfter));
@@ -665,7 +665,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 											fieldNode = lastYoungerNodes.Add((index++).ToString(), nodeText);
 											fieldNode.Override.NodeAppearance = changeActivityAppearance;
 										}
-										else if (objectType == (int) Controller.ApplogModifyObjectTypes.Activity && actionType == (int) Controller.ApplogModifyActionTypes.Create && description.IndexOf("Created new ") != 0) {
+										else if (objectType == (int) AppLog.ObjectTypes.Activity && actionType == (int) AppLog.UserActions.CreateActivity && description.IndexOf("Created new ") != 0) {
 											string msg;
 											if (contactId == App.Identity.Id) {
 												msg = String.Format("My activity/version created [{0}]", dateTime.ToShortTimeString());
@@ -865,7 +865,7 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 
 		private void contactsContainer_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			this.contactsPicker.Init(this.changesBy, this.includeContacts ? ContactsMultiPicker.ContactsInitModes.Checked : ContactsMultiPicker.ContactsInitModes.Unchecked);
+			this.contactsPicker.Init(this.changesBy, this.includeContacts ? ContactsMultiPicker.ContactsInitModes.ContactsToInclude : ContactsMultiPicker.ContactsInitModes.ContactsToExclude);
 		}
 
 		private void contactsPicker_Finished(object sender, EventArgs e)

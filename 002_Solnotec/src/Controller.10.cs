@@ -149,6 +149,15 @@ namespace Solnotec
 			App.Controller.Settings.StoreSetting(LastUpdateTime, System.Xml.XmlConvert.ToString(currentTime));
 		}
 
+		// The usage marks Checker.MarkUsage keeps, one "usageYYYYMMDD" setting a day.
+		internal void GatherUsageSettings() {
+			Controller.InheritedSetting[] rows = (Controller.InheritedSetting[]) App.Controller.Settings.Select("SettingsName like 'usage20%'");
+			usageStatistics = new DictionaryEntry[rows.Length];
+			for (int i = 0; i < rows.Length; i++) {
+				usageStatistics[i] = new DictionaryEntry(rows[i].SettingsName, rows[i].StringValue);
+			}
+		}
+
 		internal void ClearUsageSettings() {
 			// Removes every setting whose name starts with "usage20"; in this LIKE filter, %
 			// matches any suffix.

@@ -456,7 +456,7 @@ namespace Solnotec
 					}
 					else		//note not mine, this ANL was the last to touch it
 					{
-						Controller.InheritedActivitiesNotesLink[] anls = note.GetActivitiesNotes();
+						Controller.InheritedActivitiesNotesLink[] anls = (Controller.InheritedActivitiesNotesLink[])note.GetActivitiesNotes();
 						// A note owned by someone else is deleted once no link refers to it.
 						if (anls.Length == 0)
 						{

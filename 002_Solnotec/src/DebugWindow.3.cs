@@ -714,7 +714,7 @@ namespace Solnotec {
 		  XmlHash hash = new XmlHash();
 		  hash.Load(container, name);
 
-		  txtXmlHashContents.Text = Util.FormatXml(hash.GetAsSimpleXml(chkCompact.Checked));
+		  txtXmlHashContents.Text = Util.FormatXml(hash.GetAsSimpleXml(chkCompact.Checked).OuterXml);
 		}
 
 		private void btnMarkTime_Click(object sender, EventArgs e)

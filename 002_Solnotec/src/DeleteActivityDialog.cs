@@ -134,7 +134,7 @@ namespace Solnotec
 
 
 
-			linkedNotes = activity.ActivityBase.GetNotes();
+			linkedNotes = ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes();
 			if (linkedNotes.Length > 0)
 			{
 				notesSB = new System.Text.StringBuilder();

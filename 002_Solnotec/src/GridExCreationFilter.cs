@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -38,6 +39,32 @@ namespace Solnotec
     private Appearance newNoteAppearance;
 
     #endregion
+
+    public GridExCreationFilter(UltraGridEx grid, ActivitiesList activitiesList, ActivitiesList.ViewTypes viewType)
+    {
+      this.grid = grid;
+      this.activitiesList = activitiesList;
+      expansionElementPadding = 2;
+      listModeStatusPadding = 2;
+
+      // Indexed by ActivitiesList.ExpansionStates: None, Collapsed, Partial, Expanded.
+      expansionIcons = new ImageList();
+      expansionIcons.ImageSize = new Size(16, 16);
+      expansionIcons.TransparentColor = Images.transparentColor;
+      foreach (string name in new string[] { "blank.bmp", "Right.bmp", "Minus.bmp", "Down.bmp" })
+        expansionIcons.Images.Add(Images.GetBitmap(name));
+      expansionAppearance = new Appearance();
+
+      dropdownImage = Images.GetBitmap("Down.bmp");
+      teamDropdownImage = Images.GetBitmap("Down.bmp");
+      dropdownAppearance = new Appearance();
+      teamDropdownAppearance = new Appearance();
+
+      // The list made one appearance per status, keyed "status0", "status1"…
+      statusAppearances = new Appearance[Enum.GetValues(typeof(Controller.Statuses)).Length];
+      for (int i = 0; i < statusAppearances.Length; i++)
+        statusAppearances[i] = grid.DisplayLayout.Appearances[string.Format("status{0}", i)];
+    }
 
     #region IUIElementCreationFilter Members
 

@@ -395,7 +395,7 @@ namespace Solnotec
                 try
                 {
                     System.Collections.Generic.List<Controller.InheritedContact> contacts;
-                    contacts = this.Activity.GetActivityContacts();
+                    contacts = new System.Collections.Generic.List<Controller.InheritedContact>(this.Activity.GetActivityContacts());
 
                     foreach ( Controller.InheritedContact c in contacts )
                     {

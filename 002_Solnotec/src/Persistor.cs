@@ -1539,7 +1539,7 @@ namespace Solnotec
 				// Loads log entries that are New, Viewed or Acknowledged, plus any created since
 				// yesterday, whatever their status. 'YESTERDAY' is a date literal the database
 				// resolves at query time.
-				string whereClause = "(notificationstatus = " + ((int)Controller.Notifications.Status.New).ToString() + " OR notificationstatus = " + ((int)Controller.Notifications.Status.Viewed).ToString() + " OR notificationstatus = " + ((int)Controller.Notifications.Status.Acknowledged).ToString() + " OR created > 'YESTERDAY')";
+				string whereClause = "(notificationstatus = " + ((int)Controller.NotificationStatus.Unread).ToString() + " OR notificationstatus = " + ((int)Controller.NotificationStatus.Read).ToString() + " OR notificationstatus = " + ((int)Controller.NotificationStatus.Snoozed).ToString() + " OR created > 'YESTERDAY')";
 				// This passes App.Controller rather than the controller parameter, so the log is
 				// always loaded into the application's main Controller.
 				LoadAppLog(App.Controller, whereClause);

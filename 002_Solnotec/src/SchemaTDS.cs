@@ -2229,6 +2229,13 @@ namespace Solnotec {
 				return (MissingRow)this.NewRow();
 			}
 
+			public MissingRow AddMissingRow(int id, string publicId, int needs, int has, int objectType) {
+				MissingRow row = NewMissingRow();
+				row.ItemArray = new object[] { id, publicId, needs, has, objectType };
+				this.Rows.Add(row);
+				return row;
+			}
+
 			public MissingRow FindById(int id) {
 				return (MissingRow)this.Rows.Find(id);
 			}

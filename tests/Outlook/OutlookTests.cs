@@ -1,7 +1,7 @@
 using System;
 using MAPI33;
 using MAPI33.MapiTypes;
-using Helpers = MAPI33.Helpers;
+using Helpers = global::MAPI33.Helpers;
 using Solnotec;
 using Solnotec.IOutlook;
 using Xunit;
@@ -14,7 +14,7 @@ namespace Tests.Outlook
 	{
 		static string Put(IMAPISession session, uint folderTag, params Value[] props)
 		{
-			Assert.Equal(Error.Success, session.OpenMsgStore(IntPtr.Zero, MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store));
+			Assert.Equal(Error.Success, session.OpenMsgStore(IntPtr.Zero, global::MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store));
 			ENTRYID eid;
 			if (folderTag == 0)
 				store.GetReceiveFolder("IPM", 0, out eid, out string cls);

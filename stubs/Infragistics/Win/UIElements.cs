@@ -201,10 +201,11 @@ namespace Infragistics.Win
 	public class ImageAndTextUIElement : UIElement
 	{
 		public ImageAndTextUIElement(UIElement parent) : base(parent) { }
-		public static Size CalculateImageSize(Image image, ScaleImage scaleImage, Size maxSize, bool scaleProportional)
+		/// <summary>The size of an Image or Icon as shown within maxSize.</summary>
+		public static Size CalculateImageSize(object image, ScaleImage scaleImage, Size maxSize, bool scaleProportional)
 		{
-			if (image == null) return Size.Empty;
-			Size s = image.Size;
+			Size s = image is Icon ? ((Icon)image).Size : image is Image ? ((Image)image).Size : Size.Empty;
+			if (s.IsEmpty) return s;
 			if (scaleImage == ScaleImage.Always && !maxSize.IsEmpty) return maxSize;
 			if (!maxSize.IsEmpty && (s.Width > maxSize.Width || s.Height > maxSize.Height)) s = maxSize;
 			return s;
