@@ -307,11 +307,11 @@ namespace Solnotec {
 				DataRowView dataView = treeOrderedView[i];
 				int id = (int)dataView["Id"];
 
-				// A FirstChildId of -1 means no subtasks. Every row starts filtered in and
+				// A FirstChildId of NULLID means no subtasks. Every row starts filtered in and
 				// visible, and rows with subtasks start expanded.
-				InheritedActivitiesRelation relation = App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(id, -1);
+				InheritedActivitiesRelation relation = App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(id, NULLID);
 				int parentId = relation.ParentId;
-				bool hasSubtasks = (relation.FirstChildId != -1);
+				bool hasSubtasks = (relation.FirstChildId != NULLID);
 
 				bool filteredIn = true;
 				bool hasSubs = hasSubtasks;

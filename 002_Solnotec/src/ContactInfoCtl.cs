@@ -212,14 +212,14 @@ namespace Solnotec
 			// 
 			// lstEmails
 			// 
-			this.lstEmails.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.lstEmails.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
 			this.lstEmails.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { this.colEmail, this.colStatus });
 			this.lstEmails.FullRowSelect = true;
 			this.lstEmails.HideSelection = false;
-			this.lstEmails.Location = new System.Drawing.Point(0, 82);
+			this.lstEmails.Location = new System.Drawing.Point(0, 110);
 			this.lstEmails.MultiSelect = false;
 			this.lstEmails.Name = "lstEmails";
-			this.lstEmails.Size = new System.Drawing.Size(210, 24);
+			this.lstEmails.Size = new System.Drawing.Size(210, 80);
 			this.lstEmails.TabIndex = 3;
 			this.lstEmails.View = System.Windows.Forms.View.Details;
 			this.colEmail.Text = "E-mail";
@@ -229,16 +229,16 @@ namespace Solnotec
 			// 
 			// txtInput
 			// 
-			this.txtInput.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-			this.txtInput.Location = new System.Drawing.Point(0, 112);
+			this.txtInput.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.txtInput.Location = new System.Drawing.Point(0, 84);
 			this.txtInput.Name = "txtInput";
 			this.txtInput.Size = new System.Drawing.Size(210, 20);
 			this.txtInput.TabIndex = 4;
 			// 
 			// btnAdd
 			// 
-			this.btnAdd.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnAdd.Location = new System.Drawing.Point(216, 110);
+			this.btnAdd.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.btnAdd.Location = new System.Drawing.Point(216, 82);
 			this.btnAdd.Name = "btnAdd";
 			this.btnAdd.Size = new System.Drawing.Size(96, 23);
 			this.btnAdd.TabIndex = 5;
@@ -248,7 +248,7 @@ namespace Solnotec
 			// btnCode
 			// 
 			this.btnCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnCode.Location = new System.Drawing.Point(216, 82);
+			this.btnCode.Location = new System.Drawing.Point(216, 110);
 			this.btnCode.Name = "btnCode";
 			this.btnCode.Size = new System.Drawing.Size(96, 23);
 			this.btnCode.TabIndex = 6;
@@ -258,7 +258,7 @@ namespace Solnotec
 			// btnRemove
 			// 
 			this.btnRemove.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnRemove.Location = new System.Drawing.Point(316, 82);
+			this.btnRemove.Location = new System.Drawing.Point(316, 110);
 			this.btnRemove.Name = "btnRemove";
 			this.btnRemove.Size = new System.Drawing.Size(80, 23);
 			this.btnRemove.TabIndex = 7;
@@ -267,8 +267,8 @@ namespace Solnotec
 			// 
 			// btnResend
 			// 
-			this.btnResend.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnResend.Location = new System.Drawing.Point(316, 110);
+			this.btnResend.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.btnResend.Location = new System.Drawing.Point(316, 82);
 			this.btnResend.Name = "btnResend";
 			this.btnResend.Size = new System.Drawing.Size(80, 23);
 			this.btnResend.TabIndex = 8;
@@ -290,7 +290,7 @@ namespace Solnotec
 			this.Controls.Add(this.txtFirstName);
 			this.Controls.Add(this.lblFirstName);
 			this.Name = "ContactInfoCtl";
-			this.Size = new System.Drawing.Size(400, 136);
+			this.Size = new System.Drawing.Size(400, 194);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}

@@ -823,14 +823,14 @@ namespace Solnotec {
 
 		public static readonly string[] AcceptanceDescriptions = new string[] {"Undecided", "Accepted", "Rejected"};
 
-		public static readonly string[] ImportanceDescriptions = new string[] {"Low", "Normal", "High"};
+		// Indexed by the Importances and Statuses values.
+		public static readonly string[] ImportanceDescriptions = new string[] {"None", "Want", "Should", "Must"};
 
-		public static readonly string[] StatusDescriptions = new string[] {"Not Started", 
-														   "In Progress", 
+		public static readonly string[] StatusDescriptions = new string[] {"Active", 
 														   "Completed", 
-														   "Declined", 
-														   "Waiting", 
-														   "Postponed"}; 		
+														   "Pending", 
+														   "Canceled", 
+														   "Filed"}; 		
 		public static readonly string[] OnMyPlateDescriptions = new string[] {"Hidden", "None", "Just Mine"};
 
         /// <summary>

@@ -308,7 +308,7 @@ namespace Solnotec
 		private bool useMiniBar = true;
 
 		#region App-level action queue
-		private ActionQueue actionQueue;
+		private ActionQueue actionQueue = new ActionQueue();
 
 		/// <summary>
 		/// Flushes as many queued actions as possible. This method should be called after
@@ -1016,6 +1016,10 @@ namespace Solnotec
 		/// </summary>
 		public MainForm()
 		{
+			// At run time the application starts up first, behind the splash that BeforeInitialize
+			// shows; when that fails or is declined the process ends, as Main would end it.
+			if (!Settings.InDesignMode && !App.Initialize(this, BeforeInitialize != null ? BeforeInitialize(this, EventArgs.Empty) : null))
+				Environment.Exit(0);
 			InitializeComponent();
 		}
 

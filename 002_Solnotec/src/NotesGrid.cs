@@ -13,8 +13,11 @@ namespace Solnotec
 	/// to marked notes: MarkLinkedNotes marks an activity's notes with a view id, and only rows
 	/// marked with FilterViewId show (all rows when it is -1).
 	/// </summary>
-	public class NotesGrid : System.Windows.Forms.UserControl
+	public class NotesGrid : System.Windows.Forms.UserControl, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
+
 		private UltraGrid grid;
 		private System.ComponentModel.Container components = null;
 		private RichTextEditor contentsEditor;

@@ -83,10 +83,15 @@ namespace Solnotec {
 		}
 
 		/// <summary>
-		///Reads a column for a typed row property; a null value cannot be returned as the column's type.
+		///Reads a column for a typed row property: a null text reads as empty (callers test names
+		///and texts against null and empty alike); any other null cannot be returned as the
+		///column's type.
 		///</summary>
 		internal static object Value(DataRow row, DataColumn column) {
 			object value = row[column];
+			if (value is DBNull && column.DataType == typeof(string)) {
+				return string.Empty;
+			}
 			if (value is DBNull) {
 				throw new StrongTypingException("The value for column '" + column.ColumnName + "' in table '" + column.Table.TableName + "' is DBNull.", null);
 			}

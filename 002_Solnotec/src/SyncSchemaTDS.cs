@@ -51,14 +51,10 @@ namespace Solnotec {
 		}
 
 		/// <summary>
-		///Reads a column for a typed row property; a null value cannot be returned as the column's type.
+		///Reads a column for a typed row property, as SchemaTDS does.
 		///</summary>
 		internal static object Value(DataRow row, DataColumn column) {
-			object value = row[column];
-			if (value is DBNull) {
-				throw new StrongTypingException("The value for column '" + column.ColumnName + "' in table '" + column.Table.TableName + "' is DBNull.", null);
-			}
-			return value;
+			return SchemaTDS.Value(row, column);
 		}
 
 		protected virtual FoldersDataTable CreateFoldersDataTable() {

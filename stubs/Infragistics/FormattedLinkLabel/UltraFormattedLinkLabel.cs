@@ -28,11 +28,11 @@ namespace Infragistics.Win.FormattedLinkLabel
 			base.LinkClicked += OnBaseLinkClicked;
 		}
 
-		public Appearance Appearance { get; set; }
-		public Appearance LinkAppearance { get; set; }
-		public Appearance ActiveLinkAppearance { get; set; }
-		public Appearance HotTrackLinkAppearance { get; set; }
-		public Appearance VisitedLinkAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance LinkAppearance { get; set; } = new Appearance();
+		public Appearance ActiveLinkAppearance { get; set; } = new Appearance();
+		public Appearance HotTrackLinkAppearance { get; set; } = new Appearance();
+		public Appearance VisitedLinkAppearance { get; set; } = new Appearance();
 		public new System.Drawing.Size Padding { get; set; }
 
 		public new event LinkClickedEventHandler LinkClicked;

@@ -8,14 +8,16 @@ namespace Infragistics.Win.Misc
 {
 	public enum SplitButtonDisplayStyle { DropDownButtonOnly, DropDownButtonOnRight, DropDownLeft, DropDownOnly, PopupOnly }
 
-	public class UltraLabel : Label
+	public class UltraLabel : Label, System.ComponentModel.ISupportInitialize
 	{
-		public Appearance Appearance { get; set; }
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public Color BackColorInternal { get { return BackColor; } set { BackColor = value; } }
 		public Color ImageTransparentColor { get; set; }
 		public DefaultableBoolean UseHotTracking { get; set; }
 		public DefaultableBoolean UseOsThemes { get; set; }
-		public Appearance HotTrackAppearance { get; set; }
+		public Appearance HotTrackAppearance { get; set; } = new Appearance();
 		/// <summary>The space around the text: width left and right, height above and below.</summary>
 		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
 		public UIElementBorderStyle BorderStyleOuter { get; set; }
@@ -39,8 +41,8 @@ namespace Infragistics.Win.Misc
 				if (Image != null) { ImageAlign = ContentAlignment.MiddleLeft; TextImageRelation = TextImageRelation.ImageBeforeText; }
 			}
 		}
-		public Appearance HotTrackAppearance { get; set; }
-		public Appearance PressedAppearance { get; set; }
+		public Appearance HotTrackAppearance { get; set; } = new Appearance();
+		public Appearance PressedAppearance { get; set; } = new Appearance();
 		public Color ImageTransparentColor { get; set; }
 		public UIElementButtonStyle ButtonStyle { get; set; }
 		public bool ShowFocusRect { get; set; }

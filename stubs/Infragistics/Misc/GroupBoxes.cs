@@ -13,8 +13,10 @@ namespace Infragistics.Win.Misc
 	public enum GroupBoxViewStyle { Default, Office2003, VisualStudio2005, XP }
 
 	/// <summary>A group box with a UI element tree (header, expansion indicator) that creation filters can change.</summary>
-	public class UltraGroupBox : GroupBox
+	public class UltraGroupBox : GroupBox, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		internal readonly UIElementHost host;
 
 		public UltraGroupBox()
@@ -26,7 +28,9 @@ namespace Infragistics.Win.Misc
 
 		public event UIElementEventHandler MouseEnterElement;
 		public event UIElementEventHandler MouseLeaveElement;
-		public IUIElementCreationFilter CreationFilter { get { return host.CreationFilter; } set { host.CreationFilter = value; Invalidate(); } }
+		public IUIElementCreationFilter CreationFilter { get { return host.CreationFilter; } set { host.CreationFilter = value; if (IsHandleCreated) host.Build(); Invalidate(); } }
+		// The elements exist from the time the control has a window, as a filter's caller expects.
+		protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); host.Build(); }
 		public IUIElementDrawFilter DrawFilter { get { return host.DrawFilter; } set { host.DrawFilter = value; Invalidate(); } }
 		public UIElement UIElement { get { host.Build(); return host.Root; } }
 
@@ -36,9 +40,9 @@ namespace Infragistics.Win.Misc
 		protected override void OnMouseClick(MouseEventArgs e) { base.OnMouseClick(e); if (!host.Click(e.Location)) OnHeaderClick(e); }
 		internal virtual void OnHeaderClick(MouseEventArgs e) { }
 
-		public Appearance Appearance { get; set; }
-		public AppearanceBase ContentAreaAppearance { get; set; }
-		public Appearance HeaderAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public AppearanceBase ContentAreaAppearance { get; set; } = new Appearance();
+		public Appearance HeaderAppearance { get; set; } = new Appearance();
 		public GroupBoxBorderStyle BorderStyle { get; set; }
 		public UIElementBorderStyle HeaderBorderStyle { get; set; }
 		public Color BackColorInternal { get { return BackColor; } set { BackColor = value; } }
@@ -60,8 +64,8 @@ namespace Infragistics.Win.Misc
 		public event CancelEventHandler ExpandedStateChanging;
 
 		public GroupBoxExpansionIndicator ExpansionIndicator { get; set; }
-		public Appearance HeaderExpandedAppearance { get; set; }
-		public Appearance HeaderHotTrackingAppearance { get; set; }
+		public Appearance HeaderExpandedAppearance { get; set; } = new Appearance();
+		public Appearance HeaderHotTrackingAppearance { get; set; } = new Appearance();
 		public DefaultableBoolean UseHotTracking { get; set; }
 		/// <summary>The panel that holds the contents (the designer adds it to Controls).</summary>
 		public UltraExpandableGroupBoxPanel Panel
@@ -111,8 +115,10 @@ namespace Infragistics.Win.Misc
 		}
 	}
 
-	public class UltraFlowLayoutManager : Component
+	public class UltraFlowLayoutManager : Component, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		public UltraFlowLayoutManager() { }
 		public UltraFlowLayoutManager(IContainer container) { container?.Add(this); }
 		public Control ContainerControl { get; set; }

@@ -23,8 +23,8 @@ namespace Infragistics.Win.UltraWinDataSource
 		readonly List<UltraDataColumn> list = new List<UltraDataColumn>();
 		public int Count { get { return list.Count; } }
 		public UltraDataColumn this[int index] { get { return list[index]; } }
-		public UltraDataColumn this[string key] { get { var c = list.Find(x => x.Key == key); if (c == null) throw new ArgumentException("No column " + key); return c; } }
-		public bool Exists(string key) { return list.Exists(x => x.Key == key); }
+		public UltraDataColumn this[string key] { get { var c = list.Find(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)); if (c == null) throw new ArgumentException("No column " + key); return c; } }
+		public bool Exists(string key) { return list.Exists(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)); }
 		public UltraDataColumn Add(string key) { return Add(key, typeof(string)); }
 		public UltraDataColumn Add(string key, Type dataType) { var c = new UltraDataColumn(key) { DataType = dataType }; Add(c); return c; }
 		void Add(UltraDataColumn c) { c.Index = list.Count; list.Add(c); }

@@ -26,11 +26,11 @@ namespace Infragistics.Win.UltraWinDock
 		public DefaultableBoolean AllowMinimize { get; set; }
 		public DefaultableBoolean AllowPin { get; set; }
 		public DefaultableBoolean ShowCaption { get; set; }
-		public Appearance Appearance { get; set; }
-		public Appearance ActiveCaptionAppearance { get; set; }
-		public Appearance CaptionAppearance { get; set; }
-		public Appearance SelectedTabAppearance { get; set; }
-		public Appearance TabAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance ActiveCaptionAppearance { get; set; } = new Appearance();
+		public Appearance CaptionAppearance { get; set; } = new Appearance();
+		public Appearance SelectedTabAppearance { get; set; } = new Appearance();
+		public Appearance TabAppearance { get; set; } = new Appearance();
 		public UIElementBorderStyle BorderStyleCaption { get; set; }
 		public UIElementBorderStyle BorderStylePane { get; set; }
 		public PaneDoubleClickAction DoubleClickAction { get; set; }
@@ -38,7 +38,7 @@ namespace Infragistics.Win.UltraWinDock
 
 	public class GroupSettings
 	{
-		public Appearance TabAreaAppearance { get; set; }
+		public Appearance TabAreaAppearance { get; set; } = new Appearance();
 		public Location TabLocation { get; set; }
 		public Infragistics.Win.UltraWinTabs.TabSizing TabSizing { get; set; }
 		public Infragistics.Win.UltraWinTabs.TabStyle TabStyle { get; set; }
@@ -172,7 +172,7 @@ namespace Infragistics.Win.UltraWinDock
 		internal DockablePanesCollection(DockableGroupPane owner) { this.owner = owner; }
 		public int Count => list.Count;
 		public DockablePaneBase this[int index] => list[index];
-		public DockablePaneBase this[string key] => list.Find(p => p.Key == key);
+		public DockablePaneBase this[string key] => list.Find(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase));
 		public int IndexOf(DockablePaneBase pane) { return list.IndexOf(pane); }
 		public void Add(DockablePaneBase pane) { pane.Parent = owner; list.Add(pane); }
 		public void AddRange(DockablePaneBase[] panes) { foreach (DockablePaneBase p in panes) Add(p); }
@@ -184,7 +184,7 @@ namespace Infragistics.Win.UltraWinDock
 		private readonly List<DockAreaPane> list = new List<DockAreaPane>();
 		public int Count => list.Count;
 		public DockAreaPane this[int index] => list[index];
-		public DockAreaPane this[string key] => list.Find(p => p.Key == key);
+		public DockAreaPane this[string key] => list.Find(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase));
 		public void Add(DockAreaPane pane) { list.Add(pane); }
 		public void AddRange(DockAreaPane[] panes) { list.AddRange(panes); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }

@@ -34,7 +34,7 @@ namespace Infragistics.Win.UltraWinDock
 		public DockAreaLayoutStyle LayoutStyle { get; set; }
 		public bool ShowDisabledButtons { get; set; }
 		public DefaultableBoolean ShowMenuButton { get; set; }
-		public Appearance SplitterBarAppearance { get; set; }
+		public Appearance SplitterBarAppearance { get; set; } = new Appearance();
 		public int SplitterBarWidth { get; set; }
 		public DefaultableBoolean UseOsThemes { get; set; }
 		public WindowStyle WindowStyle { get; set; }
@@ -106,7 +106,7 @@ namespace Infragistics.Win.UltraWinDock
 
 		public DockablePaneBase PaneFromKey(string key)
 		{
-			foreach (DockablePaneBase p in AllPanes()) if (p.Key == key) return p;
+			foreach (DockablePaneBase p in AllPanes()) if (string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase)) return p;
 			return null;
 		}
 

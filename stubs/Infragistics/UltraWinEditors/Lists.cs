@@ -14,7 +14,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public UltraComboEditor() { base.DropDownStyle = ComboBoxStyle.DropDownList; }
 
 		public new ValueListItemsCollection Items { get; } = new ValueListItemsCollection();
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public event EventHandler ValueChanged;
 		public event EventHandler SelectionChanged;
 		public event EventHandler AfterEnterEditMode;
@@ -113,8 +113,8 @@ namespace Infragistics.Win.UltraWinEditors
 		public ValueList ValueList { get { return valueList; } set { valueList = value ?? new ValueList(); } }
 		private ValueList valueList = new ValueList();
 		public ValueListItemsCollection Items => valueList.ValueListItems;
-		public Appearance Appearance { get; set; }
-		public Appearance ItemAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance ItemAppearance { get; set; } = new Appearance();
 		public int FocusedIndex { get; set; }
 		public Color ImageTransparentColor { get; set; }
 		public Point ItemOrigin { get; set; }
@@ -123,7 +123,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public bool UseMnemonics { get; set; }
 		public void BeginInit() { }
 		public void EndInit() { SyncItems(); }
-		public Appearance CheckedAppearance { get; set; }
+		public Appearance CheckedAppearance { get; set; } = new Appearance();
 		public int ItemSpacingVertical { get; set; }
 		public int ItemSpacingHorizontal { get; set; }
 		public UIElementBorderStyle BorderStyle { get; set; }

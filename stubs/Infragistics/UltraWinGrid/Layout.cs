@@ -11,7 +11,7 @@ namespace Infragistics.Win.UltraWinGrid
 	/// <summary>Appearances held by name and made on first use.</summary>
 	public abstract class AppearanceHolder
 	{
-		readonly Dictionary<string, Appearance> apps = new Dictionary<string, Appearance>();
+		readonly Dictionary<string, Appearance> apps = new Dictionary<string, Appearance>(StringComparer.OrdinalIgnoreCase);
 		protected Appearance Get([CallerMemberName] string name = null)
 		{
 			Appearance a;
@@ -152,8 +152,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridLayout Layout { get; private set; }
 		public int Count { get { return list.Count; } }
 		public UltraGridBand this[int index] { get { return list[index]; } }
-		public UltraGridBand this[string key] { get { foreach (UltraGridBand b in list) if (b.Key == key) return b; throw new ArgumentException("No band " + key); } }
-		public bool Exists(string key) { return list.Exists(b => b.Key == key); }
+		public UltraGridBand this[string key] { get { foreach (UltraGridBand b in list) if (string.Equals(b.Key, key, StringComparison.OrdinalIgnoreCase)) return b; throw new ArgumentException("No band " + key); } }
+		public bool Exists(string key) { return list.Exists(b => string.Equals(b.Key, key, StringComparison.OrdinalIgnoreCase)); }
 		internal void Clear() { list.Clear(); }
 		internal void Add(UltraGridBand band) { band.Index = list.Count; band.Layout = Layout; list.Add(band); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
@@ -234,7 +234,7 @@ namespace Infragistics.Win.UltraWinGrid
 			if (c.Header.VisiblePosition < 0) c.Header.VisiblePosition = index;
 		}
 		public void AddRange(object[] columns) { foreach (UltraGridColumn c in columns) Insert(list.Count, c); }
-		public void Remove(string key) { list.RemoveAll(x => x.Key == key); }
+		public void Remove(string key) { list.RemoveAll(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)); }
 		internal void Clear() { list.Clear(); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}
@@ -304,7 +304,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool IsBound { get { return Descriptor != null; } }
 		public bool IsChaptered { get { return ChildBand != null; } }
 		public ColumnStyle Style { get; set; }
-		public ValueList ValueList { get; set; }
+		public ValueList ValueList { get; set; } = new ValueList();
 		public EmbeddableEditorBase Editor { get; set; }
 		public IComparer SortComparer { get; set; }
 		public SortIndicator SortIndicator { get; set; }
@@ -327,7 +327,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridBand Band { get; private set; }
 		public int Count { get { return list.Count; } }
 		public UltraGridColumn this[int index] { get { return list[index]; } }
-		public UltraGridColumn this[string key] { get { return list.Find(c => c.Key == key); } }
+		public UltraGridColumn this[string key] { get { return list.Find(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase)); } }
 		public int Add(string key, bool descending) { return Add(Band.Columns[key], descending); }
 		public int Add(UltraGridColumn column, bool descending) { return Add(column, descending, false); }
 		public int Add(UltraGridColumn column, bool descending, bool groupBy)

@@ -146,7 +146,7 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 		public int Count { get { return list.Count; } }
 		public UltraGridChildBand this[int index] { get { return list[index]; } }
-		public UltraGridChildBand this[string key] { get { return list.Find(b => b.Band.Key == key); } }
+		public UltraGridChildBand this[string key] { get { return list.Find(b => string.Equals(b.Band.Key, key, StringComparison.OrdinalIgnoreCase)); } }
 		public UltraGridChildBand this[UltraGridBand band] { get { return list.Find(b => b.Band == band); } }
 		internal IEnumerable<UltraGridChildBand> Items { get { return list; } }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
@@ -170,7 +170,10 @@ namespace Infragistics.Win.UltraWinGrid
 		public int Index { get { return ParentCollection.IndexOf(this); } }
 		/// <summary>Position among the rows shown, -1 when not shown.</summary>
 		public int VisibleIndex { get { return Grid == null ? -1 : Grid.DisplayRows().IndexOf(this); } }
-		public CellsCollection Cells { get { return cells ?? (cells = new CellsCollection(this)); } }
+		public CellsCollection Cells { get { if (PendingInitialize) Initialize(); return cells ?? (cells = new CellsCollection(this)); } }
+		/// <summary>A row a binding made is initialized when its cells are first used or it is first shown.</summary>
+		internal bool PendingInitialize;
+		internal void Initialize() { PendingInitialize = false; if (Grid != null && !IsDeleted) Grid.FireInitializeRow(this, false); }
 		public ChildBandsCollection ChildBands { get { return childBands ?? (childBands = new ChildBandsCollection(this)); } }
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; Invalidate(); } }
 		internal Appearance AppearanceIfSet { get { return appearance; } }

@@ -127,7 +127,8 @@ namespace Infragistics.Win.UltraWinGrid
 			UltraGridBand band = BuildBand(string.IsNullOrEmpty(key) ? "Band 0" : key, list, new PropertyDescriptor[0], null, null);
 			if (On(GridEventIds.InitializeLayout) && InitializeLayout != null) InitializeLayout(this, new InitializeLayoutEventArgs(layout));
 			rows = new RowsCollection(band, null, list);
-			rows.Sync(false);
+			binding = true;
+			try { rows.Sync(false); } finally { binding = false; }
 			RowsChanged();
 		}
 
@@ -170,8 +171,21 @@ namespace Infragistics.Win.UltraWinGrid
 		internal bool SyncSuspended { get { return syncSuspend > 0; } }
 		internal bool SyncPending;
 
+		// The rows a binding makes are initialized when first used (see UltraGridRow.Initialize).
+		readonly List<UltraGridRow> rowsToInitialize = new List<UltraGridRow>();
+		bool binding;
+
+		void InitializePendingRows()
+		{
+			if (rowsToInitialize.Count == 0 || binding) return;
+			UltraGridRow[] pending = rowsToInitialize.ToArray();
+			rowsToInitialize.Clear();
+			foreach (UltraGridRow row in pending) if (row.PendingInitialize) row.Initialize();
+		}
+
 		internal void FireInitializeRow(UltraGridRow row, bool reInitialize)
 		{
+			if (binding && !reInitialize) { row.PendingInitialize = true; rowsToInitialize.Add(row); return; }
 			if (!On(GridEventIds.InitializeRow) || InitializeRow == null) return;
 			row.InInitializeRowEvent = true;
 			try { InitializeRow(this, new InitializeRowEventArgs(row, reInitialize)); }
@@ -203,13 +217,18 @@ namespace Infragistics.Win.UltraWinGrid
 		internal void RowsChanged() { display = null; elementsDirty = true; if (updateLevel == 0) Invalidate(); }
 
 		public void BeginUpdate() { updateLevel++; }
-		public void EndUpdate() { if (updateLevel > 0 && --updateLevel == 0) RowsChanged(); }
+		public void EndUpdate()
+		{
+			if (updateLevel == 0 || --updateLevel > 0) return;
+			RowsChanged();
+		}
 		#endregion
 
 		#region Display rows and scrolling
 		/// <summary>The rows shown, in order: not hidden, not filtered out, children of expanded rows after them.</summary>
 		internal List<UltraGridRow> DisplayRows()
 		{
+			InitializePendingRows();
 			if (display != null) return display;
 			display = new List<UltraGridRow>();
 			if (rows != null) AddDisplay(rows);

@@ -36,7 +36,7 @@ namespace Infragistics.Win.UltraWinListBar
 		internal ItemsCollection(Group group) { this.group = group; }
 		public int Count => list.Count;
 		public Item this[int index] => list[index];
-		public Item this[string key] => list.Find(i => i.Key == key);
+		public Item this[string key] => list.Find(i => string.Equals(i.Key, key, StringComparison.OrdinalIgnoreCase));
 		public int IndexOf(Item item) { return list.IndexOf(item); }
 		public void Add(Item item) { item.Group = group; list.Add(item); }
 		public Item Add(string key, string text) { Item i = new Item(key) { Text = text }; Add(i); return i; }
@@ -61,7 +61,7 @@ namespace Infragistics.Win.UltraWinListBar
 	{
 		public UltraListBar() { AutoScroll = true; }
 		public GroupsCollection Groups { get; } = new GroupsCollection();
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public bool GroupHeadersVisible { get; set; } = true;
 		public event ItemEventHandler ItemSelected;
 

@@ -5,6 +5,6 @@ namespace Infragistics.Win.UltraWinProgressBar
 {
 	public class UltraProgressBar : ProgressBar
 	{
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 	}
 }

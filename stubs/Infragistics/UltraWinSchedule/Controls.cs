@@ -39,8 +39,8 @@ namespace Infragistics.Win.UltraWinSchedule
 		public UltraCalendarLook() { }
 		public UltraCalendarLook(IContainer container) { container?.Add(this); }
 		public ViewStyle ViewStyle { get; set; }
-		public Appearance SelectedDayAppearance { get; set; }
-		public Appearance ActiveDayAppearance { get; set; }
+		public Appearance SelectedDayAppearance { get; set; } = new Appearance();
+		public Appearance ActiveDayAppearance { get; set; } = new Appearance();
 		public DaysOfYearLook DaysOfYearLook { get; } = new DaysOfYearLook();
 	}
 
@@ -52,7 +52,7 @@ namespace Infragistics.Win.UltraWinSchedule
 		public UltraMonthViewSingle() { MaxSelectionCount = 1; }
 
 		public bool AutoAppointmentDialog { get; set; }
-		public UltraCalendarLook CalendarLook { get; set; }
+		public UltraCalendarLook CalendarLook { get; set; } = new UltraCalendarLook();
 		public WeekendDisplayStyleEnum WeekendDisplayStyle { get; set; }
 		public DayDisplayStyle DayDisplayStyle { get; set; }
 		public DayOfWeekCaptionStyle DayOfWeekCaptionStyle { get; set; }
@@ -109,13 +109,15 @@ namespace Infragistics.Win.UltraWinSchedule
 	public class DateButtonsCollection : List<CalendarCombo.DateButton> { }
 
 	/// <summary>A date picker whose Value is a DateTime, or null when its check box is cleared.</summary>
-	public class UltraCalendarCombo : DateTimePicker
+	public class UltraCalendarCombo : DateTimePicker, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		public UltraCalendarCombo() { base.Format = DateTimePickerFormat.Short; ShowCheckBox = true; }
 
 		public DateButtonsCollection DateButtons { get; } = new DateButtonsCollection();
 		public string NullDateLabel { get; set; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public DayDisplayStyle DayDisplayStyle { get; set; }
 		public DayOfWeekCaptionStyle DayOfWeekCaptionStyle { get; set; }
 		public Size MonthDimensions { get; set; }

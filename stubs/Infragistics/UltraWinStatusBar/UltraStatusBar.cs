@@ -44,7 +44,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 		internal StatusPanelsCollection(UltraStatusBar owner) { this.owner = owner; }
 		public int Count => list.Count;
 		public UltraStatusPanel this[int index] => list[index];
-		public UltraStatusPanel this[string key] => list.Find(p => p.Key == key);
+		public UltraStatusPanel this[string key] => list.Find(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase));
 		public void Add(UltraStatusPanel panel) { panel.Owner = owner; list.Add(panel); owner.Invalidate(); }
 		public void AddRange(UltraStatusPanel[] panels) { foreach (UltraStatusPanel p in panels) Add(p); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
@@ -65,7 +65,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 		}
 
 		public StatusPanelsCollection Panels { get; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public event PanelEventHandler ButtonClick;
 
 		private void LayoutPanels()

@@ -27,8 +27,8 @@ namespace Infragistics.Win.UltraWinTabControl
 		public object Tag { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool Enabled { get; set; } = true;
-		public Appearance Appearance { get; set; }
-		public Appearance ActiveAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance ActiveAppearance { get; set; } = new Appearance();
 		public UltraTabPageControl TabPage { get; set; }
 		public UltraTabControl TabControl { get; internal set; }
 		public int Index => TabControl == null ? -1 : TabControl.Tabs.IndexOf(this);
@@ -42,7 +42,7 @@ namespace Infragistics.Win.UltraWinTabControl
 		internal UltraTabsCollection(UltraTabControl owner) { this.owner = owner; }
 		public int Count => list.Count;
 		public UltraTab this[int index] => list[index];
-		public UltraTab this[string key] => list.Find(t => t.Key == key);
+		public UltraTab this[string key] => list.Find(t => string.Equals(t.Key, key, StringComparison.OrdinalIgnoreCase));
 		public int IndexOf(UltraTab tab) { return list.IndexOf(tab); }
 		public bool Exists(string key) { return this[key] != null; }
 		public UltraTab Add(string key, string text) { UltraTab t = new UltraTab(key) { Text = text }; Add(t); return t; }
@@ -70,8 +70,8 @@ namespace Infragistics.Win.UltraWinTabControl
 		public UltraTabControlStyle Style { get { return style; } set { style = value; header.Visible = value != UltraTabControlStyle.Wizard; } }
 		private UltraTabControlStyle style;
 		public ViewStyle ViewStyle { get; set; }
-		public Appearance Appearance { get; set; }
-		public Appearance SelectedTabAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance SelectedTabAppearance { get; set; } = new Appearance();
 		public Infragistics.Win.UltraWinTabs.TabStyle TabStyle { get; set; }
 		public Infragistics.Win.UltraWinTabs.TabSizing TabSizing { get; set; }
 

@@ -23,7 +23,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		public string ToolTipTitle { get; set; }
 		public ToolTipImage ToolTipImage { get; set; }
 		public DefaultableBoolean Enabled { get; set; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 	}
 
 	public class UltraToolTipManager : Component
@@ -46,7 +46,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		public UltraToolTipManager(IContainer container) : this() { container?.Add(this); }
 
 		public Control ContainingControl { get; set; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public ToolTipDisplayStyle DisplayStyle { get; set; }
 		public ToolTipImage ToolTipImage { get; set; }
 		public int AutoPopDelay { get { return tip.AutoPopDelay; } set { if (value > 0) tip.AutoPopDelay = value; } }

@@ -47,10 +47,10 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	public class ToolbarSettings
 	{
-		public Appearance Appearance { get; set; }
-		public Appearance ToolAppearance { get; set; }
-		public Appearance HotTrackAppearance { get; set; }
-		public Appearance PressedAppearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
+		public Appearance ToolAppearance { get; set; } = new Appearance();
+		public Appearance HotTrackAppearance { get; set; } = new Appearance();
+		public Appearance PressedAppearance { get; set; } = new Appearance();
 		public UIElementBorderStyle BorderStyleDocked { get; set; }
 		public GrabHandleStyle GrabHandleStyle { get; set; }
 		public DefaultableBoolean AllowCustomize { get; set; }
@@ -93,7 +93,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal UltraToolbarsCollection(UltraToolbarsManager manager) { this.manager = manager; }
 		public int Count => list.Count;
 		public UltraToolbar this[int index] => list[index];
-		public UltraToolbar this[string key] => list.Find(t => t.Key == key);
+		public UltraToolbar this[string key] => list.Find(t => string.Equals(t.Key, key, StringComparison.OrdinalIgnoreCase));
 		public bool Exists(string key) { return this[key] != null; }
 		public void Add(UltraToolbar toolbar) { toolbar.ToolbarsManager = manager; list.Add(toolbar); }
 		public void AddRange(UltraToolbar[] toolbars) { foreach (UltraToolbar t in toolbars) Add(t); }
@@ -122,7 +122,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
 		public ToolbarSettings MenuSettings { get; } = new ToolbarSettings();
 		public Appearance Appearance { get; set; } = new Appearance();
-		public Appearance DockAreaAppearance { get; set; }
+		public Appearance DockAreaAppearance { get; set; } = new Appearance();
 		public Color ImageTransparentColor { get; set; }
 		public ToolbarStyle Style { get; set; }
 		public DefaultableBoolean UseOsThemes { get; set; }

@@ -20,8 +20,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return appearance ?? (appearance = new Appearance()); }
 			set { appearance = value; Owner?.OnChanged(); }
 		}
-		public Appearance PressedAppearance { get; set; }
-		public Appearance PressedAppearanceOnToolbar { get; set; }
+		public Appearance PressedAppearance { get; set; } = new Appearance();
+		public Appearance PressedAppearanceOnToolbar { get; set; } = new Appearance();
 	}
 
 	/// <summary>The settings every instance of a tool (same key) shares.</summary>
@@ -134,7 +134,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class OptionSetsCollection : IEnumerable
 	{
 		private readonly List<OptionSet> list = new List<OptionSet>();
-		public OptionSet this[string key] => list.Find(o => o.Key == key);
+		public OptionSet this[string key] => list.Find(o => string.Equals(o.Key, key, StringComparison.OrdinalIgnoreCase));
 		public void Add(OptionSet set) { list.Add(set); }
 		public OptionSet Add(string key) { OptionSet o = new OptionSet(key); list.Add(o); return o; }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
@@ -202,7 +202,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class PopupMenuSettings
 	{
 		public PopupStyle PopupStyle { get; set; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 	}
 
 	public enum PopupStyle { Default, Menu, Toolbar, Container }
@@ -212,7 +212,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	{
 		private string text;
 		public DropDownStyle DropDownStyle { get; set; }
-		public Appearance EditAppearance { get; set; }
+		public Appearance EditAppearance { get; set; } = new Appearance();
 		public int MaxLength { get; set; }
 		private ValueList valueList;
 		internal int selectedIndex = -1;
@@ -316,7 +316,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		internal ToolBase Find(string key) { return list.Find(t => t.Key == key); }
+		internal ToolBase Find(string key) { return list.Find(t => string.Equals(t.Key, key, StringComparison.OrdinalIgnoreCase)); }
 		public bool Exists(string key) { return Find(key) != null; }
 		public bool Contains(ToolBase tool) { return list.Contains(tool); }
 		public int IndexOf(ToolBase tool) { return list.IndexOf(tool); }

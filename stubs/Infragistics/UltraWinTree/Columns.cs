@@ -17,8 +17,8 @@ namespace Infragistics.Win.UltraWinTree
 		public Type DataType { get; set; } = typeof(string);
 		internal bool IsBound;
 		public bool Visible { get; set; } = true;
-		public Appearance CellAppearance { get; set; }
-		public Appearance HeaderAppearance { get; set; }
+		public Appearance CellAppearance { get; set; } = new Appearance();
+		public Appearance HeaderAppearance { get; set; } = new Appearance();
 		public UltraTreeNodeColumnLayoutInfo LayoutInfo { get; } = new UltraTreeNodeColumnLayoutInfo();
 		public string Format { get; set; }
 		/// <summary>Compares two UltraTreeNodeCells of this column when the tree sorts by it.</summary>
@@ -70,7 +70,7 @@ namespace Infragistics.Win.UltraWinTree
 		public UltraTreeNodeColumn NodeTextColumn { get; set; }
 		public NodeLayoutLabelPosition LabelPosition { get; set; }
 		public CellClickAction CellClickAction { get; set; }
-		public Appearance CellAppearance { get; set; }
+		public Appearance CellAppearance { get; set; } = new Appearance();
 		internal bool IsBound;
 	}
 
@@ -79,7 +79,7 @@ namespace Infragistics.Win.UltraWinTree
 		private readonly List<UltraTreeColumnSet> list = new List<UltraTreeColumnSet>();
 		public int Count => list.Count;
 		public UltraTreeColumnSet this[int index] => list[index];
-		public UltraTreeColumnSet this[string key] => list.Find(c => c.Key == key);
+		public UltraTreeColumnSet this[string key] => list.Find(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase));
 		public UltraTreeColumnSet Add(string key) { UltraTreeColumnSet c = new UltraTreeColumnSet(key); list.Add(c); return c; }
 		public int Add(UltraTreeColumnSet set) { list.Add(set); return list.Count - 1; }
 		public void Clear() { list.Clear(); }

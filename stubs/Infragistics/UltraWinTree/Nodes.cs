@@ -157,7 +157,7 @@ namespace Infragistics.Win.UltraWinTree
 		internal UltraTreeNodeCell(UltraTreeNode node, UltraTreeNodeColumn column) { Node = node; Column = column; }
 		public UltraTreeNode Node { get; }
 		public UltraTreeNodeColumn Column { get; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 
 		public object Value
 		{

@@ -46,8 +46,10 @@ namespace Infragistics.Win.UltraWinTree
 	public delegate void BeforeDataNodesCollectionPopulatedEventHandler(object sender, BeforeDataNodesCollectionPopulatedEventArgs e);
 
 	/// <summary>A TreeView with keyed nodes, multi-selection, column cells and binding to a DataView.</summary>
-	public class UltraTree : TreeView
+	public class UltraTree : TreeView, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		private TreeNodesCollection nodes;
 		private readonly SelectedNodesCollection selected = new SelectedNodesCollection();
 		private object dataSource;
@@ -110,7 +112,7 @@ namespace Infragistics.Win.UltraWinTree
 		}
 		public UltraTreeColumnSettings ColumnSettings { get; } = new UltraTreeColumnSettings();
 		public SelectedNodesCollection SelectedNodes => selected;
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public new UIElementBorderStyle BorderStyle
 		{
 			get { return base.BorderStyle == System.Windows.Forms.BorderStyle.None ? UIElementBorderStyle.None : UIElementBorderStyle.Solid; }

@@ -169,10 +169,10 @@ namespace Infragistics.Win
 		public AppearancesCollection(object owner) { }
 		public int Count { get { return list.Count; } }
 		public Appearance this[int index] { get { return (Appearance)list[index]; } }
-		public Appearance this[string key] { get { foreach (Appearance a in list) if (a.Key == key) return a; throw new ArgumentException("No appearance " + key); } }
+		public Appearance this[string key] { get { foreach (Appearance a in list) if (string.Equals(a.Key, key, StringComparison.OrdinalIgnoreCase)) return a; throw new ArgumentException("No appearance " + key); } }
 		public Appearance Add(string key) { var a = new Appearance(key); list.Add(a); return a; }
 		public int Add(Appearance a) { return list.Add(a); }
-		public bool Exists(string key) { foreach (Appearance a in list) if (a.Key == key) return true; return false; }
+		public bool Exists(string key) { foreach (Appearance a in list) if (string.Equals(a.Key, key, StringComparison.OrdinalIgnoreCase)) return true; return false; }
 		public void Clear() { list.Clear(); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}

@@ -246,7 +246,7 @@ namespace Infragistics.Win
 		public UIElementButtonType ButtonType { get; private set; }
 		public object Image { get; set; }
 		public string Text { get; set; }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get; set; } = new Appearance();
 		public bool UseTextPlacement { get; set; }
 		public override AppearanceBase ElementAppearance { get { return Appearance; } }
 		protected override void DrawImage(Graphics g)

@@ -72,10 +72,10 @@ namespace Infragistics.Win
 		readonly ArrayList list = new ArrayList();
 		public int Count { get { return list.Count; } }
 		public ValueList this[int index] { get { return (ValueList)list[index]; } }
-		public ValueList this[string key] { get { foreach (ValueList v in list) if (v.Key == key) return v; throw new ArgumentException("No value list " + key); } }
+		public ValueList this[string key] { get { foreach (ValueList v in list) if (string.Equals(v.Key, key, StringComparison.OrdinalIgnoreCase)) return v; throw new ArgumentException("No value list " + key); } }
 		public ValueList Add(string key) { var v = new ValueList { Key = key }; list.Add(v); return v; }
 		public int Add(ValueList valueList) { return list.Add(valueList); }
-		public bool Exists(string key) { foreach (ValueList v in list) if (v.Key == key) return true; return false; }
+		public bool Exists(string key) { foreach (ValueList v in list) if (string.Equals(v.Key, key, StringComparison.OrdinalIgnoreCase)) return true; return false; }
 		public void Remove(ValueList valueList) { list.Remove(valueList); }
 		public void Remove(string key) { if (Exists(key)) list.Remove(this[key]); }
 		public void Clear() { list.Clear(); }
