@@ -4,10 +4,13 @@ set -eo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build -nologo -v q Accomplice.slnx
-runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+# The tests start the program inside the runner's own process, so the runner carries the
+# program's settings file (its .config) and runs the tests without a separate app domain.
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* bin/Tests/
+cp 001_Solnotec/App.config bin/Tests/xunit.console.exe.config
 out=$(mktemp)
 status=0
-xvfb-run -a mono "$runner" bin/Tests/Tests.dll -noshadow "$@" 2>&1 | tee "$out" || status=$?
+xvfb-run -a mono bin/Tests/xunit.console.exe bin/Tests/Tests.dll -noshadow -noappdomain "$@" 2>&1 | tee "$out" || status=$?
 # The plain closing line: N passed, N failed.
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$out" |
   { read total errors failed skipped; echo "xunit: $((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"; }

@@ -27,6 +27,7 @@ namespace Tests.RemoveData
 			typeof(Confirmation).GetField("dataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dataPath);
 			var titles = new List<string>();
 			var answered = new HashSet<Form>();
+			foreach (Form f in Application.OpenForms) answered.Add(f);
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += (s, e) =>
 			{

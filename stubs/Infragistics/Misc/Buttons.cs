@@ -118,7 +118,7 @@ namespace Infragistics.Win.Misc
 			if (dropDown == null)
 			{
 				dropDown = new ToolStripDropDown { AutoSize = true, Padding = Padding.Empty };
-				dropDown.Items.Add(new ToolStripControlHost(PopupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = PopupControl.Size });
+				dropDown.Items.Add(Infragistics.Win.UltraWinToolbars.UltraToolbarsManager.Host(new ToolStripControlHost(PopupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = PopupControl.Size }));
 				dropDown.Closed += (s, a) => Closed?.Invoke(this, EventArgs.Empty);
 			}
 			dropDown.Show(screenLocation);

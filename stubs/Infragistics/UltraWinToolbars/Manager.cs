@@ -108,6 +108,16 @@ namespace Infragistics.Win.UltraWinToolbars
 	/// <summary>Owns the tools and toolbars, shows the toolbars as ToolStrips/MenuStrips in its dock areas, and raises ToolClick with the clicked tool.</summary>
 	public class UltraToolbarsManager : Component, ISupportInitialize
 	{
+		/// <summary>
+		/// A host shows a control that its form owns and disposes; a host left behind by a rebuilt
+		/// tool strip must not dispose that control when it is finalized.
+		/// </summary>
+		internal static ToolStripControlHost Host(ToolStripControlHost host)
+		{
+			GC.SuppressFinalize(host);
+			return host;
+		}
+
 		private Control container;
 		private readonly List<ToolStrip> strips = new List<ToolStrip>();
 		private bool initializing;
@@ -233,7 +243,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				ToolStripDropDownButton drop = new ToolStripDropDownButton();
 				ToolStripDropDown down = new ToolStripDropDown { Padding = Padding.Empty };
-				down.Items.Add(new ToolStripControlHost(container.Control) { AutoSize = false, Size = container.Control.Size, Margin = Padding.Empty });
+				down.Items.Add(Host(new ToolStripControlHost(container.Control) { AutoSize = false, Size = container.Control.Size, Margin = Padding.Empty }));
 				drop.DropDown = down;
 				drop.DropDownOpening += (s, e) => { if (Raise) BeforeToolDropdown?.Invoke(this, new BeforeToolDropdownEventArgs(tool)); };
 				item = drop;
@@ -260,7 +270,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			else if (tool is LabelTool)
 				item = new ToolStripLabel();
 			else if (tool is ControlContainerTool cc && cc.Control != null)
-				item = new ToolStripControlHost(cc.Control);
+				item = Host(new ToolStripControlHost(cc.Control));
 			else
 			{
 				ToolStripItem b = onToolbar ? (ToolStripItem)new ToolStripButton() : new ToolStripMenuItem();

@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Solnotec;
+using Xunit;
+
+// The program's windows and its static App are shared, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests.App
+{
+	[CollectionDefinition("App")]
+	public class AppCollection : ICollectionFixture<AppFixture> { }
+
+	/// <summary>
+	/// Starts the program as Main does (Form1 on its own UI thread) on a fresh profile, with the web
+	/// service stand-in on a free port, answering the registration form as a user would.
+	/// </summary>
+	public class AppFixture : IDisposable
+	{
+		public readonly string Root = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
+		public readonly string ServerUri;
+		public Form1 Form;
+		readonly Process server;
+		readonly Thread ui;
+
+		public AppFixture()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			ServerUri = "http://127.0.0.1:" + port + "/AccompliceService/UserService.asmx";
+			Directory.CreateDirectory(Root);
+			server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"",
+				Path.Combine(Path.GetDirectoryName(typeof(AppFixture).Assembly.Location), "AccompliceService.exe"), port, Path.Combine(Root, "server.xml"))) { UseShellExecute = false });
+
+			// The stand-in Outlook is the default mail client, over a store of this profile's own.
+			string mail = Path.Combine(Root, "registry", "LocalMachine", "software", "clients", "mail");
+			Directory.CreateDirectory(Path.Combine(mail, "microsoft outlook"));
+			File.WriteAllText(Path.Combine(mail, "values.xml"), "<values>\n<value name=\"\" type=\"string\">Microsoft Outlook</value>\n</values>\n");
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+			Environment.SetEnvironmentVariable("MAPI33_STORE", Path.Combine(Root, "mapi-store"));
+
+			// Main takes the profile from its first argument, which a test runner does not give.
+			typeof(Settings).GetField("appPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(Root, "profile"));
+
+			ManualResetEvent ready = new ManualResetEvent(false);
+			MainForm.AfterInitialize += delegate { ready.Set(); };
+			ui = new Thread(delegate()
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+				timer.Tick += delegate { AnswerRegistration(timer); };
+				timer.Start();
+				Form = new Form1();
+				Application.Run(Form);
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			Assert.True(ready.WaitOne(TimeSpan.FromMinutes(3)), "the program did not start");
+			Assert.True(Solnotec.App.Initialized);
+		}
+
+		bool registered;
+
+		/// <summary>Answers the registration form, then closes the dialogs that start-up shows (welcome, notices).</summary>
+		void AnswerRegistration(System.Windows.Forms.Timer timer)
+		{
+			foreach (Form open in new ArrayList(Application.OpenForms))
+			{
+				if (open.InvokeRequired) continue;
+				if (registered && open.Modal && open.Visible && !(open is Registration)) { open.Close(); continue; }
+				Registration registration = open as Registration;
+				if (registration == null || !registration.Visible) continue;
+				registered = true;
+				registration.FirstName = "Ann";
+				registration.LastName = "Lee";
+				registration.Alias = "ann";
+				registration.Emails = new Hashtable { { "ann@example.org", Controller.EmailStatus.New } };
+				registration.ServerURI = ServerUri;
+				((Button)typeof(Registration).GetField("btnRegister", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(registration)).PerformClick();
+			}
+		}
+
+		/// <summary>Runs code on the program's UI thread, as its own events do.</summary>
+		public T UI<T>(Func<T> code) { return (T)Form.Invoke(code); }
+		public void UI(Action code) { Form.Invoke(code); }
+
+		/// <summary>Exits as File › Exit does: the window closes, and with it the application.</summary>
+		public void Dispose()
+		{
+			try { UI(delegate { Form.Close(); }); } catch { }
+			ui.Join(TimeSpan.FromMinutes(1));
+			try { server.Kill(); } catch { }
+			// The windows' leftovers are finalized now, not while the runner unloads the tests.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+		}
+	}
+}
