@@ -89,6 +89,30 @@ namespace Tests.App
 			}
 		}
 
+		/// <summary>Clicks the main window's menu or toolbar item of this key, as a user does.</summary>
+		public void Click(string key)
+		{
+			UI(delegate
+			{
+				object manager = typeof(Form1).GetField("mainAppToolbarsManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+				global::Infragistics.Win.UltraWinToolbars.ToolBase tool = ((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)manager).Tools[key];
+				typeof(Form1).GetMethod("mainAppToolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(Form, new object[] { manager, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tool, null) });
+			});
+		}
+
+		/// <summary>A count read from the profile's database by a connection of its own.</summary>
+		public int CountInDatabase(string sql)
+		{
+			string cs = string.Format(System.Configuration.ConfigurationManager.AppSettings["localDatabaseConnectionString"], 1,
+				Path.Combine(Root, "profile", "Default", "data", "userdata.fdb"));
+			using (FirebirdSql.Data.FirebirdClient.FbConnection connection = new FirebirdSql.Data.FirebirdClient.FbConnection(cs))
+			{
+				connection.Open();
+				return Convert.ToInt32(new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection).ExecuteScalar());
+			}
+		}
+
 		/// <summary>Runs code on the program's UI thread, as its own events do.</summary>
 		public T UI<T>(Func<T> code) { return (T)Form.Invoke(code); }
 		public void UI(Action code) { Form.Invoke(code); }

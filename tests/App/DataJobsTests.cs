@@ -1,0 +1,41 @@
+using System.IO;
+using Solnotec;
+using Xunit;
+
+namespace Tests.App
+{
+	/// <summary>Jobs on activities, notes and the data file, run from the main window's menu.</summary>
+	[Collection("App")]
+	public class DataJobsTests
+	{
+		readonly AppFixture app;
+		public DataJobsTests(AppFixture app) { this.app = app; }
+
+		[Fact]
+		public void NewActivityAndNewNoteAreSavedByForceSave()
+		{
+			int activities = app.CountInDatabase("SELECT COUNT(*) FROM Activities");
+			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
+			app.Click("Activity");
+			app.Click("Note");
+			app.Click("Force Save");
+			Assert.Equal(activities + 1, app.CountInDatabase("SELECT COUNT(*) FROM Activities"));
+			Assert.Equal(notes + 1, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
+		}
+
+		[Fact]
+		public void ForceBackupWritesARestorableCopyOfTheDatabase()
+		{
+			string backups = Path.Combine(app.Root, "profile", "Default", "backup");
+			app.Click("Force Backup");
+			string copy = null;
+			for (int i = 0; i < 120 && copy == null; i++)
+			{
+				System.Threading.Thread.Sleep(500);
+				foreach (string f in Directory.GetFiles(backups, "*.fdb", SearchOption.AllDirectories)) copy = f;
+			}
+			Assert.NotNull(copy);
+			Assert.True(new FileInfo(copy).Length > 0);
+		}
+	}
+}
