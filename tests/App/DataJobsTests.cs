@@ -24,6 +24,20 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void LoadedRowsAreFoundBackThroughTheTypedRelations()
+		{
+			// The sample data links two notes to the "Get started" activity.
+			Assert.True(app.UI(delegate
+			{
+				Controller.InheritedActivity activity = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0];
+				Controller.InheritedActivityBase activityBase = (Controller.InheritedActivityBase)activity.ActivityBase;
+				Controller.InheritedNote[] notes = activityBase.GetNotes();
+				return notes.Length >= 2 && Solnotec.App.Controller.ActivityBases.FindById(activityBase.Id) == activityBase
+					&& System.Array.TrueForAll(notes, n => n.GetActivitiesNotes()[0].ActivityBase == activityBase);
+			}));
+		}
+
+		[Fact]
 		public void ForceBackupWritesARestorableCopyOfTheDatabase()
 		{
 			string backups = Path.Combine(app.Root, "profile", "Default", "backup");
