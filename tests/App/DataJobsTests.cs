@@ -38,6 +38,15 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void CompactDatabaseKeepsTheData()
+		{
+			int activities = app.CountInDatabase("SELECT COUNT(*) FROM Activities");
+			app.Click("Compact Database File");
+			Assert.Equal(activities, app.CountInDatabase("SELECT COUNT(*) FROM Activities"));
+			Assert.True(app.UI(() => Solnotec.App.Controller.Activities.Count) >= activities);
+		}
+
+		[Fact]
 		public void ForceBackupWritesARestorableCopyOfTheDatabase()
 		{
 			string backups = Path.Combine(app.Root, "profile", "Default", "backup");
