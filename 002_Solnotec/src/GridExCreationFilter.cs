@@ -55,8 +55,7 @@ namespace Solnotec
         expansionIcons.Images.Add(Images.GetBitmap(name));
       expansionAppearance = new Appearance();
 
-      dropdownImage = Images.GetBitmap("Down.bmp");
-      teamDropdownImage = Images.GetBitmap("Down.bmp");
+      dropdownImage = teamDropdownImage = Images.GetBitmap("Down.bmp");
       dropdownAppearance = new Appearance();
       teamDropdownAppearance = new Appearance();
 
