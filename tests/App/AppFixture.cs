@@ -70,12 +70,16 @@ namespace Tests.App
 
 		bool registered;
 
+		/// <summary>A test's own answer to a dialog, asked before the start-up answers close it; true when it answered.</summary>
+		public Func<Form, bool> Answer;
+
 		/// <summary>Answers the registration form, then closes the dialogs that start-up shows (welcome, notices).</summary>
 		void AnswerRegistration(System.Windows.Forms.Timer timer)
 		{
 			foreach (Form open in new ArrayList(Application.OpenForms))
 			{
 				if (open.InvokeRequired) continue;
+				if (registered && open.Visible && Answer != null && Answer(open)) continue;
 				if (registered && open.Modal && open.Visible && !(open is Registration)) { open.Close(); continue; }
 				Registration registration = open as Registration;
 				if (registration == null || !registration.Visible) continue;
