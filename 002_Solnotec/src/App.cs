@@ -110,6 +110,26 @@ namespace Solnotec
 
 		#region Start-up and shut-down
 		/// <summary>
+		/// Runs the database upgrades and fixes, each once the user agrees to it (the Upgrader
+		/// works on a temporary copy and keeps the database as it was beside it).
+		/// </summary>
+		private static void Upgrade(Persistor persistor)
+		{
+			Upgrader upgrader = new Upgrader(persistor);
+			upgrader.BeforeFirstUpgrade += delegate(object sender, System.ComponentModel.CancelEventArgs e)
+			{
+				e.Cancel = MessageBox.Show(DialogParent, "Your data will now be upgraded for this version of the program.",
+					"Upgrade", MessageBoxButtons.OKCancel) != DialogResult.OK;
+			};
+			upgrader.QueryApplyFixes += delegate(object sender, Upgrader.QueryApplyFixesEventArgs e)
+			{
+				e.Cancel = MessageBox.Show(DialogParent, "Apply these fixes to your data?\r\n" + string.Join("\r\n", e.Fixes),
+					"Fixes", MessageBoxButtons.OKCancel) != DialogResult.OK;
+			};
+			upgrader.Upgrade();
+		}
+
+		/// <summary>
 		/// Starts the application: profile folders, log files, the database (made on the first
 		/// run, upgraded otherwise), the data, the user (registered on the first run), the sample
 		/// data of a clean install, preferences, e-mail link, server link, ads and timers. On
@@ -141,7 +161,7 @@ namespace Solnotec
 				persistor = new Persistor();
 				if (!File.Exists(Settings.DBFile))
 					persistor.CreateDB(true);
-				new Upgrader(persistor).Upgrade();
+				Upgrade(persistor);
 
 				identity = new Identity();
 				controller = new Controller();

@@ -117,9 +117,9 @@ namespace Tests.App
 			}
 		}
 
-		/// <summary>Runs code on the program's UI thread, as its own events do.</summary>
-		public T UI<T>(Func<T> code) { return (T)Form.Invoke(code); }
-		public void UI(Action code) { Form.Invoke(code); }
+		/// <summary>Runs code on the program's UI thread, as its own events do (under Mono, Form1 does not report that it needs Invoke).</summary>
+		public T UI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
+		public void UI(Action code) { Solnotec.App.MainForm.Invoke(code); }
 
 		/// <summary>Exits as File › Exit does: the window closes, and with it the application.</summary>
 		public void Dispose()
