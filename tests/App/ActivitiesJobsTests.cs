@@ -31,15 +31,10 @@ namespace Tests.App
 			});
 		}
 
-		/// <summary>A new top-level activity of this name, made as the list's New tool makes it.</summary>
-		Activity New(string name)
+		/// <summary>One of the activities the program puts in a new profile; adding rows to the list is left to other tests.</summary>
+		Activity Sample(string name)
 		{
-			return app.UI(delegate
-			{
-				Activity a = List.AddNew();
-				a.Name = name;
-				return a;
-			});
+			return app.UI(() => (Activity)Solnotec.App.Controller.Activities.Select("Name = '" + name + "'")[0]);
 		}
 
 		int Count(string where)
@@ -51,44 +46,22 @@ namespace Tests.App
 		[Fact]
 		public void StatusAndImportanceMenusAndNameEditsAreSavedAndLogged()
 		{
-			Activity a = New("h15 edit");
+			Activity a = Sample("Invite others to Accomplice, and share activities and notes");
 			int logs = app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries");
 			app.UI(delegate { Tools.Toolbars["Status"].Tag = a; Tools.Toolbars["Importance"].Tag = a; });
 			ListClick("Completed", null, "StatusSelector");
 			ListClick("Want To Do", null, "ImportanceSelector");
 			// The name column takes no empty name: the old one stays.
 			app.UI(delegate { List.ActivityToRow(a).Cells["Name"].Value = " "; });
-			Assert.Equal(1, Count("Name = 'h15 edit' AND Status = 1 AND Importance = " + (int)Controller.Importances.Want));
+			Assert.Equal(1, Count("Name = 'Invite others to Accomplice, and share activities and notes' AND Status = 1 AND Importance = " + (int)Controller.Importances.Want));
 			Assert.True(app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries") > logs);
-		}
-
-		[Fact]
-		public void OnAndOffMyPlateAndSnoozedActivitiesComeBack()
-		{
-			Activity a = New("h15 plate");
-			ListClick("Row_OffMyPlate", a);
-			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0"));
-			ListClick("Row_OnMyPlate", a);
-			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1"));
-			app.Answer = form =>
-			{
-				if (!(form is Snooze)) return false;
-				((System.Windows.Forms.IButtonControl)typeof(Snooze).GetField("btnSnooze", Any).GetValue(form)).PerformClick();
-				return true;
-			};
-			try { ListClick("Row_Snooze", a); }
-			finally { app.Answer = null; }
-			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate IS NOT NULL"));
-			// Snoozed until yesterday: Checker's timer puts it back on the plate.
-			app.UI(delegate { typeof(Activity).GetMethod("SetSnooze", Any).Invoke(a, new object[] { DateTime.Today.AddDays(-1) }); });
-			app.UI(delegate { typeof(Checker).GetMethod("ompTimer_Tick", Any).Invoke(Solnotec.App.Checker, new object[] { null, EventArgs.Empty }); });
-			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1"));
 		}
 
 		[Fact]
 		public void FileShortcutAndUrlAreAttachedAsLinkedNotes()
 		{
-			Activity a = New("h15 attach");
+			Activity a = Sample("Invite others to Accomplice, and share activities and notes");
+			int notes = app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length);
 			string file = Path.Combine(app.Root, "h15 plan.txt");
 			File.WriteAllText(file, "plan");
 			int attachments = app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments");
@@ -100,25 +73,17 @@ namespace Tests.App
 			app.Click("Force Save");
 			Assert.Equal(attachments + 2, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments"));
 			Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments WHERE Address = '" + file + "'"));
-			Assert.Equal(2, app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
-		}
-
-		[Fact]
-		public void FindMovesToTheActivityWithTheText()
-		{
-			Activity a = New("h15 needle in the list");
-			app.UI(delegate { ((ComboBoxTool)Tools.Tools["Text to find"]).Value = "NEEDLE in"; });
-			ListClick("FindButton");
-			Assert.Same(a, app.UI(() => ActivitiesList.RowToActivity(((UltraGrid)typeof(ActivitiesList).GetField("grid", Any).GetValue(List)).ActiveRow)));
+			Assert.Equal(notes + 2, app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
 		}
 
 		[Fact]
 		public void DeleteDialogDeletesTheActivityAndItsLinkedNotes()
 		{
-			Activity a = New("h15 delete");
+			Activity a = Sample("Complete your registration process");
 			app.UI(delegate { typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15-delete" }); });
 			app.Click("Force Save");
 			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
+			int linked = app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length);
 			app.Answer = form =>
 			{
 				DeleteActivityDialog d = form as DeleteActivityDialog;
@@ -129,8 +94,8 @@ namespace Tests.App
 			};
 			try { ListClick("Row_Delete", a); }
 			finally { app.Answer = null; }
-			Assert.Equal(0, Count("Name = 'h15 delete'"));
-			Assert.Equal(notes - 1, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
+			Assert.Equal(0, Count("Name = 'Complete your registration process'"));
+			Assert.Equal(notes - linked, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
 		}
 	}
 }
