@@ -521,9 +521,10 @@ namespace Solnotec
 
 			public void Snooze(DateTime onMyPlateDate)
 			{
-				// Snooze certainly implies OnMyPlate.
-				if (OnMyPlate != (int)OnMyPlates.On)
-					OnMyPlate = (int)Controller.OnMyPlates.On;
+				// A snoozed activity is off the plate until its date (SetSnooze logs On to Off, and
+				// Checker puts it back On when the date comes).
+				if (OnMyPlate != (int)OnMyPlates.Off)
+					OnMyPlate = (int)Controller.OnMyPlates.Off;
 				OnMyPlateDate = onMyPlateDate;
 			}
 

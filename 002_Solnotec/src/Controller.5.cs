@@ -344,6 +344,13 @@ namespace Solnotec {
 				}
 			}
 			
+			/// <summary>The keys of a lookup: a NULLID stands for a null link, as the rows read a null link as NULLID.</summary>
+			static object[] Keys(params int[] ids) {
+				object[] keys = new object[ids.Length];
+				for (int i = 0; i < ids.Length; i++) keys[i] = ids[i] == NULLID ? (object)DBNull.Value : ids[i];
+				return keys;
+			}
+
 			/// <summary>
 			/// finds InheritedActivitiesRelation row(s) by the composite index:
 			/// Owner, SharedTo.
@@ -353,7 +360,7 @@ namespace Solnotec {
 			/// <returns>a collection of rows that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByOwnerSharedTo(int owner, int sharedTo) {
 				return Util.FindRowsByDataViewParams(viewByOwnerSharedTo, 
-					new object[]{ owner, sharedTo }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(owner, sharedTo), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 
 			/// <summary>
@@ -399,7 +406,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByParentId(int parentId) {
 				return Util.FindRowsByDataViewParams(viewByParentId, 
-					new object[] { parentId }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(parentId), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 
 			/// <summary>
@@ -410,7 +417,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByParentIdSharedTo(int parentId, int sharedTo) {
 				return Util.FindRowsByDataViewParams(viewByParentIdSharedTo, 
-					new object[]{ parentId, sharedTo }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(parentId, sharedTo), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 
 			/// <summary>
@@ -422,7 +429,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByParentIdOwnerSharedTo(int parentId, int owner, int sharedTo) {
 				return Util.FindRowsByDataViewParams(viewByParentIdOwnerSharedTo, 
-					new object[]{ parentId, owner, sharedTo }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(parentId, owner, sharedTo), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 			
 			/// <summary>
@@ -432,7 +439,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByNextPeerId(int nextPeerId) {
 				return Util.FindRowsByDataViewParams(viewByNextPeerId, 
-					new object[]{ nextPeerId }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(nextPeerId), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 			
 			/// <summary>
@@ -444,7 +451,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation FindByNextPeerIdSharedTo(int nextPeerId, int sharedTo) {
 				return Util.FindRowByDataViewParams(viewByNextPeerIdSharedTo, 
-					new object[]{ nextPeerId, sharedTo }) as InheritedActivitiesRelation;
+					Keys(nextPeerId, sharedTo)) as InheritedActivitiesRelation;
 			}
 			
 			/// <summary>
@@ -457,7 +464,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation FindByParentIdNextPeerIdSharedTo(int parentId, int nextPeerId, int sharedTo) {
 				return Util.FindRowByDataViewParams(viewByParentIdNextPeerIdSharedTo, 
-					new object[]{ parentId, nextPeerId, sharedTo }) as InheritedActivitiesRelation;
+					Keys(parentId, nextPeerId, sharedTo)) as InheritedActivitiesRelation;
 			}
 
 			/// <summary>
@@ -467,7 +474,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByFirstChildId(int firstChildId) {
 				return Util.FindRowsByDataViewParams(viewByFirstChildId, 
-					new object[]{ firstChildId }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					Keys(firstChildId), typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 			
 			/// <summary>
@@ -479,7 +486,7 @@ namespace Solnotec {
 			/// <returns>the row that matched the search criteria</returns>
 			public InheritedActivitiesRelation FindByFirstChildIdSharedTo(int firstChildId, int sharedTo) {
 				return Util.FindRowByDataViewParams(viewByFirstChildIdSharedTo, 
-					new object[]{ firstChildId, sharedTo }) as InheritedActivitiesRelation;
+					Keys(firstChildId, sharedTo)) as InheritedActivitiesRelation;
 			}
 
 			internal InheritedActivitiesRelation LastChildRelation(int parentId, int owner, int sharedTo) {

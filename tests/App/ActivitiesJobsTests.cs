@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
@@ -18,12 +19,17 @@ namespace Tests.App
 		public ActivitiesJobsTests(AppFixture app) { this.app = app; }
 
 		static ActivitiesList List { get { return Solnotec.App.MainForm.ActivitiesList; } }
+		static UltraGrid Grid { get { return (UltraGrid)typeof(ActivitiesList).GetField("grid", Any).GetValue(List); } }
 		static UltraToolbarsManager Tools { get { return (UltraToolbarsManager)typeof(ActivitiesList).GetField("activitiesListToolbarsManager", Any).GetValue(List); } }
 
-		/// <summary>Clicks a tool of the list's toolbars on the UI thread; a row-menu key acts on the row of <paramref name="row"/>, as the context menu does.</summary>
-		void ListClick(string key, Activity row = null, string menu = null)
+		/// <summary>Runs code on the thread of the main window's controls, where the list paints.</summary>
+		static T UI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
+		static void UI(Action code) { Solnotec.App.MainForm.Invoke(code); }
+
+		/// <summary>Clicks a tool of the list's toolbars; a row-menu key acts on the row of <paramref name="row"/>, as the context menu does.</summary>
+		static void ListClick(string key, Activity row = null, string menu = null)
 		{
-			app.UI(delegate
+			UI(delegate
 			{
 				ToolBase tool = menu == null ? Tools.Tools[key] : ((PopupMenuTool)Tools.Tools[menu]).Tools[key];
 				if (row != null) ((PopupMenuTool)Tools.Tools["RowContextMenu"]).Tag = List.ActivityToRow(row);
@@ -31,71 +37,141 @@ namespace Tests.App
 			});
 		}
 
-		/// <summary>One of the activities the program puts in a new profile; adding rows to the list is left to other tests.</summary>
-		Activity Sample(string name)
+		/// <summary>A new top-level activity of this name, made by the list's New tool.</summary>
+		static Activity New(string name)
 		{
-			return app.UI(() => (Activity)Solnotec.App.Controller.Activities.Select("Name = '" + name + "'")[0]);
+			ListClick("New");
+			return Named(UI(() => ActivitiesList.RowToActivity(Grid.ActiveRow)), name);
 		}
 
+		/// <summary>Names an activity in its cell, once the new row's editor is closed as Enter closes it.</summary>
+		static Activity Named(Activity a, string name)
+		{
+			UI(delegate { Grid.PerformAction(UltraGridAction.ExitEditMode); List.ActivityToRow(a).Cells["Name"].Value = name; });
+			return a;
+		}
+
+		/// <summary>Tools › Force Save, then a count of activities.</summary>
 		int Count(string where)
 		{
-			app.Click("Force Save");
+			UI(delegate
+			{
+				object manager = typeof(Form1).GetField("mainAppToolbarsManager", Any).GetValue(app.Form);
+				typeof(Form1).GetMethod("mainAppToolbarsManager_ToolClick", Any).Invoke(app.Form,
+					new object[] { manager, new ToolClickEventArgs(((UltraToolbarsManager)manager).Tools["Force Save"], null) });
+			});
 			return app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE " + where);
+		}
+
+		/// <summary>Answers the first dialog of this type, then clears the answer.</summary>
+		void Answering<T>(Action<T> answer, Action job) where T : Form
+		{
+			app.Answer = form => { if (!(form is T)) return false; answer((T)form); return true; };
+			try { job(); }
+			finally { app.Answer = null; }
+		}
+
+		static void Press(Form form, string button) { ((IButtonControl)form.GetType().GetField(button, Any).GetValue(form)).PerformClick(); }
+
+		[Fact]
+		public void NewSubPeerAndParentActivitiesAreSaved()
+		{
+			int activities = Count("1 = 1");
+			Activity top = New("h15 top");
+			Activity sub = UI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild));
+			ListClick("Row_AddPeer", sub);
+			ListClick("Row_AddSuper", sub);
+			Assert.Equal(activities + 4, Count("1 = 1"));
+			Assert.Equal(2, UI(() => top.GetSubActivities().Length));
+			Assert.Same(top, UI(() => sub.GetParentActivity().GetParentActivity()));
 		}
 
 		[Fact]
 		public void StatusAndImportanceMenusAndNameEditsAreSavedAndLogged()
 		{
-			Activity a = Sample("Invite others to Accomplice, and share activities and notes");
+			Activity a = New("h15 edit");
 			int logs = app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries");
-			app.UI(delegate { Tools.Toolbars["Status"].Tag = a; Tools.Toolbars["Importance"].Tag = a; });
+			UI(delegate { Tools.Toolbars["Status"].Tag = a; Tools.Toolbars["Importance"].Tag = a; });
+			// Completed plays its sound.
 			ListClick("Completed", null, "StatusSelector");
 			ListClick("Want To Do", null, "ImportanceSelector");
 			// The name column takes no empty name: the old one stays.
-			app.UI(delegate { List.ActivityToRow(a).Cells["Name"].Value = " "; });
-			Assert.Equal(1, Count("Name = 'Invite others to Accomplice, and share activities and notes' AND Status = 1 AND Importance = " + (int)Controller.Importances.Want));
+			UI(delegate { List.ActivityToRow(a).Cells["Name"].Value = " "; });
+			Assert.Equal(1, Count("Name = 'h15 edit' AND Status = 1 AND Importance = " + (int)Controller.Importances.Want));
 			Assert.True(app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries") > logs);
+		}
+
+		[Fact]
+		public void SubActivitiesMenuSetsTheWholeSubtree()
+		{
+			Activity top = New("h15 subtree");
+			Named(UI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild)), "h15 subtree child");
+			ListClick("Row_SubActivities_Importance_Should", top);
+			ListClick("Row_SubActivities_Status_Completed", top);
+			Assert.Equal(2, Count("Name LIKE 'h15 subtree%' AND Status = 1 AND Importance = " + (int)Controller.Importances.Should));
+		}
+
+		[Fact]
+		public void OnAndOffMyPlateAndSnoozedActivitiesComeBack()
+		{
+			Activity a = New("h15 plate");
+			ListClick("Row_OffMyPlate", a);
+			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0"));
+			ListClick("Row_OnMyPlate", a);
+			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1"));
+			Answering<Snooze>(d => Press(d, "btnSnooze"), () => ListClick("Row_Snooze", a));
+			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate > CURRENT_DATE"));
+			// Snoozed until yesterday: Checker's timer puts it back on the plate.
+			UI(delegate { typeof(Activity).GetMethod("SetSnooze", Any).Invoke(a, new object[] { DateTime.Today.AddDays(-1) }); });
+			UI(delegate { typeof(Checker).GetMethod("ompTimer_Tick", Any).Invoke(Solnotec.App.Checker, new object[] { null, EventArgs.Empty }); });
+			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1 AND OnMyPlateDate IS NULL"));
+		}
+
+		[Fact]
+		public void DemotePromoteAndMakeRootReshapeTheOutline()
+		{
+			Activity first = New("h15 first");
+			Activity second = New("h15 second");
+			string parent = "Name = 'h15 second' AND Id IN (SELECT ActivityId FROM ActivitiesRelations WHERE ParentId ";
+			ListClick("Row_Demote", second);
+			Assert.Equal(1, Count(parent + "= " + UI(() => first.Id) + ")"));
+			ListClick("Row_Promote", second);
+			Assert.Equal(1, Count(parent + "IS NULL)"));
+			ListClick("Row_Demote", second);
+			ListClick("Row_MakeRoot", second);
+			Assert.Equal(1, Count(parent + "IS NULL)"));
 		}
 
 		[Fact]
 		public void FileShortcutAndUrlAreAttachedAsLinkedNotes()
 		{
-			Activity a = Sample("Invite others to Accomplice, and share activities and notes");
-			int notes = app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length);
+			Activity a = New("h15 attach");
 			string file = Path.Combine(app.Root, "h15 plan.txt");
 			File.WriteAllText(file, "plan");
-			int attachments = app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments");
-			app.UI(delegate
+			UI(delegate
 			{
 				typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string[]) }, null).Invoke(a, new object[] { new[] { file } });
 				typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15" });
 			});
-			app.Click("Force Save");
-			Assert.Equal(attachments + 2, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments"));
-			Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments WHERE Address = '" + file + "'"));
-			Assert.Equal(notes + 2, app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
+			Count("1 = 1");
+			Assert.Equal(2, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments WHERE Address IN ('" + file + "', 'http://127.0.0.1/h15')"));
+			Assert.Equal(2, UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
 		}
 
 		[Fact]
 		public void DeleteDialogDeletesTheActivityAndItsLinkedNotes()
 		{
-			Activity a = Sample("Complete your registration process");
-			app.UI(delegate { typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15-delete" }); });
-			app.Click("Force Save");
+			Activity a = New("h15 delete");
+			UI(delegate { typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15-delete" }); });
+			Count("1 = 1");
 			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
-			int linked = app.UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length);
-			app.Answer = form =>
+			Answering<DeleteActivityDialog>(d =>
 			{
-				DeleteActivityDialog d = form as DeleteActivityDialog;
-				if (d == null) return false;
 				((global::Infragistics.Win.UltraWinEditors.UltraOptionSet)typeof(DeleteActivityDialog).GetField("optNotes", Any).GetValue(d)).Value = DeleteActivityDialog.LinkedNoteActions.Delete;
-				((System.Windows.Forms.IButtonControl)typeof(DeleteActivityDialog).GetField("btnOK", Any).GetValue(d)).PerformClick();
-				return true;
-			};
-			try { ListClick("Row_Delete", a); }
-			finally { app.Answer = null; }
-			Assert.Equal(0, Count("Name = 'Complete your registration process'"));
-			Assert.Equal(notes - linked, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
+				Press(d, "btnOK");
+			}, () => ListClick("Row_Delete", a));
+			Assert.Equal(0, Count("Name = 'h15 delete'"));
+			Assert.Equal(notes - 1, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
 		}
 	}
 }
