@@ -128,7 +128,7 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void DemotePromoteAndMakeRootReshapeTheOutline()
+		public void DemotePromoteMakeRootAndDropReshapeTheOutline()
 		{
 			Activity first = New("h15 first");
 			Activity second = New("h15 second");
@@ -140,6 +140,9 @@ namespace Tests.App
 			ListClick("Row_Demote", second);
 			ListClick("Row_MakeRoot", second);
 			Assert.Equal(1, Count(parent + "IS NULL)"));
+			// Dragging a row onto another drops it there as its last sub-activity.
+			UI(() => first.DoDrop(new DataObject(second)));
+			Assert.Equal(1, Count(parent + "= " + UI(() => first.Id) + ")"));
 		}
 
 		[Fact]
