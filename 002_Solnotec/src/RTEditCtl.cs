@@ -597,6 +597,15 @@ namespace Solnotec
 			set {rtfText.SelectionBullet = value;}
 		}
 
+		/// <summary>The editor's plain text (the note editor clears or replaces it through this).</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		[Browsable(false)]
+		public override string Text
+		{
+			get {return rtfText.Text;}
+			set {rtfText.Text = value;}
+		}
+
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
 		public bool Modified
