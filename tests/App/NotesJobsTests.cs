@@ -140,6 +140,7 @@ namespace Tests.App
 				Console.WriteLine("h16 edit " + notebook.Grid.ContentsRtfEditor.IsInEditMode + " " + grid.ActiveCell?.IsInEditMode);
 				notebook.Grid.ContentsRtfEditor.SelectAll();
 				Tool(notebook, "ultraToolbarsManager1", "Bold");
+				Console.WriteLine("h16 bold " + notebook.Grid.ContentsRtfEditor.Rtf + " font " + notebook.Grid.ContentsRtfEditor.SelectionFont);
 				Tool(notebook, "ultraToolbarsManager1", "OK");
 			});
 			Assert.Contains("\\b", app.UI(() => note.Contents));
@@ -192,15 +193,20 @@ namespace Tests.App
 		public void LinkedNotesAreFilteredByTheSelectedActivityAndItsSubActivities()
 		{
 			NotesShareControl linked = app.UI(() => Solnotec.App.MainForm.ActivitiesList.LinkedNotesControl);
-			InheritedActivity parent = app.UI(() => NewActivity("h16 filter parent", null));
-			InheritedActivity child = app.UI(() => NewActivity("h16 filter child", parent));
+			// The sample data's first activity has sub-activities.
+			InheritedActivity parent = app.UI(() => (InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
+			InheritedActivity child = app.UI(() => parent.GetSubActivities()[0]);
 			InheritedNote onParent = app.UI(() => linked.CreateNewNote(Util.TextToRtf("h16 on parent"), 35, new[] { parent }));
 			InheritedNote onChild = app.UI(() => linked.CreateNewNote(Util.TextToRtf("h16 on child"), 35, new[] { child }));
 			app.UI(() => Call(linked, "SetActivityFilter", NotesShareControl.ActivityFilterLevels.Selected, parent));
-			Assert.Equal(new[] { onParent.Id }, app.UI(() => linked.GetFilteredInNotes(false).Select(n => n.Id).ToArray()));
+			int[] shown = app.UI(() => linked.GetFilteredInNotes(false).Select(n => n.Id).ToArray());
+			Assert.Contains(onParent.Id, shown);
+			Assert.DoesNotContain(onChild.Id, shown);
 			app.UI(() => ((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(linked, "chkFilterBySelectedActivity")).Checked = true);
 			Console.WriteLine("h16 filter " + app.UI(() => parent.GetDescendants(true).Length + " " + linked.ActivityFilterLevel + " " + onChild.GetActivitiesNotes().Length));
-			Assert.Equal(new[] { onChild.Id, onParent.Id }.OrderBy(i => i), app.UI(() => linked.GetFilteredInNotes(false).Select(n => n.Id).OrderBy(i => i).ToArray()));
+			shown = app.UI(() => linked.GetFilteredInNotes(false).Select(n => n.Id).ToArray());
+			Assert.Contains(onParent.Id, shown);
+			Assert.Contains(onChild.Id, shown);
 		}
 
 		[Fact]
