@@ -72,6 +72,13 @@ namespace Solnotec
 
 		public bool AllowOverflow { get; private set; }
 
+		/// <summary>While the box edits, its RTF: formatting changes raise no TextChanged.</summary>
+		public override object Value
+		{
+			get { return type == RichTextEditorType.RichTextBox && editorBox.IsInEditMode ? editorBox.Rtf : base.Value; }
+			set { base.Value = value; }
+		}
+
 		public IEmbeddableRichTextBox RichTextBoxEditor
 		{
 			get { return editorBox; }

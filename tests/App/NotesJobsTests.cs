@@ -49,9 +49,7 @@ namespace Tests.App
 		{
 			app.Answer = f =>
 			{
-				Console.WriteLine("h16 dialog: " + f.Text + " " + f.GetType().Name + " " + f.Modal + " " + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
 				object owner = f.GetType().GetField("owner", Any)?.GetValue(f);
-				Console.WriteLine("h16 dialog: " + f.Text + " " + f.GetType().Name + " " + f.Modal + " " + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
 				if (!f.Modal || (owner != null ? paths.Length == 0 : !f.Text.StartsWith(caption))) return false;
 				if (owner != null) Choose(owner, paths);
 				else f.DialogResult = answer;
@@ -137,10 +135,8 @@ namespace Tests.App
 				var grid = notebook.Grid.Grid;
 				grid.ActiveCell = row.Cells["Contents"];
 				grid.PerformAction(UltraGridAction.EnterEditMode);
-				Console.WriteLine("h16 edit " + notebook.Grid.ContentsRtfEditor.IsInEditMode + " " + grid.ActiveCell?.IsInEditMode);
-				notebook.Grid.ContentsRtfEditor.SelectAll();
+				((RichTextBox)notebook.Grid.ContentsRtfEditor).Select(0, 3);
 				Tool(notebook, "ultraToolbarsManager1", "Bold");
-				Console.WriteLine("h16 bold " + notebook.Grid.ContentsRtfEditor.Rtf + " font " + notebook.Grid.ContentsRtfEditor.SelectionFont);
 				Tool(notebook, "ultraToolbarsManager1", "OK");
 			});
 			Assert.Contains("\\b", app.UI(() => note.Contents));
@@ -203,7 +199,6 @@ namespace Tests.App
 			Assert.Contains(onParent.Id, shown);
 			Assert.DoesNotContain(onChild.Id, shown);
 			app.UI(() => ((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(linked, "chkFilterBySelectedActivity")).Checked = true);
-			Console.WriteLine("h16 filter " + app.UI(() => parent.GetDescendants(true).Length + " " + linked.ActivityFilterLevel + " " + onChild.GetActivitiesNotes().Length));
 			shown = app.UI(() => linked.GetFilteredInNotes(false).Select(n => n.Id).ToArray());
 			Assert.Contains(onParent.Id, shown);
 			Assert.Contains(onChild.Id, shown);
@@ -221,7 +216,6 @@ namespace Tests.App
 			int notes = Count("SELECT COUNT(*) FROM Notes");
 			app.Answer = f =>
 			{
-				Console.WriteLine("h16 dialog: " + f.Text + " " + f.GetType().Name + " " + f.Modal + " " + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
 				object owner = f.GetType().GetField("owner", Any)?.GetValue(f);
 				if (owner != null) Choose(owner, rtf, txt, big);
 				else if (!(f is ImportNotesDialog || f is ImportNotesTruncationConfirmation)) return false;
