@@ -103,10 +103,12 @@ namespace Tests.App
 				Assert.Contains("h16 written in the editor", app.UI(() => Util.RtfToText(saved.Contents)));
 				Assert.Equal(app.UI(() => (int)Solnotec.App.Preferences.NewNotesPrivacy) ^ 1, app.CountInDatabase("SELECT Privacy FROM Notes WHERE Id = " + saved.Id));
 
-				// Opened again (double-click), Older Note shows another note; Cancel closes without a change.
+				// Opened again (double-click), Older Note shows another note, New Note a blank one; Cancel closes.
 				editor = app.UI(() => { Notebook().ShowNoteEditor(saved, false); return Application.OpenForms.OfType<NoteEditorForm>().Last(); });
 				app.UI(() => Tool(editor, "toolbarsManager", "Older Note"));
 				Assert.NotEqual(saved.Id, app.UI(() => ((InheritedNote)Get(editor, "note")).Id));
+				app.UI(() => Tool(editor, "toolbarsManager", "New Note")); // a blank note
+				Assert.Equal("", app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit.Text));
 				app.UI(() => Tool(editor, "toolbarsManager", "Cancel"));
 				Assert.False(app.UI(() => editor.Visible));
 			}
