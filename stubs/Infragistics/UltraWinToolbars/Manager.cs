@@ -236,7 +236,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					drop.DropDownItems.Clear();
 					FillStrip(drop.DropDownItems, popup.Tools, false);
 				};
-				drop.DropDownItems.Add(new ToolStripMenuItem()); // lets the arrow show until the first opening
+				FillStrip(drop.DropDownItems, popup.Tools, false); // filled before the first opening too, so the items' shortcut keys work
 				item = drop;
 			}
 			else if (tool is PopupControlContainerTool container && container.Control != null)
@@ -275,6 +275,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				ToolStripItem b = onToolbar ? (ToolStripItem)new ToolStripButton() : new ToolStripMenuItem();
 				b.Click += (s, e) => OnToolClick(tool);
+				if (b is ToolStripMenuItem m && tool.SharedProps.Shortcut != Shortcut.None) m.ShortcutKeys = (Keys)tool.SharedProps.Shortcut;
 				item = b;
 			}
 			if (item is ToolStripDropDownItem dd && tool is PopupToolBase pt)
@@ -343,7 +344,13 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class UltraToolbarsDockArea : Control
 	{
 		public UltraToolbarsManager ToolbarsManager { get; set; }
-		public DockedPosition DockedPosition { get; set; }
+		private DockedPosition dockedPosition;
+		/// <summary>The side of the container the area docks to, as the real dock area does by itself.</summary>
+		public DockedPosition DockedPosition
+		{
+			get { return dockedPosition; }
+			set { dockedPosition = value; Dock = value == DockedPosition.Bottom ? DockStyle.Bottom : value == DockedPosition.Left ? DockStyle.Left : value == DockedPosition.Right ? DockStyle.Right : DockStyle.Top; }
+		}
 
 		internal void FitStrips()
 		{
