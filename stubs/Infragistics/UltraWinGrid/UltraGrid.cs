@@ -740,7 +740,8 @@ namespace Infragistics.Win.UltraWinGrid
 			if (Math.Abs(e.X - downPoint.X) < ds.Width && Math.Abs(e.Y - downPoint.Y) < ds.Height) return;
 			dragStarted = true;
 			SelectType st = downRow.Band.Resolve(o => o.SelectTypeRow);
-			if ((st == SelectType.SingleAutoDrag || st == SelectType.ExtendedAutoDrag) && SelectionDrag != null && On(GridEventIds.SelectionDrag))
+			// Dragging a selected row starts a selection drag in every select type that selects rows.
+			if (st != SelectType.None && SelectionDrag != null && On(GridEventIds.SelectionDrag))
 				SelectionDrag(this, new CancelEventArgs());
 		}
 
