@@ -58,10 +58,10 @@ namespace Tests.App
 			try { app.UI(job); } finally { app.Answer = null; }
 		}
 
-		InheritedActivity NewActivity(string name, InheritedActivity parent)
+		/// <summary>A new activity, as the activities list's New makes it.</summary>
+		static InheritedActivity NewActivity(string name)
 		{
-			ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
-			InheritedActivity a = parent == null ? list.AddNew() : list.AddNew(parent, Controller.RelativeActivityRelations.AsLastChild);
+			InheritedActivity a = Solnotec.App.MainForm.ActivitiesList.AddNew();
 			a.Name = name;
 			return a;
 		}
@@ -74,7 +74,7 @@ namespace Tests.App
 		public void LinkedPrivateAndPublicNotesFromAnActivity()
 		{
 			int notes = Count("SELECT COUNT(*) FROM Notes");
-			InheritedActivity a = app.UI(() => NewActivity("h16 note holder", null));
+			InheritedActivity a = app.UI(() => NewActivity("h16 note holder"));
 			foreach (string key in new[] { "Row_CreateLinkedPrivateNote", "Row_CreateLinkedPublicNote" })
 				app.UI(() => { ActivitiesList list = Solnotec.App.MainForm.ActivitiesList; Call(list, "HandleRowContextMenu", list.ActivityToRow(a), key); });
 			Assert.Equal(notes + 2, Count("SELECT COUNT(*) FROM Notes"));
@@ -158,7 +158,7 @@ namespace Tests.App
 		[Fact]
 		public void DragNoteOntoActivityLinksItAndUnlinkRemovesTheLink()
 		{
-			InheritedActivity a = app.UI(() => NewActivity("h16 drop target", null));
+			InheritedActivity a = app.UI(() => NewActivity("h16 drop target"));
 			InheritedNote note = app.UI(() => Notebook().CreateNewNote(Util.TextToRtf("h16 dragged"), 35, null));
 			string sql = "SELECT COUNT(*) FROM ActivitiesNotes WHERE NoteId = " + note.Id;
 			app.UI(() => a.DoDrop(new DataObject(note)));
