@@ -35,7 +35,9 @@ namespace Tests.App
 			Func<Form, bool> answer = delegate(Form f)
 			{
 				if (!f.Modal || !f.IsHandleCreated || f.InvokeRequired) return true;
-				said.Add(Field(f, "msgbox_text") + "|" + f.Text);
+				string text = (string)Field(f, "msgbox_text");
+				if (text == null) foreach (Control c in f.Controls) text += c.Text + " ";
+				said.Add(f.GetType().Name + "|" + f.Text + "|" + text);
 				f.Close();
 				return true;
 			};
@@ -62,6 +64,13 @@ namespace Tests.App
 				}
 			});
 		}
+
+		static void Handler(object window, string handler)
+		{
+			window.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+		}
+
+		static bool Has(List<string> said, string text) { return said.Exists(s => s.Contains(text)); }
 
 		/// <summary>Clicks a button of a window, on whatever page of it the button lies.</summary>
 		static void Press(object form, string button)
@@ -133,6 +142,165 @@ namespace Tests.App
 			Assert.Equal(1, Settings("UserPreference.Answer.PrefTestQuestion", "Yes"));
 			Preferences(delegate(UserPreferencesFrm f) { Press(f, "btnResetMsgBoxes"); Press(f, "btnCancel"); });
 			Assert.Equal(0, Settings("UserPreference.Answer.PrefTestQuestion", "Yes"));
+		}
+	
+		[Fact]
+		public void StartWithWindowsWritesTheStartupShortcutAndRemovesIt()
+		{
+			// Mono names no Startup folder, so the shortcut goes to the working folder.
+			string lnk = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), "Accomplice.lnk");
+			Preferences(delegate(UserPreferencesFrm f) { f.StartWithWindows = true; Press(f, "btnOK"); });
+			try
+			{
+				Assert.Equal(0x4C, File.ReadAllBytes(lnk)[0]); // a shell link's header
+			}
+			finally
+			{
+				Preferences(delegate(UserPreferencesFrm f) { Assert.True(f.StartWithWindows); f.StartWithWindows = false; Press(f, "btnOK"); });
+			}
+			Assert.False(File.Exists(lnk));
+		}
+
+		[Fact]
+		public void TheConnectionPageRoutesRequestsThroughAProxyScript()
+		{
+			string pac = Path.Combine(app.Root, "prefs-test.pac");
+			File.WriteAllText(pac, "function FindProxyForURL(url, host) {\n if (isPlainHostName(host) || host == '127.0.0.1') return 'DIRECT';\n return 'PROXY 127.0.0.1:3128; DIRECT';\n}\n");
+			ProxyConfig proxy = (ProxyConfig)System.Net.GlobalProxySelection.Select;
+			bool ie = proxy.UseIEProxySettings;
+			Preferences(delegate(UserPreferencesFrm f) { f.UseProxyServer = true; f.UsePACScript = true; f.UrlPACScript = new Uri(pac).AbsoluteUri; Press(f, "btnOK"); });
+			try
+			{
+				Assert.Equal(new Uri("http://127.0.0.1:3128/"), proxy.GetProxy(new Uri("http://www.example.org/a")));
+				Assert.Equal(new Uri("http://intranet/a"), proxy.GetProxy(new Uri("http://intranet/a")));
+				Assert.Equal(1, Settings("AppSetting.UrlPACScript", new Uri(pac).AbsoluteUri));
+			}
+			finally
+			{
+				Preferences(delegate(UserPreferencesFrm f)
+				{
+					Assert.True(f.UsePACScript);
+					f.UsePACScript = false;
+					if (ie) f.UseIEProxySettings = true; else f.DoNotUseProxy = true;
+					Press(f, "btnOK");
+				});
+			}
+		}
+
+		[Fact]
+		public void ALicenceCodeIsCheckedThenRefusedAndTheUpgradeLinkOpens()
+		{
+			for (int i = 0; i < 120 && !app.UI(() => Solnotec.App.StatusBarData.ConnectionOK); i++) System.Threading.Thread.Sleep(500);
+			Func<string, List<string>> enter = code => Preferences(delegate(UserPreferencesFrm f)
+			{
+				((Control)Field(Field(f, "licenseControl2"), "txtVolumeLicense")).Text = code;
+				Press(f, "btnOK");
+			});
+			Assert.True(Has(enter("GR12345"), "Enter a valid license code"));
+			// The form the code's own comment gives passes the format check; the service refuses it.
+			Assert.True(Has(enter("GR0000000033"), "This licence code cannot be redeemed."));
+			Assert.NotEqual(AdServer.ProModes.Pro, Solnotec.App.AdServer.ProMode);
+			// With no code, Upgrade opens the upgrade page (Mono opens no browser here, and says so).
+			string url = app.UI(() => Solnotec.App.AdServer.FullUpgradeUrl);
+			Assert.True(Has(Preferences(f => Handler(Field(f, "licenseControl2"), "btnUpgrade_Click")), "Go To " + url));
+		}
+
+		[Fact]
+		public void AutomaticBackupsRunOnTheirTimer()
+		{
+			string backups = Path.Combine(app.Root, "profile", "Default", "backup");
+			int interval = app.UI(() => Solnotec.App.Checker.BackupInterval);
+			app.UI(delegate { Solnotec.App.Checker.BackupInterval = 500; });
+			try
+			{
+				string copy = null;
+				for (int i = 0; i < 120 && copy == null; i++)
+				{
+					System.Threading.Thread.Sleep(500);
+					foreach (string d in Directory.GetDirectories(backups, "hourly-*"))
+						foreach (string f in Directory.GetFiles(d, "*.fdb", SearchOption.AllDirectories)) copy = f;
+				}
+				Assert.NotNull(copy);
+			}
+			finally { app.UI(delegate { Solnotec.App.Checker.BackupInterval = interval; }); }
+		}
+
+		[Fact]
+		public void OnlineSupportAndGetLatestVersionOpenTheirPages()
+		{
+			// Mono opens no browser here; the program then names the page it meant to open.
+			Assert.True(Has(Run(() => app.Click("OnlineSupport")), "Go To http://www.product.example/support.html"));
+			Assert.True(Has(Run(() => app.Click("Get Latest Version...")), "Go To http://www.product.example/download.html"));
+		}
+
+		[Fact]
+		public void FeedbackGoesToTheServiceWithTheLogAndToTheClipboard()
+		{
+			UserFeedback form = null;
+			List<string> said = Run(delegate
+			{
+				app.Click("Send Feedback");
+				form = (UserFeedback)Field(Solnotec.App.MainForm, "userFeedback");
+				((Control)Field(form, "txtFeedback")).Text = "Prefs test feedback";
+				Handler(form, "btnSendToServer_Click");
+			});
+			Assert.True(Has(said, "Your feedback has been submitted"));
+			string log = File.ReadAllText(Path.Combine(app.Root, "server.log"));
+			Assert.Contains("Prefs test feedback", log);
+			Assert.Contains("Last 100 lines of your log file", log);
+			Run(delegate { app.Click("Send Feedback"); Handler(form, "lblCopyToClipboard_Click"); });
+			Assert.Contains("Prefs test feedback", app.UI(() => Clipboard.GetText()));
+		}
+
+		[Fact]
+		public void AboutShowsTheVersionAndTheUser()
+		{
+			List<string> said = Run(() => app.Click("About Accomplice"));
+			Assert.True(Has(said, "Version " + Solnotec.Settings.FullVersion));
+			Assert.True(Has(said, "ann@example.org"));
+		}
+
+		static void Mode(string field, bool on)
+		{
+			typeof(Solnotec.Settings).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, on);
+		}
+
+		[Fact]
+		public void TheDebugWindowWritesTheXmlBackupInDebugMode()
+		{
+			string xml = Path.Combine(Solnotec.Settings.DataPath, "backup.xml");
+			Mode("debugMode", true); // as debugMode="true" in the settings file
+			try
+			{
+				Run(delegate
+				{
+					app.Click("Debug Window");
+					Form debug = (Form)Field(Solnotec.App.MainForm, "winDebug");
+					Handler(debug, "btnSaveToXML_Click");
+					debug.Hide();
+				});
+				Assert.Contains("Get started with Accomplice", File.ReadAllText(xml));
+			}
+			finally { Mode("debugMode", false); }
+		}
+
+		[Fact]
+		public void TheTestWindowAddsAnActivityInTestMode()
+		{
+			int activities = app.UI(() => Solnotec.App.Controller.Activities.Count);
+			Mode("testMode", true); // as testMode="true" in the settings file
+			try
+			{
+				Run(delegate
+				{
+					app.Click("Test Window");
+					Form testing = (Form)Field(Solnotec.App.MainForm, "winTesting");
+					Handler(testing, "btnNewActivity_Click");
+					testing.Hide();
+				});
+				Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
+			}
+			finally { Mode("testMode", false); }
 		}
 	}
 }
