@@ -222,6 +222,7 @@ namespace Tests.App
 				string copy = null;
 				for (int i = 0; i < 120 && copy == null; i++)
 				{
+					app.UI(delegate { Application.DoEvents(); }); // the timer ticks on the thread that set it
 					System.Threading.Thread.Sleep(500);
 					foreach (string d in Directory.GetDirectories(backups, "hourly-*"))
 						foreach (string f in Directory.GetFiles(d, "*.fdb", SearchOption.AllDirectories)) copy = f;
