@@ -1104,6 +1104,8 @@ namespace Solnotec
       {
         Task task = App.SyncController.Tasks.NewTask();
         UpdateTaskFromActivity(activity, task, true);
+        // Save writes a new task only for an added row, which it then removes again.
+        App.SyncController.Tasks.Rows.Add(task);
         // this saves the Task and also calls Tasks.TaskAdding to create the 
         // Controller.OutlookSync record.
         task.Save();
@@ -1425,9 +1427,9 @@ namespace Solnotec
         task.Status = SyncTaskStatus.Deferred;
         task.Complete = false;
       }
-      else if (activity.Status == (int)Controller.Statuses.Pending)
+      else if (activity.Status == (int)Controller.Statuses.Active)
       {
-        // For a Pending activity, InProgress and NotStarted are both kept as they are, since both
+        // For an Active activity, InProgress and NotStarted are both kept as they are, since both
         // hash to "A".
         if (task.Status != SyncTaskStatus.InProgress && task.Status != SyncTaskStatus.NotStarted)
           task.Status = SyncTaskStatus.NotStarted;

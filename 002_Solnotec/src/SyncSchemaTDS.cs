@@ -303,6 +303,8 @@ namespace Solnotec {
 				columnImportance = Columns.Add("Importance", typeof(int));
 				columnCategories = Columns.Add("Categories", typeof(string));
 				columnActivityId = Columns.Add("ActivityId", typeof(int));
+				// A new task (one made from an activity) starts not started, incomplete, at 0 %.
+				columnStatus.DefaultValue = 0; columnComplete.DefaultValue = false; columnPercentComplete.DefaultValue = 0d;
 				PrimaryKey = new DataColumn[] {columnId};
 			}
 

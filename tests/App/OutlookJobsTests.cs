@@ -1,0 +1,129 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using MAPI33;
+using MAPI33.MapiTypes;
+using Solnotec;
+using Xunit;
+
+namespace Tests.App
+{
+	/// <summary>Jobs on Outlook tasks, e-mails and the calendar, over the MAPI33 stand-in's store.</summary>
+	[Collection("App")]
+	public class OutlookJobsTests
+	{
+		readonly AppFixture app;
+		public OutlookJobsTests(AppFixture app) { this.app = app; }
+
+		static readonly Guid TaskSet = new Guid("00062003-0000-0000-C000-000000000046");
+		const Tags Subject = (Tags)0x0037001F;
+
+		/// <summary>A folder of the default store, by the tag that the inbox holds its entry id under.</summary>
+		static IMAPIFolder Folder(Tags tag)
+		{
+			MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.Extended, out IMAPISession session);
+			session.OpenMsgStore(IntPtr.Zero, global::MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store);
+			store.GetReceiveFolder("IPM", 0, out ENTRYID inbox, out string cls);
+			store.OpenEntry(inbox, Guid.Empty, IMsgStore.FLAGS.Modify, out MAPI.TYPE type, out IUnknown unk);
+			if (tag != 0)
+			{
+				((IMAPIProp)unk).GetProps(new[] { tag }, 0, out Value[] v);
+				store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
+			}
+			return (IMAPIFolder)unk;
+		}
+
+		static Tags Named(IMAPIProp prop, Guid set, int id, TagTypes type)
+		{
+			prop.GetIDsFromNames(new MAPINAMEID[] { new MAPINAMEIDInt(set, id, type) }, IMAPIProp.FLAGS.Create, out Tags[] tags);
+			return (Tags)((uint)tags[0] | (uint)type);
+		}
+
+		static IMessage Put(IMAPIFolder folder, string cls, params Value[] values)
+		{
+			folder.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, cls) }, out SPropProblem[] p);
+			m.SetProps(values, out p);
+			m.SaveChanges(0);
+			return m;
+		}
+
+		/// <summary>The subjects of a folder's messages, and the value of one more column of each.</summary>
+		static Value[,] Rows(IMAPIFolder folder, params Tags[] columns)
+		{
+			folder.GetContentsTable(0, out IMAPITable table);
+			table.GetRowCount(out int n);
+			table.SetColumns(columns, 0);
+			table.QueryRows(n, 0, out Value[,] rows);
+			return rows ?? new Value[0, columns.Length];
+		}
+
+		static object Get(object o, string name)
+		{
+			Type t = o as Type ?? o.GetType();
+			object target = o is Type ? null : o;
+			for (; t != null; t = t.BaseType)
+			{
+				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+				if (t.GetField(name, all) is FieldInfo f) return f.GetValue(target);
+				if (t.GetProperty(name, all) is PropertyInfo p) return p.GetValue(target);
+			}
+			throw new MissingMemberException(name);
+		}
+
+		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>
+		/// <summary>Runs code on the main window's thread, where the program's dialogs open (Form1 may have no handle of its own).</summary>
+		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
+		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
+
+		int ticks;
+		bool ApplyThenClose(Form form)
+		{
+			if (form.GetType().Name != "SyncTasksConfirmationDialog") return false;
+			Button go = (Button)Get(form, "btnContinue");
+			Console.WriteLine("dlg: " + go.Text + " " + go.Enabled + " visible " + form.Visible);
+			if (++ticks > 100) { ((Button)Get(form, "btnCancel")).PerformClick(); form.Hide(); }
+			if (go.Enabled) go.PerformClick();
+			return true;
+		}
+
+		int SyncTasks()
+		{
+			app.Answer = ApplyThenClose;
+			try { OnUI(() => app.Click("Activities with Outlook Tasks")); }
+			finally { app.Answer = null; }
+			return app.UI(() => Solnotec.App.Controller.OutlookSyncs.Count);
+		}
+
+		int ActivitiesNamed(string name) => app.UI(() => Solnotec.App.Controller.Activities.Select("Name = '" + name + "'").Length);
+
+		[Fact]
+		public void SyncWithOutlookTasksCreatesActivitiesAndTasksThenOnlyWhatChanged()
+		{
+			System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out));
+			IMAPIFolder tasks = Folder(Tags.PR_IPM_TASK_ENTRYID);
+			Tags complete = Named(tasks, TaskSet, 0x811C, TagTypes.PT_BOOLEAN);
+			IMessage open = Put(tasks, "IPM.Task", new MapiUnicode(Subject, "h18 book flights"), new MapiBoolean(complete, false));
+			// A completed task gets no activity.
+			Put(tasks, "IPM.Task", new MapiUnicode(Subject, "h18 finished task"), new MapiBoolean(complete, true));
+			int activities = app.UI(() => Solnotec.App.Controller.Activities.Count);
+
+			int syncs = SyncTasks();
+			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
+			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
+			// Every activity of mine is now paired with a task, and the new tasks carry their activity's id.
+			int storeTasks = Rows(tasks, Subject).GetLength(0);
+			Assert.Equal(activities + 1, syncs);
+			Assert.Equal(syncs, storeTasks - 1);
+			Console.WriteLine("store tasks " + storeTasks + " syncs " + syncs + " acts " + activities + "->" + app.UI(() => Solnotec.App.Controller.Activities.Count));
+
+			// Only the renamed task changes its activity the second time.
+			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 book flights and hotel") }, out SPropProblem[] p);
+			open.SaveChanges(0);
+			Assert.Equal(syncs, SyncTasks());
+			Assert.Equal(storeTasks, Rows(tasks, Subject).GetLength(0));
+			Assert.Equal(1, ActivitiesNamed("h18 book flights and hotel"));
+			Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
+		}
+	}
+}
