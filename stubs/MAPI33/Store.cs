@@ -111,6 +111,9 @@ namespace MAPI33
 		{
 			uint t = (uint)v.PropTag;
 			if ((t & 0xFFFE) == 0x1E) n.Props.Remove(t ^ 1);
+			// As in MAPI, the tag's type decides the string's form.
+			if ((t & 0xFFFF) == 0x1F && v is MapiString a) v = new MapiUnicode(v.PropTag, a.Value);
+			else if ((t & 0xFFFF) == 0x1E && v is MapiUnicode w) v = new MapiString(v.PropTag, w.Value);
 			n.Props[t] = v;
 		}
 

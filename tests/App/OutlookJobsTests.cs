@@ -18,7 +18,7 @@ namespace Tests.App
 		static readonly Guid TaskSet = new Guid("00062003-0000-0000-C000-000000000046");
 		const Tags Subject = (Tags)0x0037001F;
 
-		/// <summary>A folder of the default store, by the tag that the inbox holds its entry id under.</summary>
+		/// <summary>A folder of the default store, by the tag that the inbox or the store holds its entry id under (0: the inbox).</summary>
 		static IMAPIFolder Folder(Tags tag)
 		{
 			MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.Extended, out IMAPISession session);
@@ -28,6 +28,7 @@ namespace Tests.App
 			if (tag != 0)
 			{
 				((IMAPIProp)unk).GetProps(new[] { tag }, 0, out Value[] v);
+				if (!(v[0] is MapiBinary)) store.GetProps(new[] { tag }, 0, out v);
 				store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
 			}
 			return (IMAPIFolder)unk;
@@ -124,6 +125,80 @@ namespace Tests.App
 			Assert.Equal(storeTasks, Rows(tasks, Subject).GetLength(0));
 			Assert.Equal(1, ActivitiesNamed("h18 book flights and hotel"));
 			Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
+		}
+
+		/// <summary>Shows a dashboard pane (its "View …" box checked, as a user does) and returns it.</summary>
+		static Control Pane(string name)
+		{
+			Control pane = (Control)Get(Get(Solnotec.App.MainForm, "dashboard"), name);
+			((CheckBox)Get(pane, "chkView")).Checked = true;
+			return pane;
+		}
+
+		/// <summary>Waits, letting the window's events run, until the condition holds.</summary>
+		static bool Until(Func<bool> condition)
+		{
+			for (int i = 0; i < 100 && !OnUI(condition); i++) System.Threading.Thread.Sleep(100);
+			return OnUI(condition);
+		}
+
+		/// <summary>Closes the window that Outlook shows an item in; true when there was one.</summary>
+		static bool CloseShown(string subject) => OnUI(() =>
+		{
+			foreach (Form f in Application.OpenForms) if (f.Text == subject) { f.Close(); return true; }
+			return false;
+		});
+
+		static int Flags(IMessage m) { m.GetProps(new[] { Tags.PR_MESSAGE_FLAGS }, 0, out Value[] v); return ((MapiInt32)v[0]).Value; }
+
+		[Fact]
+		public void InboxInTheDashboardOpensMarksTurnsIntoAnActivityAndDeletes()
+		{
+			IMAPIFolder inbox = Folder(0);
+			IMessage mail = Put(inbox, "IPM.Note", new MapiUnicode(Subject, "h18 budget question"), new MapiUnicode((Tags)0x0C1A001F, "Bob Stone"),
+				new MapiUnicode((Tags)0x0C1F001F, "bob@example.org"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Can we talk about the budget?"));
+			int inboxCount = Rows(inbox, Subject).GetLength(0), deleted = Rows(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID), Subject).GetLength(0);
+			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
+			object grid = Get(ctl, "grid");
+			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
+			Assert.True(Until(() =>
+			{
+				foreach (global::Infragistics.Win.UltraWinGrid.UltraGridRow r in ((global::Infragistics.Win.UltraWinGrid.UltraGrid)grid).Rows)
+					if ((ctl.GetType().GetMethod("RowToEmail", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { r }) as SyncSchemaTDS.Email)?.Subject == "h18 budget question") row = r;
+				return row != null;
+			}));
+			var tools = (global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(ctl, "toolbarsManager");
+			Action<string> click = key => OnUI(() =>
+			{
+				tools.Tools["EmailContextMenu"].Tag = row;
+				ctl.GetType().GetMethod("toolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(ctl, new object[] { tools, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools[key], null) });
+			});
+
+			click("Mark as Read");
+			Assert.Equal(1, Flags(mail) & 1);
+			click("Mark as Unread");
+			Assert.Equal(0, Flags(mail) & 1);
+
+			// Open shows the message through Outlook.
+			click("Open");
+			Assert.True(CloseShown("h18 budget question"));
+
+			// The new activity carries the e-mail in an attached note, whose link opens the message again.
+			click("Turn into an activity");
+			Assert.Equal(1, ActivitiesNamed("h18 budget question"));
+			Controller.InheritedNoteAttachment link = OnUI(() =>
+			{
+				var activity = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 budget question'")[0];
+				return (Controller.InheritedNoteAttachment)((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes()[0].GetNoteAttachments()[0];
+			});
+			Assert.Equal(0, link.AttachmentType);
+			OnUI(() => Solnotec.App.MainForm.OpenAttachment(link));
+			Assert.True(CloseShown("h18 budget question"));
+
+			click("Delete");
+			Assert.Equal(inboxCount - 1, Rows(inbox, Subject).GetLength(0));
+			Assert.Equal(deleted + 1, Rows(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID), Subject).GetLength(0));
 		}
 	}
 }
