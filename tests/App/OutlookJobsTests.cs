@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
 using MAPI33;
@@ -199,6 +200,25 @@ namespace Tests.App
 			click("Delete");
 			Assert.Equal(inboxCount - 1, Rows(inbox, Subject).GetLength(0));
 			Assert.Equal(deleted + 1, Rows(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID), Subject).GetLength(0));
+		}
+
+		[Fact]
+		public void CalendarInTheDashboardShowsTodaysAppointmentsThenTheWeeks()
+		{
+			IMAPIFolder calendar = Folder(Tags.PR_IPM_APPOINTMENT_ENTRYID);
+			Guid set = new Guid("00062002-0000-0000-C000-000000000046");
+			Tags start = Named(calendar, set, 33293, TagTypes.PT_SYSTIME), end = Named(calendar, set, 33294, TagTypes.PT_SYSTIME);
+			DateTime today = DateTime.Today;
+			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 dentist"), new MapiSysTime(start, today.AddHours(15).ToUniversalTime()), new MapiSysTime(end, today.AddHours(16).ToUniversalTime()));
+			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 review"), new MapiSysTime(start, today.AddDays(2).AddHours(10).ToUniversalTime()), new MapiSysTime(end, today.AddDays(2).AddHours(11).ToUniversalTime()));
+
+			CalendarCtl pane = OnUI(() => (CalendarCtl)Pane("CalendarControl"));
+			ListView list = (ListView)Get(pane, "lstEvents");
+			Func<string, bool> shown = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return true; return false; });
+			Assert.True(Until(() => shown("h18 dentist")));
+			Assert.False(shown("h18 review"));
+			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
+			Assert.True(shown("h18 review"));
 		}
 	}
 }
