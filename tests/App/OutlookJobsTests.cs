@@ -78,13 +78,10 @@ namespace Tests.App
 		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
 		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
 
-		int ticks;
 		bool ApplyThenClose(Form form)
 		{
 			if (form.GetType().Name != "SyncTasksConfirmationDialog") return false;
 			Button go = (Button)Get(form, "btnContinue");
-			Console.WriteLine("dlg: " + go.Text + " " + go.Enabled + " visible " + form.Visible);
-			if (++ticks > 100) { ((Button)Get(form, "btnCancel")).PerformClick(); form.Hide(); }
 			if (go.Enabled) go.PerformClick();
 			return true;
 		}
@@ -102,7 +99,6 @@ namespace Tests.App
 		[Fact]
 		public void SyncWithOutlookTasksCreatesActivitiesAndTasksThenOnlyWhatChanged()
 		{
-			System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out));
 			IMAPIFolder tasks = Folder(Tags.PR_IPM_TASK_ENTRYID);
 			Tags complete = Named(tasks, TaskSet, 0x811C, TagTypes.PT_BOOLEAN);
 			IMessage open = Put(tasks, "IPM.Task", new MapiUnicode(Subject, "h18 book flights"), new MapiBoolean(complete, false));
@@ -117,7 +113,6 @@ namespace Tests.App
 			int storeTasks = Rows(tasks, Subject).GetLength(0);
 			Assert.Equal(activities + 1, syncs);
 			Assert.Equal(syncs, storeTasks - 1);
-			Console.WriteLine("store tasks " + storeTasks + " syncs " + syncs + " acts " + activities + "->" + app.UI(() => Solnotec.App.Controller.Activities.Count));
 
 			// Only the renamed task changes its activity the second time.
 			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 book flights and hotel") }, out SPropProblem[] p);
@@ -219,6 +214,64 @@ namespace Tests.App
 			Assert.False(shown("h18 review"));
 			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
 			Assert.True(shown("h18 review"));
+		}
+
+		[Fact]
+		public void PreferencesListTheMailClientsAndProfilesAndClearTheSyncHistory()
+		{
+			using (var profiles = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\Windows Messaging Subsystem\Profiles"))
+			{
+				profiles.CreateSubKey("h18 Work").Close();
+				profiles.SetValue("DefaultProfile", "h18 Work");
+			}
+			OnUI(() =>
+			{
+				var sync = Solnotec.App.Controller.OutlookSyncs.NewOutlookSync();
+				sync.ActivityId = ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("")[0]).Id;
+				sync.EntryId = new byte[] { 1, 8 };
+				sync.SyncHash = "";
+				sync.LastSyncTime = DateTime.Now;
+				Solnotec.App.Controller.OutlookSyncs.AddOutlookSync(sync);
+			});
+			string clients = null, profileNames = null;
+			bool clicked = false;
+			app.Answer = form =>
+			{
+				if (form.GetType().Name == "UserPreferencesFrm")
+				{
+					if (clicked) { form.Close(); return true; }
+					clicked = true;
+					clients = string.Join("|", Texts(Get(form, "cmbEmailClients")));
+					profileNames = string.Join("|", Texts(Get(form, "cmbEmailProfiles")));
+					form.BeginInvoke((Action)(() => form.GetType().GetMethod("btnClearSyncHistory_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty })));
+					return true;
+				}
+				// The confirmation is answered OK; the notice that follows is closed.
+				if (form.Text == "Confirm Clearing Sync History") { form.DialogResult = DialogResult.OK; return true; }
+				return false;
+			};
+			try { OnUI(() => app.Click("Preferences")); }
+			finally { app.Answer = null; }
+			Assert.Contains("Microsoft Outlook", clients);
+			Assert.Contains("h18 Work", profileNames);
+			Assert.Equal(0, OnUI(() => Solnotec.App.Controller.OutlookSyncs.Count));
+		}
+
+		static string[] Texts(object combo)
+		{
+			var items = new System.Collections.Generic.List<string>();
+			foreach (global::Infragistics.Win.ValueListItem item in ((global::Infragistics.Win.UltraWinEditors.UltraComboEditor)combo).Items) items.Add(item.DisplayText);
+			return items.ToArray();
+		}
+
+		[Fact]
+		public void SyncContactsWithOutlookSaysItWillComeBack()
+		{
+			string shown = null;
+			app.Answer = form => { if (form.Text != "Contacts Synchronization") return false; shown = form.Text; form.Close(); return true; };
+			try { OnUI(() => app.Click("Contacts with Outlook Contacts")); }
+			finally { app.Answer = null; }
+			Assert.Equal("Contacts Synchronization", shown);
 		}
 	}
 }
