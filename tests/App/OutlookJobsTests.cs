@@ -78,11 +78,15 @@ namespace Tests.App
 		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
 		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
 
+		bool posted;
 		bool ApplyThenClose(Form form)
 		{
+			// A conflict (both sides changed) is resolved in the task's favour.
+			if (form.GetType().Name == "SyncTasksResolutionDialog") { ((Button)Get(form, "btnUseTask")).PerformClick(); return true; }
 			if (form.GetType().Name != "SyncTasksConfirmationDialog") return false;
 			Button go = (Button)Get(form, "btnContinue");
-			if (go.Enabled) go.PerformClick();
+			// Clicked after this answer returns, so that a dialog the click opens is answered too.
+			if (go.Enabled && !posted) { posted = true; form.BeginInvoke((Action)(() => { posted = false; go.PerformClick(); })); }
 			return true;
 		}
 
@@ -121,6 +125,13 @@ namespace Tests.App
 			Assert.Equal(storeTasks, Rows(tasks, Subject).GetLength(0));
 			Assert.Equal(1, ActivitiesNamed("h18 book flights and hotel"));
 			Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
+
+			// Both sides renamed: the conflict dialog decides.
+			OnUI(() => ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 book flights and hotel'")[0]).Name = "h18 flights (activity)");
+			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 flights (task)") }, out p);
+			open.SaveChanges(0);
+			SyncTasks();
+			Assert.Equal(1, ActivitiesNamed("h18 flights (task)"));
 		}
 
 		/// <summary>Shows a dashboard pane (its "View …" box checked, as a user does) and returns it.</summary>
