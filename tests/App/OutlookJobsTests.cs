@@ -284,5 +284,25 @@ namespace Tests.App
 			finally { app.Answer = null; }
 			Assert.Equal("Contacts Synchronization", shown);
 		}
+
+		[Fact]
+		public void DroppingAnEmailOnAnActivityAttachesANoteWithItsLink()
+		{
+			IMessage mail = Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h18 contract signed"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow));
+			mail.GetProps(new[] { Tags.PR_ENTRYID }, 0, out Value[] eid);
+			OnUI(() => Pane("EmailControl"));
+			DataTable emails = (DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Emails");
+			Assert.True(Until(() => emails.Select("Subject = 'h18 contract signed'").Length == 1));
+			var activity = OnUI(() => (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
+			int notes = OnUI(() => ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes().Length);
+
+			// As the e-mail list drags its rows; asked for a new sub-activity, the user says no.
+			app.Answer = form => { if (form.Text != "Attach Emails: Create new Sub-Activity?") return false; form.DialogResult = DialogResult.No; return true; };
+			try { OnUI(() => activity.DoDrop(new DataObject(new Email[] { (Email)emails.Select("Subject = 'h18 contract signed'")[0] }))); }
+			finally { app.Answer = null; }
+			Controller.InheritedNote[] after = OnUI(() => ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes());
+			Assert.Equal(notes + 1, after.Length);
+			Assert.Contains(after, n => OnUI(() => Array.Exists(n.GetNoteAttachments(), a => a.AttachmentType == 0 && a.Address == ENTRYID.Create(((MapiBinary)eid[0]).Value).ToString())));
+		}
 	}
 }
