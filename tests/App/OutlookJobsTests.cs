@@ -286,7 +286,7 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void DroppingAnEmailOnAnActivityAttachesANoteWithItsLink()
+		public void DroppingAnEmailOnAnActivityOrTheMinibarAttachesANoteWithItsLink()
 		{
 			IMessage mail = Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h18 contract signed"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow));
 			mail.GetProps(new[] { Tags.PR_ENTRYID }, 0, out Value[] eid);
@@ -302,7 +302,19 @@ namespace Tests.App
 			finally { app.Answer = null; }
 			Controller.InheritedNote[] after = OnUI(() => ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes());
 			Assert.Equal(notes + 1, after.Length);
-			Assert.Contains(after, n => OnUI(() => Array.Exists(n.GetNoteAttachments(), a => a.AttachmentType == 0 && a.Address == ENTRYID.Create(((MapiBinary)eid[0]).Value).ToString())));
+			string link = ENTRYID.Create(((MapiBinary)eid[0]).Value).ToString();
+			Assert.Contains(after, n => OnUI(() => Array.Exists(n.GetNoteAttachments(), a => a.AttachmentType == 0 && a.Address == link)));
+
+			// Dropped on the minibar, the e-mail goes with the activity typed there.
+			OnUI(() =>
+			{
+				object bar = Get(Solnotec.App.MainForm, "quickForm");
+				bar.GetType().GetMethod("AttachIfAny", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new DataObject(new Email[] { (Email)emails.Select("Subject = 'h18 contract signed'")[0] }) });
+				((Control)Get(bar, "txtDescription")).Text = "h18 file the contract";
+				bar.GetType().GetMethod("AddActivity", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, null);
+			});
+			Assert.True(OnUI(() => Array.Exists(((Controller.InheritedActivityBase)((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 file the contract'")[0]).ActivityBase).GetNotes(),
+				n => n.GetNoteAttachments()[0].Address == link)));
 		}
 	}
 }
