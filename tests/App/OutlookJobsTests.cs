@@ -50,14 +50,12 @@ namespace Tests.App
 			return m;
 		}
 
-		/// <summary>The subjects of a folder's messages, and the value of one more column of each.</summary>
-		static Value[,] Rows(IMAPIFolder folder, params Tags[] columns)
+		/// <summary>The number of messages in a folder's contents table.</summary>
+		static int Count(IMAPIFolder folder)
 		{
 			folder.GetContentsTable(0, out IMAPITable table);
 			table.GetRowCount(out int n);
-			table.SetColumns(columns, 0);
-			table.QueryRows(n, 0, out Value[,] rows);
-			return rows ?? new Value[0, columns.Length];
+			return n;
 		}
 
 		static object Get(object o, string name)
@@ -73,12 +71,12 @@ namespace Tests.App
 			throw new MissingMemberException(name);
 		}
 
-		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>
 		/// <summary>Runs code on the main window's thread, where the program's dialogs open (Form1 may have no handle of its own).</summary>
 		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
 		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
 
 		bool posted;
+		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>
 		bool ApplyThenClose(Form form)
 		{
 			// A conflict (both sides changed) is resolved in the task's favour.
@@ -114,7 +112,7 @@ namespace Tests.App
 			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
 			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
 			// Every activity of mine is now paired with a task, and the new tasks carry their activity's id.
-			int storeTasks = Rows(tasks, Subject).GetLength(0);
+			int storeTasks = Count(tasks);
 			Assert.Equal(activities + 1, syncs);
 			Assert.Equal(syncs, storeTasks - 1);
 
@@ -122,7 +120,7 @@ namespace Tests.App
 			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 book flights and hotel") }, out SPropProblem[] p);
 			open.SaveChanges(0);
 			Assert.Equal(syncs, SyncTasks());
-			Assert.Equal(storeTasks, Rows(tasks, Subject).GetLength(0));
+			Assert.Equal(storeTasks, Count(tasks));
 			Assert.Equal(1, ActivitiesNamed("h18 book flights and hotel"));
 			Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
 
@@ -164,7 +162,7 @@ namespace Tests.App
 			IMAPIFolder inbox = Folder(0);
 			IMessage mail = Put(inbox, "IPM.Note", new MapiUnicode(Subject, "h18 budget question"), new MapiUnicode((Tags)0x0C1A001F, "Bob Stone"),
 				new MapiUnicode((Tags)0x0C1F001F, "bob@example.org"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Can we talk about the budget?"));
-			int inboxCount = Rows(inbox, Subject).GetLength(0), deleted = Rows(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID), Subject).GetLength(0);
+			int inboxCount = Count(inbox), deleted = Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID));
 			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
 			object grid = Get(ctl, "grid");
 			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
@@ -204,8 +202,8 @@ namespace Tests.App
 			Assert.True(CloseShown("h18 budget question"));
 
 			click("Delete");
-			Assert.Equal(inboxCount - 1, Rows(inbox, Subject).GetLength(0));
-			Assert.Equal(deleted + 1, Rows(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID), Subject).GetLength(0));
+			Assert.Equal(inboxCount - 1, Count(inbox));
+			Assert.Equal(deleted + 1, Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID)));
 		}
 
 		[Fact]
