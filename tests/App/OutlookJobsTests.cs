@@ -1,0 +1,318 @@
+using System;
+using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
+using MAPI33;
+using MAPI33.MapiTypes;
+using Solnotec;
+using Xunit;
+
+namespace Tests.App
+{
+	/// <summary>Jobs on Outlook tasks, e-mails and the calendar, over the MAPI33 stand-in's store.</summary>
+	[Collection("App")]
+	public class OutlookJobsTests
+	{
+		readonly AppFixture app;
+		public OutlookJobsTests(AppFixture app) { this.app = app; }
+
+		static readonly Guid TaskSet = new Guid("00062003-0000-0000-C000-000000000046");
+		const Tags Subject = (Tags)0x0037001F;
+
+		/// <summary>A folder of the default store, by the tag that the inbox or the store holds its entry id under (0: the inbox).</summary>
+		static IMAPIFolder Folder(Tags tag)
+		{
+			MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.Extended, out IMAPISession session);
+			session.OpenMsgStore(IntPtr.Zero, global::MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store);
+			store.GetReceiveFolder("IPM", 0, out ENTRYID inbox, out string cls);
+			store.OpenEntry(inbox, Guid.Empty, IMsgStore.FLAGS.Modify, out MAPI.TYPE type, out IUnknown unk);
+			if (tag != 0)
+			{
+				((IMAPIProp)unk).GetProps(new[] { tag }, 0, out Value[] v);
+				if (!(v[0] is MapiBinary)) store.GetProps(new[] { tag }, 0, out v);
+				store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
+			}
+			return (IMAPIFolder)unk;
+		}
+
+		static Tags Named(IMAPIProp prop, Guid set, int id, TagTypes type)
+		{
+			prop.GetIDsFromNames(new MAPINAMEID[] { new MAPINAMEIDInt(set, id, type) }, IMAPIProp.FLAGS.Create, out Tags[] tags);
+			return (Tags)((uint)tags[0] | (uint)type);
+		}
+
+		static IMessage Put(IMAPIFolder folder, string cls, params Value[] values)
+		{
+			folder.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, cls) }, out SPropProblem[] p);
+			m.SetProps(values, out p);
+			m.SaveChanges(0);
+			return m;
+		}
+
+		/// <summary>The number of messages in a folder's contents table.</summary>
+		static int Count(IMAPIFolder folder)
+		{
+			folder.GetContentsTable(0, out IMAPITable table);
+			table.GetRowCount(out int n);
+			return n;
+		}
+
+		static object Get(object o, string name)
+		{
+			Type t = o as Type ?? o.GetType();
+			object target = o is Type ? null : o;
+			for (; t != null; t = t.BaseType)
+			{
+				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+				if (t.GetField(name, all) is FieldInfo f) return f.GetValue(target);
+				if (t.GetProperty(name, all) is PropertyInfo p) return p.GetValue(target);
+			}
+			throw new MissingMemberException(name);
+		}
+
+		/// <summary>Runs code on the main window's thread, where the program's dialogs open (Form1 may have no handle of its own).</summary>
+		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
+		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
+
+		bool posted;
+		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>
+		bool ApplyThenClose(Form form)
+		{
+			// A conflict (both sides changed) is resolved in the task's favour.
+			if (form.GetType().Name == "SyncTasksResolutionDialog") { ((Button)Get(form, "btnUseTask")).PerformClick(); return true; }
+			if (form.GetType().Name != "SyncTasksConfirmationDialog") return false;
+			Button go = (Button)Get(form, "btnContinue");
+			// Clicked after this answer returns, so that a dialog the click opens is answered too.
+			if (go.Enabled && !posted) { posted = true; form.BeginInvoke((Action)(() => { posted = false; go.PerformClick(); })); }
+			return true;
+		}
+
+		int SyncTasks()
+		{
+			app.Answer = ApplyThenClose;
+			try { OnUI(() => app.Click("Activities with Outlook Tasks")); }
+			finally { app.Answer = null; }
+			return app.UI(() => Solnotec.App.Controller.OutlookSyncs.Count);
+		}
+
+		int ActivitiesNamed(string name) => app.UI(() => Solnotec.App.Controller.Activities.Select("Name = '" + name + "'").Length);
+
+		[Fact]
+		public void SyncWithOutlookTasksCreatesActivitiesAndTasksThenOnlyWhatChanged()
+		{
+			IMAPIFolder tasks = Folder(Tags.PR_IPM_TASK_ENTRYID);
+			Tags complete = Named(tasks, TaskSet, 0x811C, TagTypes.PT_BOOLEAN);
+			IMessage open = Put(tasks, "IPM.Task", new MapiUnicode(Subject, "h18 book flights"), new MapiBoolean(complete, false));
+			// A completed task gets no activity.
+			Put(tasks, "IPM.Task", new MapiUnicode(Subject, "h18 finished task"), new MapiBoolean(complete, true));
+			int activities = app.UI(() => Solnotec.App.Controller.Activities.Count);
+
+			int syncs = SyncTasks();
+			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
+			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
+			// Every activity of mine is now paired with a task, and the new tasks carry their activity's id.
+			int storeTasks = Count(tasks);
+			Assert.Equal(activities + 1, syncs);
+			Assert.Equal(syncs, storeTasks - 1);
+
+			// Only the renamed task changes its activity the second time.
+			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 book flights and hotel") }, out SPropProblem[] p);
+			open.SaveChanges(0);
+			Assert.Equal(syncs, SyncTasks());
+			Assert.Equal(storeTasks, Count(tasks));
+			Assert.Equal(1, ActivitiesNamed("h18 book flights and hotel"));
+			Assert.Equal(activities + 1, app.UI(() => Solnotec.App.Controller.Activities.Count));
+
+			// Both sides renamed: the conflict dialog decides.
+			OnUI(() => ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 book flights and hotel'")[0]).Name = "h18 flights (activity)");
+			open.SetProps(new Value[] { new MapiUnicode(Subject, "h18 flights (task)") }, out p);
+			open.SaveChanges(0);
+			SyncTasks();
+			Assert.Equal(1, ActivitiesNamed("h18 flights (task)"));
+		}
+
+		/// <summary>Shows a dashboard pane (its "View …" box checked, as a user does) and returns it.</summary>
+		static Control Pane(string name)
+		{
+			Control pane = (Control)Get(Get(Solnotec.App.MainForm, "dashboard"), name);
+			((CheckBox)Get(pane, "chkView")).Checked = true;
+			return pane;
+		}
+
+		/// <summary>Waits, letting the window's events run, until the condition holds.</summary>
+		static bool Until(Func<bool> condition)
+		{
+			for (int i = 0; i < 100 && !OnUI(condition); i++) System.Threading.Thread.Sleep(100);
+			return OnUI(condition);
+		}
+
+		/// <summary>Closes the window that Outlook shows an item in; true when there was one.</summary>
+		static bool CloseShown(string subject) => OnUI(() =>
+		{
+			foreach (Form f in Application.OpenForms) if (f.Text == subject) { f.Close(); return true; }
+			return false;
+		});
+
+		static int Flags(IMessage m) { m.GetProps(new[] { Tags.PR_MESSAGE_FLAGS }, 0, out Value[] v); return ((MapiInt32)v[0]).Value; }
+
+		[Fact]
+		public void InboxInTheDashboardOpensMarksTurnsIntoAnActivityAndDeletes()
+		{
+			IMAPIFolder inbox = Folder(0);
+			IMessage mail = Put(inbox, "IPM.Note", new MapiUnicode(Subject, "h18 budget question"), new MapiUnicode((Tags)0x0C1A001F, "Bob Stone"),
+				new MapiUnicode((Tags)0x0C1F001F, "bob@example.org"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Can we talk about the budget?"));
+			int inboxCount = Count(inbox), deleted = Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID));
+			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
+			object grid = Get(ctl, "grid");
+			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
+			Assert.True(Until(() =>
+			{
+				foreach (global::Infragistics.Win.UltraWinGrid.UltraGridRow r in ((global::Infragistics.Win.UltraWinGrid.UltraGrid)grid).Rows)
+					if ((ctl.GetType().GetMethod("RowToEmail", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { r }) as SyncSchemaTDS.Email)?.Subject == "h18 budget question") row = r;
+				return row != null;
+			}));
+			var tools = (global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(ctl, "toolbarsManager");
+			Action<string> click = key => OnUI(() =>
+			{
+				tools.Tools["EmailContextMenu"].Tag = row;
+				ctl.GetType().GetMethod("toolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(ctl, new object[] { tools, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools[key], null) });
+			});
+
+			click("Mark as Read");
+			Assert.Equal(1, Flags(mail) & 1);
+			click("Mark as Unread");
+			Assert.Equal(0, Flags(mail) & 1);
+
+			// Open shows the message through Outlook.
+			click("Open");
+			Assert.True(CloseShown("h18 budget question"));
+
+			// The new activity carries the e-mail in an attached note, whose link opens the message again.
+			click("Turn into an activity");
+			Assert.Equal(1, ActivitiesNamed("h18 budget question"));
+			Controller.InheritedNoteAttachment link = OnUI(() =>
+			{
+				var activity = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 budget question'")[0];
+				return (Controller.InheritedNoteAttachment)((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes()[0].GetNoteAttachments()[0];
+			});
+			Assert.Equal(0, link.AttachmentType);
+			OnUI(() => Solnotec.App.MainForm.OpenAttachment(link));
+			Assert.True(CloseShown("h18 budget question"));
+
+			click("Delete");
+			Assert.Equal(inboxCount - 1, Count(inbox));
+			Assert.Equal(deleted + 1, Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID)));
+		}
+
+		[Fact]
+		public void CalendarInTheDashboardShowsTodaysAppointmentsThenTheWeeks()
+		{
+			IMAPIFolder calendar = Folder(Tags.PR_IPM_APPOINTMENT_ENTRYID);
+			Guid set = new Guid("00062002-0000-0000-C000-000000000046");
+			Tags start = Named(calendar, set, 33293, TagTypes.PT_SYSTIME), end = Named(calendar, set, 33294, TagTypes.PT_SYSTIME);
+			DateTime today = DateTime.Today;
+			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 dentist"), new MapiSysTime(start, today.AddHours(15).ToUniversalTime()), new MapiSysTime(end, today.AddHours(16).ToUniversalTime()));
+			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 review"), new MapiSysTime(start, today.AddDays(2).AddHours(10).ToUniversalTime()), new MapiSysTime(end, today.AddDays(2).AddHours(11).ToUniversalTime()));
+
+			CalendarCtl pane = OnUI(() => (CalendarCtl)Pane("CalendarControl"));
+			ListView list = (ListView)Get(pane, "lstEvents");
+			Func<string, bool> shown = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return true; return false; });
+			Assert.True(Until(() => shown("h18 dentist")));
+			Assert.False(shown("h18 review"));
+			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
+			Assert.True(shown("h18 review"));
+		}
+
+		[Fact]
+		public void PreferencesListTheMailClientsAndProfilesAndClearTheSyncHistory()
+		{
+			using (var profiles = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\Windows Messaging Subsystem\Profiles"))
+			{
+				profiles.CreateSubKey("h18 Work").Close();
+				profiles.SetValue("DefaultProfile", "h18 Work");
+			}
+			OnUI(() =>
+			{
+				var sync = Solnotec.App.Controller.OutlookSyncs.NewOutlookSync();
+				sync.ActivityId = ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("")[0]).Id;
+				sync.EntryId = new byte[] { 1, 8 };
+				sync.SyncHash = "";
+				sync.LastSyncTime = DateTime.Now;
+				Solnotec.App.Controller.OutlookSyncs.AddOutlookSync(sync);
+			});
+			string clients = null, profileNames = null;
+			bool clicked = false;
+			app.Answer = form =>
+			{
+				if (form.GetType().Name == "UserPreferencesFrm")
+				{
+					if (clicked) { form.Close(); return true; }
+					clicked = true;
+					clients = string.Join("|", Texts(Get(form, "cmbEmailClients")));
+					profileNames = string.Join("|", Texts(Get(form, "cmbEmailProfiles")));
+					form.BeginInvoke((Action)(() => form.GetType().GetMethod("btnClearSyncHistory_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty })));
+					return true;
+				}
+				// The confirmation is answered OK; the notice that follows is closed.
+				if (form.Text == "Confirm Clearing Sync History") { form.DialogResult = DialogResult.OK; return true; }
+				return false;
+			};
+			try { OnUI(() => app.Click("Preferences")); }
+			finally { app.Answer = null; }
+			Assert.Contains("Microsoft Outlook", clients);
+			Assert.Contains("h18 Work", profileNames);
+			Assert.Equal(0, OnUI(() => Solnotec.App.Controller.OutlookSyncs.Count));
+		}
+
+		static string[] Texts(object combo)
+		{
+			var items = new System.Collections.Generic.List<string>();
+			foreach (global::Infragistics.Win.ValueListItem item in ((global::Infragistics.Win.UltraWinEditors.UltraComboEditor)combo).Items) items.Add(item.DisplayText);
+			return items.ToArray();
+		}
+
+		[Fact]
+		public void SyncContactsWithOutlookSaysItWillComeBack()
+		{
+			string shown = null;
+			app.Answer = form => { if (form.Text != "Contacts Synchronization") return false; shown = form.Text; form.Close(); return true; };
+			try { OnUI(() => app.Click("Contacts with Outlook Contacts")); }
+			finally { app.Answer = null; }
+			Assert.Equal("Contacts Synchronization", shown);
+		}
+
+		[Fact]
+		public void DroppingAnEmailOnAnActivityOrTheMinibarAttachesANoteWithItsLink()
+		{
+			IMessage mail = Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h18 contract signed"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow));
+			mail.GetProps(new[] { Tags.PR_ENTRYID }, 0, out Value[] eid);
+			OnUI(() => Pane("EmailControl"));
+			DataTable emails = (DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Emails");
+			Assert.True(Until(() => emails.Select("Subject = 'h18 contract signed'").Length == 1));
+			var activity = OnUI(() => (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
+			int notes = OnUI(() => ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes().Length);
+
+			// As the e-mail list drags its rows; asked for a new sub-activity, the user says no.
+			app.Answer = form => { if (form.Text != "Attach Emails: Create new Sub-Activity?") return false; form.DialogResult = DialogResult.No; return true; };
+			try { OnUI(() => activity.DoDrop(new DataObject(new Email[] { (Email)emails.Select("Subject = 'h18 contract signed'")[0] }))); }
+			finally { app.Answer = null; }
+			Controller.InheritedNote[] after = OnUI(() => ((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes());
+			Assert.Equal(notes + 1, after.Length);
+			string link = ENTRYID.Create(((MapiBinary)eid[0]).Value).ToString();
+			Assert.Contains(after, n => OnUI(() => Array.Exists(n.GetNoteAttachments(), a => a.AttachmentType == 0 && a.Address == link)));
+
+			// Dropped on the minibar, the e-mail goes with the activity typed there.
+			OnUI(() =>
+			{
+				object bar = Get(Solnotec.App.MainForm, "quickForm");
+				bar.GetType().GetMethod("AttachIfAny", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new DataObject(new Email[] { (Email)emails.Select("Subject = 'h18 contract signed'")[0] }) });
+				((Control)Get(bar, "txtDescription")).Text = "h18 file the contract";
+				bar.GetType().GetMethod("AddActivity", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, null);
+			});
+			Assert.True(OnUI(() => Array.Exists(((Controller.InheritedActivityBase)((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 file the contract'")[0]).ActivityBase).GetNotes(),
+				n => n.GetNoteAttachments()[0].Address == link)));
+		}
+	}
+}
