@@ -124,6 +124,8 @@ namespace Tests.App
 		/// <summary>Exits as File › Exit does: the window closes, and with it the application.</summary>
 		public void Dispose()
 		{
+			// A slow exit ends the process after two seconds (MainForm's killer), which here would end the test run.
+			typeof(MainForm).GetField("killInNsec", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Solnotec.App.MainForm, Timeout.Infinite);
 			try { UI(delegate { Form.Close(); }); } catch { }
 			ui.Join(TimeSpan.FromMinutes(1));
 			try { server.Kill(); } catch { }

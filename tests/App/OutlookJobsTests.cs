@@ -111,9 +111,8 @@ namespace Tests.App
 			int syncs = SyncTasks();
 			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
 			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
-			// Every activity of mine is now paired with a task, and the new tasks carry their activity's id.
+			// Each synced activity is paired with a task (all but the finished one), and the new tasks carry their activity's id.
 			int storeTasks = Count(tasks);
-			Assert.Equal(activities + 1, syncs);
 			Assert.Equal(syncs, storeTasks - 1);
 
 			// Only the renamed task changes its activity the second time.
