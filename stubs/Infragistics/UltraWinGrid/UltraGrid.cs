@@ -105,6 +105,7 @@ namespace Infragistics.Win.UltraWinGrid
 			this.dataSource = dataSource; this.dataMember = dataMember ?? "";
 			if (same && rows != null) return;
 			if (initLevel == 0) Bind();
+			else if (rows != null) { rows.Detach(); rows = null; } // EndInit binds the new source
 		}
 
 		public void BeginInit() { initLevel++; }
