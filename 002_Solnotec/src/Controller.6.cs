@@ -116,7 +116,7 @@ namespace Solnotec {
                     // rows loaded with an id keep theirs.
                     Id = App.Controller.ids.GetNewShareId();
                     Created = Modified = DateTime.Now;
-                    Debug.Assert(Id != null && ContactId > 0);
+                    Debug.Assert(Id != null); // ContactId is set by the caller, after the row is built
                 }
             }
 
