@@ -60,7 +60,8 @@ namespace Solnotec
 						string senderId = "Error: Not set";
 
 						xmlDoc = new System.Xml.XmlDocument();
-						System.IO.StringReader messageReader = new StringReader(currentMessage);
+						// Messages are written with a UTF-8 preamble, which stays at the front of the string; Mono's reader does not skip it.
+						System.IO.StringReader messageReader = new StringReader(currentMessage.TrimStart('\uFEFF'));
 						xmlTextReader = new XmlTextReader(messageReader);
 						xmlDoc.Load(xmlTextReader);
 						// Only the first syncList or updatedContact element is used. A message

@@ -108,9 +108,8 @@ using Infragistics.Win.UltraWinTree;
 				public InheritedActivity FindByActivityBaseIdOwner(int activityBaseId, int owner) {
 					int index = this.viewByActivityBaseOwner.Find(new Object[] { activityBaseId, owner });
 
-					// DataView.Find returns -1 when no row matches the key. Here that result is
-					// compared with Controller.NULLID.
-					return index == Controller.NULLID ? null
+					// DataView.Find returns -1 when no row matches the key.
+					return index < 0 ? null
 													  : (InheritedActivity)this.viewByActivityBaseOwner[index].Row;
 				}
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Solnotec;
@@ -13,21 +15,24 @@ namespace Tests.App
 	/// <summary>
 	/// Contacts, sharing and Send/Receive against the web service stand-in. The program is one user;
 	/// the other user is a second account that the test registers and drives through the client's
-	/// own SOAP proxy (Reference.cs): it finds its messages in the stand-in's mailbox and answers them.
+	/// own SOAP proxy (Reference.cs): it reads its mailbox on the stand-in and answers with the
+	/// program's own message, rewritten as coming from its copy of the activity.
 	/// </summary>
 	[Collection("App")]
 	public class SharingJobsTests
 	{
 		readonly AppFixture app;
-		public SharingJobsTests(AppFixture app) { this.app = app; }
+		public SharingJobsTests(AppFixture app) { this.app = app; Online(); }
 
 		Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = app.ServerUri }; }
+
+		static string Id() { return Guid.NewGuid().ToString("N"); }
 
 		/// <summary>Registers another user with this e-mail; returns its public id.</summary>
 		string Other(string email)
 		{
-			string id = Guid.NewGuid().ToString("N");
-			Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, "Bob", email.Split('@')[0], email.Split('@')[0], "1.0", "");
+			string id = Id();
+			Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, "Bob", "Birch", email.Split('@')[0], "1.0", "");
 			return id;
 		}
 
@@ -40,8 +45,7 @@ namespace Tests.App
 		/// <summary>Waits until the program is registered and logged on by its line check.</summary>
 		void Online()
 		{
-			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK
-				&& Solnotec.App.Communicator.LoggedIn), 120);
+			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120);
 		}
 
 		static object Field(object o, string name)
@@ -49,7 +53,12 @@ namespace Tests.App
 			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
-		/// <summary>Adds a contact through the contacts book (File › Contacts…), as the Add button does.</summary>
+		static Controller.InheritedContact Contact(string email)
+		{
+			return Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().FirstOrDefault(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
+		}
+
+		/// <summary>Adds a contact through the contacts book (File › Contacts…), as its Add button does.</summary>
 		Controller.InheritedContact AddContact(string email)
 		{
 			app.Click("Contacts...");
@@ -58,14 +67,9 @@ namespace Tests.App
 				ContactsBookFrm book = Application.OpenForms.OfType<ContactsBookFrm>().First();
 				ContactsBookCtl ctl = (ContactsBookCtl)Field(book, "contactsBook");
 				((TextBox)Field(ctl, "edEmail")).Text = email;
-				try { typeof(ContactsBookCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty }); }
-				catch (Exception) {
-					var g = (global::Infragistics.Win.UltraWinGrid.UltraGrid)Field(ctl, "grid"); var dv = (System.Data.DataView)Field(ctl, "drv");
-					Console.WriteLine("DBG rows {0} view {1} find {2} susp {3} idx {4}", g.Rows.Count, dv.Count, dv.Find(email), typeof(global::Infragistics.Win.UltraWinGrid.UltraGrid).GetProperty("SyncSuspended", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g),
-						string.Join(",", g.Rows.All.Select(r => r.ListIndex)));
-					throw; }
+				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
 				book.Hide();
-				return Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().FirstOrDefault(c => c.Email == email);
+				return Contact(email);
 			});
 		}
 
@@ -82,27 +86,104 @@ namespace Tests.App
 			});
 		}
 
-		string[] Inbox(string id)
+		/// <summary>The other user takes its messages off the stand-in, as its own Send/Receive does.</summary>
+		string[] Receive(string id)
 		{
 			string[] messages, names;
 			Server().GetAllInboundMessages1(id, id, out messages, out names);
-			return messages;
+			foreach (string name in names ?? new string[0]) Server().ConfirmMessageReception1(id, id, name);
+			return messages ?? new string[0];
+		}
+
+		/// <summary>Shares a new activity with a new user and sends it; returns that user's id and the message it got.</summary>
+		Tuple<string, string, Controller.InheritedActivity> ShareWithOther(string name)
+		{
+			string email = name.Replace(" ", "") + "@example.org";
+			string bob = Other(email);
+			Controller.InheritedContact contact = AddContact(email);
+			Assert.Equal(Controller.ContactStatus.Validated, contact.Validated);
+			Controller.InheritedActivity activity = NewActivity(name);
+			app.UI(() => activity.Share(new ArrayList {
+				new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead),
+				new Controller.ContactInRole(contact, Controller.Roles.Contributor) }));
+			app.Click("Send/Receive");
+			string message = null;
+			WaitFor(() => (message = message ?? Receive(bob).FirstOrDefault(m => m.Contains(name))) != null);
+			return Tuple.Create(bob, message, activity);
+		}
+
+		/// <summary>
+		/// The other user's answer to a message it got: its own copy of each activity (the given id,
+		/// with the new name), its share accepted, sent back from it to the sender.
+		/// </summary>
+		void Answer(string bob, string message, string copyId, string name)
+		{
+			string me = app.UI(() => Solnotec.App.Identity.PublicId);
+			string mine = Regex.Match(message, "<activity Id=\"(\\w+)\"").Groups[1].Value;
+			string answer = message.Replace("from=\"" + me, "from=\"" + bob).Replace("to=\"" + bob + "\" clientVersion", "to=\"" + me + "\" clientVersion")
+				.Replace(mine, copyId)
+				.Replace("Acceptance=\"0\"", "Acceptance=\"3\"")
+				.Replace("Modified=\"", "Modified=\"" + DateTime.Now.ToString("o") + "\" Was=\"");
+			answer = Regex.Replace(answer, "<Name><!\\[CDATA\\[.*?\\]\\]></Name>", "<Name><![CDATA[" + name + "]]></Name>");
+			answer = Regex.Replace(answer, "<activitiesRelations>.*</activitiesRelations>", "<activitiesRelations />", RegexOptions.Singleline);
+			Server().ClientOutboundMessage1(bob, bob, me, answer);
+		}
+
+		Controller.InheritedActivity CopyOf(string publicId)
+		{
+			return app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(publicId));
+		}
+
+		[Fact]
+		public void ContactsBookFindsAUserInvitesANonUserAndDeletesAContact()
+		{
+			Other("carl.contacts@example.org");
+			int contacts = app.CountInDatabase("SELECT COUNT(*) FROM Contacts");
+			Assert.Equal(Controller.ContactStatus.Validated, AddContact("carl.contacts@example.org").Validated);
+			Assert.NotNull(AddContact("carl.contacts@example.org")); // already in the book: highlighted, not added twice
+
+			app.Answer = f =>
+			{
+				InviteForm invite = f as InviteForm;
+				if (invite == null) return false;
+				invite.FirstName = "Dora"; invite.LastName = "Doe"; invite.Alias = "dora";
+				invite.DialogResult = DialogResult.OK;
+				return true;
+			};
+			try { Assert.Equal(Controller.ContactStatus.Invited, AddContact("dora.invited@example.org").Validated); }
+			finally { app.Answer = null; }
+			NameValue[] found;
+			Server().FindUserByEmail2("", "", "dora.invited@example.org", false, null, null, null, out found);
+			Assert.Equal(1, (int)found.First(v => v.name == "RegistrationStatus").val);
+			app.Click("Force Save");
+			Assert.Equal(contacts + 2, app.CountInDatabase("SELECT COUNT(*) FROM Contacts"));
+
+			app.UI(delegate
+			{
+				ContactsBookCtl ctl = (ContactsBookCtl)Field(Solnotec.App.MainForm.ShowContacts(), "contactsBook");
+				ctl.HighlightContact(Contact("dora.invited@example.org"));
+				typeof(ContactsBookCtl).GetMethod("btnDel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
+				Solnotec.App.MainForm.ShowContacts();
+			});
+			app.Click("Force Save");
+			Assert.Equal(contacts + 1, app.CountInDatabase("SELECT COUNT(*) FROM Contacts"));
 		}
 
 		[Fact]
 		public void SharedActivityReachesTheOtherUserAndItsEditComesBack()
 		{
-			Online();
-			string bob = Other("bob.share@example.org");
-			Controller.InheritedContact contact = AddContact("bob.share@example.org");
-			Assert.NotNull(contact);
-			Controller.InheritedActivity activity = NewActivity("Shared with Bob");
-			app.UI(() => activity.Share(new ArrayList {
-				new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead),
-				new Controller.ContactInRole(contact, Controller.Roles.Contributor) }));
+			var shared = ShareWithOther("Shared with Bob");
+			Assert.Contains("<activityShare", shared.Item2);
+			string copy = Id();
+			Answer(shared.Item1, shared.Item2, copy, "Bob's version");
 			app.Click("Send/Receive");
-			WaitFor(() => Inbox(bob).Any(m => m.Contains("Shared with Bob")));
-			Console.WriteLine(Inbox(bob).Last());
+			WaitFor(() => CopyOf(copy) != null);
+			Assert.Equal("Bob's version", CopyOf(copy).Name);
+			Assert.Equal(shared.Item3.ActivityBaseId, CopyOf(copy).ActivityBaseId);
+			int waiting;
+			string me = app.UI(() => Solnotec.App.Identity.PublicId);
+			Server().GetNMessages1(me, me, out waiting);
+			Assert.Equal(0, waiting);
 		}
 	}
 }
