@@ -158,13 +158,18 @@ namespace Tests.App
 			app.Click("Force Save");
 			Assert.Equal(contacts + 2, app.CountInDatabase("SELECT COUNT(*) FROM Contacts"));
 
-			app.UI(delegate
+			app.Answer = f => f is DontShowDialogBox && (f.DialogResult = DialogResult.OK) == DialogResult.OK;
+			try
 			{
-				ContactsBookCtl ctl = (ContactsBookCtl)Field(Solnotec.App.MainForm.ShowContacts(), "contactsBook");
-				ctl.HighlightContact(Contact("dora.invited@example.org"));
-				typeof(ContactsBookCtl).GetMethod("btnDel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
-				Solnotec.App.MainForm.ShowContacts();
-			});
+				app.UI(delegate
+				{
+					ContactsBookCtl ctl = (ContactsBookCtl)Field(Solnotec.App.MainForm.ShowContacts(), "contactsBook");
+					ctl.HighlightContact(Contact("dora.invited@example.org"));
+					typeof(ContactsBookCtl).GetMethod("btnDel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
+					Solnotec.App.MainForm.ShowContacts();
+				});
+			}
+			finally { app.Answer = null; }
 			app.Click("Force Save");
 			Assert.Equal(contacts + 1, app.CountInDatabase("SELECT COUNT(*) FROM Contacts"));
 		}
@@ -184,6 +189,74 @@ namespace Tests.App
 			string me = app.UI(() => Solnotec.App.Identity.PublicId);
 			Server().GetNMessages1(me, me, out waiting);
 			Assert.Equal(0, waiting);
+		}
+			NameValue[] Find(string email)
+		{
+			NameValue[] found;
+			Server().FindUserByEmail2("", "", email, false, null, null, null, out found);
+			return found;
+		}
+
+		static object Value(NameValue[] values, string name) { return values.First(v => v.name == name).val; }
+
+		[Fact]
+		public void FirstRunRegistersTheUserWithTheService()
+		{
+			NameValue[] ann = Find("ann@example.org");
+			Assert.Equal(app.UI(() => Solnotec.App.Identity.PublicId), Value(ann, "Id"));
+			Assert.Equal(3, (int)Value(ann, "RegistrationStatus"));
+		}
+
+		[Fact]
+		public void MyNewEmailAndNamesReachTheServiceOnTheNextLineCheck()
+		{
+			// What Tools › Verify and Add E-mail(s)… saves: a new address of mine, and my names.
+			app.UI(delegate
+			{
+				Controller.InheritedEmail email = Solnotec.App.Controller.Emails.NewEmailsRow(Solnotec.App.Identity.Contact, "ann.second@example.org");
+				email.Status = (int)Controller.EmailStatus.New;
+				Solnotec.App.Controller.Emails.AddEmailsRow(email);
+				Solnotec.App.Communicator.EnqueueAddEmails();
+				Solnotec.App.Identity.Contact.FirstName = "Annie";
+				Solnotec.App.Communicator.EnqueueChangeUserNames();
+			});
+			WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
+			Assert.Equal(app.UI(() => Solnotec.App.Identity.PublicId), Value(Find("ann.second@example.org"), "Id"));
+		}
+
+		[Fact]
+		public void FeedbackAndUsageStatisticsReachTheService()
+		{
+			string log = Path.Combine(app.Root, "server.log");
+			app.Click("Send Feedback");
+			app.UI(delegate
+			{
+				UserFeedback feedback = Application.OpenForms.OfType<UserFeedback>().First();
+				typeof(UserFeedback).GetMethod("btnSendToServer_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(feedback, new object[] { null, EventArgs.Empty });
+			});
+			Assert.Contains("ClientFeedBack", File.ReadAllText(log));
+			WaitFor(() => File.ReadAllText(log).Contains("AggregateData"), 30);
+		}
+
+		[Fact]
+		public void AutosynchronizeReceivesWithoutSendReceive()
+		{
+			var shared = ShareWithOther("Autosynced with Bob");
+			app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Field(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = true);
+			app.Click("Autosynchronize");
+			try
+			{
+				Assert.True(Solnotec.App.Checker.AutoSync);
+				string copy = Id();
+				Answer(shared.Item1, shared.Item2, copy, "Bob's autosynced version");
+				WaitFor(() => CopyOf(copy) != null, 45);
+			}
+			finally
+			{
+				app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Field(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = false);
+				app.Click("Autosynchronize");
+			}
+			Assert.False(Solnotec.App.Checker.AutoSync);
 		}
 	}
 }
