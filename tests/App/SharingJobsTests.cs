@@ -217,6 +217,7 @@ namespace Tests.App
 				email.Status = (int)Controller.EmailStatus.New;
 				Solnotec.App.Controller.Emails.AddEmailsRow(email);
 				Solnotec.App.Communicator.EnqueueAddEmails();
+				Solnotec.App.Identity.HasToChangeNames = true;
 				Solnotec.App.Identity.Contact.FirstName = "Annie";
 				Solnotec.App.Communicator.EnqueueChangeUserNames();
 			});

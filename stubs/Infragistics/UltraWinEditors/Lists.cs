@@ -156,7 +156,7 @@ namespace Infragistics.Win.UltraWinEditors
 			set
 			{
 				SyncItems();
-				if (value < -1 || value >= shown.Count) value = -1;
+				if (value < -1 || (value >= shown.Count && shown.Count > 0)) value = -1; // set before the items: kept for them
 				if (value == checkedIndex) return;
 				checkedIndex = value;
 				for (int i = 0; i < buttons.Count; i++) buttons[i].Checked = i == value;
@@ -166,7 +166,7 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public ValueListItem CheckedItem
 		{
-			get { int i = CheckedIndex; return i >= 0 ? shown[i] : null; }
+			get { int i = CheckedIndex; return i >= 0 && i < shown.Count ? shown[i] : null; }
 			set { SyncItems(); CheckedIndex = value == null ? -1 : shown.IndexOf(value); }
 		}
 
