@@ -259,5 +259,20 @@ namespace Tests.App
 			}
 			Assert.False(Solnotec.App.Checker.AutoSync);
 		}
+			[Fact]
+		public void WatchedActivityShowsTheOtherUsersChangeInUpdates()
+		{
+			var shared = ShareWithOther("Watched by Ann");
+			app.UI(() => shared.Item3.IsWatched = true);
+			string copy = Id();
+			Answer(shared.Item1, shared.Item2, copy, "Bob's first version");
+			app.Click("Send/Receive");
+			WaitFor(() => CopyOf(copy) != null);
+			Answer(shared.Item1, shared.Item2, copy, "Bob's second version");
+			app.Click("Send/Receive");
+			WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("objectId = " + CopyOf(copy).Id + " and notificationCategory = "
+				+ (int)Controller.NotificationCategory.Watch).Length) > 0);
+			Assert.Equal("Bob's second version", CopyOf(copy).Name);
+		}
 	}
 }
