@@ -6,7 +6,7 @@ namespace Solnotec
 {
 	/// <summary>
 	/// The details of the selected activity: a title (with its parents when ShowCrumb, its team
-	/// when ShowTeam), the ActivityDetailsCore fields and the activity's notes.
+	/// when ShowTeam), the ActivityDetailsCore fields, the activity's notes and its change log.
 	/// </summary>
 	public class ActivityDetailsPanel : System.Windows.Forms.UserControl
 	{
@@ -14,6 +14,7 @@ namespace Solnotec
 		private System.Windows.Forms.Label lblTeam;
 		private ActivityDetailsCore detailsCore;
 		private NotesShareControl notesControl;
+		private ActivityLogViewer logViewer;
 		private System.ComponentModel.Container components = null;
 
 		private Controller.InheritedActivity activity;
@@ -76,7 +77,31 @@ namespace Solnotec
 					notesControl.SetActivityFilter(notesControl.ActivityFilterLevel == NotesShareControl.ActivityFilterLevels.All
 						? NotesShareControl.ActivityFilterLevels.Selected : notesControl.ActivityFilterLevel, activity);
 				ShowTitle();
+				ShowLog();
 			}
+		}
+
+		/// <summary>
+		/// Beside the notes, the change log of the activity (a viewer restricted to its activity
+		/// base; Init fixes the restriction, so each activity gets a new viewer).
+		/// </summary>
+		private void ShowLog()
+		{
+			if (logViewer != null)
+			{
+				Controls.Remove(logViewer);
+				logViewer.Dispose();
+				logViewer = null;
+			}
+			if (activity == null)
+				return;
+			logViewer = new ActivityLogViewer();
+			logViewer.Dock = DockStyle.Right;
+			Controls.Add(logViewer);
+			Controls.SetChildIndex(logViewer, 1);
+			logViewer.Init(activity.ActivityBaseId, 365, null, false, true, true, true);
+			logViewer.ContactClicked += delegate(object sender, ActivityLogViewer.ContactClickedEventArgs e) { App.MainForm.ShowContacts(e.Contact); };
+			logViewer.LoadTree();
 		}
 
 		internal void Init(Infragistics.Win.UltraWinDock.DockablePaneBase tab)
