@@ -194,6 +194,35 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void EachProxyChoiceOfTheConnectionPageIsStoredAndShownAgain()
+		{
+			bool ie = ((ProxyConfig)System.Net.GlobalProxySelection.Select).UseIEProxySettings;
+			var choices = new (string name, Action<UserPreferencesFrm> set, Func<UserPreferencesFrm, bool> shown)[]
+			{
+				("DoNotUseProxy", f => f.DoNotUseProxy = true, f => f.DoNotUseProxy),
+				("UseIEProxySettings", f => f.UseIEProxySettings = true, f => f.UseIEProxySettings),
+				("DiscoverProxy", f => f.DiscoverProxy = true, f => f.DiscoverProxy),
+				("UseProxyServer", f => { f.UseProxyServer = true; f.UseProxyServerAddress = true; f.ProxyAddress = "127.0.0.1"; f.ProxyPort = 3128; },
+					f => f.UseProxyServer && f.ProxyAddress == "127.0.0.1" && f.ProxyPort == 3128),
+			};
+			try
+			{
+				foreach (var choice in choices)
+				{
+					Preferences(f => { choice.set(f); Press(f, "btnOK"); });
+					bool shown = false;
+					Preferences(f => shown = choice.shown(f));
+					Assert.True(shown, choice.name);
+					Assert.Equal(1, Settings("AppSetting." + choice.name, "True"));
+				}
+			}
+			finally
+			{
+				Preferences(f => { if (ie) f.UseIEProxySettings = true; else f.DoNotUseProxy = true; Press(f, "btnOK"); });
+			}
+		}
+
+		[Fact]
 		public void ALicenceCodeIsCheckedThenRefusedAndTheUpgradeLinkOpens()
 		{
 			Online();
