@@ -67,9 +67,9 @@ namespace Infragistics.Win
 		{
 			if (IsInEditMode) return true;
 			var c = new CancelEventArgs();
+			ElementBeingEdited = element; // the element about to be edited is known to BeforeEnterEditMode
 			if (BeforeEnterEditMode != null) BeforeEnterEditMode(this, c);
-			if (c.Cancel) return false;
-			ElementBeingEdited = element;
+			if (c.Cancel) { ElementBeingEdited = null; return false; }
 			IsInEditMode = true;
 			if (element != null && element.Owner != null) value = element.Owner.GetValue(element.OwnerContext);
 			if (AfterEnterEditMode != null) AfterEnterEditMode(this, EventArgs.Empty);
