@@ -247,10 +247,11 @@ namespace Solnotec
 			return parsed;
 		}
 
-		/// <summary>Writes the contacts as text and applies their marks; keeps Modified as it was.</summary>
+		/// <summary>Writes the contacts as text and applies their marks; a change to a filled box marks it Modified, as edits of a rich text box do.</summary>
 		private void Render()
 		{
 			bool modified = Modified;
+			string before = TextLength > 0 ? Rtf : null;
 			rendering = true;
 			try
 			{
@@ -274,7 +275,7 @@ namespace Solnotec
 			{
 				rendering = false;
 			}
-			Modified = modified;
+			Modified = modified || (before != null && Rtf != before);
 		}
 
 		private FontStyle Style(IContact c)

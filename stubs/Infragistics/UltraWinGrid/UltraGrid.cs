@@ -92,7 +92,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public RowScrollRegion ActiveRowScrollRegion { get { return scrollRegion; } }
 		RowsCollection noRows;
 		/// <summary>The root rows; empty while nothing is bound.</summary>
-		public RowsCollection Rows { get { return rows ?? noRows ?? (noRows = new RowsCollection(new UltraGridBand("", -1) { Layout = layout }, null, new ArrayList())); } }
+		public RowsCollection Rows { get { if (SyncPending && rows != null) { SyncPending = false; rows.Sync(true); } return rows ?? noRows ?? (noRows = new RowsCollection(new UltraGridBand("", -1) { Layout = layout }, null, new ArrayList())); } }
 		#endregion
 
 		#region Binding

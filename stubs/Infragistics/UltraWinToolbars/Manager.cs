@@ -310,6 +310,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public void ShowPopup(string key, Point screenLocation)
 		{
+			if (Tools.Find(key) is PopupControlContainerTool container && container.Control != null)
+			{
+				if (container.DropItem == null) CreateItem(container, false); // the drop-down that holds the control
+				container.DropItem.DropDown.Show(screenLocation);
+				return;
+			}
 			ContextMenuStrip menu = CreateContextMenu(key);
 			if (menu != null) menu.Show(screenLocation);
 		}
