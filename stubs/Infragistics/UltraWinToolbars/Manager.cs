@@ -313,7 +313,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			if (Tools.Find(key) is PopupControlContainerTool container && container.Control != null)
 			{
 				if (container.DropItem == null) CreateItem(container, false); // the drop-down that holds the control
-				container.Control.Visible = true; // a form designer leaves the container's control hidden until it drops down
+				container.Control.Visible = true; // a form designer leaves the container's control hidden (and placed elsewhere) until it drops down
+				container.Control.Location = Point.Empty;
 				container.DropItem.DropDown.Show(screenLocation);
 				return;
 			}
