@@ -121,6 +121,8 @@ namespace Infragistics.Win.Misc
 				dropDown.Items.Add(Infragistics.Win.UltraWinToolbars.UltraToolbarsManager.Host(new ToolStripControlHost(PopupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = PopupControl.Size }));
 				dropDown.Closed += (s, a) => Closed?.Invoke(this, EventArgs.Empty);
 			}
+			PopupControl.Visible = true; // a form designer leaves the popup control hidden (and placed elsewhere) until it drops down
+			PopupControl.Location = Point.Empty;
 			dropDown.Show(screenLocation);
 			Opened?.Invoke(this, EventArgs.Empty);
 		}
