@@ -310,6 +310,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public void ShowPopup(string key, Point screenLocation)
 		{
+			if (Tools.Find(key) is PopupControlContainerTool container && container.Control != null)
+			{
+				if (container.DropItem == null) CreateItem(container, false); // the drop-down that holds the control
+				container.Control.Visible = true; // a form designer leaves the container's control hidden (and placed elsewhere) until it drops down
+				container.Control.Location = Point.Empty;
+				container.DropItem.DropDown.Show(screenLocation);
+				return;
+			}
 			ContextMenuStrip menu = CreateContextMenu(key);
 			if (menu != null) menu.Show(screenLocation);
 		}
