@@ -11,7 +11,8 @@ namespace Infragistics.Win.UltraWinEditors
 	{
 		private readonly List<ValueListItem> shown = new List<ValueListItem>();
 
-		public UltraComboEditor() { base.DropDownStyle = ComboBoxStyle.DropDownList; }
+		/// <summary>Editable by default (DropDownStyle.Default is DropDown), as the search box needs.</summary>
+		public UltraComboEditor() { base.DropDownStyle = ComboBoxStyle.DropDown; }
 
 		public new ValueListItemsCollection Items { get; } = new ValueListItemsCollection();
 		public Appearance Appearance { get; set; } = new Appearance();
@@ -42,7 +43,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public new DropDownStyle DropDownStyle
 		{
 			get { return base.DropDownStyle == ComboBoxStyle.DropDown ? Infragistics.Win.DropDownStyle.DropDown : Infragistics.Win.DropDownStyle.DropDownList; }
-			set { base.DropDownStyle = value == Infragistics.Win.DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+			set { base.DropDownStyle = value == Infragistics.Win.DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
 		}
 
 		/// <summary>Copies the item list into the combo box when it changed.</summary>

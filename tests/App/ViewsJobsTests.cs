@@ -1,0 +1,261 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using Infragistics.Win.UltraWinTree;
+using Solnotec;
+using Xunit;
+
+namespace Tests.App
+{
+	/// <summary>Jobs on views, lists, search, updates, import/export, print, the minibar and the welcome screen.</summary>
+	[Collection("App")]
+	public class ViewsJobsTests
+	{
+		readonly AppFixture app;
+		public ViewsJobsTests(AppFixture app) { this.app = app; }
+
+		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+		static object Get(object o, string name)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+				if (f != null) return f.GetValue(o);
+			}
+			return o.GetType().GetProperty(name, Any).GetValue(o, null);
+		}
+
+		/// <summary>Calls the program's own (event) method of this name, as its control does.</summary>
+		static object Call(object o, string name, params object[] args)
+		{
+			foreach (MethodInfo m in o.GetType().GetMethods(Any))
+				if (m.Name == name && m.GetParameters().Length == args.Length)
+					return m.Invoke(o, args);
+			throw new MissingMethodException(o.GetType().Name, name);
+		}
+
+		static void ClickTool(object owner, string managerField, string key)
+		{
+			UltraToolbarsManager manager = (UltraToolbarsManager)Get(owner, managerField);
+			Call(owner, managerField + "_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
+		}
+
+		/// <summary>Runs the job with answer answering, once, the dialog it opens (a form of type T or of this caption).</summary>
+		void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
+		{
+			var answered = new System.Collections.Generic.List<Form>();
+			Exception error = null;
+			Func<Form, bool> handle = f =>
+			{
+				T t = f as T;
+				if (t == null || (caption != null && f.Text != caption)) return false;
+				if (answered.Contains(f)) return true;
+				answered.Add(f);
+				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
+				return true;
+			};
+			// A dialog shown by a control may not count as visible here, so a timer of our own looks too.
+			Timer timer = app.UI(() => new Timer { Interval = 100 });
+			timer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) handle(f); };
+			app.UI(timer.Start);
+			app.Answer = handle;
+			try { job(); } finally { app.Answer = null; app.UI(timer.Dispose); }
+			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
+			Assert.NotEmpty(answered);
+		}
+
+		/// <summary>Clicks the button of this text in a message box.</summary>
+		static Action<Form> Press(string button)
+		{
+			return f =>
+			{
+				foreach (Control c in f.Controls)
+					if (c is Button && c.Text.Replace("&", "") == button) { ((Button)c).PerformClick(); return; }
+				throw new Exception("no " + button + " button in " + f.Text);
+			};
+		}
+
+		static MainForm Main { get { return Solnotec.App.MainForm; } }
+		static ActivitiesList List { get { return Solnotec.App.MainForm.ActivitiesList; } }
+
+		/// <summary>An activity added as the minibar adds it.</summary>
+		static Controller.InheritedActivity Add(string name)
+		{
+			Controller.InheritedActivity activity = Solnotec.App.Controller.Activities.NewActivity(name);
+			activity.GetType().GetField("okToAdd", Any).SetValue(activity, true);
+			Call(Solnotec.App.Controller.Activities, "AddActivity", activity, true);
+			return activity;
+		}
+
+		static string[] Shown()
+		{
+			return Array.ConvertAll(List.GetFilteredInActivities(), a => a.Name);
+		}
+
+		[Fact]
+		public void SearchShowsMatchingActivitiesAndNotesInTheHelperPane()
+		{
+			app.Click("Search");
+			Func<string, int[]> search = text => app.UI(delegate
+			{
+				object dashboard = Get(Main, "dashboard");
+				((Control)Get(dashboard, "cmbSearch")).Text = text;
+				Call(dashboard, "cmbSearch_KeyDown", null, new KeyEventArgs(Keys.Enter));
+				object panel = Get(dashboard, "searchPanel");
+				return new[] { ((UltraTreeNode)Get(panel, "activitiesNode")).Nodes.Count, ((UltraTreeNode)Get(panel, "notesNode")).Nodes.Count,
+					Main.ShownInHelper == panel ? 1 : 0 };
+			});
+			// The sample data has the activity and a note that names it.
+			Assert.Equal(new[] { true, true, true }, Array.ConvertAll(search("Get started"), n => n > 0));
+			Assert.Equal(new[] { 0, 0, 1 }, search("h19 no such text"));
+		}
+
+		[Fact]
+		public void ListsBuiltInTheManagerFilterTheActivitiesList()
+		{
+			app.Click("Manage Activities Filters");
+			Func<string, string, bool> build = (name, text) =>
+			{
+				With<FilterListBuilder>(f =>
+				{
+					((TextBox)Get(f, "txtName")).Text = name;
+					object row = ((Hashtable)Get(Get(f, "filterListBuilderCtl"), "filterBuilders"))[""];
+					Call(row, "LoadFilter", "Name");
+					TextFilterPicker picker = (TextFilterPicker)((Control)Get(row, "pnlPicker")).Controls[0];
+					((TextBox)Get(picker, "txtSearch")).Text = text;
+					Call(picker, "txtSearch_KeyDown", null, new KeyEventArgs(Keys.Enter));
+					Call(f, "btnOK_Click", null, EventArgs.Empty);
+				}, () => app.UI(() => ClickTool(Get(Get(Main, "dashboard"), "filterListsManager"), "toolbarsManager", "New...")));
+				return true;
+			};
+			build("h19 zebra list", "h19zebra");
+			build("h19 empty list", "h19 nothing has this");
+			app.Click("Force Save");
+			Assert.Equal(2, app.CountInDatabase("SELECT COUNT(*) FROM FilterLists WHERE Name IN ('h19 zebra list', 'h19 empty list')"));
+
+			Func<string, string[]> apply = name => app.UI(delegate
+			{
+				// Applied as a click on the list in the dashboard does.
+				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", Solnotec.App.Controller.FilterLists.FindByName(name));
+				return Shown();
+			});
+			app.UI(() => Add("h19zebra one"));
+			Assert.Equal(new[] { "h19zebra one" }, apply("h19 zebra list"));
+			string[] none = apply("h19 empty list");
+			Assert.Empty(none);
+		}
+
+		[Fact]
+		public void ListToolbarResetsTheFilterAndFiltersInTheSelectedProject()
+		{
+			int[] counts = app.UI(delegate
+			{
+				Controller.InheritedFilterList everything = Solnotec.App.Controller.FilterLists.FindByName("Everything");
+				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", everything);
+				int all = Shown().Length;
+				ClickTool(List, "activitiesListToolbarsManager", "UnFilter");
+				int unfiltered = Shown().Length;
+				ClickTool(List, "activitiesListToolbarsManager", "On My Plate");
+				int onMyPlate = Shown().Length;
+				ClickTool(List, "activitiesListToolbarsManager", "Due");
+				int due = Shown().Length;
+				// The sample project and its three sub-activities.
+				Call(Main, "ShowActivity", (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
+				ClickTool(List, "activitiesListToolbarsManager", "ProjectFilter");
+				return new[] { all, unfiltered, onMyPlate, due, Shown().Length };
+			});
+			int defaults = app.UI(() => Solnotec.App.Controller.Activities.Select(List.DefaultFilterManager.GetExpression()).Length);
+			Assert.True(counts[0] >= counts[1]);
+			Assert.Equal(new[] { defaults, defaults, defaults, 4 }, new[] { counts[1], counts[2], counts[3], counts[4] });
+		}
+
+		[Fact]
+		public void ListsAreEditedHiddenReorderedAndDeleted()
+		{
+			object viewer = app.UI(() => Get(Get(Main, "dashboard"), "listsViewer"));
+			Controller.InheritedFilterList list = app.UI(delegate
+			{
+				Controller.InheritedFilterList l = Solnotec.App.Controller.FilterLists.NewFilterList();
+				l.Name = "h19 spare list";
+				Solnotec.App.Controller.FilterLists.AddFilterList(l);
+				return l;
+			});
+			Action<string> context = key => app.UI(delegate
+			{
+				UltraToolbarsManager manager = (UltraToolbarsManager)Get(viewer, "toolbarsManager");
+				manager.Tools["ContextMenu"].Tag = list;
+				Call(viewer, "toolbarsManager_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
+			});
+			With<FilterListBuilder>(f =>
+			{
+				((TextBox)Get(f, "txtName")).Text = "h19 renamed list";
+				Call(f, "btnOK_Click", null, EventArgs.Empty);
+			}, () => context("Edit..."));
+			Assert.Equal("h19 renamed list", list.Name);
+
+			int nodes = app.UI(() => ((UltraTree)Get(viewer, "treeLists")).Nodes.Count);
+			context("Hide");
+			Assert.Equal(nodes - 1, app.UI(() => ((UltraTree)Get(viewer, "treeLists")).Nodes.Count));
+
+			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
+			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));
+
+			With(Press("OK"), () => context("Delete..."), "Delete List");
+			app.Click("Force Save");
+			Assert.Equal(0, app.CountInDatabase("SELECT COUNT(*) FROM FilterLists WHERE Name LIKE 'h19 re%'"));
+		}
+
+		[Fact]
+		public void ViewMenuSwitchesOutlineAndListAndExpandsAndCollapses()
+		{
+			Func<int> visible = () => app.UI(delegate
+			{
+				int n = 0;
+				foreach (global::Infragistics.Win.UltraWinGrid.UltraGridRow r in List.Grid.Rows)
+					if (!r.IsFilteredOut && !r.Hidden) n++;
+				return n;
+			});
+			app.Click("Indented Outline View");
+			Assert.Equal(ActivitiesList.ViewTypes.Tree, app.UI(() => List.ViewType));
+			app.Click("Collapse All Activities");
+			int collapsed = visible();
+			app.Click("Expand All Activities");
+			Assert.True(visible() > collapsed);
+			app.Click("List View");
+			Assert.Equal(ActivitiesList.ViewTypes.List, app.UI(() => List.ViewType));
+			app.Click("Indented Outline View");
+		}
+
+		[Fact]
+		public void ChooseColumnsHidesAndShowsAColumn()
+		{
+			Func<bool, Action<ChooseColumns>> due = show => f =>
+			{
+				CheckedListBox columns = (CheckedListBox)Get(f, "lstColumns");
+				for (int i = 0; i < columns.Items.Count; i++)
+					if (columns.Items[i].ToString() == "Due") columns.SetItemChecked(i, show);
+				((Button)Get(f, "btnOK")).PerformClick();
+			};
+			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
+			With(due(false), () => app.Click("Choose Activity Columns..."));
+			Assert.True(hidden());
+			With(due(true), () => app.Click("Choose Activity Columns..."));
+			Assert.False(hidden());
+		}
+
+		[Fact]
+		public void CollapseToDashboardAndExpandBack()
+		{
+			int width = app.UI(() => app.Form.Width);
+			app.Click("ExpandCollapseToDashboard");
+			Assert.True(app.UI(() => Main.IsCollapsedToDashboard && app.Form.Width < width));
+			app.Click("ExpandCollapseToDashboard");
+			Assert.False(app.UI(() => Main.IsCollapsedToDashboard));
+			Assert.Equal(width, app.UI(() => app.Form.Width));
+		}
+	}
+}
