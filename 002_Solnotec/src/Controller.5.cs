@@ -410,7 +410,7 @@ namespace Solnotec {
 			/// <returns>the row(s) that matched the search criteria</returns>
 			public InheritedActivitiesRelation[] FindByParentIdSharedTo(int parentId, int sharedTo) {
 				return Util.FindRowsByDataViewParams(viewByParentIdSharedTo, 
-					new object[]{ parentId, sharedTo }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
+					new object[]{ parentId, sharedTo == NULLID ? (object)DBNull.Value : sharedTo }, typeof(InheritedActivitiesRelation)) as InheritedActivitiesRelation[];
 			}
 
 			/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
@@ -163,14 +164,16 @@ namespace Tests.App
 				int onMyPlate = Shown().Length;
 				ClickTool(List, "activitiesListToolbarsManager", "Due");
 				int due = Shown().Length;
-				// The sample project and its three sub-activities.
-				Call(Main, "ShowActivity", (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
+				// The sample project and its sub-activities.
+				Controller.InheritedActivity project = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0];
+				Call(Main, "ShowActivity", project);
 				ClickTool(List, "activitiesListToolbarsManager", "ProjectFilter");
-				return new[] { all, unfiltered, onMyPlate, due, Shown().Length };
+				return new[] { all, unfiltered, onMyPlate, due, project.GetDescendants(true).Length, List.Grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().Count(List.GetFilteredIn) };
 			});
 			int defaults = app.UI(() => Solnotec.App.Controller.Activities.Select(List.DefaultFilterManager.GetExpression()).Length);
 			Assert.True(counts[0] >= counts[1]);
-			Assert.Equal(new[] { defaults, defaults, defaults, 4 }, new[] { counts[1], counts[2], counts[3], counts[4] });
+			Assert.True(counts[4] > 1);
+			Assert.Equal(new[] { defaults, defaults, defaults, counts[4] }, new[] { counts[1], counts[2], counts[3], counts[5] });
 		}
 
 		[Fact]
@@ -237,7 +240,7 @@ namespace Tests.App
 			{
 				CheckedListBox columns = (CheckedListBox)Get(f, "lstColumns");
 				for (int i = 0; i < columns.Items.Count; i++)
-					if (columns.Items[i].ToString() == "Due") columns.SetItemChecked(i, show);
+					if (columns.Items[i].ToString() == "Date Due") columns.SetItemChecked(i, show);
 				((Button)Get(f, "btnOK")).PerformClick();
 			};
 			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
