@@ -48,12 +48,14 @@ namespace Tests.App
 		/// <summary>Runs the job with answer answering, once, the dialog it opens (a form of type T or of this caption).</summary>
 		void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
 		{
+			// Dialogs open before the job (say, the start-up's) are not the job's.
+			Form[] before = app.UI(() => Application.OpenForms.Cast<Form>().ToArray());
 			var answered = new System.Collections.Generic.List<Form>();
 			Exception error = null;
 			Func<Form, bool> handle = f =>
 			{
 				T t = f as T;
-				if (t == null || (caption != null && f.Text != caption)) return false;
+				if (t == null || (caption != null && f.Text != caption) || before.Contains(f)) return false;
 				if (answered.Contains(f)) return true;
 				answered.Add(f);
 				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
@@ -66,17 +68,18 @@ namespace Tests.App
 			app.Answer = handle;
 			try { job(); } finally { app.Answer = null; app.UI(timer.Dispose); }
 			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
-			Assert.NotEmpty(answered);
+			Assert.True(answered.Count > 0, "no " + typeof(T).Name + " was shown");
 		}
 
-		/// <summary>Clicks the button of this text in a message box.</summary>
-		static Action<Form> Press(string button)
+		/// <summary>Clicks the first button found of these texts in a message box.</summary>
+		static Action<Form> Press(params string[] buttons)
 		{
 			return f =>
 			{
-				foreach (Control c in f.Controls)
-					if (c is Button && c.Text.Replace("&", "") == button) { ((Button)c).PerformClick(); return; }
-				throw new Exception("no " + button + " button in " + f.Text);
+				foreach (string button in buttons)
+					foreach (Control c in f.Controls)
+						if (c is Button && c.Text.Replace("&", "") == button) { ((Button)c).PerformClick(); return; }
+				throw new Exception("no " + string.Join("/", buttons) + " button in " + f.Text);
 			};
 		}
 
@@ -259,6 +262,70 @@ namespace Tests.App
 			app.Click("ExpandCollapseToDashboard");
 			Assert.False(app.UI(() => Main.IsCollapsedToDashboard));
 			Assert.Equal(width, app.UI(() => app.Form.Width));
+		}
+
+		[Fact]
+		public void ExportCopiesTheShownActivitiesToTheClipboardAsTsv()
+		{
+			string[] shown = app.UI(delegate
+			{
+				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", Solnotec.App.Controller.FilterLists.FindByName("Everything"));
+				return Shown();
+			});
+			With<CopyActivitiesToClipboard>(f => ((Button)Get(f, "btnCopy")).PerformClick(), () => app.Click("Export Activities to Spreadsheet..."));
+			string[] lines = app.UI(() => Clipboard.GetText()).Trim().Replace("\r", "").Split('\n');
+			Assert.Contains("Description", lines[0].Split('\t'));
+			Assert.Equal(shown.Length + 1, lines.Length);
+			Assert.Contains(lines, l => l.Contains("Get started with Accomplice"));
+		}
+
+		[Fact]
+		public void MinibarAddsAnActivityWithADroppedFileShowsTheMainWindowAndTurnsOff()
+		{
+			string file = Path.Combine(app.Root, "h19 minibar.txt");
+			File.WriteAllText(file, "dropped");
+			QuickForm bar = app.UI(() => (QuickForm)Get(Main, "quickForm"));
+			app.UI(delegate
+			{
+				Func<IDataObject, DragEventArgs> drop = data => new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+				Call(bar, "grpAll_DragDrop", null, drop(new DataObject(DataFormats.FileDrop, new[] { file })));
+				Call(bar, "grpAll_DragDrop", null, drop(new DataObject("h19 minibar task")));
+				Call(bar, "btnAdd_Click", null, EventArgs.Empty);
+				Call(bar, "btnShowMain_Click", null, EventArgs.Empty);
+			});
+			app.Click("Force Save");
+			Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name = 'h19 minibar task'"));
+			Assert.True(app.UI(() => ((Controller.InheritedActivityBase)((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h19 minibar task'")[0]).ActivityBase).GetNotes().Length) == 1);
+			try
+			{
+				With(Press("OK"), () => app.UI(() => Call(bar, "btnExit_Click", null, EventArgs.Empty)), "Disable Minibar");
+				Assert.False(app.UI(() => Main.UseMiniBar || bar.Visible));
+			}
+			finally { app.UI(() => Main.UseMiniBar = true); }
+		}
+
+		[Fact]
+		public void WelcomeScreenRemembersNotToShowAgain()
+		{
+			try
+			{
+				With<StartForm>(f =>
+				{
+					((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(f, "chkShowScreen")).Checked = false;
+					Call(f, "btnClose_Click", null, EventArgs.Empty);
+				}, () => app.Click("Welcome Screen"));
+				Assert.False(app.UI(() => Solnotec.App.Preferences.ShowWelcomeScreen));
+			}
+			finally { app.UI(() => Solnotec.App.Preferences.ShowWelcomeScreen = true); }
+		}
+
+		[Fact]
+		public void SponsoredLinksShowNoAdsAndNoTrialIsGranted()
+		{
+			app.UI(() => ((global::Infragistics.Win.Misc.UltraExpandableGroupBox)Get(Get(Main, "dashboard"), "grpAds")).Expanded = true);
+			System.Threading.Thread.Sleep(2000);
+			Assert.Equal(new object[] { false, AdServer.ProModes.Free, 0 },
+				app.UI(() => new object[] { Solnotec.App.AdServer.AdsEnabled, Solnotec.App.AdServer.ProMode, Solnotec.App.Controller.Ads.Count }));
 		}
 	}
 }
