@@ -175,8 +175,9 @@ namespace Tests.App
 			});
 			int defaults = app.UI(() => Solnotec.App.Controller.Activities.Select(List.DefaultFilterManager.GetExpression()).Length);
 			Assert.True(counts[0] >= counts[1]);
-			Assert.True(counts[4] > 1);
-			Assert.Equal(new[] { defaults, defaults, defaults, counts[4] }, new[] { counts[1], counts[2], counts[3], counts[5] });
+			Assert.Equal(new[] { defaults, defaults, defaults }, new[] { counts[1], counts[2], counts[3] });
+			// The project's subtree is shown, and fewer than everything.
+			Assert.True(counts[4] > 1 && counts[5] >= counts[4] && counts[5] < counts[0]);
 		}
 
 		[Fact]
