@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using MAPI33;
+using MAPI33.MapiTypes;
+using Solnotec;
+using Xunit;
+
+namespace Tests.App
+{
+	/// <summary>Recurring appointments in the dashboard calendar, over the MAPI33 stand-in's store.</summary>
+	[Collection("App")]
+	public class CalendarRecurrenceJobsTests
+	{
+		readonly AppFixture app;
+		public CalendarRecurrenceJobsTests(AppFixture app) { this.app = app; }
+
+		static readonly Guid Appointment = new Guid("00062002-0000-0000-C000-000000000046");
+
+		static Tags Named(IMAPIProp prop, int id, TagTypes type)
+		{
+			prop.GetIDsFromNames(new MAPINAMEID[] { new MAPINAMEIDInt(Appointment, id, type) }, IMAPIProp.FLAGS.Create, out Tags[] tags);
+			return (Tags)((uint)tags[0] | (uint)type);
+		}
+
+		static object Get(object o, string name)
+		{
+			object target = o is Type ? null : o;
+			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+			{
+				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+				if (t.GetField(name, all) is FieldInfo f) return f.GetValue(target);
+				if (t.GetProperty(name, all) is PropertyInfo p) return p.GetValue(target);
+			}
+			throw new MissingMemberException(name);
+		}
+
+		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
+
+		[Fact]
+		public void RecurringAppointmentInAnotherZoneShowsInTheDashboardCalendarWithItsOccurrences()
+		{
+			MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.Extended, out IMAPISession session);
+			session.OpenMsgStore(IntPtr.Zero, global::MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store);
+			store.GetReceiveFolder("IPM", 0, out ENTRYID inbox, out string cls);
+			store.OpenEntry(inbox, Guid.Empty, IMsgStore.FLAGS.Modify, out MAPI.TYPE type, out IUnknown unk);
+			((IMAPIProp)unk).GetProps(new[] { Tags.PR_IPM_APPOINTMENT_ENTRYID }, 0, out Value[] v);
+			store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
+			IMAPIFolder calendar = (IMAPIFolder)unk;
+
+			// Daily at 09:00-09:30 for 5 days, set in a zone 2 hours east of UTC with no daylight time
+			// (its series dates are that zone's midnights, in minutes since 1601).
+			const int bias = -120;
+			DateTime zoneToday = DateTime.UtcNow.AddMinutes(-bias).Date, nine = DateTime.SpecifyKind(zoneToday.AddHours(9).AddMinutes(bias), DateTimeKind.Utc);
+			int day0 = (int)(DateTime.SpecifyKind(zoneToday, DateTimeKind.Utc).ToFileTimeUtc() / 600000000);
+			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
+			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
+			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(0);
+			w.Write(day0); w.Write(day0 + 4 * 1440); w.Write(0x3006); w.Write(0x3009); w.Write(9 * 60); w.Write(9 * 60 + 30); w.Write((short)0); w.Write(0); w.Write(0);
+			var zone = new MemoryStream(); var z = new BinaryWriter(zone);
+			z.Write(bias); z.Write(0); z.Write(0); for (int i = 0; i < 18; i++) z.Write((short)0);
+
+			calendar.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, "IPM.Appointment"), new MapiUnicode((Tags)0x0037001F, "h18b stand-up"),
+				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), nine), new MapiSysTime(Named(calendar, 33294, TagTypes.PT_SYSTIME), nine.AddMinutes(30)),
+				new MapiBoolean(Named(calendar, 33315, TagTypes.PT_BOOLEAN), true), new MapiBinary(Named(calendar, 33302, TagTypes.PT_BINARY), blob.ToArray()),
+				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1), new MapiBinary(Named(calendar, 33331, TagTypes.PT_BINARY), zone.ToArray()) }, out SPropProblem[] p);
+			m.SaveChanges(0);
+
+			// As a user shows the calendar pane for the week.
+			CalendarCtl pane = OnUI(() =>
+			{
+				var c = (CalendarCtl)Get(Get(Solnotec.App.MainForm, "dashboard"), "CalendarControl");
+				((CheckBox)Get(c, "chkView")).Checked = true;
+				c.ViewSize = CalendarCtl.ViewSizes.Large;
+				return c;
+			});
+			ListView list = (ListView)Get(pane, "lstEvents");
+			var events = (System.Data.DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Calendar");
+			System.Data.DataRow evt = null;
+			for (int i = 0; i < 100 && evt == null; i++)
+			{
+				evt = OnUI(() =>
+				{
+					foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == "h18b stand-up")
+						return events.Select("Subject = 'h18b stand-up'")[0];
+					return null;
+				});
+				if (evt == null) System.Threading.Thread.Sleep(100);
+			}
+			Assert.NotNull(evt);
+			Assert.True((bool)Get(evt, "IsRecurring"));
+			object pattern = Get(evt, "RecurrencePattern");
+			// 09:00 in that zone is 07:00 UTC, whatever the zone here.
+			Assert.Equal(nine.ToLocalTime(), (DateTime)Get(pattern, "StartTime"));
+			Assert.Equal(5, (int)Get(pattern, "Occurrences"));
+			Assert.Equal(4, ((DateTime)Get(pattern, "EndDate") - (DateTime)Get(pattern, "StartDate")).TotalDays);
+		}
+	}
+}
