@@ -76,26 +76,31 @@ namespace Tests.App
 				c.ViewSize = CalendarCtl.ViewSizes.Large;
 				return c;
 			});
-			ListView list = (ListView)Get(pane, "lstEvents");
-			var events = (System.Data.DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Calendar");
-			System.Data.DataRow evt = null;
-			for (int i = 0; i < 100 && evt == null; i++)
+			try
 			{
-				evt = OnUI(() =>
+				ListView list = (ListView)Get(pane, "lstEvents");
+				var events = (System.Data.DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Calendar");
+				System.Data.DataRow evt = null;
+				for (int i = 0; i < 100 && evt == null; i++)
 				{
-					foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == "h18b stand-up")
-						return events.Select("Subject = 'h18b stand-up'")[0];
-					return null;
-				});
-				if (evt == null) System.Threading.Thread.Sleep(100);
+					evt = OnUI(() =>
+					{
+						foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == "h18b stand-up")
+							return events.Select("Subject = 'h18b stand-up'")[0];
+						return null;
+					});
+					if (evt == null) System.Threading.Thread.Sleep(100);
+				}
+				Assert.NotNull(evt);
+				Assert.True((bool)Get(evt, "IsRecurring"));
+				object pattern = Get(evt, "RecurrencePattern");
+				// 09:00 in that zone is 07:00 UTC, whatever the zone here.
+				Assert.Equal(nine.ToLocalTime(), (DateTime)Get(pattern, "StartTime"));
+				Assert.Equal(5, (int)Get(pattern, "Occurrences"));
+				Assert.Equal(4, ((DateTime)Get(pattern, "EndDate") - (DateTime)Get(pattern, "StartDate")).TotalDays);
 			}
-			Assert.NotNull(evt);
-			Assert.True((bool)Get(evt, "IsRecurring"));
-			object pattern = Get(evt, "RecurrencePattern");
-			// 09:00 in that zone is 07:00 UTC, whatever the zone here.
-			Assert.Equal(nine.ToLocalTime(), (DateTime)Get(pattern, "StartTime"));
-			Assert.Equal(5, (int)Get(pattern, "Occurrences"));
-			Assert.Equal(4, ((DateTime)Get(pattern, "EndDate") - (DateTime)Get(pattern, "StartDate")).TotalDays);
+			// The pane is left as it was found: the day's view, hidden.
+			finally { OnUI(() => { pane.ViewSize = CalendarCtl.ViewSizes.Small; ((CheckBox)Get(pane, "chkView")).Checked = false; return 0; }); }
 		}
 	}
 }
