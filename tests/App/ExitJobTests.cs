@@ -26,7 +26,9 @@ namespace Tests.App
 			string profile = Path.Combine(app.Root, "exit-profile");
 			Copy(Path.Combine(app.Root, "profile"), profile);
 			string database = Path.Combine(profile, "Default", "data", "userdata.fdb");
-			// The copy's user is named apart from the first program's, and the welcome screen stays shut.
+			// The copy's user is named apart from the first program's, it reaches no server (the first
+			// program's messages stay the first program's), and the welcome screen stays shut.
+			Sql(database, "UPDATE Settings SET stringValue = 'http://127.0.0.1:9/AccompliceService/UserService.asmx' WHERE settingsName = 'ServerUri'");
 			Sql(database, "UPDATE Contacts SET Alias = 'exit' WHERE Alias = 'ann'");
 			Sql(database, "DELETE FROM Settings WHERE settingsName IN ('AppSetting.FormSize', 'UserPreference.ShowWelcomeScreen')");
 			Sql(database, "INSERT INTO Settings (settingsName, stringValue) VALUES ('UserPreference.ShowWelcomeScreen', 'False')");

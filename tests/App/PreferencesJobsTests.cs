@@ -196,12 +196,12 @@ namespace Tests.App
 		[Fact]
 		public void EachProxyChoiceOfTheConnectionPageIsStoredAndShownAgain()
 		{
+			// (Discovery is left out: it waits on the network's DHCP and DNS, and the program's requests wait with it.)
 			bool ie = ((ProxyConfig)System.Net.GlobalProxySelection.Select).UseIEProxySettings;
 			var choices = new (string name, Action<UserPreferencesFrm> set, Func<UserPreferencesFrm, bool> shown)[]
 			{
 				("DoNotUseProxy", f => f.DoNotUseProxy = true, f => f.DoNotUseProxy),
 				("UseIEProxySettings", f => f.UseIEProxySettings = true, f => f.UseIEProxySettings),
-				("DiscoverProxy", f => f.DiscoverProxy = true, f => f.DiscoverProxy),
 				("UseProxyServer", f => { f.UseProxyServer = true; f.UseProxyServerAddress = true; f.ProxyAddress = "127.0.0.1"; f.ProxyPort = 3128; },
 					f => f.UseProxyServer && f.ProxyAddress == "127.0.0.1" && f.ProxyPort == 3128),
 			};
