@@ -173,7 +173,8 @@ namespace Tests.App
 				ClickTool(List, "activitiesListToolbarsManager", "ProjectFilter");
 				return new[] { all, unfiltered, onMyPlate, due, project.GetDescendants(true).Length, List.Grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().Count(List.GetFilteredIn) };
 			});
-			int defaults = app.UI(() => Solnotec.App.Controller.Activities.Select(List.DefaultFilterManager.GetExpression()).Length);
+			// The list shows my own copies only (other members' copies come with shared activities).
+			int defaults = app.UI(() => Solnotec.App.Controller.Activities.Select("(" + List.DefaultFilterManager.GetExpression() + ") AND Owner = " + Solnotec.App.Identity.Id).Length);
 			Assert.True(counts[0] >= counts[1]);
 			Assert.Equal(new[] { defaults, defaults, defaults }, new[] { counts[1], counts[2], counts[3] });
 			// The project's subtree is shown, and fewer than everything.
