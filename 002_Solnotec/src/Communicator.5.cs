@@ -221,7 +221,7 @@ namespace Solnotec
 								gotNewShareRequests = true;
 
 								// set new shares to pending if they weren't accepted by us already 
-								if (share.Acceptance == (int)Controller.Acceptances.Tentative || share.Acceptance == (int)Controller.Acceptances.Received)
+								if (share.Acceptance == (int)Controller.Acceptances.Tentative || share.Acceptance == (int)Controller.Acceptances.NotSent || share.Acceptance == (int)Controller.Acceptances.Received)
 								{
 									string message = "";
 									string shareSourceName = App.Controller.Contacts.FindById(senderId).Alias;
