@@ -105,6 +105,27 @@ namespace Tests.App
 			});
 		}
 
+		/// <summary>The client's own SOAP proxy on the stand-in: the tests play the other users through it.</summary>
+		public Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = ServerUri }; }
+
+		/// <summary>The other user takes its messages off the stand-in, as its own Send/Receive does.</summary>
+		public string[] Mailbox(string id)
+		{
+			string[] messages, names;
+			Server().GetAllInboundMessages1(id, id, out messages, out names);
+			foreach (string name in names ?? new string[0]) Server().ConfirmMessageReception1(id, id, name);
+			return messages ?? new string[0];
+		}
+
+		/// <summary>Waits until the program is registered and logged on by its line check.</summary>
+		public void Online() { WaitFor(() => UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120); }
+
+		public static void WaitFor(Func<bool> done, int seconds = 20)
+		{
+			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
+			Assert.True(done());
+		}
+
 		/// <summary>A count read from the profile's database by a connection of its own.</summary>
 		public int CountInDatabase(string sql)
 		{

@@ -18,28 +18,12 @@ namespace Tests.App
 		readonly AppFixture app;
 		public LeaveShareJobsTests(AppFixture app) { this.app = app; }
 
-		Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = app.ServerUri }; }
-
-		static void WaitFor(Func<bool> done, int seconds = 20)
-		{
-			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
-			Assert.True(done());
-		}
-
-		string[] Mailbox(string id)
-		{
-			string[] messages, names;
-			Server().GetAllInboundMessages1(id, id, out messages, out names);
-			foreach (string name in names ?? new string[0]) Server().ConfirmMessageReception1(id, id, name);
-			return messages ?? new string[0];
-		}
-
 		[Fact]
 		public void LeavingAReceivedShareTellsTheRequestor()
 		{
-			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120);
+			app.Online();
 			string email = "gus.leave@example.org", gus = Guid.NewGuid().ToString("N"), me = app.UI(() => Solnotec.App.Identity.PublicId);
-			Server().RegisterUser3(gus, gus, new[] { email }, new[] { "" }, "Gus", "Gum", "gus", "1.0", "");
+			app.Server().RegisterUser3(gus, gus, new[] { email }, new[] { "" }, "Gus", "Gum", "gus", "1.0", "");
 			app.UI(delegate
 			{
 				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
@@ -54,19 +38,19 @@ namespace Tests.App
 			});
 			app.Click("Send/Receive");
 			string message = null;
-			WaitFor(() => (message = message ?? Mailbox(gus).FirstOrDefault(m => m.Contains("Template of Gus's offer"))) != null);
+			AppFixture.WaitFor(() => (message = message ?? app.Mailbox(gus).FirstOrDefault(m => m.Contains("Template of Gus's offer"))) != null);
 			// Gus's own offer: the same message with the two users swapped and fresh ids for its rows.
 			var ids = new Dictionary<string, string> { { me, gus }, { gus, me } };
 			string offer = Regex.Replace(message, "\"([0-9a-f]{32})\"", m => "\"" + (ids.ContainsKey(m.Groups[1].Value) ? ids[m.Groups[1].Value] : (ids[m.Groups[1].Value] = Guid.NewGuid().ToString("N"))) + "\"")
 				.Replace("Template of Gus's offer", "Offered by Gus");
-			Server().ClientOutboundMessage1(gus, gus, me, offer);
+			app.Server().ClientOutboundMessage1(gus, gus, me, offer);
 			app.Click("Send/Receive");
-			WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().Any(x => x.RowState != System.Data.DataRowState.Deleted && x.Name == "Offered by Gus" && x.Mine)));
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().Any(x => x.RowState != System.Data.DataRowState.Deleted && x.Name == "Offered by Gus" && x.Mine)));
 			Controller.InheritedActivity mine = app.UI(() => Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().First(x => x.RowState != System.Data.DataRowState.Deleted && x.Name == "Offered by Gus" && x.Mine));
 			app.UI(() => mine.Share(null));
 			app.Click("Send/Receive");
 			bool told = false;
-			WaitFor(() => told = told || Mailbox(gus).Any(m => m.Contains("<shareChange ")));
+			AppFixture.WaitFor(() => told = told || app.Mailbox(gus).Any(m => m.Contains("<shareChange ")));
 		}
 	}
 }

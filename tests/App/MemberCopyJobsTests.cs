@@ -18,14 +18,6 @@ namespace Tests.App
 		readonly AppFixture app;
 		public MemberCopyJobsTests(AppFixture app) { this.app = app; }
 
-		Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = app.ServerUri }; }
-
-		static void WaitFor(Func<bool> done, int seconds = 20)
-		{
-			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
-			Assert.True(done());
-		}
-
 		/// <summary>Clicks a tool of the activities list's toolbars manager (its menus and row popup).</summary>
 		void ListClick(string key)
 		{
@@ -40,9 +32,9 @@ namespace Tests.App
 		[Fact]
 		public void ContactsMenuShowsTheMembersCopyAndGoToMyVersionComesBack()
 		{
-			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120);
+			app.Online();
 			string email = "fay.copy@example.org", fay = Guid.NewGuid().ToString("N"), copy = Guid.NewGuid().ToString("N");
-			Server().RegisterUser3(fay, fay, new[] { email }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
+			app.Server().RegisterUser3(fay, fay, new[] { email }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
 			Controller.InheritedActivity mine = app.UI(delegate
 			{
 				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
@@ -58,19 +50,19 @@ namespace Tests.App
 			});
 			app.Click("Send/Receive");
 			string me = app.UI(() => Solnotec.App.Identity.PublicId), message = null;
-			WaitFor(delegate
+			AppFixture.WaitFor(delegate
 			{
 				string[] messages, names;
-				Server().GetAllInboundMessages1(fay, fay, out messages, out names);
+				app.Server().GetAllInboundMessages1(fay, fay, out messages, out names);
 				return (message = (messages ?? new string[0]).FirstOrDefault(m => m.Contains("Seen in Fay's copy"))) != null;
 			});
 			// Fay's copy comes back: the message rewritten as from her, with her copy's id and name.
 			string answer = message.Replace("from=\"" + me, "from=\"" + fay).Replace("to=\"" + fay + "\" clientVersion", "to=\"" + me + "\" clientVersion")
 				.Replace(Regex.Match(message, "<activity Id=\"(\\w+)\"").Groups[1].Value, copy).Replace("Acceptance=\"0\"", "Acceptance=\"3\"");
 			answer = Regex.Replace(answer, "<Name><!\\[CDATA\\[.*?\\]\\]></Name>", "<Name><![CDATA[Fay's copy]]></Name>");
-			Server().ClientOutboundMessage1(fay, fay, me, Regex.Replace(answer, "<activitiesRelation Id=\"\\w+\"(.*?)Owner=\"\\w+\"", "<activitiesRelation Id=\"" + Guid.NewGuid().ToString("N") + "\"$1Owner=\"" + fay + "\""));
+			app.Server().ClientOutboundMessage1(fay, fay, me, Regex.Replace(answer, "<activitiesRelation Id=\"\\w+\"(.*?)Owner=\"\\w+\"", "<activitiesRelation Id=\"" + Guid.NewGuid().ToString("N") + "\"$1Owner=\"" + fay + "\""));
 			app.Click("Send/Receive");
-			WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(copy)) != null);
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(copy)) != null);
 
 			int owner = app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(copy).Owner);
 			app.UI(() => typeof(ActivitiesList).GetMethod("EnsureShowAndActivate", Any, null, new[] { typeof(Controller.InheritedActivity) }, null).Invoke(Solnotec.App.MainForm.ActivitiesList, new object[] { mine }));

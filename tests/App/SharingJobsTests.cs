@@ -22,9 +22,7 @@ namespace Tests.App
 	public class SharingJobsTests
 	{
 		readonly AppFixture app;
-		public SharingJobsTests(AppFixture app) { this.app = app; Online(); }
-
-		Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = app.ServerUri }; }
+		public SharingJobsTests(AppFixture app) { this.app = app; app.Online(); }
 
 		static string Id() { return Guid.NewGuid().ToString("N"); }
 
@@ -32,20 +30,8 @@ namespace Tests.App
 		string Other(string email)
 		{
 			string id = Id();
-			Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, "Bob", "Birch", email.Split('@')[0], "1.0", "");
+			app.Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, "Bob", "Birch", email.Split('@')[0], "1.0", "");
 			return id;
-		}
-
-		static void WaitFor(Func<bool> done, int seconds = 20)
-		{
-			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
-			Assert.True(done());
-		}
-
-		/// <summary>Waits until the program is registered and logged on by its line check.</summary>
-		void Online()
-		{
-			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120);
 		}
 
 		static object Field(object o, string name)
@@ -86,15 +72,6 @@ namespace Tests.App
 			});
 		}
 
-		/// <summary>The other user takes its messages off the stand-in, as its own Send/Receive does.</summary>
-		string[] Receive(string id)
-		{
-			string[] messages, names;
-			Server().GetAllInboundMessages1(id, id, out messages, out names);
-			foreach (string name in names ?? new string[0]) Server().ConfirmMessageReception1(id, id, name);
-			return messages ?? new string[0];
-		}
-
 		/// <summary>Shares a new activity with a new user and sends it; returns that user's id and the message it got.</summary>
 		Tuple<string, string, Controller.InheritedActivity> ShareWithOther(string name)
 		{
@@ -108,7 +85,7 @@ namespace Tests.App
 				new Controller.ContactInRole(contact, Controller.Roles.Contributor) }));
 			app.Click("Send/Receive");
 			string message = null;
-			WaitFor(() => (message = message ?? Receive(bob).FirstOrDefault(m => m.Contains(name))) != null);
+			AppFixture.WaitFor(() => (message = message ?? app.Mailbox(bob).FirstOrDefault(m => m.Contains(name))) != null);
 			return Tuple.Create(bob, message, activity);
 		}
 
@@ -126,7 +103,7 @@ namespace Tests.App
 				.Replace("Modified=\"", "Modified=\"" + DateTime.Now.ToString("o") + "\" Was=\"");
 			answer = Regex.Replace(answer, "<Name><!\\[CDATA\\[.*?\\]\\]></Name>", "<Name><![CDATA[" + name + "]]></Name>");
 			answer = Regex.Replace(answer, "<activitiesRelations>.*</activitiesRelations>", "<activitiesRelations />", RegexOptions.Singleline);
-			Server().ClientOutboundMessage1(bob, bob, me, answer);
+			app.Server().ClientOutboundMessage1(bob, bob, me, answer);
 		}
 
 		Controller.InheritedActivity CopyOf(string publicId)
@@ -153,7 +130,7 @@ namespace Tests.App
 			try { Assert.Equal(Controller.ContactStatus.Invited, AddContact("dora.invited@example.org").Validated); }
 			finally { app.Answer = null; }
 			NameValue[] found;
-			Server().FindUserByEmail2("", "", "dora.invited@example.org", false, null, null, null, out found);
+			app.Server().FindUserByEmail2("", "", "dora.invited@example.org", false, null, null, null, out found);
 			Assert.Equal(1, (int)found.First(v => v.name == "RegistrationStatus").val);
 			app.Click("Force Save");
 			Assert.Equal(contacts + 2, app.CountInDatabase("SELECT COUNT(*) FROM Contacts"));
@@ -182,18 +159,18 @@ namespace Tests.App
 			string copy = Id();
 			Answer(shared.Item1, shared.Item2, copy, "Bob's version");
 			app.Click("Send/Receive");
-			WaitFor(() => CopyOf(copy) != null);
+			AppFixture.WaitFor(() => CopyOf(copy) != null);
 			Assert.Equal("Bob's version", CopyOf(copy).Name);
 			Assert.Equal(shared.Item3.ActivityBaseId, CopyOf(copy).ActivityBaseId);
 			int waiting;
 			string me = app.UI(() => Solnotec.App.Identity.PublicId);
-			Server().GetNMessages1(me, me, out waiting);
+			app.Server().GetNMessages1(me, me, out waiting);
 			Assert.Equal(0, waiting);
 		}
 			NameValue[] Find(string email)
 		{
 			NameValue[] found;
-			Server().FindUserByEmail2("", "", email, false, null, null, null, out found);
+			app.Server().FindUserByEmail2("", "", email, false, null, null, null, out found);
 			return found;
 		}
 
@@ -221,7 +198,7 @@ namespace Tests.App
 				Solnotec.App.Identity.Contact.FirstName = "Annie";
 				Solnotec.App.Communicator.EnqueueChangeUserNames();
 			});
-			WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
+			AppFixture.WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
 			Assert.Equal(app.UI(() => Solnotec.App.Identity.PublicId), Value(Find("ann.second@example.org"), "Id"));
 		}
 
@@ -236,7 +213,7 @@ namespace Tests.App
 				typeof(UserFeedback).GetMethod("btnSendToServer_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(feedback, new object[] { null, EventArgs.Empty });
 			});
 			Assert.Contains("ClientFeedBack", File.ReadAllText(log));
-			WaitFor(() => File.ReadAllText(log).Contains("AggregateData"), 30);
+			AppFixture.WaitFor(() => File.ReadAllText(log).Contains("AggregateData"), 30);
 		}
 
 		[Fact]
@@ -250,7 +227,7 @@ namespace Tests.App
 				Assert.True(Solnotec.App.Checker.AutoSync);
 				string copy = Id();
 				Answer(shared.Item1, shared.Item2, copy, "Bob's autosynced version");
-				WaitFor(() => CopyOf(copy) != null, 45);
+				AppFixture.WaitFor(() => CopyOf(copy) != null, 45);
 			}
 			finally
 			{
@@ -267,10 +244,10 @@ namespace Tests.App
 			string copy = Id();
 			Answer(shared.Item1, shared.Item2, copy, "Bob's first version");
 			app.Click("Send/Receive");
-			WaitFor(() => CopyOf(copy) != null);
+			AppFixture.WaitFor(() => CopyOf(copy) != null);
 			Answer(shared.Item1, shared.Item2, copy, "Bob's second version");
 			app.Click("Send/Receive");
-			WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("objectId = " + CopyOf(copy).Id + " and notificationCategory = "
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("objectId = " + CopyOf(copy).Id + " and notificationCategory = "
 				+ (int)Controller.NotificationCategory.Watch).Length) > 0);
 			Assert.Equal("Bob's second version", CopyOf(copy).Name);
 		}

@@ -17,20 +17,12 @@ namespace Tests.App
 		readonly AppFixture app;
 		public TeamEditorJobsTests(AppFixture app) { this.app = app; }
 
-		Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = app.ServerUri }; }
-
-		static void WaitFor(Func<bool> done, int seconds = 20)
-		{
-			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
-			Assert.True(done());
-		}
-
 		[Fact]
 		public void TeamEditorSharesAnActivityWithAContact()
 		{
-			WaitFor(() => app.UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120);
+			app.Online();
 			string email = "erin.team@example.org", erin = Guid.NewGuid().ToString("N");
-			Server().RegisterUser3(erin, erin, new[] { email }, new[] { "" }, "Erin", "Elm", "erin", "1.0", "");
+			app.Server().RegisterUser3(erin, erin, new[] { email }, new[] { "" }, "Erin", "Elm", "erin", "1.0", "");
 			app.UI(delegate
 			{
 				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
@@ -51,10 +43,10 @@ namespace Tests.App
 				typeof(TeamEditor).GetMethod("btnOK_Click", Any).Invoke(editor, new object[] { null, EventArgs.Empty });
 			});
 			app.Click("Send/Receive");
-			WaitFor(delegate
+			AppFixture.WaitFor(delegate
 			{
 				string[] messages, names;
-				Server().GetAllInboundMessages1(erin, erin, out messages, out names);
+				app.Server().GetAllInboundMessages1(erin, erin, out messages, out names);
 				return (messages ?? new string[0]).Any(m => m.Contains("Shared in the team editor") && m.Contains("<activityShare"));
 			});
 		}
