@@ -149,6 +149,9 @@ namespace Infragistics.Win.UltraWinGrid
 				UltraGridColumn col = null;
 				if (saved != null && saved.Columns.Exists(pd.Name)) col = saved.Columns[pd.Name];
 				if (col == null) col = new UltraGridColumn(pd.Name);
+				// A table column's own caption heads the grid column.
+				DataColumn dc = path.Length == 0 ? (list as DataView)?.Table.Columns[pd.Name] : null;
+				if (dc != null && dc.Caption != dc.ColumnName) col.Header.Caption = dc.Caption;
 				col.Descriptor = pd;
 				col.ChildBand = null;
 				band.Columns.Insert(band.Columns.Count, col);

@@ -14,6 +14,9 @@ namespace Infragistics.Win.UltraWinTabControl
 	public class UltraTabPageControl : Panel
 	{
 		public UltraTab Tab { get; internal set; }
+		// The focused shared controls (a wizard's Next) move with the tab, so focus leaves one page and enters the other.
+		internal bool Leaving() { var e = new CancelEventArgs(); OnValidating(e); if (!e.Cancel) OnLeave(EventArgs.Empty); return !e.Cancel; }
+		internal void Entering() { OnEnter(EventArgs.Empty); }
 	}
 
 	public class UltraTabSharedControlsPage : Panel { }
@@ -99,6 +102,8 @@ namespace Infragistics.Win.UltraWinTabControl
 			set
 			{
 				if (value == selected) return;
+				bool focused = ContainsFocus;
+				if (focused && selected?.TabPage != null && !selected.TabPage.Leaving()) return;
 				selected = value;
 				foreach (UltraTab t in Tabs)
 					if (t.TabPage != null && t != value) t.TabPage.Visible = false;
@@ -109,6 +114,7 @@ namespace Infragistics.Win.UltraWinTabControl
 					foreach (Control c in SharedControls) { page.Controls.Add(c); c.BringToFront(); }
 					page.Visible = true;
 					page.BringToFront();
+					if (focused) page.Entering();
 				}
 				for (int i = 0; i < header.Items.Count && i < Tabs.Count; i++)
 					((ToolStripButton)header.Items[i]).Checked = Tabs[i] == value;
