@@ -130,13 +130,19 @@ namespace Tests.App
 		[Fact]
 		public void PrintPreviewOpensAndClosesAndPrintWithNoPrinterSaysSo()
 		{
-			With<PrintPreviewDialog>(f => f.Close(), () => app.Click("Print Preview..."));
+			// With no printer the preview says so in an error box (OK), then it is closed.
+			With<Form>(f =>
+			{
+				if (f is PrintPreviewDialog) f.Close();
+				else if (f.Text == "Error") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+			}, () => app.Click("Print Preview..."));
 			string said = null;
 			// The print dialog is answered OK; with no printer the program says why it cancels.
 			With<Form>(f =>
 			{
 				if (f.Text == "Print") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-				else { said = f.Text + ": " + Get(f, "msgbox_text"); f.Close(); }
+				else if (f.Text == "Cancelling Print") { said = f.Text + ": " + Get(f, "msgbox_text"); f.Close(); }
+				else said = said ?? "unexpected " + f.GetType().Name + " '" + f.Text + "'";
 			}, () => app.Click("Print..."));
 			Assert.Equal("Cancelling Print: No printers are installed.", said);
 		}
