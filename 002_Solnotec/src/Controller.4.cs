@@ -194,8 +194,8 @@ namespace Solnotec
 					if (share.RoleType == (int)Controller.Roles.Observer
 						|| !restrictToFYIs)
 					{
-						// Already accepted shares are skipped, so calling this again writes no
-						// second notification and marks nothing for sync.
+						// Already accepted shares write no second notification and mark nothing
+						// for sync; only their copy stops being tentative.
 						if (share.Acceptance != (int)Acceptances.Accepted)
 						{
 							share.Acceptance = (int)Acceptances.Accepted;
@@ -255,6 +255,13 @@ namespace Solnotec
 								"Accept Participation");
 							notificationEntry.NotificationStatus = (int)NotificationStatus.Unread;
 							AppLog.CloseContainerEntry();
+						}
+						else
+						{
+							// A share accepted when it arrived leaves the copy tentative until the user accepts it here.
+							InheritedActivity acceptedCopy = App.Controller.Activities.FindByActivityBaseIdOwner(share.ActivityBaseId, share.ContactId);
+							if (acceptedCopy != null)
+								acceptedCopy.Tentative = false;
 						}
 					}
 				}

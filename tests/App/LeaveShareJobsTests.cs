@@ -19,7 +19,7 @@ namespace Tests.App
 		public LeaveShareJobsTests(AppFixture app) { this.app = app; }
 
 		[Fact]
-		public void LeavingAReceivedShareTellsTheRequestor()
+		public void AcceptingThenLeavingAReceivedShareTellsTheRequestor()
 		{
 			app.Online();
 			string email = "gus.leave@example.org", gus = Guid.NewGuid().ToString("N"), me = app.UI(() => Solnotec.App.Identity.PublicId);
@@ -47,6 +47,10 @@ namespace Tests.App
 			app.Click("Send/Receive");
 			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().Any(x => x.RowState != System.Data.DataRowState.Deleted && x.Name == "Offered by Gus" && x.Mine)));
 			Controller.InheritedActivity mine = app.UI(() => Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().First(x => x.RowState != System.Data.DataRowState.Deleted && x.Name == "Offered by Gus" && x.Mine));
+			// Share › Accept All Sharing Requests makes my copy mine to work on.
+			Assert.True(app.UI(() => mine.Tentative));
+			app.UI(() => Solnotec.App.MainForm.AcceptAllShareRequests(false, false));
+			Assert.False(app.UI(() => mine.Tentative));
 			app.UI(() => mine.Share(null));
 			app.Click("Send/Receive");
 			bool told = false;
