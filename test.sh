@@ -8,6 +8,10 @@ dotnet build -nologo -v q Accomplice.slnx
 # program's settings file (its .config) and runs the tests without a separate app domain.
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* bin/Tests/
 cp 001_Solnotec/App.config bin/Tests/xunit.console.exe.config
+# Mono's file dialog opens in the last folder it kept (~/.mono/mwf_config), which an earlier run may
+# have removed; the tests' file dialogs start in the tests' own folder.
+mkdir -p ~/.mono
+printf '<MWFConfig>\n  <FileDialog>\n    <value name="LastFolder" type="string">%s</value>\n  </FileDialog>\n</MWFConfig>\n' "$PWD/bin/Tests" > ~/.mono/mwf_config
 out=$(mktemp)
 status=0
 xvfb-run -a mono bin/Tests/xunit.console.exe bin/Tests/Tests.dll -noshadow -noappdomain "$@" 2>&1 | tee "$out" || status=$?
