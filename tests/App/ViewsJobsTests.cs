@@ -122,6 +122,8 @@ namespace Tests.App
 		public void ListsBuiltInTheManagerFilterTheActivitiesList()
 		{
 			app.Click("Manage Activities Filters");
+			// The manager's tree names each list.
+			Assert.Contains("Everything", app.UI(() => ((UltraTree)Get(Get(Get(Main, "dashboard"), "filterListsManager"), "tree")).Nodes.Cast<UltraTreeNode>().Select(n => n.Text).ToArray()));
 			Func<string, string, bool> build = (name, text) =>
 			{
 				With<FilterListBuilder>(f =>

@@ -67,11 +67,14 @@ namespace Infragistics.Win.UltraWinTree
 		public string Key { get; set; }
 		public UltraTreeNodeColumnsCollection Columns { get; } = new UltraTreeNodeColumnsCollection();
 		public SortedColumnsCollection SortedColumns { get; } = new SortedColumnsCollection();
-		public UltraTreeNodeColumn NodeTextColumn { get; set; }
+		private UltraTreeNodeColumn nodeTextColumn;
+		/// <summary>The column whose value is the node text; setting it refreshes the bound tree's node texts.</summary>
+		public UltraTreeNodeColumn NodeTextColumn { get { return nodeTextColumn; } set { nodeTextColumn = value; if (Tree != null) foreach (UltraTreeNode n in Tree.Nodes) n.RefreshText(); } }
 		public NodeLayoutLabelPosition LabelPosition { get; set; }
 		public CellClickAction CellClickAction { get; set; }
 		public Appearance CellAppearance { get; set; } = new Appearance();
 		internal bool IsBound;
+		internal UltraTree Tree;
 	}
 
 	public class UltraTreeColumnSetsCollection : IEnumerable

@@ -209,6 +209,7 @@ namespace Infragistics.Win.UltraWinTree
 				{
 					UltraTreeColumnSet set = new UltraTreeColumnSet(typed.GetListName(null));
 					set.IsBound = true;
+					set.Tree = this;
 					foreach (PropertyDescriptor p in typed.GetItemProperties(null))
 					{
 						UltraTreeNodeColumn c = set.Columns.Add(p.Name);
