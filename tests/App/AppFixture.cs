@@ -105,6 +105,18 @@ namespace Tests.App
 			});
 		}
 
+		/// <summary>Opens the control's context menu, as a right-click does, and clicks its item of this caption.</summary>
+		public static void ContextMenuClick(Control control, string caption)
+		{
+			ContextMenuStrip menu = control.ContextMenuStrip;
+			menu.Show(control, System.Drawing.Point.Empty);
+			ToolStripItem item = null;
+			foreach (ToolStripItem i in menu.Items) if (i.Text.Replace("&", "") == caption) item = i;
+			Assert.True(menu.Visible && item != null && item.Enabled, caption + " is not in the opened menu");
+			menu.Close();
+			item.PerformClick();
+		}
+
 		/// <summary>The client's own SOAP proxy on the stand-in: the tests play the other users through it.</summary>
 		public Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = ServerUri }; }
 

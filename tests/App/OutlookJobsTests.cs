@@ -171,17 +171,17 @@ namespace Tests.App
 					if ((ctl.GetType().GetMethod("RowToEmail", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { r }) as SyncSchemaTDS.Email)?.Subject == "h18 budget question") row = r;
 				return row != null;
 			}));
-			var tools = (global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(ctl, "toolbarsManager");
-			Action<string> click = key => OnUI(() =>
+			// Right-clicked on the row: the pointer enters the row, then its menu opens.
+			Action<string> click = caption => OnUI(() =>
 			{
-				tools.Tools["EmailContextMenu"].Tag = row;
-				ctl.GetType().GetMethod("toolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(ctl, new object[] { tools, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools[key], null) });
+				System.Drawing.Rectangle r = row.GetUIElement().Rect;
+				typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.None, 0, r.X + 5, r.Y + r.Height / 2, 0) });
+				AppFixture.ContextMenuClick((Control)grid, caption);
 			});
 
 			click("Mark as Read");
 			Assert.Equal(1, Flags(mail) & 1);
-			click("Mark as Unread");
+			click("Mark As Unread");
 			Assert.Equal(0, Flags(mail) & 1);
 
 			// Open shows the message through Outlook.
@@ -189,7 +189,7 @@ namespace Tests.App
 			Assert.True(CloseShown("h18 budget question"));
 
 			// The new activity carries the e-mail in an attached note, whose link opens the message again.
-			click("Turn into an activity");
+			click("Turn into an Accomplice Activity");
 			Assert.Equal(1, ActivitiesNamed("h18 budget question"));
 			Controller.InheritedNoteAttachment link = OnUI(() =>
 			{

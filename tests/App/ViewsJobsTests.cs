@@ -207,9 +207,17 @@ namespace Tests.App
 			}, () => context("Edit..."));
 			Assert.Equal("h19 renamed list", list.Name);
 
-			int nodes = app.UI(() => ((UltraTree)Get(viewer, "treeLists")).Nodes.Count);
-			context("Hide");
-			Assert.Equal(nodes - 1, app.UI(() => ((UltraTree)Get(viewer, "treeLists")).Nodes.Count));
+			UltraTree tree = app.UI(() => (UltraTree)Get(viewer, "treeLists"));
+			int nodes = app.UI(() => tree.Nodes.Count);
+			// Hidden through the list's menu, right-clicked on its node: the menu acts on the list under the pointer.
+			app.UI(delegate
+			{
+				UltraTreeNode node = tree.Nodes.Cast<UltraTreeNode>().First(n => n.Text == list.Name);
+				node.EnsureVisible();
+				Cursor.Position = tree.PointToScreen(new System.Drawing.Point(node.Bounds.X + 2, node.Bounds.Y + node.Bounds.Height / 2));
+				AppFixture.ContextMenuClick(tree, "Hide");
+			});
+			Assert.Equal(nodes - 1, app.UI(() => tree.Nodes.Count));
 
 			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
 			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));

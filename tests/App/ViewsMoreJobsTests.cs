@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
 using Xunit;
 
@@ -91,8 +90,7 @@ namespace Tests.App
 				// Selecting a row reads it (the first one selected); Mark as Read reads all selected.
 				foreach (UltraGridRow r in grid.Selected.Rows.Cast<UltraGridRow>().ToArray()) r.Selected = false;
 				foreach (var entry in entries) grid.Rows.Cast<UltraGridRow>().First(r => entry.Id.Equals(r.Cells["Id"].Value)).Selected = true;
-				UltraToolbarsManager manager = (UltraToolbarsManager)Get(list, "ultraToolbarsManager1");
-				Call(list, "ultraToolbarsManager1_ToolClick", manager, new ToolClickEventArgs(manager.Tools["Mark as Read"], null));
+				AppFixture.ContextMenuClick(grid, "Mark as Read");
 			});
 			Assert.All(entries, e => Assert.Equal((int)Controller.NotificationStatus.Read, app.UI(() => e.NotificationStatus)));
 		}

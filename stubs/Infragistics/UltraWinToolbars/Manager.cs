@@ -318,17 +318,18 @@ namespace Infragistics.Win.UltraWinToolbars
 				container.DropItem.DropDown.Show(screenLocation);
 				return;
 			}
-			ContextMenuStrip menu = CreateContextMenu(key);
-			if (menu != null) menu.Show(screenLocation);
+			CreateContextMenu(key).Show(screenLocation);
 		}
 
+		/// <summary>A menu of the popup menu tool with this key, looked up when it opens (the tool may be added later).</summary>
 		private ContextMenuStrip CreateContextMenu(string key)
 		{
-			PopupMenuTool popup = Tools.Find(key) as PopupMenuTool;
-			if (popup == null) return null;
+			PopupMenuTool popup = null;
 			ContextMenuStrip menu = new ContextMenuStrip();
 			menu.Opening += (s, e) =>
 			{
+				popup = Tools.Find(key) as PopupMenuTool;
+				if (popup == null) { e.Cancel = true; return; }
 				BeforeToolDropdownEventArgs a = new BeforeToolDropdownEventArgs(popup);
 				if (Raise) BeforeToolDropdown?.Invoke(this, a);
 				e.Cancel = a.Cancel;
