@@ -170,7 +170,10 @@ namespace Tests.App
 			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
 			Answering<DeleteActivityDialog>(d =>
 			{
-				((global::Infragistics.Win.UltraWinEditors.UltraOptionSet)typeof(DeleteActivityDialog).GetField("optNotes", Any).GetValue(d)).Value = DeleteActivityDialog.LinkedNoteActions.Delete;
+				// Clicked as a user does, where the choice shows in the dialog.
+				Control notes = (Control)typeof(DeleteActivityDialog).GetField("optNotes", Any).GetValue(d);
+				foreach (RadioButton choice in notes.Controls)
+					if (choice.Text == "Delete notes" && notes.ClientRectangle.IntersectsWith(choice.Bounds)) choice.PerformClick();
 				Press(d, "btnOK");
 			}, () => ListClick("Row_Delete", a));
 			Assert.Equal(0, Count("Name = 'h15 delete'"));

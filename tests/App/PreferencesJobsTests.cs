@@ -287,7 +287,13 @@ namespace Tests.App
 				if (File.Exists(file)) log = File.ReadAllText(file);
 			Assert.Contains("Prefs test feedback", log);
 			Assert.Contains("Last 100 lines of your log file", log);
-			Run(delegate { app.Click("Send Feedback"); Handler(form, "lblCopyToClipboard_Click"); });
+			Run(delegate
+			{
+				app.Click("Send Feedback");
+				((global::Infragistics.Win.UltraWinEditors.UltraOptionSet)Field(form, "optFeedbackType")).Value = "Feature";
+				Handler(form, "lblCopyToClipboard_Click");
+			});
+			Assert.StartsWith("Feature Request:", app.UI(() => Clipboard.GetText()));
 			Assert.Contains("Prefs test feedback", app.UI(() => Clipboard.GetText()));
 		}
 

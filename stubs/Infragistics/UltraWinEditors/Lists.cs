@@ -138,10 +138,14 @@ namespace Infragistics.Win.UltraWinEditors
 			shown.Clear();
 			foreach (RadioButton b in buttons) { Controls.Remove(b); b.Dispose(); }
 			buttons.Clear();
-			int y = ItemOrigin.Y;
+			int x = ItemOrigin.X, y = ItemOrigin.Y, columnWidth = 0;
 			foreach (ValueListItem v in Items)
 			{
-				RadioButton b = new RadioButton { Text = v.DisplayText, AutoSize = true, Location = new Point(ItemOrigin.X, y), Checked = shown.Count == checkedIndex, UseMnemonic = UseMnemonics };
+				RadioButton b = new RadioButton { Text = v.DisplayText, AutoSize = true, Checked = shown.Count == checkedIndex, UseMnemonic = UseMnemonics };
+				// Items go down a column and start the next column where the height is full, so a set one item high shows them in a row.
+				if (y > ItemOrigin.Y && y + b.PreferredSize.Height > Height) { x += columnWidth + ItemSpacingHorizontal; y = ItemOrigin.Y; columnWidth = 0; }
+				b.Bounds = new Rectangle(new Point(x, y), b.PreferredSize);
+				columnWidth = Math.Max(columnWidth, b.Width);
 				int index = shown.Count;
 				b.CheckedChanged += (s, e) => { if (b.Checked) CheckedIndex = index; };
 				y += b.PreferredSize.Height + ItemSpacingVertical;
@@ -165,6 +169,9 @@ namespace Infragistics.Win.UltraWinEditors
 				ValueChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
+
+		/// <summary>The checked item's text.</summary>
+		public override string Text => CheckedItem?.DisplayText ?? "";
 
 		public ValueListItem CheckedItem
 		{
