@@ -270,7 +270,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			else if (tool is LabelTool)
 				item = new ToolStripLabel();
 			else if (tool is ControlContainerTool cc && cc.Control != null)
+			{
+				cc.Control.Visible = true; // the code may create the hosted control hidden; the tool shows it
 				item = Host(new ToolStripControlHost(cc.Control));
+			}
 			else
 			{
 				ToolStripItem b = onToolbar ? (ToolStripItem)new ToolStripButton() : new ToolStripMenuItem();
@@ -288,7 +291,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			SharedProps p = tool.SharedProps;
 			EventHandler sync = (s, e) =>
 			{
-				if (!(item is ToolStripComboBox)) item.Text = tool.InstanceProps.Caption ?? p.Caption;
+				if (!(item is ToolStripControlHost)) item.Text = tool.InstanceProps.Caption ?? p.Caption;
 				item.Enabled = p.Enabled;
 				item.Visible = p.Visible && tool.InstanceProps.Visible != DefaultableBoolean.False;
 				item.ToolTipText = p.ToolTipText;
