@@ -264,6 +264,15 @@ namespace Tests.App
 			app.Click("ExpandCollapseToDashboard");
 			Assert.False(app.UI(() => Main.IsCollapsedToDashboard));
 			Assert.Equal(width, app.UI(() => app.Form.Width));
+			// In a wider window the panes fill it: the list reaches its right edge, and nothing lies over the dashboard.
+			Control list = (Control)Get(Main, "activitiesListContainer"), dashboard = (Control)Get(Main, "dashboard");
+			app.UI(() => app.Form.Width = width + 100);
+			try
+			{
+				Assert.Equal(app.UI(() => Main.ClientSize.Width), app.UI(() => Main.RectangleToClient(list.RectangleToScreen(list.ClientRectangle)).Right));
+				Assert.Same(dashboard.Parent.Parent, app.UI(() => Main.GetChildAtPoint(new System.Drawing.Point(30, 30), GetChildAtPointSkip.Invisible)));
+			}
+			finally { app.UI(() => app.Form.Width = width); }
 		}
 
 		[Fact]

@@ -135,12 +135,9 @@ namespace Infragistics.Win.UltraWinDock
 		public GroupSettings GroupSettings { get; } = new GroupSettings();
 		internal DockableControlPane SelectedTab;
 
-		/// <summary>Shows the pane's window where the group's shown tab was, and hides the other tabs.</summary>
+		/// <summary>Shows the pane's window and hides the other tabs.</summary>
 		internal void Select(DockableControlPane pane)
 		{
-			Control shown = SelectedTab?.Window;
-			if (shown != null && pane.Window != null && shown != pane.Window && shown.Dock == DockStyle.None)
-				pane.Window.Bounds = shown.Bounds;
 			foreach (DockablePaneBase p in Panes)
 				if (p is DockableControlPane c && c.Window != null)
 					c.Window.Visible = c == pane;

@@ -57,6 +57,7 @@ namespace Infragistics.Win.UltraWinDock
 				foreach (DockableControlPane pane in ControlPanes(area))
 				{
 					pane.Manager = this;
+					if (pane.Control?.Parent is DockableWindow) pane.Control.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 					if (pane.Control == null || pane.Control.Parent != null || HostControl == null || area.DockedLocation == DockedLocation.Floating)
 						continue;
 					if (host == null)
@@ -127,6 +128,29 @@ namespace Infragistics.Win.UltraWinDock
 	public class WindowDockingArea : Panel
 	{
 		public UltraDockManager Owner { get; set; }
+
+		/// <summary>Fills the area with its open panes' windows, side by side in their widths' proportions, splitter bars between them and on the side facing the rest of the host; a tab group's windows share one place.</summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			DockablePaneBase area = null;
+			foreach (Control c in Controls) if (c.Controls.Count > 0 && (area = Owner?.PaneFromControl(c.Controls[0])) != null) break;
+			if (area == null) return;
+			while (area.Parent != null) area = area.Parent;
+			int bar = Owner.SplitterBarWidth, total = 0;
+			Rectangle r = ClientRectangle;
+			if (Dock == DockStyle.Left) r.Width -= bar; else if (Dock == DockStyle.Right) { r.X += bar; r.Width -= bar; }
+			var open = new List<DockablePaneBase>();
+			foreach (DockablePaneBase p in ((DockableGroupPane)area).Panes) if (!p.Closed) { open.Add(p); total += p.Size.Width; }
+			int x = r.X, room = r.Width - bar * (open.Count - 1);
+			for (int i = 0; i < open.Count; i++)
+			{
+				int w = i == open.Count - 1 ? r.Right - x : (int)Math.Round((double)room * open[i].Size.Width / total);
+				foreach (DockablePaneBase p in open[i] is DockableGroupPane g ? g.Panes : (System.Collections.IEnumerable)new[] { open[i] })
+					if (p is DockableControlPane cp && cp.Window != null) cp.Window.Bounds = new Rectangle(x, r.Y, w, r.Height);
+				x += w + bar;
+			}
+		}
 	}
 
 	/// <summary>The window that shows one pane's control.</summary>
@@ -135,13 +159,17 @@ namespace Infragistics.Win.UltraWinDock
 		public UltraDockManager Owner { get; set; }
 	}
 
+	/// <summary>The tabs of unpinned panes along a side; no pane is unpinned here, so it stays hidden.</summary>
 	public class UnpinnedTabArea : Panel
 	{
+		public UnpinnedTabArea() { Visible = false; }
 		public UltraDockManager Owner { get; set; }
 	}
 
+	/// <summary>Shows an unpinned pane when it flies out; no pane is unpinned here, so it stays hidden.</summary>
 	public class AutoHideControl : Panel
 	{
+		public AutoHideControl() { Visible = false; }
 		public UltraDockManager Owner { get; set; }
 	}
 }
