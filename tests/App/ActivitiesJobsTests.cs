@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -125,6 +126,19 @@ namespace Tests.App
 			UI(delegate { typeof(Activity).GetMethod("SetSnooze", Any).Invoke(a, new object[] { DateTime.Today.AddDays(-1) }); });
 			UI(delegate { typeof(Checker).GetMethod("ompTimer_Tick", Any).Invoke(Solnotec.App.Checker, new object[] { null, EventArgs.Empty }); });
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1 AND OnMyPlateDate IS NULL"));
+		}
+
+		[Fact]
+		public void ClickingOneOfTheNewActivitiesShowsItAloneInTheDetails()
+		{
+			New("h25 first");
+			Activity second = New("h25 second");
+			// New rows join the selection; a click on one of them leaves it the only one, and the details panel follows.
+			app.LeftClick(Grid, UI(() => List.ActivityToRow(second).Cells["Name"].GetUIElement().Rect));
+			UI(() => Solnotec.App.MainForm.ExitActivityEditing());
+			Assert.Equal(new[] { second }, UI(() => Solnotec.App.MainForm.SelectedActivities));
+			object container = typeof(MainForm).GetField("activitiesListContainer", Any).GetValue(Solnotec.App.MainForm);
+			Assert.Same(second, UI(() => ((ActivityDetailsPanel)container.GetType().GetField("activityDetails", Any).GetValue(container)).Activity));
 		}
 
 		[Fact]

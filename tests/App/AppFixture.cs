@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -103,6 +104,14 @@ namespace Tests.App
 				typeof(Form1).GetMethod("mainAppToolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
 					.Invoke(Form, new object[] { manager, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tool, null) });
 			});
+		}
+
+		/// <summary>A left click in the middle of an area of a control, raised as the window system raises it: down, click, up.</summary>
+		public void LeftClick(Control control, Rectangle area)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, area.X + area.Width / 2, area.Y + area.Height / 2, 0);
+			foreach (string name in new[] { "OnMouseDown", "OnClick", "OnMouseClick", "OnMouseUp" })
+				UI(() => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { name == "OnClick" ? EventArgs.Empty : e }));
 		}
 
 		/// <summary>The client's own SOAP proxy on the stand-in: the tests play the other users through it.</summary>

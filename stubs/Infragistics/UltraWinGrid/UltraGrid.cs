@@ -673,13 +673,13 @@ namespace Infragistics.Win.UltraWinGrid
 		#region Mouse and keys
 		Point downPoint;
 		UltraGridRow downRow;
-		bool dragStarted;
+		bool dragStarted, selectOnUp;
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
 			Focus();
-			downPoint = e.Location; downRow = null; dragStarted = false;
+			downPoint = e.Location; downRow = null; dragStarted = selectOnUp = false;
 			UIElement hit = RootElement.ElementFromPoint(e.Location);
 			if (hit == null) return;
 			if (EditCell != null && hit.GetContext(typeof(UltraGridCell)) != EditCell && !ExitEditMode(false, false)) return;
@@ -714,8 +714,9 @@ namespace Infragistics.Win.UltraWinGrid
 					int a = d.IndexOf(selected.rows[0]), b = d.IndexOf(row);
 					ChangeSelection(s => { s.Rows.RemoveAllItems(); for (int k = Math.Min(a, b); k <= Math.Max(a, b); k++) if (k >= 0) s.Rows.AddItem(d[k]); }, typeof(UltraGridRow));
 				}
-				else if (!(wasSelected && autoDrag && selected.rows.Count > 1))
-					ChangeSelection(s => { s.Rows.RemoveAllItems(); s.Rows.AddItem(row); }, typeof(UltraGridRow));
+				// A click on one of several selected rows may start dragging them all; unless it does, the release selects it alone.
+				else if (wasSelected && autoDrag && selected.rows.Count > 1) selectOnUp = true;
+				else SelectOnly(row);
 			}
 			if (cell == null || e.Button != MouseButtons.Left) return;
 			if (hit is CellButtonUIElement || hit.GetAncestor(typeof(CellButtonUIElement)) != null)
@@ -750,7 +751,9 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		protected override void OnMouseLeave(EventArgs e) { base.OnMouseLeave(e); host.MouseLeave(); }
-		protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); downRow = null; }
+		protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); if (selectOnUp && !dragStarted) SelectOnly(downRow); downRow = null; }
+
+		void SelectOnly(UltraGridRow row) { ChangeSelection(s => { s.Rows.RemoveAllItems(); s.Rows.AddItem(row); }, typeof(UltraGridRow)); }
 
 		protected override void OnDoubleClick(EventArgs e)
 		{
