@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MAPI33;
@@ -188,17 +190,28 @@ namespace Tests.App
 			click("Open");
 			Assert.True(CloseShown("h18 budget question"));
 
-			// The new activity carries the e-mail in an attached note, whose link opens the message again.
+			// The new activity carries the e-mail in an attached note. In the note editor the expanded
+			// Attachments box shows its link, and a click on the link opens the message again.
 			click("Turn into an activity");
 			Assert.Equal(1, ActivitiesNamed("h18 budget question"));
-			Controller.InheritedNoteAttachment link = OnUI(() =>
+			Controller.InheritedNote note = OnUI(() =>
 			{
 				var activity = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h18 budget question'")[0];
-				return (Controller.InheritedNoteAttachment)((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes()[0].GetNoteAttachments()[0];
+				return (Controller.InheritedNote)((Controller.InheritedActivityBase)activity.ActivityBase).GetNotes()[0];
 			});
-			Assert.Equal(0, link.AttachmentType);
-			OnUI(() => Solnotec.App.MainForm.OpenAttachment(link));
-			Assert.True(CloseShown("h18 budget question"));
+			Assert.Equal(0, OnUI(() => note.GetNoteAttachments()[0].AttachmentType));
+			NoteEditorForm editor = OnUI(() => { Solnotec.App.MainForm.ShowNotebook().ShowNoteEditor(note, false); return Application.OpenForms.OfType<NoteEditorForm>().Last(); });
+			try
+			{
+				var box = (global::Infragistics.Win.Misc.UltraExpandableGroupBox)Get(editor, "grpAttachments");
+				app.LeftClick(box, OnUI(() => box.UIElement.GetDescendant(typeof(global::Infragistics.Win.Misc.GroupBoxExpansionIndicatorUIElement)).Rect));
+				var tree = (global::Infragistics.Win.UltraWinTree.UltraTree)Get(Get(editor, "miniModeAttachments"), "TreeAttachments");
+				Rectangle link = OnUI(() => tree.UIElement.GetDescendant(typeof(global::Infragistics.Win.UltraWinTree.NodeTextUIElement)).Rect);
+				Assert.True(OnUI(() => editor.RectangleToScreen(editor.ClientRectangle).Contains(tree.RectangleToScreen(link))));
+				app.LeftClick(tree, link);
+				Assert.True(CloseShown("h18 budget question"));
+			}
+			finally { OnUI(() => editor.Dispose()); }
 
 			click("Delete");
 			Assert.Equal(inboxCount - 1, Count(inbox));

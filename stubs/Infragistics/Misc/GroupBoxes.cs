@@ -101,7 +101,11 @@ namespace Infragistics.Win.Misc
 					expandedSize = Size;
 				expanded = value;
 				foreach (Control c in Controls)
+				{
+					// The designer parks a collapsed box's panel out of sight; expanded, it fills the box.
+					if (value && c is UltraExpandableGroupBoxPanel) c.Dock = DockStyle.Fill;
 					c.Visible = value;
+				}
 				Size = value ? expandedSize : new Size(Width, HeaderHeight);
 				Invalidate();
 				ExpandedStateChanged?.Invoke(this, EventArgs.Empty);
