@@ -120,8 +120,21 @@ namespace Tests.App
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0"));
 			ListClick("Row_OnMyPlate", a);
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1"));
-			Answering<Snooze>(d => Press(d, "btnSnooze"), () => ListClick("Row_Snooze", a));
-			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate > CURRENT_DATE"));
+			// In the Snooze dialog the day after the proposed one is clicked in the calendar.
+			DateTime day = DateTime.MinValue;
+			Answering<Snooze>(d =>
+			{
+				MonthCalendar month = (MonthCalendar)typeof(Snooze).GetField("ultraMonthViewSingle1", Any).GetValue(d);
+				day = d.GetOnMyPlateDate().Date.AddDays(1);
+				for (int i = 0; i < month.Width * month.Height; i += 3)
+				{
+					Point p = new Point(i % month.Width, i / month.Width);
+					MonthCalendar.HitTestInfo hit = month.HitTest(p);
+					if (hit.HitArea == MonthCalendar.HitArea.Date && hit.Time.Date == day) { app.LeftClick(month, new Rectangle(p, Size.Empty)); break; }
+				}
+				Press(d, "btnSnooze");
+			}, () => ListClick("Row_Snooze", a));
+			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate = '" + day.ToString("yyyy-MM-dd") + "'"));
 			// Snoozed until yesterday: Checker's timer puts it back on the plate.
 			UI(delegate { typeof(Activity).GetMethod("SetSnooze", Any).Invoke(a, new object[] { DateTime.Today.AddDays(-1) }); });
 			UI(delegate { typeof(Checker).GetMethod("ompTimer_Tick", Any).Invoke(Solnotec.App.Checker, new object[] { null, EventArgs.Empty }); });

@@ -49,7 +49,17 @@ namespace Infragistics.Win.UltraWinSchedule
 	{
 		private UltraCalendarInfo info;
 
-		public UltraMonthViewSingle() { MaxSelectionCount = 1; }
+		public UltraMonthViewSingle() { MaxSelectionCount = 1; Font = DrawableFont(Font); }
+
+		/// <summary>Mono's month calendar draws only whole lines, in cells as high as its font's Height; at some sizes
+		/// libgdiplus makes a line a pixel taller, and then no day is drawn. This is the nearest size whose line fits.</summary>
+		internal static Font DrawableFont(Font font)
+		{
+			using (Bitmap b = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(b))
+				while (g.MeasureString("30", font).Height > font.Height) font = new Font(font.FontFamily, font.SizeInPoints - 0.25f, font.Style);
+			return font;
+		}
 
 		public bool AutoAppointmentDialog { get; set; }
 		public UltraCalendarLook CalendarLook { get; set; } = new UltraCalendarLook();
@@ -113,7 +123,9 @@ namespace Infragistics.Win.UltraWinSchedule
 	{
 		void System.ComponentModel.ISupportInitialize.BeginInit() { }
 		void System.ComponentModel.ISupportInitialize.EndInit() { }
-		public UltraCalendarCombo() { base.Format = DateTimePickerFormat.Short; ShowCheckBox = true; }
+		public UltraCalendarCombo() { base.Format = DateTimePickerFormat.Short; ShowCheckBox = true; CalendarFont = UltraMonthViewSingle.DrawableFont(CalendarFont); }
+		// Mono's picker hands its drop-down calendar its own font whenever that font changes.
+		protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); CalendarFont = UltraMonthViewSingle.DrawableFont(CalendarFont); }
 
 		public DateButtonsCollection DateButtons { get; } = new DateButtonsCollection();
 		public string NullDateLabel { get; set; }
