@@ -30,9 +30,9 @@ namespace Tests.App
 				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", Any).Invoke(book, new object[] { null, EventArgs.Empty });
 				book.FindForm().Hide();
 			});
-			app.UI(delegate
+			ActivitiesList list = app.UI(() => Solnotec.App.MainForm.ActivitiesList);
+			Controller.InheritedActivity shared = app.UI(delegate
 			{
-				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
 				Controller.InheritedActivity activity = list.AddNew();
 				Solnotec.App.MainForm.ExitActivityEditing();
 				activity.Name = "Shared in the team editor";
@@ -41,7 +41,10 @@ namespace Tests.App
 				Controller.InheritedContact contact = Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().First(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
 				typeof(TeamEditor).GetMethod("AddToTeam", Any).Invoke(editor, new object[] { new[] { contact } });
 				typeof(TeamEditor).GetMethod("btnOK_Click", Any).Invoke(editor, new object[] { null, EventArgs.Empty });
+				return activity;
 			});
+			// The Team cell shows the members' names.
+			Assert.Equal("ann; erin;", app.UI(() => list.ActivityToRow(shared).Cells["Team"].Text));
 			app.Click("Send/Receive");
 			AppFixture.WaitFor(delegate
 			{

@@ -309,7 +309,9 @@ namespace Infragistics.Win.UltraWinGrid
 			}
 		}
 
-		/// <summary>The value as shown: a value list's display text, "" for null.</summary>
+		static System.Windows.Forms.RichTextBox rtfReader;
+
+		/// <summary>The value as shown: a value list's display text, "" for null, the plain text of formatted (RTF) text.</summary>
 		public string Text
 		{
 			get
@@ -321,6 +323,12 @@ namespace Infragistics.Win.UltraWinGrid
 				if (item != null) return item.DisplayText;
 				if (!string.IsNullOrEmpty(Column.Format) && v is IFormattable) return ((IFormattable)v).ToString(Column.Format, null);
 				if (v is DateTime) { var d = (DateTime)v; return d.TimeOfDay == TimeSpan.Zero ? d.ToShortDateString() : d.ToString("g"); }
+				if (v is string && ((string)v).StartsWith(@"{\rtf"))
+				{
+					if (rtfReader == null) rtfReader = new System.Windows.Forms.RichTextBox();
+					rtfReader.Rtf = (string)v;
+					return rtfReader.Text.TrimEnd();
+				}
 				return v.ToString();
 			}
 		}

@@ -499,6 +499,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		#region Editing
 		TextBox editBox;
+		object editStart;
 		internal UltraGridCell EditCell { get; private set; }
 		internal string EditText { get { return editBox == null ? null : editBox.Text; } }
 		internal int EditSelStart { get { return editBox == null ? 0 : editBox.SelectionStart; } set { if (editBox != null) editBox.SelectionStart = value; } }
@@ -548,6 +549,7 @@ namespace Infragistics.Win.UltraWinGrid
 			UIElement cellElement = cell.GetUIElement();
 			if (!editor.EnterEditMode(new EmbeddableUIElementBase(cellElement, owner, editor, (object)cellElement ?? cell))) return false;
 			EditCell = cell;
+			editStart = cell.Value;
 			if (!editors.ContainsValue(editor))
 			{
 				if (AfterEnterEditMode != null) AfterEnterEditMode(this, EventArgs.Empty);
@@ -589,7 +591,8 @@ namespace Infragistics.Win.UltraWinGrid
 			EditCell = null;
 			if (editBox != null) { Controls.Remove(editBox); editBox.Dispose(); editBox = null; }
 			editor.ExitEditMode(true, false);
-			if (!cancel && text == null && !Equals(value, cell.Value)) cell.Value = value;
+			// An editor's value is written when the edit changed it; a value the program gave the cell meanwhile stays.
+			if (!cancel && text == null && !Equals(value, editStart)) cell.Value = value;
 			else if (!cancel && text != null && text != cell.Text)
 			{
 				try { cell.Value = Infragistics.Shared.Serialization.Utils.ConvertValue(value, cell.Column.DataType); }
