@@ -496,7 +496,7 @@ namespace Solnotec
 			this.ClientSize = new System.Drawing.Size(918, 38);
 			this.ControlBox = false;
 			this.Controls.Add(this.grpAll);
-			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.MaximizeBox = false;
 			this.Name = "QuickForm";
 			this.ShowInTaskbar = false;

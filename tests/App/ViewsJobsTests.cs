@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -287,6 +288,14 @@ namespace Tests.App
 			string file = Path.Combine(app.Root, "h19 minibar.txt");
 			File.WriteAllText(file, "dropped");
 			QuickForm bar = app.UI(() => (QuickForm)Get(Main, "quickForm"));
+			// Dropped down from the top edge, the bar shows its New Activity box whole.
+			Assert.True(app.UI(delegate
+			{
+				bar.Expand();
+				Control box = (Control)Get(bar, "txtDescription");
+				Rectangle shown = box.RectangleToScreen(box.ClientRectangle);
+				return shown.Top >= 0 && bar.RectangleToScreen(bar.ClientRectangle).Contains(shown);
+			}));
 			app.UI(delegate
 			{
 				Func<IDataObject, DragEventArgs> drop = data => new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
