@@ -6,6 +6,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 using Activity = Solnotec.Controller.InheritedActivity;
 
 namespace Tests.App
@@ -19,21 +20,17 @@ namespace Tests.App
 		public ActivitiesJobsTests(AppFixture app) { this.app = app; }
 
 		static ActivitiesList List { get { return Solnotec.App.MainForm.ActivitiesList; } }
-		static UltraGrid Grid { get { return (UltraGrid)typeof(ActivitiesList).GetField("grid", Any).GetValue(List); } }
-		static UltraToolbarsManager Tools { get { return (UltraToolbarsManager)typeof(ActivitiesList).GetField("activitiesListToolbarsManager", Any).GetValue(List); } }
-
-		/// <summary>Runs code on the thread of the main window's controls, where the list paints.</summary>
-		static T UI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
-		static void UI(Action code) { Solnotec.App.MainForm.Invoke(code); }
+		static UltraGrid Grid { get { return (UltraGrid)Get(List, "grid"); } }
+		static UltraToolbarsManager Tools { get { return (UltraToolbarsManager)Get(List, "activitiesListToolbarsManager"); } }
 
 		/// <summary>Clicks a tool of the list's toolbars; a row-menu key acts on the row of <paramref name="row"/>, as the context menu does.</summary>
 		static void ListClick(string key, Activity row = null, string menu = null)
 		{
-			UI(delegate
+			OnUI(delegate
 			{
 				ToolBase tool = menu == null ? Tools.Tools[key] : ((PopupMenuTool)Tools.Tools[menu]).Tools[key];
 				if (row != null) ((PopupMenuTool)Tools.Tools["RowContextMenu"]).Tag = List.ActivityToRow(row);
-				typeof(ActivitiesList).GetMethod("activitiesListToolbarsManager_ToolClick", Any).Invoke(List, new object[] { Tools, new ToolClickEventArgs(tool, null) });
+				Call(List, "activitiesListToolbarsManager_ToolClick", Tools, new ToolClickEventArgs(tool, null));
 			});
 		}
 
@@ -41,25 +38,20 @@ namespace Tests.App
 		static Activity New(string name)
 		{
 			ListClick("New");
-			return Named(UI(() => ActivitiesList.RowToActivity(Grid.ActiveRow)), name);
+			return Named(OnUI(() => ActivitiesList.RowToActivity(Grid.ActiveRow)), name);
 		}
 
 		/// <summary>Names an activity in its cell, once the new row's editor is closed as Enter closes it.</summary>
 		static Activity Named(Activity a, string name)
 		{
-			UI(delegate { Grid.PerformAction(UltraGridAction.ExitEditMode); List.ActivityToRow(a).Cells["Name"].Value = name; });
+			OnUI(delegate { Grid.PerformAction(UltraGridAction.ExitEditMode); List.ActivityToRow(a).Cells["Name"].Value = name; });
 			return a;
 		}
 
 		/// <summary>Tools › Force Save, then a count of activities.</summary>
 		int Count(string where)
 		{
-			UI(delegate
-			{
-				object manager = typeof(Form1).GetField("mainAppToolbarsManager", Any).GetValue(app.Form);
-				typeof(Form1).GetMethod("mainAppToolbarsManager_ToolClick", Any).Invoke(app.Form,
-					new object[] { manager, new ToolClickEventArgs(((UltraToolbarsManager)manager).Tools["Force Save"], null) });
-			});
+			app.Click("Force Save");
 			return app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE " + where);
 		}
 
@@ -71,19 +63,19 @@ namespace Tests.App
 			finally { app.Answer = null; }
 		}
 
-		static void Press(Form form, string button) { ((IButtonControl)form.GetType().GetField(button, Any).GetValue(form)).PerformClick(); }
+		static void Press(Form form, string button) { ((IButtonControl)Get(form, button)).PerformClick(); }
 
 		[Fact]
 		public void NewSubPeerAndParentActivitiesAreSaved()
 		{
 			int activities = Count("1 = 1");
 			Activity top = New("h15 top");
-			Activity sub = UI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild));
+			Activity sub = OnUI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild));
 			ListClick("Row_AddPeer", sub);
 			ListClick("Row_AddSuper", sub);
 			Assert.Equal(activities + 4, Count("1 = 1"));
-			Assert.Equal(2, UI(() => top.GetSubActivities().Length));
-			Assert.Same(top, UI(() => sub.GetParentActivity().GetParentActivity()));
+			Assert.Equal(2, OnUI(() => top.GetSubActivities().Length));
+			Assert.Same(top, OnUI(() => sub.GetParentActivity().GetParentActivity()));
 		}
 
 		[Fact]
@@ -91,12 +83,12 @@ namespace Tests.App
 		{
 			Activity a = New("h15 edit");
 			int logs = app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries");
-			UI(delegate { Tools.Toolbars["Status"].Tag = a; Tools.Toolbars["Importance"].Tag = a; });
+			OnUI(delegate { Tools.Toolbars["Status"].Tag = a; Tools.Toolbars["Importance"].Tag = a; });
 			// Completed plays its sound.
 			ListClick("Completed", null, "StatusSelector");
 			ListClick("Want To Do", null, "ImportanceSelector");
 			// The name column takes no empty name: the old one stays.
-			UI(delegate { List.ActivityToRow(a).Cells["Name"].Value = " "; });
+			OnUI(delegate { List.ActivityToRow(a).Cells["Name"].Value = " "; });
 			Assert.Equal(1, Count("Name = 'h15 edit' AND Status = 1 AND Importance = " + (int)Controller.Importances.Want));
 			Assert.True(app.CountInDatabase("SELECT COUNT(*) FROM AppLogEntries") > logs);
 		}
@@ -105,7 +97,7 @@ namespace Tests.App
 		public void SubActivitiesMenuSetsTheWholeSubtree()
 		{
 			Activity top = New("h15 subtree");
-			Named(UI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild)), "h15 subtree child");
+			Named(OnUI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild)), "h15 subtree child");
 			ListClick("Row_SubActivities_Importance_Should", top);
 			ListClick("Row_SubActivities_Status_Completed", top);
 			Assert.Equal(2, Count("Name LIKE 'h15 subtree%' AND Status = 1 AND Importance = " + (int)Controller.Importances.Should));
@@ -122,8 +114,8 @@ namespace Tests.App
 			Answering<Snooze>(d => Press(d, "btnSnooze"), () => ListClick("Row_Snooze", a));
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate > CURRENT_DATE"));
 			// Snoozed until yesterday: Checker's timer puts it back on the plate.
-			UI(delegate { typeof(Activity).GetMethod("SetSnooze", Any).Invoke(a, new object[] { DateTime.Today.AddDays(-1) }); });
-			UI(delegate { typeof(Checker).GetMethod("ompTimer_Tick", Any).Invoke(Solnotec.App.Checker, new object[] { null, EventArgs.Empty }); });
+			OnUI(() => Call(a, "SetSnooze", DateTime.Today.AddDays(-1)));
+			OnUI(() => Call(Solnotec.App.Checker, "ompTimer_Tick", null, EventArgs.Empty));
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1 AND OnMyPlateDate IS NULL"));
 		}
 
@@ -134,15 +126,15 @@ namespace Tests.App
 			Activity second = New("h15 second");
 			string parent = "Name = 'h15 second' AND Id IN (SELECT ActivityId FROM ActivitiesRelations WHERE ParentId ";
 			ListClick("Row_Demote", second);
-			Assert.Equal(1, Count(parent + "= " + UI(() => first.Id) + ")"));
+			Assert.Equal(1, Count(parent + "= " + OnUI(() => first.Id) + ")"));
 			ListClick("Row_Promote", second);
 			Assert.Equal(1, Count(parent + "IS NULL)"));
 			ListClick("Row_Demote", second);
 			ListClick("Row_MakeRoot", second);
 			Assert.Equal(1, Count(parent + "IS NULL)"));
 			// Dragging a row onto another drops it there as its last sub-activity.
-			UI(() => first.DoDrop(new DataObject(second)));
-			Assert.Equal(1, Count(parent + "= " + UI(() => first.Id) + ")"));
+			OnUI(() => first.DoDrop(new DataObject(second)));
+			Assert.Equal(1, Count(parent + "= " + OnUI(() => first.Id) + ")"));
 		}
 
 		[Fact]
@@ -151,26 +143,26 @@ namespace Tests.App
 			Activity a = New("h15 attach");
 			string file = Path.Combine(app.Root, "h15 plan.txt");
 			File.WriteAllText(file, "plan");
-			UI(delegate
+			OnUI(delegate
 			{
 				typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string[]) }, null).Invoke(a, new object[] { new[] { file } });
 				typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15" });
 			});
 			Count("1 = 1");
 			Assert.Equal(2, app.CountInDatabase("SELECT COUNT(*) FROM NoteAttachments WHERE Address IN ('" + file + "', 'http://127.0.0.1/h15')"));
-			Assert.Equal(2, UI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
+			Assert.Equal(2, OnUI(() => ((Controller.InheritedActivityBase)a.ActivityBase).GetNotes().Length));
 		}
 
 		[Fact]
 		public void DeleteDialogDeletesTheActivityAndItsLinkedNotes()
 		{
 			Activity a = New("h15 delete");
-			UI(delegate { typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15-delete" }); });
+			OnUI(delegate { typeof(Activity).GetMethod("CreateAttachedNote", Any, null, new[] { typeof(string) }, null).Invoke(a, new object[] { "http://127.0.0.1/h15-delete" }); });
 			Count("1 = 1");
 			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
 			Answering<DeleteActivityDialog>(d =>
 			{
-				((global::Infragistics.Win.UltraWinEditors.UltraOptionSet)typeof(DeleteActivityDialog).GetField("optNotes", Any).GetValue(d)).Value = DeleteActivityDialog.LinkedNoteActions.Delete;
+				((global::Infragistics.Win.UltraWinEditors.UltraOptionSet)Get(d, "optNotes")).Value = DeleteActivityDialog.LinkedNoteActions.Delete;
 				Press(d, "btnOK");
 			}, () => ListClick("Row_Delete", a));
 			Assert.Equal(0, Count("Name = 'h15 delete'"));

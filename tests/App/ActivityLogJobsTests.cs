@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -13,11 +13,8 @@ namespace Tests.App
 	[Collection("App")]
 	public class ActivityLogJobsTests
 	{
-		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 		readonly AppFixture app;
 		public ActivityLogJobsTests(AppFixture app) { this.app = app; }
-
-		static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
 
 		static void Texts(TreeNodesCollection nodes, List<string> texts)
 		{
@@ -27,19 +24,19 @@ namespace Tests.App
 		[Fact]
 		public void ImportanceChangedInTheDetailsPanelShowsInItsChangeLog()
 		{
-			ActivityDetailsPanel panel = app.UI(() => (ActivityDetailsPanel)Field(Field(Solnotec.App.MainForm, "activitiesListContainer"), "activityDetails"));
+			ActivityDetailsPanel panel = app.UI(() => (ActivityDetailsPanel)Get(Get(Solnotec.App.MainForm, "activitiesListContainer"), "activityDetails"));
 			Func<List<string>> log = () => app.UI(delegate
 			{
-				object viewer = Field(panel, "logViewer");
-				viewer.GetType().GetMethod("LoadTree", Any).Invoke(viewer, null);
+				object viewer = Get(panel, "logViewer");
+				Call(viewer, "LoadTree");
 				List<string> texts = new List<string>();
-				Texts(((UltraTree)Field(viewer, "logTree")).Nodes, texts);
+				Texts(((UltraTree)Get(viewer, "logTree")).Nodes, texts);
 				return texts;
 			});
 			app.UI(delegate
 			{
 				Controller.InheritedActivity a = Solnotec.App.MainForm.ActivitiesList.AddNew();
-				((UltraGrid)Field(Solnotec.App.MainForm.ActivitiesList, "grid")).PerformAction(UltraGridAction.ExitEditMode);
+				((UltraGrid)Get(Solnotec.App.MainForm.ActivitiesList, "grid")).PerformAction(UltraGridAction.ExitEditMode);
 				a.Name = "h15b logged";
 				// The log leaves out changes made in the first minute after an activity is created.
 				a.Created = DateTime.Now.AddMinutes(-2);
@@ -47,7 +44,7 @@ namespace Tests.App
 			});
 			app.Click("Force Save");
 			Assert.DoesNotContain(log(), t => t.Contains("Importance is now Must"));
-			app.UI(delegate { ((UltraComboEditor)Field(Field(panel, "detailsCore"), "cmbImportance")).Value = (int)Controller.Importances.Must; });
+			app.UI(delegate { ((UltraComboEditor)Get(Get(panel, "detailsCore"), "cmbImportance")).Value = (int)Controller.Importances.Must; });
 			app.Click("Force Save");
 			Assert.Contains(log(), t => t.Contains("Importance is now Must"));
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -12,11 +13,28 @@ using Xunit;
 
 // The program's windows and its static App are shared, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Tests.App.ClosesItsWindows]
 
 namespace Tests.App
 {
 	[CollectionDefinition("App")]
 	public class AppCollection : ICollectionFixture<AppFixture> { }
+
+	/// <summary>Each test closes the windows it opened and left shown, as a user closes them (a dialog that holds the program ends).</summary>
+	public class ClosesItsWindowsAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		static Form[] before = new Form[0];
+
+		static Form[] Shown()
+		{
+			if (Solnotec.App.MainForm == null || !Solnotec.App.MainForm.IsHandleCreated) return new Form[0]; // the program does not run
+			return AppFixture.OnUI(() => Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray());
+		}
+
+		public override void Before(MethodInfo test) { before = Shown(); }
+
+		public override void After(MethodInfo test) { foreach (Form f in Shown().Except(before).Reverse()) AppFixture.OnUI(f.Close); }
+	}
 
 	/// <summary>
 	/// Starts the program as Main does (Form1 on its own UI thread) on a fresh profile, with the web
@@ -73,6 +91,32 @@ namespace Tests.App
 		/// <summary>A test's own answer to a dialog, asked before the start-up answers close it; true when it answered.</summary>
 		public Func<Form, bool> Answer;
 
+		/// <summary>Runs the job with answer answering, once, each dialog it opens of type T (and this caption).</summary>
+		public void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
+		{
+			// Dialogs open before the job (say, the start-up's) are not the job's.
+			Form[] before = UI(() => Application.OpenForms.Cast<Form>().ToArray());
+			var answered = new System.Collections.Generic.List<Form>();
+			Exception error = null;
+			Func<Form, bool> handle = f =>
+			{
+				T t = f as T;
+				if (t == null || (caption != null && f.Text != caption) || before.Contains(f)) return false;
+				if (answered.Contains(f)) return true;
+				answered.Add(f);
+				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
+				return true;
+			};
+			// A dialog shown by a control may not count as visible here, so a timer of our own looks too.
+			System.Windows.Forms.Timer timer = UI(() => new System.Windows.Forms.Timer { Interval = 100 });
+			timer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) handle(f); };
+			UI(timer.Start);
+			Answer = handle;
+			try { job(); } finally { Answer = null; UI(timer.Dispose); }
+			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
+			Assert.True(answered.Count > 0, "no " + typeof(T).Name + " was shown");
+		}
+
 		/// <summary>Answers the registration form, then closes the dialogs that start-up shows (welcome, notices).</summary>
 		void AnswerRegistration(System.Windows.Forms.Timer timer)
 		{
@@ -120,10 +164,75 @@ namespace Tests.App
 		/// <summary>Waits until the program is registered and logged on by its line check.</summary>
 		public void Online() { WaitFor(() => UI(() => Solnotec.App.Identity.Validated && Solnotec.App.ConnectionOK && Solnotec.App.Communicator.LoggedIn), 120); }
 
-		public static void WaitFor(Func<bool> done, int seconds = 20)
+		public static void WaitFor(Func<bool> done, int seconds = 20, [System.Runtime.CompilerServices.CallerArgumentExpression("done")] string what = null)
 		{
 			for (int i = 0; i < seconds * 5 && !done(); i++) Thread.Sleep(200);
-			Assert.True(done());
+			Assert.True(done(), "waited " + seconds + " s for " + what);
+		}
+
+		/// <summary>Adds a contact through the contacts book (File › Contacts…), as its Add button does.</summary>
+		public Controller.InheritedContact AddContact(string email)
+		{
+			Click("Contacts...");
+			return UI(delegate
+			{
+				ContactsBookFrm book = Application.OpenForms.OfType<ContactsBookFrm>().First();
+				ContactsBookCtl ctl = (ContactsBookCtl)Get(book, "contactsBook");
+				((TextBox)Get(ctl, "edEmail")).Text = email;
+				Call(ctl, "btnAdd_Click", null, EventArgs.Empty);
+				book.Hide();
+				return Contact(email);
+			});
+		}
+
+		public static Controller.InheritedContact Contact(string email)
+		{
+			return Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().FirstOrDefault(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
+		}
+
+		/// <summary>A new activity made by File › New › Activity, then named; shared with the contact given (I lead, it contributes).</summary>
+		public Controller.InheritedActivity NewActivity(string name, Controller.InheritedContact with = null)
+		{
+			Click("Activity");
+			return UI(delegate
+			{
+				Solnotec.App.MainForm.ExitActivityEditing();
+				Controller.InheritedActivity a = Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().OrderBy(x => x.Id).Last();
+				a.Name = name;
+				if (with != null)
+					a.Share(new ArrayList { new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead), new Controller.ContactInRole(with, Controller.Roles.Contributor) });
+				return a;
+			});
+		}
+
+		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+
+		/// <summary>A field or property of an object (or a static one of a type), looked up its class chain.</summary>
+		public static object Get(object o, string name)
+		{
+			object target = o is Type ? null : o;
+			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+			{
+				if (t.GetField(name, Any) is FieldInfo f) return f.GetValue(target);
+				if (t.GetProperty(name, Any) is PropertyInfo p) return p.GetValue(target);
+			}
+			throw new MissingMemberException(o.GetType().Name, name);
+		}
+
+		/// <summary>Calls the program's own (event) method of this name, as its control does.</summary>
+		public static object Call(object o, string name, params object[] args)
+		{
+			foreach (MethodInfo m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				if (m.Name == name && m.GetParameters().Length == args.Length && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok))
+					return m.Invoke(o, args);
+			throw new MissingMethodException(o.GetType().Name, name);
+		}
+
+		/// <summary>Clicks a tool of a window's own toolbars manager, as its ToolClick handler gets it.</summary>
+		public static void Tool(object owner, string manager, string key)
+		{
+			var m = (global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(owner, manager);
+			Call(owner, manager + "_ToolClick", m, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(m.Tools[key], null));
 		}
 
 		/// <summary>A count read from the profile's database by a connection of its own.</summary>
@@ -139,8 +248,24 @@ namespace Tests.App
 		}
 
 		/// <summary>Runs code on the program's UI thread, as its own events do (under Mono, Form1 does not report that it needs Invoke).</summary>
-		public T UI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
-		public void UI(Action code) { Solnotec.App.MainForm.Invoke(code); }
+		public T UI<T>(Func<T> code) { return OnUI(code); }
+		public void UI(Action code) { OnUI(code); }
+
+		/// <summary>How long a job on the program's UI may take: a dialog left open holds it.</summary>
+		public static readonly TimeSpan Bound = TimeSpan.FromMinutes(2);
+
+		public static T OnUI<T>(Func<T> code)
+		{
+			Control main = Solnotec.App.MainForm;
+			if (!main.InvokeRequired) return code();
+			IAsyncResult done = main.BeginInvoke(code);
+			if (!done.AsyncWaitHandle.WaitOne(Bound))
+				throw new TimeoutException("the program's UI did not finish within " + Bound.TotalSeconds + " s; windows shown: "
+					+ string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.GetType().Name + " '" + f.Text + "'")));
+			return (T)main.EndInvoke(done);
+		}
+
+		public static void OnUI(Action code) { OnUI<object>(() => { code(); return null; }); }
 
 		/// <summary>Exits as File › Exit does: the window closes, and with it the application.</summary>
 		public void Dispose()
@@ -155,4 +280,11 @@ namespace Tests.App
 			GC.WaitForPendingFinalizers();
 		}
 	}
+}
+
+namespace System.Runtime.CompilerServices
+{
+	/// <summary>Lets WaitFor name what it waited for (the attribute is newer than .NET Framework 4.8).</summary>
+	[AttributeUsage(AttributeTargets.Parameter)]
+	sealed class CallerArgumentExpressionAttribute : Attribute { public CallerArgumentExpressionAttribute(string parameterName) { } }
 }

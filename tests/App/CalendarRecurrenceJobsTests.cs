@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using MAPI33;
 using MAPI33.MapiTypes;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -23,20 +23,6 @@ namespace Tests.App
 			prop.GetIDsFromNames(new MAPINAMEID[] { new MAPINAMEIDInt(Appointment, id, type) }, IMAPIProp.FLAGS.Create, out Tags[] tags);
 			return (Tags)((uint)tags[0] | (uint)type);
 		}
-
-		static object Get(object o, string name)
-		{
-			object target = o is Type ? null : o;
-			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
-			{
-				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-				if (t.GetField(name, all) is FieldInfo f) return f.GetValue(target);
-				if (t.GetProperty(name, all) is PropertyInfo p) return p.GetValue(target);
-			}
-			throw new MissingMemberException(name);
-		}
-
-		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
 
 		[Fact]
 		public void RecurringAppointmentInAnotherZoneShowsInTheDashboardCalendarWithItsOccurrences()

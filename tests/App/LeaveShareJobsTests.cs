@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Solnotec;
@@ -14,7 +12,6 @@ namespace Tests.App
 	[Collection("App")]
 	public class LeaveShareJobsTests
 	{
-		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 		readonly AppFixture app;
 		public LeaveShareJobsTests(AppFixture app) { this.app = app; }
 
@@ -24,18 +21,7 @@ namespace Tests.App
 			app.Online();
 			string email = "gus.leave@example.org", gus = Guid.NewGuid().ToString("N"), me = app.UI(() => Solnotec.App.Identity.PublicId);
 			app.Server().RegisterUser3(gus, gus, new[] { email }, new[] { "" }, "Gus", "Gum", "gus", "1.0", "");
-			app.UI(delegate
-			{
-				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
-				((System.Windows.Forms.TextBox)typeof(ContactsBookCtl).GetField("edEmail", Any).GetValue(book)).Text = email;
-				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", Any).Invoke(book, new object[] { null, EventArgs.Empty });
-				book.FindForm().Hide();
-				Controller.InheritedContact contact = Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().First(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
-				Controller.InheritedActivity a = Solnotec.App.MainForm.ActivitiesList.AddNew();
-				Solnotec.App.MainForm.ExitActivityEditing();
-				a.Name = "Template of Gus's offer";
-				a.Share(new ArrayList { new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead), new Controller.ContactInRole(contact, Controller.Roles.Contributor) });
-			});
+			app.NewActivity("Template of Gus's offer", app.AddContact(email));
 			app.Click("Send/Receive");
 			string message = null;
 			AppFixture.WaitFor(() => (message = message ?? app.Mailbox(gus).FirstOrDefault(m => m.Contains("Template of Gus's offer"))) != null);

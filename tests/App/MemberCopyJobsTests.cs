@@ -1,12 +1,10 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -14,20 +12,8 @@ namespace Tests.App
 	[Collection("App")]
 	public class MemberCopyJobsTests
 	{
-		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 		readonly AppFixture app;
 		public MemberCopyJobsTests(AppFixture app) { this.app = app; }
-
-		/// <summary>Clicks a tool of the activities list's toolbars manager (its menus and row popup).</summary>
-		void ListClick(string key)
-		{
-			app.UI(delegate
-			{
-				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
-				UltraToolbarsManager manager = (UltraToolbarsManager)typeof(ActivitiesList).GetField("activitiesListToolbarsManager", Any).GetValue(list);
-				typeof(ActivitiesList).GetMethod("activitiesListToolbarsManager_ToolClick", Any).Invoke(list, new object[] { manager, new ToolClickEventArgs(manager.Tools[key], null) });
-			});
-		}
 
 		[Fact]
 		public void ContactsMenuShowsTheMembersCopyAndGoToMyVersionComesBack()
@@ -35,19 +21,7 @@ namespace Tests.App
 			app.Online();
 			string email = "fay.copy@example.org", fay = Guid.NewGuid().ToString("N"), copy = Guid.NewGuid().ToString("N");
 			app.Server().RegisterUser3(fay, fay, new[] { email }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
-			Controller.InheritedActivity mine = app.UI(delegate
-			{
-				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
-				((System.Windows.Forms.TextBox)typeof(ContactsBookCtl).GetField("edEmail", Any).GetValue(book)).Text = email;
-				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", Any).Invoke(book, new object[] { null, EventArgs.Empty });
-				book.FindForm().Hide();
-				Controller.InheritedContact contact = Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().First(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
-				Controller.InheritedActivity a = Solnotec.App.MainForm.ActivitiesList.AddNew();
-				Solnotec.App.MainForm.ExitActivityEditing();
-				a.Name = "Seen in Fay's copy";
-				a.Share(new ArrayList { new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead), new Controller.ContactInRole(contact, Controller.Roles.Contributor) });
-				return a;
-			});
+			Controller.InheritedActivity mine = app.NewActivity("Seen in Fay's copy", app.AddContact(email));
 			app.Click("Send/Receive");
 			string me = app.UI(() => Solnotec.App.Identity.PublicId), message = null;
 			AppFixture.WaitFor(delegate
@@ -65,13 +39,13 @@ namespace Tests.App
 			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(copy)) != null);
 
 			int owner = app.UI(() => Solnotec.App.Controller.Activities.FindByPublicId(copy).Owner);
-			app.UI(() => typeof(ActivitiesList).GetMethod("EnsureShowAndActivate", Any, null, new[] { typeof(Controller.InheritedActivity) }, null).Invoke(Solnotec.App.MainForm.ActivitiesList, new object[] { mine }));
-			ListClick("contact_" + owner);
+			app.UI(() => Call(Solnotec.App.MainForm.ActivitiesList, "EnsureShowAndActivate", mine));
+			app.UI(() => Tool(Solnotec.App.MainForm.ActivitiesList, "activitiesListToolbarsManager", "contact_" + owner));
 			Assert.Equal(owner, app.UI(() => Solnotec.App.MainForm.ActivitiesList.Owner));
 			Assert.NotNull(app.UI(() => Solnotec.App.MainForm.ActivitiesList.ActivityToRow(Solnotec.App.Controller.Activities.FindByPublicId(copy))));
 			Assert.Null(app.UI(() => Solnotec.App.MainForm.ActivitiesList.ActivityToRow(mine)));
-			app.UI(() => typeof(ActivitiesList).GetMethod("HandleRowContextMenu", Any).Invoke(Solnotec.App.MainForm.ActivitiesList,
-				new object[] { Solnotec.App.MainForm.ActivitiesList.ActivityToRow(Solnotec.App.Controller.Activities.FindByPublicId(copy)), "Row_GoToMyVersion" }));
+			app.UI(() => Call(Solnotec.App.MainForm.ActivitiesList, "HandleRowContextMenu",
+				Solnotec.App.MainForm.ActivitiesList.ActivityToRow(Solnotec.App.Controller.Activities.FindByPublicId(copy)), "Row_GoToMyVersion"));
 			Assert.Equal(app.UI(() => Solnotec.App.Identity.Id), app.UI(() => Solnotec.App.MainForm.ActivitiesList.Owner));
 			Assert.NotNull(app.UI(() => Solnotec.App.MainForm.ActivitiesList.ActivityToRow(mine)));
 		}

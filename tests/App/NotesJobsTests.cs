@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 using InheritedActivity = Solnotec.Controller.InheritedActivity;
 using InheritedNote = Solnotec.Controller.InheritedNote;
 
@@ -19,27 +20,12 @@ namespace Tests.App
 		readonly AppFixture app;
 		public NotesJobsTests(AppFixture app) { this.app = app; }
 
-		static object Get(object o, string field) { return o.GetType().GetField(field, Any).GetValue(o); }
-
-		static object Call(object o, string method, params object[] args)
-		{
-			return o.GetType().GetMethods(Any).First(m => m.Name == method && m.GetParameters().Length == args.Length
-				&& m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok)).Invoke(o, args);
-		}
-
-		/// <summary>Clicks a tool of a window's own toolbars manager, as its ToolClick handler gets it.</summary>
-		static void Tool(object owner, string manager, string key)
-		{
-			var m = (global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(owner, manager);
-			Call(owner, manager + "_ToolClick", m, new global::Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(m.Tools[key], null));
-		}
-
 		/// <summary>Picks files in a file dialog as a user types their names and presses Open, or a folder in a folder browser.</summary>
 		static void Choose(object dialog, params string[] paths)
 		{
-			if (dialog is FolderBrowserDialog) { ((FolderBrowserDialog)dialog).SelectedPath = paths[0]; ((Form)typeof(CommonDialog).GetField("form", Any).GetValue(dialog)).DialogResult = DialogResult.OK; return; }
-			((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = string.Join(" ", paths.Select(p => "\"" + p + "\""));
-			((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+			if (dialog is FolderBrowserDialog) { ((FolderBrowserDialog)dialog).SelectedPath = paths[0]; ((Form)Get(dialog, "form")).DialogResult = DialogResult.OK; return; }
+			((ComboBox)Get(dialog, "fileNameComboBox")).Text = string.Join(" ", paths.Select(p => "\"" + p + "\""));
+			((Button)Get(dialog, "openSaveButton")).PerformClick();
 		}
 
 		int Count(string sql) { app.Click("Force Save"); return app.CountInDatabase(sql); }

@@ -6,6 +6,7 @@ using MAPI33;
 using MAPI33.MapiTypes;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -57,23 +58,6 @@ namespace Tests.App
 			table.GetRowCount(out int n);
 			return n;
 		}
-
-		static object Get(object o, string name)
-		{
-			Type t = o as Type ?? o.GetType();
-			object target = o is Type ? null : o;
-			for (; t != null; t = t.BaseType)
-			{
-				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-				if (t.GetField(name, all) is FieldInfo f) return f.GetValue(target);
-				if (t.GetProperty(name, all) is PropertyInfo p) return p.GetValue(target);
-			}
-			throw new MissingMemberException(name);
-		}
-
-		/// <summary>Runs code on the main window's thread, where the program's dialogs open (Form1 may have no handle of its own).</summary>
-		static void OnUI(Action code) { Solnotec.App.MainForm.Invoke(code); }
-		static T OnUI<T>(Func<T> code) { return (T)Solnotec.App.MainForm.Invoke(code); }
 
 		bool posted;
 		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>

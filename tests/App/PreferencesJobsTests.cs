@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -14,16 +15,6 @@ namespace Tests.App
 	{
 		readonly AppFixture app;
 		public PreferencesJobsTests(AppFixture app) { this.app = app; }
-
-		static object Field(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-				if (f != null) return f.GetValue(o);
-			}
-			return null;
-		}
 
 		/// <summary>
 		/// Runs a user's work on the program's UI; the message boxes it shows meanwhile are read and closed.
@@ -35,7 +26,7 @@ namespace Tests.App
 			Func<Form, bool> answer = delegate(Form f)
 			{
 				if (!f.Modal || !f.IsHandleCreated || f.InvokeRequired) return true;
-				string text = (string)Field(f, "msgbox_text");
+				string text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) as string;
 				if (text == null) foreach (Control c in f.Controls) text += c.Text + " ";
 				said.Add(f.GetType().Name + "|" + f.Text + "|" + text);
 				f.Close();
@@ -65,24 +56,10 @@ namespace Tests.App
 			});
 		}
 
-		static void Handler(object window, string handler)
-		{
-			window.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
-		}
-
-		/// <summary>Waits until the line check has signed the user in at the service.</summary>
-		void Online()
-		{
-			for (int i = 0; i < 120 && !app.UI(() => Solnotec.App.ConnectionOK && Solnotec.App.Identity.Validated); i++) System.Threading.Thread.Sleep(500);
-		}
-
 		static bool Has(List<string> said, string text) { return said.Exists(s => s.Contains(text)); }
 
 		/// <summary>Clicks a button of a window, on whatever page of it the button lies.</summary>
-		static void Press(object form, string button)
-		{
-			typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(form, button), new object[] { EventArgs.Empty });
-		}
+		static void Press(object form, string button) { Call(Get(form, button), "OnClick", EventArgs.Empty); }
 
 		int Settings(string name, string value)
 		{
@@ -132,8 +109,7 @@ namespace Tests.App
 			Preferences(delegate(UserPreferencesFrm f)
 			{
 				Assert.Equal(6, f.DefaultSnoozeDays);
-				MethodInfo clicked = typeof(UserPreferencesFrm).GetMethod("lnkResetAll_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance);
-				clicked.Invoke(f, new object[] { Field(f, "lnkResetAll"), null });
+				Call(f, "lnkResetAll_LinkClicked", Get(f, "lnkResetAll"), null);
 				Press(f, "btnOK");
 			});
 			Assert.Equal(1, Solnotec.App.Preferences.DefaultSnoozeDays);
@@ -225,10 +201,10 @@ namespace Tests.App
 		[Fact]
 		public void ALicenceCodeIsCheckedThenRefusedAndTheUpgradeLinkOpens()
 		{
-			Online();
+			app.Online();
 			Func<string, List<string>> enter = code => Preferences(delegate(UserPreferencesFrm f)
 			{
-				((Control)Field(Field(f, "licenseControl2"), "txtVolumeLicense")).Text = code;
+				((Control)Get(Get(f, "licenseControl2"), "txtVolumeLicense")).Text = code;
 				Press(f, "btnOK");
 			});
 			Assert.True(Has(enter("GR12345"), "Enter a valid license code"));
@@ -237,7 +213,7 @@ namespace Tests.App
 			Assert.NotEqual(AdServer.ProModes.Pro, Solnotec.App.AdServer.ProMode);
 			// With no code, Upgrade opens the upgrade page (Mono opens no browser here, and says so).
 			string url = app.UI(() => Solnotec.App.AdServer.FullUpgradeUrl);
-			Assert.True(Has(Preferences(f => Handler(Field(f, "licenseControl2"), "btnUpgrade_Click")), "Go To " + url));
+			Assert.True(Has(Preferences(f => Call(Get(f, "licenseControl2"), "btnUpgrade_Click", null, EventArgs.Empty)), "Go To " + url));
 		}
 
 		[Fact]
@@ -273,13 +249,13 @@ namespace Tests.App
 		public void FeedbackGoesToTheServiceWithTheLogAndToTheClipboard()
 		{
 			UserFeedback form = null;
-			Online();
+			app.Online();
 			List<string> said = Run(delegate
 			{
 				app.Click("Send Feedback");
-				form = (UserFeedback)Field(Solnotec.App.MainForm, "userFeedback");
-				((Control)Field(form, "txtFeedback")).Text = "Prefs test feedback";
-				Handler(form, "btnSendToServer_Click");
+				form = (UserFeedback)Get(Solnotec.App.MainForm, "userFeedback");
+				((Control)Get(form, "txtFeedback")).Text = "Prefs test feedback";
+				Call(form, "btnSendToServer_Click", null, EventArgs.Empty);
 			});
 			Assert.True(Has(said, "Your feedback has been submitted"), string.Join("\n", said));
 			string log = "", file = Path.Combine(app.Root, "server.log");
@@ -287,7 +263,7 @@ namespace Tests.App
 				if (File.Exists(file)) log = File.ReadAllText(file);
 			Assert.Contains("Prefs test feedback", log);
 			Assert.Contains("Last 100 lines of your log file", log);
-			Run(delegate { app.Click("Send Feedback"); Handler(form, "lblCopyToClipboard_Click"); });
+			Run(delegate { app.Click("Send Feedback"); Call(form, "lblCopyToClipboard_Click", null, EventArgs.Empty); });
 			Assert.Contains("Prefs test feedback", app.UI(() => Clipboard.GetText()));
 		}
 
@@ -314,8 +290,8 @@ namespace Tests.App
 				Run(delegate
 				{
 					app.Click("Debug Window");
-					Form debug = (Form)Field(Solnotec.App.MainForm, "winDebug");
-					Handler(debug, "btnSaveToXML_Click");
+					Form debug = (Form)Get(Solnotec.App.MainForm, "winDebug");
+					Call(debug, "btnSaveToXML_Click", null, EventArgs.Empty);
 					debug.Hide();
 				});
 				Assert.Contains("Get started with Accomplice", File.ReadAllText(xml));
@@ -333,9 +309,9 @@ namespace Tests.App
 				Run(delegate
 				{
 					app.Click("Test Window");
-					Form testing = (Form)Field(Solnotec.App.MainForm, "winTesting");
+					Form testing = (Form)Get(Solnotec.App.MainForm, "winTesting");
 					title = testing.Visible ? testing.Text : null;
-					Handler(testing, "btnNewActivity_Click"); // its test steps are empty in this version
+					Call(testing, "btnNewActivity_Click", null, EventArgs.Empty); // its test steps are empty in this version
 					testing.Hide();
 				});
 				Assert.Equal("Testing Window for ann (ann@example.org)", title);

@@ -1,14 +1,13 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Solnotec;
 using Solnotec.AccompliceService;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -34,55 +33,14 @@ namespace Tests.App
 			return id;
 		}
 
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
-		static Controller.InheritedContact Contact(string email)
-		{
-			return Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().FirstOrDefault(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
-		}
-
-		/// <summary>Adds a contact through the contacts book (File › Contacts…), as its Add button does.</summary>
-		Controller.InheritedContact AddContact(string email)
-		{
-			app.Click("Contacts...");
-			return app.UI(delegate
-			{
-				ContactsBookFrm book = Application.OpenForms.OfType<ContactsBookFrm>().First();
-				ContactsBookCtl ctl = (ContactsBookCtl)Field(book, "contactsBook");
-				((TextBox)Field(ctl, "edEmail")).Text = email;
-				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
-				book.Hide();
-				return Contact(email);
-			});
-		}
-
-		/// <summary>A new activity made by File › New › Activity, then named.</summary>
-		Controller.InheritedActivity NewActivity(string name)
-		{
-			app.Click("Activity");
-			return app.UI(delegate
-			{
-				Solnotec.App.MainForm.ExitActivityEditing();
-				Controller.InheritedActivity a = Solnotec.App.Controller.Activities.Cast<Controller.InheritedActivity>().OrderBy(x => x.Id).Last();
-				a.Name = name;
-				return a;
-			});
-		}
-
 		/// <summary>Shares a new activity with a new user and sends it; returns that user's id and the message it got.</summary>
 		Tuple<string, string, Controller.InheritedActivity> ShareWithOther(string name)
 		{
 			string email = name.Replace(" ", "") + "@example.org";
 			string bob = Other(email);
-			Controller.InheritedContact contact = AddContact(email);
+			Controller.InheritedContact contact = app.AddContact(email);
 			Assert.Equal(Controller.ContactStatus.Validated, contact.Validated);
-			Controller.InheritedActivity activity = NewActivity(name);
-			app.UI(() => activity.Share(new ArrayList {
-				new Controller.ContactInRole(Solnotec.App.Identity.Contact, Controller.Roles.Lead),
-				new Controller.ContactInRole(contact, Controller.Roles.Contributor) }));
+			Controller.InheritedActivity activity = app.NewActivity(name, contact);
 			app.Click("Send/Receive");
 			string message = null;
 			AppFixture.WaitFor(() => (message = message ?? app.Mailbox(bob).FirstOrDefault(m => m.Contains(name))) != null);
@@ -116,8 +74,8 @@ namespace Tests.App
 		{
 			Other("carl.contacts@example.org");
 			int contacts = app.CountInDatabase("SELECT COUNT(*) FROM Contacts");
-			Assert.Equal(Controller.ContactStatus.Validated, AddContact("carl.contacts@example.org").Validated);
-			Assert.NotNull(AddContact("carl.contacts@example.org")); // already in the book: highlighted, not added twice
+			Assert.Equal(Controller.ContactStatus.Validated, app.AddContact("carl.contacts@example.org").Validated);
+			Assert.NotNull(app.AddContact("carl.contacts@example.org")); // already in the book: highlighted, not added twice
 
 			app.Answer = f =>
 			{
@@ -127,7 +85,7 @@ namespace Tests.App
 				invite.DialogResult = DialogResult.OK;
 				return true;
 			};
-			try { Assert.Equal(Controller.ContactStatus.Invited, AddContact("dora.invited@example.org").Validated); }
+			try { Assert.Equal(Controller.ContactStatus.Invited, app.AddContact("dora.invited@example.org").Validated); }
 			finally { app.Answer = null; }
 			NameValue[] found;
 			app.Server().FindUserByEmail2("", "", "dora.invited@example.org", false, null, null, null, out found);
@@ -140,9 +98,9 @@ namespace Tests.App
 			{
 				app.UI(delegate
 				{
-					ContactsBookCtl ctl = (ContactsBookCtl)Field(Solnotec.App.MainForm.ShowContacts(), "contactsBook");
+					ContactsBookCtl ctl = (ContactsBookCtl)Get(Solnotec.App.MainForm.ShowContacts(), "contactsBook");
 					ctl.HighlightContact(Contact("dora.invited@example.org"));
-					typeof(ContactsBookCtl).GetMethod("btnDel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { null, EventArgs.Empty });
+					Call(ctl, "btnDel_Click", null, EventArgs.Empty);
 					Solnotec.App.MainForm.ShowContacts();
 				});
 			}
@@ -210,7 +168,7 @@ namespace Tests.App
 			app.UI(delegate
 			{
 				UserFeedback feedback = Application.OpenForms.OfType<UserFeedback>().First();
-				typeof(UserFeedback).GetMethod("btnSendToServer_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(feedback, new object[] { null, EventArgs.Empty });
+				Call(feedback, "btnSendToServer_Click", null, EventArgs.Empty);
 			});
 			Assert.Contains("ClientFeedBack", File.ReadAllText(log));
 			AppFixture.WaitFor(() => File.ReadAllText(log).Contains("AggregateData"), 30);
@@ -220,7 +178,7 @@ namespace Tests.App
 		public void AutosynchronizeReceivesWithoutSendReceive()
 		{
 			var shared = ShareWithOther("Autosynced with Bob");
-			app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Field(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = true);
+			app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = true);
 			app.Click("Autosynchronize");
 			try
 			{
@@ -231,7 +189,7 @@ namespace Tests.App
 			}
 			finally
 			{
-				app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Field(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = false);
+				app.UI(() => ((global::Infragistics.Win.UltraWinToolbars.StateButtonTool)((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(app.Form, "mainAppToolbarsManager")).Tools["Autosynchronize"]).Checked = false);
 				app.Click("Autosynchronize");
 			}
 			Assert.False(Solnotec.App.Checker.AutoSync);

@@ -1,11 +1,9 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -13,7 +11,6 @@ namespace Tests.App
 	[Collection("App")]
 	public class TeamEditorJobsTests
 	{
-		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 		readonly AppFixture app;
 		public TeamEditorJobsTests(AppFixture app) { this.app = app; }
 
@@ -23,24 +20,15 @@ namespace Tests.App
 			app.Online();
 			string email = "erin.team@example.org", erin = Guid.NewGuid().ToString("N");
 			app.Server().RegisterUser3(erin, erin, new[] { email }, new[] { "" }, "Erin", "Elm", "erin", "1.0", "");
-			app.UI(delegate
-			{
-				ContactsBookCtl book = (ContactsBookCtl)typeof(ContactsBookFrm).GetField("contactsBook", Any).GetValue(Solnotec.App.MainForm.ShowContacts());
-				((TextBox)typeof(ContactsBookCtl).GetField("edEmail", Any).GetValue(book)).Text = email;
-				typeof(ContactsBookCtl).GetMethod("btnAdd_Click", Any).Invoke(book, new object[] { null, EventArgs.Empty });
-				book.FindForm().Hide();
-			});
+			Controller.InheritedContact contact = app.AddContact(email);
+			Controller.InheritedActivity activity = app.NewActivity("Shared in the team editor");
 			app.UI(delegate
 			{
 				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
-				Controller.InheritedActivity activity = list.AddNew();
-				Solnotec.App.MainForm.ExitActivityEditing();
-				activity.Name = "Shared in the team editor";
-				typeof(ActivitiesList).GetMethod("HandleRowContextMenu", Any).Invoke(list, new object[] { list.ActivityToRow(activity), "Row_Share" });
-				TeamEditor editor = (TeamEditor)typeof(ActivitiesList).GetField("dropdownTeamEditor", Any).GetValue(list);
-				Controller.InheritedContact contact = Solnotec.App.Controller.Contacts.Cast<Controller.InheritedContact>().First(c => c.RowState != System.Data.DataRowState.Deleted && c.Email == email);
-				typeof(TeamEditor).GetMethod("AddToTeam", Any).Invoke(editor, new object[] { new[] { contact } });
-				typeof(TeamEditor).GetMethod("btnOK_Click", Any).Invoke(editor, new object[] { null, EventArgs.Empty });
+				Call(list, "HandleRowContextMenu", list.ActivityToRow(activity), "Row_Share");
+				TeamEditor editor = (TeamEditor)Get(list, "dropdownTeamEditor");
+				Call(editor, "AddToTeam", (object)new[] { contact });
+				Call(editor, "btnOK_Click", null, EventArgs.Empty);
 			});
 			app.Click("Send/Receive");
 			AppFixture.WaitFor(delegate

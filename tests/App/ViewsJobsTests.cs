@@ -9,6 +9,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -20,57 +21,6 @@ namespace Tests.App
 		public ViewsJobsTests(AppFixture app) { this.app = app; }
 
 		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-
-		static object Get(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			return o.GetType().GetProperty(name, Any).GetValue(o, null);
-		}
-
-		/// <summary>Calls the program's own (event) method of this name, as its control does.</summary>
-		static object Call(object o, string name, params object[] args)
-		{
-			foreach (MethodInfo m in o.GetType().GetMethods(Any))
-				if (m.Name == name && m.GetParameters().Length == args.Length)
-					return m.Invoke(o, args);
-			throw new MissingMethodException(o.GetType().Name, name);
-		}
-
-		static void ClickTool(object owner, string managerField, string key)
-		{
-			UltraToolbarsManager manager = (UltraToolbarsManager)Get(owner, managerField);
-			Call(owner, managerField + "_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
-		}
-
-		/// <summary>Runs the job with answer answering, once, the dialog it opens (a form of type T or of this caption).</summary>
-		void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
-		{
-			// Dialogs open before the job (say, the start-up's) are not the job's.
-			Form[] before = app.UI(() => Application.OpenForms.Cast<Form>().ToArray());
-			var answered = new System.Collections.Generic.List<Form>();
-			Exception error = null;
-			Func<Form, bool> handle = f =>
-			{
-				T t = f as T;
-				if (t == null || (caption != null && f.Text != caption) || before.Contains(f)) return false;
-				if (answered.Contains(f)) return true;
-				answered.Add(f);
-				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
-				return true;
-			};
-			// A dialog shown by a control may not count as visible here, so a timer of our own looks too.
-			Timer timer = app.UI(() => new Timer { Interval = 100 });
-			timer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) handle(f); };
-			app.UI(timer.Start);
-			app.Answer = handle;
-			try { job(); } finally { app.Answer = null; app.UI(timer.Dispose); }
-			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
-			Assert.True(answered.Count > 0, "no " + typeof(T).Name + " was shown");
-		}
 
 		/// <summary>Clicks the first button found of these texts in a message box.</summary>
 		static Action<Form> Press(params string[] buttons)
@@ -125,7 +75,7 @@ namespace Tests.App
 			app.Click("Manage Activities Filters");
 			Func<string, string, bool> build = (name, text) =>
 			{
-				With<FilterListBuilder>(f =>
+				app.With<FilterListBuilder>(f =>
 				{
 					((TextBox)Get(f, "txtName")).Text = name;
 					object row = ((Hashtable)Get(Get(f, "filterListBuilderCtl"), "filterBuilders"))[""];
@@ -134,7 +84,7 @@ namespace Tests.App
 					((TextBox)Get(picker, "txtSearch")).Text = text;
 					Call(picker, "txtSearch_KeyDown", null, new KeyEventArgs(Keys.Enter));
 					Call(f, "btnOK_Click", null, EventArgs.Empty);
-				}, () => app.UI(() => ClickTool(Get(Get(Main, "dashboard"), "filterListsManager"), "toolbarsManager", "New...")));
+				}, () => app.UI(() => Tool(Get(Get(Main, "dashboard"), "filterListsManager"), "toolbarsManager", "New...")));
 				return true;
 			};
 			build("h19 zebra list", "h19zebra");
@@ -162,16 +112,16 @@ namespace Tests.App
 				Controller.InheritedFilterList everything = Solnotec.App.Controller.FilterLists.FindByName("Everything");
 				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", everything);
 				int all = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "UnFilter");
+				Tool(List, "activitiesListToolbarsManager", "UnFilter");
 				int unfiltered = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "On My Plate");
+				Tool(List, "activitiesListToolbarsManager", "On My Plate");
 				int onMyPlate = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "Due");
+				Tool(List, "activitiesListToolbarsManager", "Due");
 				int due = Shown().Length;
 				// The sample project and its sub-activities.
 				Controller.InheritedActivity project = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0];
 				Call(Main, "ShowActivity", project);
-				ClickTool(List, "activitiesListToolbarsManager", "ProjectFilter");
+				Tool(List, "activitiesListToolbarsManager", "ProjectFilter");
 				return new[] { all, unfiltered, onMyPlate, due, project.GetDescendants(true).Length, List.Grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().Count(List.GetFilteredIn) };
 			});
 			// The list shows my own copies only (other members' copies come with shared activities).
@@ -199,7 +149,7 @@ namespace Tests.App
 				manager.Tools["ContextMenu"].Tag = list;
 				Call(viewer, "toolbarsManager_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
 			});
-			With<FilterListBuilder>(f =>
+			app.With<FilterListBuilder>(f =>
 			{
 				((TextBox)Get(f, "txtName")).Text = "h19 renamed list";
 				Call(f, "btnOK_Click", null, EventArgs.Empty);
@@ -213,7 +163,7 @@ namespace Tests.App
 			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
 			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));
 
-			With(Press("OK"), () => context("Delete..."), "Delete List");
+			app.With(Press("OK"), () => context("Delete..."), "Delete List");
 			app.Click("Force Save");
 			Assert.Equal(0, app.CountInDatabase("SELECT COUNT(*) FROM FilterLists WHERE Name LIKE 'h19 re%'"));
 		}
@@ -250,9 +200,9 @@ namespace Tests.App
 				((Button)Get(f, "btnOK")).PerformClick();
 			};
 			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
-			With(due(false), () => app.Click("Choose Activity Columns..."));
+			app.With(due(false), () => app.Click("Choose Activity Columns..."));
 			Assert.True(hidden());
-			With(due(true), () => app.Click("Choose Activity Columns..."));
+			app.With(due(true), () => app.Click("Choose Activity Columns..."));
 			Assert.False(hidden());
 		}
 
@@ -275,7 +225,7 @@ namespace Tests.App
 				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", Solnotec.App.Controller.FilterLists.FindByName("Everything"));
 				return Shown();
 			});
-			With<CopyActivitiesToClipboard>(f => ((Button)Get(f, "btnCopy")).PerformClick(), () => app.Click("Export Activities to Spreadsheet..."));
+			app.With<CopyActivitiesToClipboard>(f => ((Button)Get(f, "btnCopy")).PerformClick(), () => app.Click("Export Activities to Spreadsheet..."));
 			string[] lines = app.UI(() => Clipboard.GetText()).Trim().Replace("\r", "").Split('\n');
 			Assert.Contains("Description", lines[0].Split('\t'));
 			Assert.Equal(shown.Length + 1, lines.Length);
@@ -309,7 +259,7 @@ namespace Tests.App
 			Assert.True(app.UI(() => ((Controller.InheritedActivityBase)((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h19 minibar task'")[0]).ActivityBase).GetNotes().Length) == 1);
 			try
 			{
-				With(Press("OK"), () => app.UI(() => Call(bar, "btnExit_Click", null, EventArgs.Empty)), "Disable Minibar");
+				app.With(Press("OK"), () => app.UI(() => Call(bar, "btnExit_Click", null, EventArgs.Empty)), "Disable Minibar");
 				Assert.False(app.UI(() => Main.UseMiniBar || bar.Visible));
 			}
 			finally { app.UI(() => Main.UseMiniBar = true); }
@@ -320,7 +270,7 @@ namespace Tests.App
 		{
 			try
 			{
-				With<StartForm>(f =>
+				app.With<StartForm>(f =>
 				{
 					((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(f, "chkShowScreen")).Checked = false;
 					Call(f, "btnClose_Click", null, EventArgs.Empty);

@@ -7,6 +7,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -16,50 +17,6 @@ namespace Tests.App
 	{
 		readonly AppFixture app;
 		public ViewsMoreJobsTests(AppFixture app) { this.app = app; }
-
-		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-
-		static object Get(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			return o.GetType().GetProperty(name, Any).GetValue(o, null);
-		}
-
-		static object Call(object o, string name, params object[] args)
-		{
-			foreach (MethodInfo m in o.GetType().GetMethods(Any))
-				if (m.Name == name && m.GetParameters().Length == args.Length)
-					return m.Invoke(o, args);
-			throw new MissingMethodException(o.GetType().Name, name);
-		}
-
-		/// <summary>Runs the job with answer answering each dialog it opens of type T (and this caption).</summary>
-		void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
-		{
-			Form[] before = app.UI(() => Application.OpenForms.Cast<Form>().ToArray());
-			var answered = new System.Collections.Generic.List<Form>();
-			Exception error = null;
-			Func<Form, bool> handle = f =>
-			{
-				T t = f as T;
-				if (t == null || (caption != null && f.Text != caption) || before.Contains(f)) return false;
-				if (answered.Contains(f)) return true;
-				answered.Add(f);
-				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
-				return true;
-			};
-			Timer timer = app.UI(() => new Timer { Interval = 100 });
-			timer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) handle(f); };
-			app.UI(timer.Start);
-			app.Answer = handle;
-			try { job(); } finally { app.Answer = null; app.UI(timer.Dispose); }
-			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
-			Assert.True(answered.Count > 0, "no " + typeof(T).Name + " was shown");
-		}
 
 		static MainForm Main { get { return Solnotec.App.MainForm; } }
 
@@ -103,7 +60,7 @@ namespace Tests.App
 			int before = app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name LIKE 'h19b import%'");
 			app.UI(() => Clipboard.SetText("Id\tDescription\tSubActivity Of\r\n1\th19b import one\t\r\n2\th19b import two\t1\r\n3\th19b import bad\t99\r\n"));
 			string errors = null;
-			With<Form>(f =>
+			app.With<Form>(f =>
 			{
 				if (f is ExcelImport)
 				{
@@ -131,14 +88,14 @@ namespace Tests.App
 		public void PrintPreviewOpensAndClosesAndPrintWithNoPrinterSaysSo()
 		{
 			// With no printer the preview says so in an error box (OK), then it is closed.
-			With<Form>(f =>
+			app.With<Form>(f =>
 			{
 				if (f is PrintPreviewDialog) f.Close();
 				else if (f.Text == "Error") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
 			}, () => app.Click("Print Preview..."));
 			string said = null;
 			// The print dialog is answered OK; with no printer the program says why it cancels.
-			With<Form>(f =>
+			app.With<Form>(f =>
 			{
 				if (f.Text == "Print") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
 				else if (f.Text == "Cancelling Print") { said = f.Text + ": " + Get(f, "msgbox_text"); f.Close(); }
