@@ -85,23 +85,49 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void PrintPreviewOpensAndClosesAndPrintWithNoPrinterSaysSo()
+		public void PrintPreviewShowsThePagesThatPrintWritesToThePdfPrinter()
 		{
-			// With no printer the preview says so in an error box (OK), then it is closed.
-			app.With<Form>(f =>
+			// The list's rows as it shows them (a long name is cut at its column's edge).
+			string[] rows = app.UI(() => ((IEnumerable)Call(Get(Main.ActivitiesList, "grid"), "DisplayRows")).Cast<UltraGridRow>()
+				.Select(r => Words(r.Cells["Name"].Text)).Select(n => n.Substring(0, Math.Min(16, n.Length))).ToArray());
+			System.Drawing.Printing.PreviewPageInfo[] pages = null;
+			bool inked = false;
+			app.With<PrintPreviewDialog>(f =>
 			{
-				if (f is PrintPreviewDialog) f.Close();
-				else if (f.Text == "Error") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+				if (Get(f.PrintPreviewControl, "page_infos") == null) Call(f.PrintPreviewControl, "GeneratePreview");
+				pages = (System.Drawing.Printing.PreviewPageInfo[])Get(f.PrintPreviewControl, "page_infos");
+				// The first page is drawn on: a 3-pixel grid of it has dark points.
+				System.Drawing.Bitmap first = (System.Drawing.Bitmap)pages[0].Image;
+				inked = Enumerable.Range(0, first.Width * first.Height / 9).Any(i => first.GetPixel(i % (first.Width / 3) * 3, i / (first.Width / 3) * 3 % first.Height).GetBrightness() < 0.5f);
+				f.Close();
 			}, () => app.Click("Print Preview..."));
-			string said = null;
-			// The print dialog is answered OK; with no printer the program says why it cancels.
+			Assert.True(inked);
+
+			// The print dialog is answered OK; the PDF printer writes the job under the user's PDF folder (cups-pdf.conf: Out ${HOME}/PDF).
+			DateTime start = DateTime.Now;
+			string said = null, printed = "", folder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 			app.With<Form>(f =>
 			{
 				if (f.Text == "Print") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-				else if (f.Text == "Cancelling Print") { said = f.Text + ": " + Get(f, "msgbox_text"); f.Close(); }
-				else said = said ?? "unexpected " + f.GetType().Name + " '" + f.Text + "'";
+				else { said = f.GetType().Name + " '" + f.Text + "'"; f.Close(); }
 			}, () => app.Click("Print..."));
-			Assert.Equal("Cancelling Print: No printers are installed.", said);
+			Assert.Null(said);
+			WaitFor(() => (printed = Printed(folder, start)).Contains("Page " + pages.Length), 60);
+			// pdftotext ends each page with a form feed.
+			Assert.Equal(pages.Length, printed.Split('\f').Length - 1);
+			Assert.All(rows, r => Assert.Contains(r, Words(printed)));
+		}
+
+		static string Words(string text) { return System.Text.RegularExpressions.Regex.Replace(text, "\\s+", " "); }
+
+		/// <summary>The text of the newest PDF written to the folder since then ("" while there is none).</summary>
+		static string Printed(string folder, DateTime since)
+		{
+			string pdf = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder, "*.pdf").Where(f => System.IO.File.GetLastWriteTime(f) >= since)
+				.OrderBy(System.IO.File.GetLastWriteTime).LastOrDefault() : null;
+			if (pdf == null) return "";
+			using (var text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+				return text.StandardOutput.ReadToEnd();
 		}
 	}
 }

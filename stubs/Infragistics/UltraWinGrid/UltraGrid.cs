@@ -907,6 +907,9 @@ namespace Infragistics.Win.UltraWinGrid
 				if (InitializeLogicalPrintPage != null) InitializeLogicalPrintPage(this, pe);
 				Graphics g = e.Graphics;
 				Rectangle m = e.MarginBounds;
+				// Mono's printer graphics places text in points whatever the page unit (and clips away text laid out in a
+				// rectangle of display units), so a printed page is drawn in points; the preview's page is an image.
+				if (!doc.PrintController.IsPreview) { g.PageUnit = GraphicsUnit.Point; m = new Rectangle(m.X * 72 / 100, m.Y * 72 / 100, m.Width * 72 / 100, m.Height * 72 / 100); }
 				float y = m.Top, lh = Font.GetHeight(g) + 4;
 				if (!string.IsNullOrEmpty(info.PageHeader)) { g.DrawString(info.PageHeader.Replace("<#>", page.ToString()), Font, Brushes.Black, m.Left, y); y += lh * 1.5f; }
 				List<UltraGridRow> d = DisplayRows();
