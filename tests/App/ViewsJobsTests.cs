@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -19,57 +21,6 @@ namespace Tests.App
 		public ViewsJobsTests(AppFixture app) { this.app = app; }
 
 		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-
-		static object Get(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			return o.GetType().GetProperty(name, Any).GetValue(o, null);
-		}
-
-		/// <summary>Calls the program's own (event) method of this name, as its control does.</summary>
-		static object Call(object o, string name, params object[] args)
-		{
-			foreach (MethodInfo m in o.GetType().GetMethods(Any))
-				if (m.Name == name && m.GetParameters().Length == args.Length)
-					return m.Invoke(o, args);
-			throw new MissingMethodException(o.GetType().Name, name);
-		}
-
-		static void ClickTool(object owner, string managerField, string key)
-		{
-			UltraToolbarsManager manager = (UltraToolbarsManager)Get(owner, managerField);
-			Call(owner, managerField + "_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
-		}
-
-		/// <summary>Runs the job with answer answering, once, the dialog it opens (a form of type T or of this caption).</summary>
-		void With<T>(Action<T> answer, Action job, string caption = null) where T : Form
-		{
-			// Dialogs open before the job (say, the start-up's) are not the job's.
-			Form[] before = app.UI(() => Application.OpenForms.Cast<Form>().ToArray());
-			var answered = new System.Collections.Generic.List<Form>();
-			Exception error = null;
-			Func<Form, bool> handle = f =>
-			{
-				T t = f as T;
-				if (t == null || (caption != null && f.Text != caption) || before.Contains(f)) return false;
-				if (answered.Contains(f)) return true;
-				answered.Add(f);
-				try { answer(t); } catch (Exception e) { error = e; f.Close(); }
-				return true;
-			};
-			// A dialog shown by a control may not count as visible here, so a timer of our own looks too.
-			Timer timer = app.UI(() => new Timer { Interval = 100 });
-			timer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) handle(f); };
-			app.UI(timer.Start);
-			app.Answer = handle;
-			try { job(); } finally { app.Answer = null; app.UI(timer.Dispose); }
-			if (error != null) throw new Exception("answering " + typeof(T).Name, error);
-			Assert.True(answered.Count > 0, "no " + typeof(T).Name + " was shown");
-		}
 
 		/// <summary>Clicks the first button found of these texts in a message box.</summary>
 		static Action<Form> Press(params string[] buttons)
@@ -126,7 +77,7 @@ namespace Tests.App
 			Assert.Contains("Everything", app.UI(() => ((UltraTree)Get(Get(Get(Main, "dashboard"), "filterListsManager"), "tree")).Nodes.Cast<UltraTreeNode>().Select(n => n.Text).ToArray()));
 			Func<string, string, bool> build = (name, text) =>
 			{
-				With<FilterListBuilder>(f =>
+				app.With<FilterListBuilder>(f =>
 				{
 					((TextBox)Get(f, "txtName")).Text = name;
 					object row = ((Hashtable)Get(Get(f, "filterListBuilderCtl"), "filterBuilders"))[""];
@@ -135,7 +86,7 @@ namespace Tests.App
 					((TextBox)Get(picker, "txtSearch")).Text = text;
 					Call(picker, "txtSearch_KeyDown", null, new KeyEventArgs(Keys.Enter));
 					Call(f, "btnOK_Click", null, EventArgs.Empty);
-				}, () => app.UI(() => ClickTool(Get(Get(Main, "dashboard"), "filterListsManager"), "toolbarsManager", "New...")));
+				}, () => app.UI(() => Tool(Get(Get(Main, "dashboard"), "filterListsManager"), "toolbarsManager", "New...")));
 				return true;
 			};
 			build("h19 zebra list", "h19zebra");
@@ -163,16 +114,16 @@ namespace Tests.App
 				Controller.InheritedFilterList everything = Solnotec.App.Controller.FilterLists.FindByName("Everything");
 				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", everything);
 				int all = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "UnFilter");
+				Tool(List, "activitiesListToolbarsManager", "UnFilter");
 				int unfiltered = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "On My Plate");
+				Tool(List, "activitiesListToolbarsManager", "On My Plate");
 				int onMyPlate = Shown().Length;
-				ClickTool(List, "activitiesListToolbarsManager", "Due");
+				Tool(List, "activitiesListToolbarsManager", "Due");
 				int due = Shown().Length;
 				// The sample project and its sub-activities.
 				Controller.InheritedActivity project = (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0];
 				Call(Main, "ShowActivity", project);
-				ClickTool(List, "activitiesListToolbarsManager", "ProjectFilter");
+				Tool(List, "activitiesListToolbarsManager", "ProjectFilter");
 				return new[] { all, unfiltered, onMyPlate, due, project.GetDescendants(true).Length, List.Grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().Count(List.GetFilteredIn) };
 			});
 			// The list shows my own copies only (other members' copies come with shared activities).
@@ -200,7 +151,7 @@ namespace Tests.App
 				manager.Tools["ContextMenu"].Tag = list;
 				Call(viewer, "toolbarsManager_ToolClick", manager, new ToolClickEventArgs(manager.Tools[key], null));
 			});
-			With<FilterListBuilder>(f =>
+			app.With<FilterListBuilder>(f =>
 			{
 				((TextBox)Get(f, "txtName")).Text = "h19 renamed list";
 				Call(f, "btnOK_Click", null, EventArgs.Empty);
@@ -222,7 +173,7 @@ namespace Tests.App
 			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
 			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));
 
-			With(Press("OK"), () => context("Delete..."), "Delete List");
+			app.With(Press("OK"), () => context("Delete..."), "Delete List");
 			app.Click("Force Save");
 			Assert.Equal(0, app.CountInDatabase("SELECT COUNT(*) FROM FilterLists WHERE Name LIKE 'h19 re%'"));
 		}
@@ -259,9 +210,9 @@ namespace Tests.App
 				((Button)Get(f, "btnOK")).PerformClick();
 			};
 			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
-			With(due(false), () => app.Click("Choose Activity Columns..."));
+			app.With(due(false), () => app.Click("Choose Activity Columns..."));
 			Assert.True(hidden());
-			With(due(true), () => app.Click("Choose Activity Columns..."));
+			app.With(due(true), () => app.Click("Choose Activity Columns..."));
 			Assert.False(hidden());
 		}
 
@@ -293,7 +244,7 @@ namespace Tests.App
 				Call(Get(Get(Main, "dashboard"), "listsViewer"), "LoadFilterList", Solnotec.App.Controller.FilterLists.FindByName("Everything"));
 				return Shown();
 			});
-			With<CopyActivitiesToClipboard>(f => ((Button)Get(f, "btnCopy")).PerformClick(), () => app.Click("Export Activities to Spreadsheet..."));
+			app.With<CopyActivitiesToClipboard>(f => ((Button)Get(f, "btnCopy")).PerformClick(), () => app.Click("Export Activities to Spreadsheet..."));
 			string[] lines = app.UI(() => Clipboard.GetText()).Trim().Replace("\r", "").Split('\n');
 			Assert.Contains("Description", lines[0].Split('\t'));
 			Assert.Equal(shown.Length + 1, lines.Length);
@@ -306,6 +257,14 @@ namespace Tests.App
 			string file = Path.Combine(app.Root, "h19 minibar.txt");
 			File.WriteAllText(file, "dropped");
 			QuickForm bar = app.UI(() => (QuickForm)Get(Main, "quickForm"));
+			// Dropped down from the top edge, the bar shows its New Activity box whole.
+			Assert.True(app.UI(delegate
+			{
+				bar.Expand();
+				Control box = (Control)Get(bar, "txtDescription");
+				Rectangle shown = box.RectangleToScreen(box.ClientRectangle);
+				return shown.Top >= 0 && bar.RectangleToScreen(bar.ClientRectangle).Contains(shown);
+			}));
 			app.UI(delegate
 			{
 				Func<IDataObject, DragEventArgs> drop = data => new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
@@ -319,7 +278,7 @@ namespace Tests.App
 			Assert.True(app.UI(() => ((Controller.InheritedActivityBase)((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h19 minibar task'")[0]).ActivityBase).GetNotes().Length) == 1);
 			try
 			{
-				With(Press("OK"), () => app.UI(() => Call(bar, "btnExit_Click", null, EventArgs.Empty)), "Disable Minibar");
+				app.With(Press("OK"), () => app.UI(() => Call(bar, "btnExit_Click", null, EventArgs.Empty)), "Disable Minibar");
 				Assert.False(app.UI(() => Main.UseMiniBar || bar.Visible));
 			}
 			finally { app.UI(() => Main.UseMiniBar = true); }
@@ -330,7 +289,7 @@ namespace Tests.App
 		{
 			try
 			{
-				With<StartForm>(f =>
+				app.With<StartForm>(f =>
 				{
 					((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(f, "chkShowScreen")).Checked = false;
 					Call(f, "btnClose_Click", null, EventArgs.Empty);
