@@ -211,6 +211,7 @@ namespace Solnotec
       SetCellAppearanceByActivity(cells[nameColumn], activity);
       SetCellAppearanceByActivity(cells["Comment"], activity);
       SetCellAppearanceByActivity(cells["WhereWith"], activity);
+      InitTeamCell(cells[teamColumn]);
 
       // Cell appearances are always recomputed. Activation, display and button appearances are
       // redone on reinitialize only when forceFullInitializeRow is set.

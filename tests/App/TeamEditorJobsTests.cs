@@ -32,6 +32,14 @@ namespace Tests.App
 			});
 			// The Team cell shows the members' names.
 			Assert.Equal("ann; erin;", app.UI(() => Solnotec.App.MainForm.ActivitiesList.ActivityToRow(activity).Cells["Team"].Text));
+			// As after a restart, an empty Team cell is filled when its row is initialized.
+			Assert.Equal("ann; erin;", app.UI(delegate
+			{
+				var row = Solnotec.App.MainForm.ActivitiesList.ActivityToRow(activity);
+				row.Cells["Team"].Value = DBNull.Value;
+				row.Refresh(global::Infragistics.Win.UltraWinGrid.RefreshRow.FireInitializeRow);
+				return row.Cells["Team"].Text;
+			}));
 			app.Click("Send/Receive");
 			AppFixture.WaitFor(delegate
 			{
