@@ -527,8 +527,8 @@ namespace Solnotec
 				InheritedActivity activity = null;
 				switch(e1.ObjectType)
 				{
-					case (int)AppLog.ObjectTypes.Activity:
-						// For Activity entries, the activity is looked up by its base id together
+					case (int)AppLog.ObjectTypes.ActivityBase:
+						// For ActivityBase entries, the activity is looked up by its base id together
 						// with the sending contact, so each contact's copy resolves separately.
 						activity = App.Controller.Activities.FindByActivityBaseIdOwner(e1.ObjectId, contactId);
 						if(activity == null)
@@ -547,7 +547,7 @@ namespace Solnotec
 							e1.NotificationStatus = (int)NotificationStatus.Read;
 						}
 						break;
-					case (int)AppLog.ObjectTypes.ActivityBase:
+					case (int)AppLog.ObjectTypes.Activity:
 						InheritedActivity a = (InheritedActivity)App.Controller.Activities.FindById(e1.ObjectId);
 						if(a != null)
 						{

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Solnotec;
 using Solnotec.AccompliceService;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace Tests.App
@@ -250,6 +251,19 @@ namespace Tests.App
 			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("objectId = " + CopyOf(copy).Id + " and notificationCategory = "
 				+ (int)Controller.NotificationCategory.Watch).Length) > 0);
 			Assert.Equal("Bob's second version", CopyOf(copy).Name);
+			// The dashboard's Watches button lists the change on the activity it was made to.
+			Assert.Contains("Bob's second version", Updates("btnWatches_Click", "Activity Description"));
+		}
+
+		/// <summary>The updates list that a dashboard button (its Click handler) shows: the column's cells.</summary>
+		object[] Updates(string click, string column)
+		{
+			return app.UI(delegate
+			{
+				typeof(Dashboard).GetMethod(click, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(Solnotec.App.MainForm, "dashboard"), new object[] { null, EventArgs.Empty });
+				UltraGrid grid = (UltraGrid)Field(Field(Field(Solnotec.App.MainForm, "updatesContainer"), "updatesList"), "updatesGrid");
+				return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[column].Value).ToArray();
+			});
 		}
 	}
 }

@@ -72,7 +72,7 @@ namespace Tests.App
 				// Two changes by another member, as the communicator files them for a watched activity.
 				return new[] { 1, 2 }.Select(i =>
 				{
-					Controller.InheritedAppLogEntry e = AppLog.OpenContainerEntry(AppLog.ObjectTypes.ActivityBase, activity.Id, AppLog.UserActions.ChangeActivity,
+					Controller.InheritedAppLogEntry e = AppLog.OpenContainerEntry(AppLog.ObjectTypes.Activity, activity.Id, AppLog.UserActions.ChangeActivity,
 						Solnotec.App.Identity.Id + 1000, null, "h19 change " + i);
 					AppLog.CloseContainerEntry();
 					e.NotificationType = (int)Controller.NotificationType.TheirActivityChange;

@@ -190,7 +190,8 @@ namespace Infragistics.Win.UltraWinGrid
 		internal void FireInitializeRow(UltraGridRow row, bool reInitialize)
 		{
 			if (binding && !reInitialize) { row.PendingInitialize = true; rowsToInitialize.Add(row); return; }
-			if (!On(GridEventIds.InitializeRow) || InitializeRow == null) return;
+			// A change the handler makes to its own row's data does not raise the event for that row again.
+			if (!On(GridEventIds.InitializeRow) || InitializeRow == null || row.InInitializeRowEvent) return;
 			row.InInitializeRowEvent = true;
 			try { InitializeRow(this, new InitializeRowEventArgs(row, reInitialize)); }
 			finally { row.InInitializeRowEvent = false; }
