@@ -113,7 +113,7 @@ namespace Solnotec
 
 		private void ShowTitle()
 		{
-			if (activity == null)
+			if (!Util.IsRowThere(activity))
 			{
 				lblTitle.Text = "";
 				lblTeam.Text = "";

@@ -118,8 +118,10 @@ namespace Solnotec {
 			Drop,
 			Unshare
 		}
-		/// <summary>ShareChanges.ActionType (named by its callers; no other enum held these values)</summary>
-		public enum ShareChangeTypes { Share, ShareReinstatement, OtherChange, MyShareDeletion, Dropped, Deleted }
+		/// <summary>ShareChanges.ActionType (named by its callers; no other enum held these values). The
+		/// sender names a removal by its unshare mode, the receiver by whose share it was: a share
+		/// dropped by the requestor is another's change, one deleted by its member is that member's own.</summary>
+		public enum ShareChangeTypes { Share, ShareReinstatement, OtherChange, MyShareDeletion, Dropped = OtherChange, Deleted = MyShareDeletion }
 		public partial class InheritedCommsDataTable : CommsDataTable {
             /// <summary>
             /// Makes sure localId maps to publicId: an existing mapping for localId has its

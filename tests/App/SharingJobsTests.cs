@@ -265,5 +265,25 @@ namespace Tests.App
 				return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[column].Value).ToArray();
 			});
 		}
+
+		[Fact]
+		public void AMemberWhoLeavesIsDroppedFromMyActivityAndAlertsMe()
+		{
+			var shared = ShareWithOther("Left by Bob");
+			string bob = shared.Item1, me = app.UI(() => Solnotec.App.Identity.PublicId);
+			Match share = Regex.Match(shared.Item2, "<activityShare Id=\"(\\w+)\" ActivityBaseId=\"(\\w+)\" ContactId=\"" + bob + "\"");
+			// Bob removes himself in his team editor: his client tells the requestor with the share change it writes for that.
+			app.Server().ClientOutboundMessage1(bob, bob, me, string.Format("<syncList messageType=\"Content\" from=\"{0}\" to=\"{1}\" clientVersion=\"{2}\">"
+				+ "<activityBases /><activitiesShares /><shareChanges><shareChange Id=\"{3}\" ActivityBaseId=\"{4}\" SenderContact=\"{0}\" DestinationContact=\"{1}\" ActionType=\"{5}\""
+				+ " RoleType=\"2\" Created=\"{6}\" Modified=\"{6}\" Acceptance=\"0\" ShareId=\"{7}\" /></shareChanges><activities /><activitiesRelations /><notes /><activitiesNotes /><syncs /></syncList>",
+				bob, me, Regex.Match(shared.Item2, "clientVersion=\"([^\"]*)\"").Groups[1].Value, Id(), share.Groups[2].Value,
+				(int)Controller.ShareChangeTypes.Deleted, DateTime.Now.ToString("o"), share.Groups[1].Value));
+			app.Click("Send/Receive");
+			AppFixture.WaitFor(() => app.UI(() => shared.Item3.GetUniqueShareContacts(false, false) ?? new Controller.InheritedContact[0]).All(c => c.PublicId != bob));
+			// The dashboard counts the alert; its Alerts button lists it.
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("notificationCategory = " + (int)Controller.NotificationCategory.Alert
+				+ " and description like '%has stopped working on Left by Bob'").Length) == 1);
+			Assert.Contains(Updates("btnAlerts_Click", "Action"), a => ("" + a).EndsWith("has stopped working on Left by Bob"));
+		}
 	}
 }
