@@ -548,8 +548,8 @@ namespace Solnotec
 				{
 					// These follow-up requests are queued only after a logon that did not end in
 					// Exit.
-					EnqueueChangeUserNames();
 					EnqueueAddEmails();
+					EnqueueChangeUserNames();
 					EnqueueDeleteEmails();
 					EnqueueVerifyEmails();
 					if( App.Identity.Validated )

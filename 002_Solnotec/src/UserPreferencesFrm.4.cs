@@ -81,9 +81,6 @@ namespace Solnotec
 					App.Identity.Contact.FirstName = FirstName;
 					App.Identity.Contact.LastName = LastName;
 					App.Identity.Contact.Alias = Alias;
-
-					if(App.Identity.Registered)
-						App.Communicator.EnqueueChangeUserNames();
 				}
 
 				Controller.InheritedEmail [] ieRows = App.Identity.Contact.GetEmailsRows();
@@ -145,6 +142,11 @@ namespace Solnotec
 				// Each queue call runs at most once per save, however many addresses changed.
 				if(mustAdd)
 					App.Communicator.EnqueueAddEmails();
+
+				// The names go after the new addresses: the service's reply lists my addresses, and
+				// the reply to the names would drop those not yet registered.
+				if(App.Identity.Registered)
+					App.Communicator.EnqueueChangeUserNames();
 
 				if(commitRegDelChanges)
 					App.Communicator.EnqueueDeleteEmails();

@@ -186,21 +186,23 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void MyNewEmailAndNamesReachTheServiceOnTheNextLineCheck()
+		public void MyNewEmailAndNamesSavedTogetherBothReachTheService()
 		{
-			// What Tools › Verify and Add E-mail(s)… saves: a new address of mine, and my names.
+			// Tools › Verify and Add E-mail(s)…: a new first name and a new address of mine, then Apply.
 			app.UI(delegate
 			{
-				Controller.InheritedEmail email = Solnotec.App.Controller.Emails.NewEmailsRow(Solnotec.App.Identity.Contact, "ann.second@example.org");
-				email.Status = (int)Controller.EmailStatus.New;
-				Solnotec.App.Controller.Emails.AddEmailsRow(email);
-				Solnotec.App.Communicator.EnqueueAddEmails();
-				Solnotec.App.Identity.HasToChangeNames = true;
-				Solnotec.App.Identity.Contact.FirstName = "Annie";
-				Solnotec.App.Communicator.EnqueueChangeUserNames();
+				using (UserPreferencesFrm f = new UserPreferencesFrm())
+				{
+					f.Show();
+					f.FirstName = "Annie";
+					((TextBox)Field(Field(f, "contactInfoCtl"), "txtInput")).Text = "ann.second@example.org";
+					typeof(ContactInfoCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(f, "contactInfoCtl"), new object[] { null, EventArgs.Empty });
+					typeof(UserPreferencesFrm).GetMethod("btnApply_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+				}
 			});
 			AppFixture.WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
 			Assert.Equal(app.UI(() => Solnotec.App.Identity.PublicId), Value(Find("ann.second@example.org"), "Id"));
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Emails.Select("Email = 'ann.second@example.org' and Status = " + (int)Controller.EmailStatus.Verified).Length) == 1);
 		}
 
 		[Fact]
