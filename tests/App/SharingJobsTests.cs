@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Solnotec;
 using Solnotec.AccompliceService;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 using static Tests.App.AppFixture;
 
@@ -143,21 +144,23 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void MyNewEmailAndNamesReachTheServiceOnTheNextLineCheck()
+		public void MyNewEmailAndNamesSavedTogetherBothReachTheService()
 		{
-			// What Tools › Verify and Add E-mail(s)… saves: a new address of mine, and my names.
+			// Tools › Verify and Add E-mail(s)…: a new first name and a new address of mine, then Apply.
 			app.UI(delegate
 			{
-				Controller.InheritedEmail email = Solnotec.App.Controller.Emails.NewEmailsRow(Solnotec.App.Identity.Contact, "ann.second@example.org");
-				email.Status = (int)Controller.EmailStatus.New;
-				Solnotec.App.Controller.Emails.AddEmailsRow(email);
-				Solnotec.App.Communicator.EnqueueAddEmails();
-				Solnotec.App.Identity.HasToChangeNames = true;
-				Solnotec.App.Identity.Contact.FirstName = "Annie";
-				Solnotec.App.Communicator.EnqueueChangeUserNames();
+				using (UserPreferencesFrm f = new UserPreferencesFrm())
+				{
+					f.Show();
+					f.FirstName = "Annie";
+					((TextBox)Field(Field(f, "contactInfoCtl"), "txtInput")).Text = "ann.second@example.org";
+					typeof(ContactInfoCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(f, "contactInfoCtl"), new object[] { null, EventArgs.Empty });
+					typeof(UserPreferencesFrm).GetMethod("btnApply_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+				}
 			});
 			AppFixture.WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
 			Assert.Equal(app.UI(() => Solnotec.App.Identity.PublicId), Value(Find("ann.second@example.org"), "Id"));
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.Emails.Select("Email = 'ann.second@example.org' and Status = " + (int)Controller.EmailStatus.Verified).Length) == 1);
 		}
 
 		[Fact]
@@ -208,6 +211,39 @@ namespace Tests.App
 			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("objectId = " + CopyOf(copy).Id + " and notificationCategory = "
 				+ (int)Controller.NotificationCategory.Watch).Length) > 0);
 			Assert.Equal("Bob's second version", CopyOf(copy).Name);
+			// The dashboard's Watches button lists the change on the activity it was made to.
+			Assert.Contains("Bob's second version", Updates("btnWatches_Click", "Activity Description"));
+		}
+
+		/// <summary>The updates list that a dashboard button (its Click handler) shows: the column's cells.</summary>
+		object[] Updates(string click, string column)
+		{
+			return app.UI(delegate
+			{
+				typeof(Dashboard).GetMethod(click, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(Solnotec.App.MainForm, "dashboard"), new object[] { null, EventArgs.Empty });
+				UltraGrid grid = (UltraGrid)Field(Field(Field(Solnotec.App.MainForm, "updatesContainer"), "updatesList"), "updatesGrid");
+				return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[column].Value).ToArray();
+			});
+		}
+
+		[Fact]
+		public void AMemberWhoLeavesIsDroppedFromMyActivityAndAlertsMe()
+		{
+			var shared = ShareWithOther("Left by Bob");
+			string bob = shared.Item1, me = app.UI(() => Solnotec.App.Identity.PublicId);
+			Match share = Regex.Match(shared.Item2, "<activityShare Id=\"(\\w+)\" ActivityBaseId=\"(\\w+)\" ContactId=\"" + bob + "\"");
+			// Bob removes himself in his team editor: his client tells the requestor with the share change it writes for that.
+			app.Server().ClientOutboundMessage1(bob, bob, me, string.Format("<syncList messageType=\"Content\" from=\"{0}\" to=\"{1}\" clientVersion=\"{2}\">"
+				+ "<activityBases /><activitiesShares /><shareChanges><shareChange Id=\"{3}\" ActivityBaseId=\"{4}\" SenderContact=\"{0}\" DestinationContact=\"{1}\" ActionType=\"{5}\""
+				+ " RoleType=\"2\" Created=\"{6}\" Modified=\"{6}\" Acceptance=\"0\" ShareId=\"{7}\" /></shareChanges><activities /><activitiesRelations /><notes /><activitiesNotes /><syncs /></syncList>",
+				bob, me, Regex.Match(shared.Item2, "clientVersion=\"([^\"]*)\"").Groups[1].Value, Id(), share.Groups[2].Value,
+				(int)Controller.ShareChangeTypes.Deleted, DateTime.Now.ToString("o"), share.Groups[1].Value));
+			app.Click("Send/Receive");
+			AppFixture.WaitFor(() => app.UI(() => shared.Item3.GetUniqueShareContacts(false, false) ?? new Controller.InheritedContact[0]).All(c => c.PublicId != bob));
+			// The dashboard counts the alert; its Alerts button lists it.
+			AppFixture.WaitFor(() => app.UI(() => Solnotec.App.Controller.AppLogEntries.Select("notificationCategory = " + (int)Controller.NotificationCategory.Alert
+				+ " and description like '%has stopped working on Left by Bob'").Length) == 1);
+			Assert.Contains(Updates("btnAlerts_Click", "Action"), a => ("" + a).EndsWith("has stopped working on Left by Bob"));
 		}
 	}
 }
