@@ -153,9 +153,9 @@ namespace Tests.App
 				{
 					f.Show();
 					f.FirstName = "Annie";
-					((TextBox)Field(Field(f, "contactInfoCtl"), "txtInput")).Text = "ann.second@example.org";
-					typeof(ContactInfoCtl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(f, "contactInfoCtl"), new object[] { null, EventArgs.Empty });
-					typeof(UserPreferencesFrm).GetMethod("btnApply_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+					((TextBox)Get(Get(f, "contactInfoCtl"), "txtInput")).Text = "ann.second@example.org";
+					Call(Get(f, "contactInfoCtl"), "btnAdd_Click", null, EventArgs.Empty);
+					Call(f, "btnApply_Click", null, EventArgs.Empty);
 				}
 			});
 			AppFixture.WaitFor(() => Find("ann.second@example.org").Length > 0 && (string)Value(Find("ann.second@example.org"), "First") == "Annie");
@@ -197,7 +197,8 @@ namespace Tests.App
 			}
 			Assert.False(Solnotec.App.Checker.AutoSync);
 		}
-			[Fact]
+
+		[Fact]
 		public void WatchedActivityShowsTheOtherUsersChangeInUpdates()
 		{
 			var shared = ShareWithOther("Watched by Ann");
@@ -220,8 +221,8 @@ namespace Tests.App
 		{
 			return app.UI(delegate
 			{
-				typeof(Dashboard).GetMethod(click, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(Solnotec.App.MainForm, "dashboard"), new object[] { null, EventArgs.Empty });
-				UltraGrid grid = (UltraGrid)Field(Field(Field(Solnotec.App.MainForm, "updatesContainer"), "updatesList"), "updatesGrid");
+				Call(Get(Solnotec.App.MainForm, "dashboard"), click, null, EventArgs.Empty);
+				UltraGrid grid = (UltraGrid)Get(Get(Get(Solnotec.App.MainForm, "updatesContainer"), "updatesList"), "updatesGrid");
 				return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[column].Value).ToArray();
 			});
 		}
