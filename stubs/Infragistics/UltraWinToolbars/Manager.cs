@@ -272,6 +272,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			else if (tool is ControlContainerTool cc && cc.Control != null)
 			{
 				cc.Control.Visible = true; // the code may create the hosted control hidden; the tool shows it
+				// Mono paints a transparent control over a copy of its parent's items: it takes the bar's colour instead.
+				if (cc.Control.BackColor == Color.Transparent) cc.Control.BackColor = SystemColors.Control;
 				item = Host(new ToolStripControlHost(cc.Control));
 			}
 			else
