@@ -373,8 +373,8 @@ namespace Solnotec
 							email = (MapiEmail)FindByInstanceKey(soc.InstanceKey);
 							if (email != null)
 							{
-								// The row is removed from Rows by AcceptChanges after the loop.
-								email.Delete();
+								// The row itself is deleted (MapiEmail.Delete would move the message again); AcceptChanges after the loop removes it from Rows.
+								((DataRow)email).Delete();
 							}
 
 							break;

@@ -200,6 +200,8 @@ namespace Tests.App
 			click("Delete");
 			Assert.Equal(inboxCount - 1, Count(inbox));
 			Assert.Equal(deleted + 1, Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID)));
+			// The store's notice takes the row out of the pane.
+			Assert.True(Until(() => !((global::Infragistics.Win.UltraWinGrid.UltraGrid)grid).Rows.Contains(row)));
 		}
 
 		[Fact]
