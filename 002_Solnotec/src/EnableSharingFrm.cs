@@ -65,7 +65,6 @@ namespace Solnotec
 			// 
 			// btnEnableSharing
 			// 
-			this.btnEnableSharing.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnEnableSharing.Location = new System.Drawing.Point(112, 200);
 			this.btnEnableSharing.Name = "btnEnableSharing";
 			this.btnEnableSharing.Size = new System.Drawing.Size(96, 23);
@@ -147,10 +146,9 @@ namespace Solnotec
 		#region Event Handlers
 		private void btnEnableSharing_Click(object sender, System.EventArgs e)
 		{
-			// The Register button carries DialogResult.OK, so the click would close the form;
-			// resetting to None keeps it open while any entry fails validation.
-			if (!ValidateAll()) 
-				DialogResult = DialogResult.None;
+			// Only valid entries close the form with OK; otherwise it stays open.
+			if (ValidateAll()) 
+				DialogResult = DialogResult.OK;
 		}
 		#endregion
 

@@ -154,7 +154,6 @@ namespace Solnotec
             // btnRegister
             // 
             this.btnRegister.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnRegister.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnRegister.Location = new System.Drawing.Point(240, 12);
             this.btnRegister.Name = "btnRegister";
             this.btnRegister.Size = new System.Drawing.Size(148, 23);
@@ -299,11 +298,10 @@ namespace Solnotec
         private void btnRegister_Click(object sender, System.EventArgs e)
         {
             //Validate all
-            if (!contactInfo.Validate())
+            if (contactInfo.Validate())
             {
-                // The button's DialogResult of OK would close the dialog after this handler runs,
-                // so clearing it keeps the form open when the contact details fail validation.
-                DialogResult = DialogResult.None;
+                // Only valid contact details close the dialog; otherwise the form stays open.
+                DialogResult = DialogResult.OK;
             }
         }
 

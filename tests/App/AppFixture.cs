@@ -68,28 +68,40 @@ namespace Tests.App
 			Assert.True(Solnotec.App.Initialized);
 		}
 
-		bool registered;
+		bool registered, refused, pressing;
 
 		/// <summary>A test's own answer to a dialog, asked before the start-up answers close it; true when it answered.</summary>
 		public Func<Form, bool> Answer;
 
-		/// <summary>Answers the registration form, then closes the dialogs that start-up shows (welcome, notices).</summary>
+		/// <summary>
+		/// Answers the registration form, first with no name (its message is closed and the form stays open), then
+		/// filled in; then closes the dialogs that start-up shows (welcome, notices).
+		/// </summary>
 		void AnswerRegistration(System.Windows.Forms.Timer timer)
 		{
 			foreach (Form open in new ArrayList(Application.OpenForms))
 			{
 				if (open.InvokeRequired) continue;
 				if (registered && open.Visible && Answer != null && Answer(open)) continue;
-				if (registered && open.Modal && open.Visible && !(open is Registration)) { open.Close(); continue; }
+				if ((registered || pressing) && open.Modal && open.Visible && !(open is Registration)) { open.Close(); continue; }
 				Registration registration = open as Registration;
-				if (registration == null || !registration.Visible) continue;
-				registered = true;
-				registration.FirstName = "Ann";
-				registration.LastName = "Lee";
-				registration.Alias = "ann";
-				registration.Emails = new Hashtable { { "ann@example.org", Controller.EmailStatus.New } };
-				registration.ServerURI = ServerUri;
-				((Button)typeof(Registration).GetField("btnRegister", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(registration)).PerformClick();
+				if (registration == null || !registration.Visible || pressing) continue;
+				if (refused)
+				{
+					registered = true;
+					registration.FirstName = "Ann";
+					registration.LastName = "Lee";
+					registration.Alias = "ann";
+					registration.Emails = new Hashtable { { "ann@example.org", Controller.EmailStatus.New } };
+					registration.ServerURI = ServerUri;
+				}
+				refused = pressing = true;
+				// Pressed after this answer returns, so that the message it shows is answered too.
+				registration.BeginInvoke((Action)delegate
+				{
+					((Button)typeof(Registration).GetField("btnRegister", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(registration)).PerformClick();
+					pressing = false;
+				});
 			}
 		}
 
