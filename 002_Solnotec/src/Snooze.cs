@@ -296,7 +296,6 @@ namespace Solnotec {
                 return;
             }
             this.DialogResult = DialogResult.OK;
-            this.Close();
         }
 
         /// <summary>
@@ -396,7 +395,6 @@ namespace Solnotec {
             //close automatically if they double click on a date
             if (pastDueDialogResult == null || (DialogResult)pastDueDialogResult == DialogResult.OK) {
                 this.DialogResult = DialogResult.OK;
-                this.Close();
             }
         }
 

@@ -128,6 +128,31 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void SnoozingPastTheDueDateAsksOnce()
+		{
+			Activity a = New("h24 past due");
+			UI(delegate { a.DueDate = DateTime.Today; });
+			int asked = 0;
+			bool clicked = false;
+			app.Answer = form =>
+			{
+				if (form is Snooze && !clicked)
+				{
+					// As a click on Snooze does: focus leaves the calendar for the button, once this answer returns.
+					clicked = true;
+					form.BeginInvoke((Action)(() => { form.ActiveControl = (Control)typeof(Snooze).GetField("ultraMonthViewSingle1", Any).GetValue(form); form.ActiveControl = (Control)typeof(Snooze).GetField("btnSnooze", Any).GetValue(form); }));
+				}
+				if (form.Text != "Snooze Date is after Due Date") return form is Snooze;
+				form.DialogResult = ++asked == 1 ? DialogResult.OK : DialogResult.Cancel;
+				return true;
+			};
+			try { ListClick("Row_Snooze", a); }
+			finally { app.Answer = null; }
+			Assert.Equal(1, asked);
+			Assert.Equal(1, Count("Name = 'h24 past due' AND OnMyPlate = 0 AND OnMyPlateDate > DueDate"));
+		}
+
+		[Fact]
 		public void DemotePromoteMakeRootAndDropReshapeTheOutline()
 		{
 			Activity first = New("h15 first");
