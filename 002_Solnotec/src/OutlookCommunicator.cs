@@ -506,7 +506,7 @@ namespace Solnotec
         if (syncTasksState == null)
         {
           if (FrmConfirm.Visible)
-            FrmConfirm.Hide();
+            FrmConfirm.DialogResult = DialogResult.Cancel;
           return;
         }
 

@@ -442,15 +442,15 @@ namespace Solnotec
 		}
 
         /// <summary>
-        /// The dialog hides only when the caller asks for it and the box is checked. Continue
-        /// becomes Close either way, so a hidden dialog that is shown again offers only Close.
+        /// The dialog closes only when the caller asks for it and the box is checked. Continue
+        /// becomes Close either way, so a closed dialog that is shown again offers only Close.
         /// </summary>
         internal void EndProgress(bool closeIfPreference)
         {
             isLoading = false;
             if (closeIfPreference && this.chkCloseWhenDone.Checked)
             {
-                this.Hide();
+                this.DialogResult = DialogResult.OK;
             }
             this.btnCancel.Enabled = false;
             this.btnContinue.Text = "Close";
@@ -749,8 +749,8 @@ namespace Solnotec
             // ended, or Apply.
             if (continueIsClose)
             {
-				// Hide leaves the form undisposed, so the same instance can be shown again.
-				this.Hide();
+				// Closing a modal dialog leaves the form undisposed, so the same instance can be shown again.
+				this.DialogResult = DialogResult.OK;
                 if (CloseClicked != null)
                 {
                     CloseClicked(this, EventArgs.Empty);
@@ -768,11 +768,11 @@ namespace Solnotec
         private void btnCancel_Click(object sender, System.EventArgs e)
         {
             isLoading = false;
-            // While Continue still means Apply, Cancel hides the dialog. Listeners are notified in
+            // While Continue still means Apply, Cancel closes the dialog. Listeners are notified in
             // both cases.
             if (!continueIsClose)
             {
-                this.Hide();
+                this.DialogResult = DialogResult.Cancel;
             }
 			if (CancelClicked != null)
 			{

@@ -109,6 +109,7 @@ namespace Tests.App
 			int activities = app.UI(() => Solnotec.App.Controller.Activities.Count);
 
 			int syncs = SyncTasks();
+			Assert.True(OnUI(() => Solnotec.App.MainForm.Enabled)); // the closed dialog gives the main window back
 			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
 			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
 			// Each synced activity is paired with a task (all but the finished one), and the new tasks carry their activity's id.
