@@ -64,7 +64,7 @@ namespace Solnotec
 				_names.Add("Right", 8);
 				_names.Add("Bullets", 9);
 			}
-			curColor = System.Drawing.Color.FromArgb(0);
+			curColor = System.Drawing.Color.Black;
 			InitializeComponent();
 			
 			// Get a reference to the individual tools by their Key.

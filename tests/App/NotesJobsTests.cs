@@ -93,7 +93,9 @@ namespace Tests.App
 			NoteEditorForm editor = app.UI(() => { Tool(Notebook(), "ultraToolbarsManager1", "New Note"); return Application.OpenForms.OfType<NoteEditorForm>().Last(); });
 			try
 			{
-				app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit.Text = "h16 written in the editor");
+				RichTextBox typed = app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit);
+				app.UI(() => { typed.SelectedText = "h16 written in the editor"; typed.SelectAll(); });
+				Assert.Equal(255, app.UI(() => typed.SelectionColor.A)); // typed text shows, in an opaque colour
 				Answering(() => Tool(editor, "toolbarsManager", "Attach File..."), "", DialogResult.OK, file);
 				app.UI(() => { var s = (global::Infragistics.Win.UltraWinToolbars.StateButtonTool)Get(editor, "sharableButton"); s.Checked = !s.Checked; Tool(editor, "toolbarsManager", "Sharable"); });
 				app.UI(() => Tool(editor, "toolbarsManager", "Save")); // saves and closes
