@@ -169,7 +169,7 @@ namespace Solnotec
 			foreach (DataRowView row in view)
 			{
 				DateTime start = (DateTime)row["StartTime"];
-				string when = viewSize == ViewSizes.Small ? start.ToShortTimeString() : start.ToString("ddd t");
+				string when = viewSize == ViewSizes.Small ? start.ToShortTimeString() : string.Format("{0:ddd} {0:t}", start);
 				lstEvents.Items.Add(new ListViewItem(new string[] { when, row["Subject"] as string }));
 			}
 			lstEvents.EndUpdate();

@@ -218,11 +218,11 @@ namespace Tests.App
 
 			CalendarCtl pane = OnUI(() => (CalendarCtl)Pane("CalendarControl"));
 			ListView list = (ListView)Get(pane, "lstEvents");
-			Func<string, bool> shown = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return true; return false; });
-			Assert.True(Until(() => shown("h18 dentist")));
-			Assert.False(shown("h18 review"));
+			Func<string, string> when = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return item.Text; return null; });
+			Assert.True(Until(() => when("h18 dentist") != null));
+			Assert.Null(when("h18 review"));
 			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
-			Assert.True(shown("h18 review"));
+			Assert.EndsWith(" " + today.AddDays(2).AddHours(10).ToShortTimeString(), when("h18 review"));
 		}
 
 		[Fact]
