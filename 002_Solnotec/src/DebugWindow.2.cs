@@ -909,6 +909,7 @@ namespace Solnotec
 			this.btnRestoreFromXml.Size = new System.Drawing.Size(128, 23);
 			this.btnRestoreFromXml.TabIndex = 19;
 			this.btnRestoreFromXml.Text = "Restore From XML";
+			this.btnRestoreFromXml.Click += new System.EventHandler(this.btnReadFromXML_Click);
 			// 
 			// btnBackupToXml
 			// 
@@ -917,6 +918,7 @@ namespace Solnotec
 			this.btnBackupToXml.Size = new System.Drawing.Size(128, 23);
 			this.btnBackupToXml.TabIndex = 18;
 			this.btnBackupToXml.Text = "Backup to XML";
+			this.btnBackupToXml.Click += new System.EventHandler(this.btnSaveToXML_Click);
 			// 
 			// button1
 			// 

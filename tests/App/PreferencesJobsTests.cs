@@ -315,7 +315,7 @@ namespace Tests.App
 				{
 					app.Click("Debug Window");
 					Form debug = (Form)Field(Solnotec.App.MainForm, "winDebug");
-					Handler(debug, "btnSaveToXML_Click");
+					((Button)Field(debug, "btnBackupToXml")).PerformClick();
 					debug.Hide();
 				});
 				Assert.Contains("Get started with Accomplice", File.ReadAllText(xml));
