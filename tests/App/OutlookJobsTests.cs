@@ -95,6 +95,7 @@ namespace Tests.App
 			int activities = app.UI(() => Solnotec.App.Controller.Activities.Count);
 
 			int syncs = SyncTasks();
+			Assert.True(OnUI(() => Solnotec.App.MainForm.Enabled)); // the closed dialog gives the main window back
 			Assert.Equal(1, ActivitiesNamed("h18 book flights"));
 			Assert.Equal(0, ActivitiesNamed("h18 finished task"));
 			// Each synced activity is paired with a task (all but the finished one), and the new tasks carry their activity's id.
@@ -216,11 +217,11 @@ namespace Tests.App
 
 			CalendarCtl pane = OnUI(() => (CalendarCtl)Pane("CalendarControl"));
 			ListView list = (ListView)Get(pane, "lstEvents");
-			Func<string, bool> shown = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return true; return false; });
-			Assert.True(Until(() => shown("h18 dentist")));
-			Assert.False(shown("h18 review"));
+			Func<string, string> when = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return item.Text; return null; });
+			Assert.True(Until(() => when("h18 dentist") != null));
+			Assert.Null(when("h18 review"));
 			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
-			Assert.True(shown("h18 review"));
+			Assert.EndsWith(" " + today.AddDays(2).AddHours(10).ToShortTimeString(), when("h18 review"));
 		}
 
 		[Fact]

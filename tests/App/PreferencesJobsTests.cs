@@ -297,7 +297,7 @@ namespace Tests.App
 				{
 					app.Click("Debug Window");
 					Form debug = (Form)Get(Solnotec.App.MainForm, "winDebug");
-					Call(debug, "btnSaveToXML_Click", null, EventArgs.Empty);
+					((Button)Get(debug, "btnBackupToXml")).PerformClick();
 					debug.Hide();
 				});
 				Assert.Contains("Get started with Accomplice", File.ReadAllText(xml));
