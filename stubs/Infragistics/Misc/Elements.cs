@@ -15,19 +15,30 @@ namespace Infragistics.Win.Misc
 		}
 	}
 
-	/// <summary>The header strip; an expandable box puts its expansion indicator at the right end.</summary>
+	/// <summary>The header strip: a near expansion indicator, the header image, the text; the indicator goes at the right end unless Near.</summary>
 	public class GroupBoxHeaderUIElement : UIElement
 	{
 		public GroupBoxHeaderUIElement(UIElement parent) : base(parent) { }
 		protected override void PositionChildElements()
 		{
+			UltraGroupBox group = (UltraGroupBox)Control;
 			UltraExpandableGroupBox box = Control as UltraExpandableGroupBox;
+			int textX = Rect.X + 4;
 			if (box != null && box.ExpansionIndicator != GroupBoxExpansionIndicator.None)
 			{
 				int size = Rect.Height - 4;
 				int x = box.ExpansionIndicator == GroupBoxExpansionIndicator.Near ? Rect.X + 2 : Rect.Right - size - 2;
 				ChildElements.Add(new GroupBoxExpansionIndicatorUIElement(this) { Rect = new Rectangle(x, Rect.Y + 2, size, size) });
+				if (x < textX) textX = x + size + 4;
 			}
+			Image image = group.HeaderAppearance.Image as Image;
+			if (image != null)
+			{
+				ChildElements.Add(new ImageUIElement(this, image) { Rect = new Rectangle(textX, Rect.Y + (Rect.Height - image.Height) / 2, image.Width, image.Height) });
+				textX += image.Width + 4;
+			}
+			if (group.Text.Length > 0)
+				ChildElements.Add(new TextUIElement(this, group.Text) { Rect = new Rectangle(System.Math.Max(textX, Rect.X + 10), Rect.Y - 2, TextRenderer.MeasureText(group.Text, group.Font).Width + 7, group.Font.Height + 4) });
 		}
 	}
 

@@ -34,7 +34,17 @@ namespace Infragistics.Win.Misc
 		public IUIElementDrawFilter DrawFilter { get { return host.DrawFilter; } set { host.DrawFilter = value; Invalidate(); } }
 		public UIElement UIElement { get { host.Build(); return host.Root; } }
 
-		protected override void OnPaint(PaintEventArgs e) { base.OnPaint(e); host.Build(); host.Paint(e.Graphics); }
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			// The header's text element shows the text: the base, which draws it at x 10, draws only the frame, with a gap up to the element's end.
+			host.Build();
+			Region clip = e.Graphics.Clip;
+			UIElement text = host.Root.GetDescendant(typeof(TextUIElement));
+			if (text != null) e.Graphics.SetClip(Rectangle.FromLTRB(10, 0, text.Rect.Right, text.Rect.Bottom), System.Drawing.Drawing2D.CombineMode.Exclude);
+			base.OnPaint(e);
+			e.Graphics.Clip = clip;
+			host.Paint(e.Graphics);
+		}
 		protected override void OnMouseMove(MouseEventArgs e) { base.OnMouseMove(e); host.MouseMove(e.Location); }
 		protected override void OnMouseLeave(System.EventArgs e) { base.OnMouseLeave(e); host.MouseLeave(); }
 		protected override void OnMouseClick(MouseEventArgs e) { base.OnMouseClick(e); if (!host.Click(e.Location)) OnHeaderClick(e); }
