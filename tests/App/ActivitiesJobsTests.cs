@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinToolbars;
 using Solnotec;
 using Xunit;
@@ -66,6 +67,18 @@ namespace Tests.App
 
 		static void Press(Form form, string button) { ((IButtonControl)Get(form, button)).PerformClick(); }
 
+		/// <summary>Clicks a day of a month calendar where it is drawn.</summary>
+		void ClickDay(MonthCalendar month, DateTime day)
+		{
+			for (int i = 0; i < month.Width * month.Height; i += 3)
+			{
+				Point p = new Point(i % month.Width, i / month.Width);
+				MonthCalendar.HitTestInfo hit = OnUI(() => month.HitTest(p));
+				if (hit.HitArea == MonthCalendar.HitArea.Date && hit.Time.Date == day) { app.LeftClick(month, new Rectangle(p, Size.Empty)); return; }
+			}
+			Assert.Fail("no " + day.ToShortDateString() + " in the calendar");
+		}
+
 		[Fact]
 		public void NewSubPeerAndParentActivitiesAreSaved()
 		{
@@ -116,14 +129,8 @@ namespace Tests.App
 			DateTime day = DateTime.MinValue;
 			Answering<Snooze>(d =>
 			{
-				MonthCalendar month = (MonthCalendar)Get(d, "ultraMonthViewSingle1");
 				day = d.GetOnMyPlateDate().Date.AddDays(1);
-				for (int i = 0; i < month.Width * month.Height; i += 3)
-				{
-					Point p = new Point(i % month.Width, i / month.Width);
-					MonthCalendar.HitTestInfo hit = month.HitTest(p);
-					if (hit.HitArea == MonthCalendar.HitArea.Date && hit.Time.Date == day) { app.LeftClick(month, new Rectangle(p, Size.Empty)); break; }
-				}
+				ClickDay((MonthCalendar)Get(d, "ultraMonthViewSingle1"), day);
 				Press(d, "btnSnooze");
 			}, () => ListClick("Row_Snooze", a));
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 0 AND OnMyPlateDate = '" + day.ToString("yyyy-MM-dd") + "'"));
@@ -131,6 +138,22 @@ namespace Tests.App
 			OnUI(() => Call(a, "SetSnooze", DateTime.Today.AddDays(-1)));
 			OnUI(() => Call(Solnotec.App.Checker, "ompTimer_Tick", null, EventArgs.Empty));
 			Assert.Equal(1, Count("Name = 'h15 plate' AND OnMyPlate = 1 AND OnMyPlateDate IS NULL"));
+		}
+
+		[Fact]
+		public void SnoozedInTheDetailsPanelUntilADayPickedInItsDropDown()
+		{
+			DateTime shown = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 15).AddMonths(1);
+			Activity snoozed = New("h29 snoozed"), a = New("h29 details snooze");
+			OnUI(() => Call(snoozed, "SetSnooze", shown));
+			ActivityDetailsPanel panel = OnUI(() => (ActivityDetailsPanel)Get(Get(Solnotec.App.MainForm, "activitiesListContainer"), "activityDetails"));
+			OnUI(delegate { panel.Activity = snoozed; panel.Activity = a; });
+			UltraCalendarCombo box = OnUI(() => (UltraCalendarCombo)Get(Get(panel, "detailsCore"), "datSnooze"));
+			// Opening the drop-down leaves the box without a date; the day clicked in its month is the snooze date.
+			app.LeftClick(box, OnUI(() => (Rectangle)Get(box, "drop_down_arrow_rect")));
+			Assert.Null(OnUI(() => box.Value));
+			ClickDay((MonthCalendar)OnUI(() => Get(box, "month_calendar")), shown.AddDays(1));
+			Assert.Equal(1, Count("Name = 'h29 details snooze' AND OnMyPlate = 0 AND OnMyPlateDate = '" + shown.AddDays(1).ToString("yyyy-MM-dd") + "'"));
 		}
 
 		[Fact]

@@ -123,9 +123,20 @@ namespace Infragistics.Win.UltraWinSchedule
 	{
 		void System.ComponentModel.ISupportInitialize.BeginInit() { }
 		void System.ComponentModel.ISupportInitialize.EndInit() { }
-		public UltraCalendarCombo() { base.Format = DateTimePickerFormat.Short; ShowCheckBox = true; CalendarFont = UltraMonthViewSingle.DrawableFont(CalendarFont); }
+		public UltraCalendarCombo() { base.Format = DateTimePickerFormat.Short; ShowCheckBox = true; CalendarFont = UltraMonthViewSingle.DrawableFont(CalendarFont); DropDown += (s, e) => dropped = true; }
 		// Mono's picker hands its drop-down calendar its own font whenever that font changes.
 		protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); CalendarFont = UltraMonthViewSingle.DrawableFont(CalendarFont); }
+
+		// Mono's picker ticks its check box as its drop-down opens; the combo gets a value only when a day is picked.
+		private bool dropped;
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			bool wasChecked = Checked;
+			dropped = false;
+			base.OnMouseDown(e);
+			if (dropped && !wasChecked) Checked = false;
+		}
+		protected override void OnValueChanged(EventArgs e) { Checked = true; base.OnValueChanged(e); }
 
 		public DateButtonsCollection DateButtons { get; } = new DateButtonsCollection();
 		public string NullDateLabel { get; set; }
