@@ -272,6 +272,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			else if (tool is ControlContainerTool cc && cc.Control != null)
 			{
 				cc.Control.Visible = true; // the code may create the hosted control hidden; the tool shows it
+				cc.Control.Font = cc.Control.Font; // it keeps its own font: in the bar's larger one Mono draws no line that overflows the control's height
 				item = Host(new ToolStripControlHost(cc.Control));
 			}
 			else
