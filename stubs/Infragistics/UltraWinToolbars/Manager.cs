@@ -274,6 +274,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				cc.Control.Visible = true; // the code may create the hosted control hidden; the tool shows it
 				// Mono paints a transparent control over a copy of its parent's items: it takes the bar's colour instead.
 				if (cc.Control.BackColor == Color.Transparent) cc.Control.BackColor = SystemColors.Control;
+				cc.Control.Font = cc.Control.Font; // it keeps its own font: in the bar's larger one Mono draws no line that overflows the control's height
 				item = Host(new ToolStripControlHost(cc.Control));
 			}
 			else
