@@ -426,7 +426,6 @@ namespace Solnotec
 			this.rtfText.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
 				| System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right));
-			this.rtfText.AutoSize = true;
 			this.rtfText.AutoWordSelection = true;
 			this.rtfText.Location = new System.Drawing.Point(2, 0);
 			this.rtfText.Name = "rtfText";

@@ -82,6 +82,7 @@ namespace Tests.App
 				RichTextBox typed = app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit);
 				app.UI(() => { typed.SelectedText = "h16 written in the editor"; typed.SelectAll(); });
 				Assert.Equal(255, app.UI(() => typed.SelectionColor.A)); // typed text shows, in an opaque colour
+				Assert.InRange(app.UI(() => typed.Parent.ClientSize.Height - typed.Bottom), 0, 2); // the text box fills the editor's height
 				Answering(() => Tool(editor, "toolbarsManager", "Attach File..."), "", DialogResult.OK, file);
 				app.UI(() => { var s = (global::Infragistics.Win.UltraWinToolbars.StateButtonTool)Get(editor, "sharableButton"); s.Checked = !s.Checked; Tool(editor, "toolbarsManager", "Sharable"); });
 				app.UI(() => Tool(editor, "toolbarsManager", "Save")); // saves and closes
