@@ -1,17 +1,10 @@
 /* Tables of a new database, one per Persistor column array (names, types and lengths
-   as listed there). Run by Persistor.CreateDB before CreateConstraints.sql. */
+   as listed there). Run by Persistor.CreateDB before CreateConstraints.sql. RECREATE
+   also empties the tables of an existing database (CreateDB(false), before a restore
+   from XML): ActivityBases, Notes and Contacts come last, after the tables whose
+   foreign keys point to them are recreated without those keys. */
 
-CREATE TABLE ActivityBases (
-	Id INTEGER NOT NULL PRIMARY KEY,
-	Created TIMESTAMP,
-	Modified TIMESTAMP,
-	Sharing INTEGER,
-	DueDate TIMESTAMP,
-	Requestor INTEGER,
-	NotificationLevel INTEGER
-);
-
-CREATE TABLE Activities (
+RECREATE TABLE Activities (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ActivityBaseId INTEGER,
 	LocalId INTEGER,
@@ -39,30 +32,7 @@ CREATE TABLE Activities (
 	NumOutstandingContributors INTEGER
 );
 
-CREATE TABLE Notes (
-	Id INTEGER NOT NULL PRIMARY KEY,
-	Contents BLOB SUB_TYPE TEXT,
-	Owner INTEGER,
-	Created TIMESTAMP,
-	Modified TIMESTAMP,
-	UIHeight INTEGER,
-	Privacy INTEGER
-);
-
-CREATE TABLE Contacts (
-	Id INTEGER NOT NULL PRIMARY KEY,
-	Alias VARCHAR(32),
-	FirstName VARCHAR(100),
-	LastName VARCHAR(100),
-	Email VARCHAR(255),
-	Validated INTEGER,
-	Created TIMESTAMP,
-	Modified TIMESTAMP,
-	NotificationLevel INTEGER,
-	Invitation VARCHAR(1024)
-);
-
-CREATE TABLE ActivitiesNotes (
+RECREATE TABLE ActivitiesNotes (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ActivityBaseId INTEGER,
 	NoteId INTEGER,
@@ -70,7 +40,7 @@ CREATE TABLE ActivitiesNotes (
 	Modified TIMESTAMP
 );
 
-CREATE TABLE ActivitiesShares (
+RECREATE TABLE ActivitiesShares (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ActivityBaseId INTEGER,
 	ContactId INTEGER,
@@ -81,7 +51,7 @@ CREATE TABLE ActivitiesShares (
 	Sharer INTEGER
 );
 
-CREATE TABLE NotesShares (
+RECREATE TABLE NotesShares (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	NoteId INTEGER,
 	ContactId INTEGER,
@@ -89,7 +59,7 @@ CREATE TABLE NotesShares (
 	Modified TIMESTAMP
 );
 
-CREATE TABLE NoteAttachments (
+RECREATE TABLE NoteAttachments (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	NoteId INTEGER,
 	Created TIMESTAMP,
@@ -100,7 +70,7 @@ CREATE TABLE NoteAttachments (
 	Address VARCHAR(1000)
 );
 
-CREATE TABLE ActivitiesRelations (
+RECREATE TABLE ActivitiesRelations (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ActivityId INTEGER,
 	ParentId INTEGER,
@@ -113,13 +83,13 @@ CREATE TABLE ActivitiesRelations (
 );
 
 /* Settings and OutlookSyncs have no primary key (see Upgrades.DropSettingsPrimaryKey). */
-CREATE TABLE Settings (
+RECREATE TABLE Settings (
 	settingsName VARCHAR(255) NOT NULL,
 	stringValue BLOB SUB_TYPE TEXT,
 	intValue INTEGER
 );
 
-CREATE TABLE OutlookSyncs (
+RECREATE TABLE OutlookSyncs (
 	Id INTEGER NOT NULL,
 	ActivityId VARCHAR(255),
 	EntryId BLOB SUB_TYPE 0,
@@ -128,7 +98,7 @@ CREATE TABLE OutlookSyncs (
 	LastSyncTime VARCHAR(255)
 );
 
-CREATE TABLE AppLogEntries (
+RECREATE TABLE AppLogEntries (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	Created TIMESTAMP,
 	ObjectType INTEGER,
@@ -145,7 +115,7 @@ CREATE TABLE AppLogEntries (
 	NotificationCategory INTEGER
 );
 
-CREATE TABLE AppLogFieldEntries (
+RECREATE TABLE AppLogFieldEntries (
 	FE_Id INTEGER NOT NULL PRIMARY KEY,
 	FE_Created TIMESTAMP,
 	FE_EntryId INTEGER,
@@ -155,12 +125,12 @@ CREATE TABLE AppLogFieldEntries (
 	FE_ValueAfter VARCHAR(1000)
 );
 
-CREATE TABLE RolesEnum (
+RECREATE TABLE RolesEnum (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	RoleName CHAR(50)
 );
 
-CREATE TABLE ShareChanges (
+RECREATE TABLE ShareChanges (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ActivityBaseId INTEGER,
 	SenderContact INTEGER,
@@ -174,7 +144,7 @@ CREATE TABLE ShareChanges (
 	ShareId INTEGER
 );
 
-CREATE TABLE Syncs (
+RECREATE TABLE Syncs (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ObjectId INTEGER,
 	ContactId INTEGER,
@@ -184,7 +154,7 @@ CREATE TABLE Syncs (
 	Modified TIMESTAMP
 );
 
-CREATE TABLE FilterLists (
+RECREATE TABLE FilterLists (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	Name VARCHAR(256),
 	Created TIMESTAMP,
@@ -196,7 +166,7 @@ CREATE TABLE FilterLists (
 	Code INTEGER
 );
 
-CREATE TABLE Ads (
+RECREATE TABLE Ads (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ObjectId INTEGER,
 	ObjectType INTEGER,
@@ -221,7 +191,7 @@ CREATE TABLE Ads (
 	Expired INTEGER
 );
 
-CREATE TABLE Comms (
+RECREATE TABLE Comms (
 	PublicId CHAR(32) NOT NULL PRIMARY KEY,
 	LocalId INTEGER,
 	SyncState INTEGER,
@@ -229,7 +199,7 @@ CREATE TABLE Comms (
 	SyncTime TIMESTAMP
 );
 
-CREATE TABLE Emails (
+RECREATE TABLE Emails (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	ContactId INTEGER,
 	Email VARCHAR(255),
@@ -239,19 +209,52 @@ CREATE TABLE Emails (
 	Modified TIMESTAMP
 );
 
-CREATE TABLE PublicIdMappings (
+RECREATE TABLE PublicIdMappings (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	OldPublicId CHAR(32),
 	NewPublicId CHAR(32),
 	Created TIMESTAMP
 );
 
-CREATE TABLE MissingRows (
+RECREATE TABLE MissingRows (
 	Id INTEGER NOT NULL PRIMARY KEY,
 	PublicId CHAR(32),
 	needs INTEGER,
 	has INTEGER,
 	objectType INTEGER
+);
+
+RECREATE TABLE ActivityBases (
+	Id INTEGER NOT NULL PRIMARY KEY,
+	Created TIMESTAMP,
+	Modified TIMESTAMP,
+	Sharing INTEGER,
+	DueDate TIMESTAMP,
+	Requestor INTEGER,
+	NotificationLevel INTEGER
+);
+
+RECREATE TABLE Notes (
+	Id INTEGER NOT NULL PRIMARY KEY,
+	Contents BLOB SUB_TYPE TEXT,
+	Owner INTEGER,
+	Created TIMESTAMP,
+	Modified TIMESTAMP,
+	UIHeight INTEGER,
+	Privacy INTEGER
+);
+
+RECREATE TABLE Contacts (
+	Id INTEGER NOT NULL PRIMARY KEY,
+	Alias VARCHAR(32),
+	FirstName VARCHAR(100),
+	LastName VARCHAR(100),
+	Email VARCHAR(255),
+	Validated INTEGER,
+	Created TIMESTAMP,
+	Modified TIMESTAMP,
+	NotificationLevel INTEGER,
+	Invitation VARCHAR(1024)
 );
 
 /* RolesEnum is load-only: its rows are Controller.Roles. */

@@ -277,6 +277,12 @@ namespace Solnotec {
 			// that carry no constraints yet.
 			App.Persistor.CreateDB(false); //we don't need the existing constraints when reading from Xml as they may conflict
       App.Controller.ReadXml(Path.Combine(Settings.DataPath, "backup.xml"), XmlReadMode.IgnoreSchema);
+      // ReadXml adds its rows past the tables' Add methods, which are what mark a table changed
+      // for Persist; so every table is marked here, for ResumeAutoPersist to write its rows.
+      foreach (DataTable table in App.Controller.Tables) {
+        System.Reflection.PropertyInfo hasChanges = table.GetType().GetProperty("HasChanges", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        if (hasChanges != null) hasChanges.SetValue(table, true, null);
+      }
       // Constraints are dropped only after ReadXml and before auto-persist resumes, so whatever
       // the file itself brought in is gone before persistence restarts.
       App.Persistor.DropConstraints();  //If ReadXml created constraints itself (on datasets created in 1.1), we need to remove them and recreate them with ON DELETE SET NULL
