@@ -11,7 +11,7 @@ using Infragistics.Win.UltraWinToolbars;
 using static Solnotec.Controller;
 
 namespace Solnotec {
-	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber {
+	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber, IBindingSuspendable {
 
         private bool IsInBottomAutoScrollRegion(Point pointInScreen) {
             bool inbounds = false;
@@ -296,6 +296,24 @@ namespace Solnotec {
 						InitializeRowStruct((int)treeOrderedView[e.NewIndex]["Id"]);
 					break;
 			}
+		}
+
+		/// <summary>
+		/// While the Activities table is emptied and refilled (a restore from XML), the grid's rows
+		/// are left as they are. On resume the owner's activities get their outline back (rows read
+		/// in come without it) and their row structs, the grid takes their rows, and the view and
+		/// filter are applied again as for a change of owner.
+		/// </summary>
+		void IBindingSuspendable.SuspendBinding(DataTable table) {
+			grid.SuspendRowSynchronization();
+		}
+
+		void IBindingSuspendable.ResumeBinding(DataTable table) {
+			App.Controller.ActivitiesRelations.SetOutlineParameters(owner);
+			RecreateRowStructsCollection();
+			grid.ResumeRowSynchronization();
+			grid.Rows.Refresh(RefreshRow.FireInitializeRow);
+			SetOwner(owner);
 		}
 
 		private void RecreateRowStructsCollection() {

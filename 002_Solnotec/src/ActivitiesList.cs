@@ -477,6 +477,7 @@ namespace Solnotec
 			
 			treeOrderedView.ListChanged += new ListChangedEventHandler(treeOrderedView_ListChanged);
 			grid.DataSource = view;
+			App.Controller.RegisterBinding(this, App.Controller.Activities);
 			grid.UpdateMode = UpdateMode.OnCellChange;
 			primaryBand = grid.DisplayLayout.Bands[0];
 			InitializeFilterManager(currentFilterList);

@@ -17,7 +17,7 @@ namespace Solnotec
 	/// <summary>
 	/// Summary description for ActivitiesListNarrow.
 	/// </summary>
-	public class ActivitiesListNarrow : System.Windows.Forms.UserControl, ISubscriber
+	public class ActivitiesListNarrow : System.Windows.Forms.UserControl, ISubscriber, IBindingSuspendable
 	{
         #region GUI members
         private Infragistics.Win.UltraWinTree.UltraTree treeActivities;
@@ -45,6 +45,7 @@ namespace Solnotec
         private System.Drawing.Point mouseDownPosition = Point.Empty;
         private System.Windows.Forms.MouseButtons mouseDownButton = MouseButtons.None;
         private bool bindingEnabled = false;
+        private bool resumeBinding = false;
         #endregion
         #region Constructor & Destructor
 
@@ -57,6 +58,7 @@ namespace Solnotec
         {
             this.bindingEnabled = bindingEnabled;
             view = new DataView(App.Controller.Activities);
+            App.Controller.RegisterBinding(this, App.Controller.Activities);
             // Only rows owned by the current identity and marked on the plate reach the tree. A
             // row that stops matching, for example after being taken off the plate, drops out of
             // the list.
@@ -166,6 +168,23 @@ namespace Solnotec
                 this.bindingEnabled = true;
                 treeActivities.DataSource = view;
             }
+        }
+
+        /// <summary>
+        /// While the Activities table is emptied and refilled (a restore from XML) the tree is
+        /// unbound; it is bound again only if it was bound before, as the dashboard binds it only
+        /// while collapsed.
+        /// </summary>
+        void IBindingSuspendable.SuspendBinding(DataTable table)
+        {
+            this.resumeBinding = this.bindingEnabled;
+            this.Suspend();
+        }
+
+        void IBindingSuspendable.ResumeBinding(DataTable table)
+        {
+            if (this.resumeBinding)
+                this.Resume();
         }
  		#endregion
         #region Fascinating stuff

@@ -204,9 +204,11 @@ namespace Infragistics.Win.UltraWinTree
 				dataSource = value;
 				boundList = value is DataTable table ? table.DefaultView : value as IBindingList;
 				if (boundList != null) boundList.ListChanged += OnListChanged;
-				ColumnSettings.ColumnSets.Clear();
-				if (boundList is ITypedList typed)
+				// The column set of the list's name is kept, with the columns the program added to it, when
+				// the tree is bound to that list again.
+				if (boundList is ITypedList typed && ColumnSettings.ColumnSets[typed.GetListName(null)] == null)
 				{
+					ColumnSettings.ColumnSets.Clear();
 					UltraTreeColumnSet set = new UltraTreeColumnSet(typed.GetListName(null));
 					set.IsBound = true;
 					set.Tree = this;
