@@ -100,7 +100,7 @@ namespace Tests.App
 				app.UI(() => Tool(editor, "toolbarsManager", "Cancel"));
 				Assert.False(app.UI(() => editor.Visible));
 			}
-			finally { app.UI(() => { if (!editor.IsDisposed) editor.Dispose(); }); }
+			finally { app.UI(() => { if (!editor.IsDisposed) editor.Close(); }); }
 		}
 
 		[Fact]
@@ -110,7 +110,7 @@ namespace Tests.App
 			int notes = Count("SELECT COUNT(*) FROM Notes");
 			NoteEditorForm editor = app.UI(() => { Notebook().ShowNoteEditor(note, false); return Application.OpenForms.OfType<NoteEditorForm>().Last(); });
 			try { Answering(() => Tool(editor, "toolbarsManager", "Delete Note"), "Delete Note?", DialogResult.OK); }
-			finally { app.UI(() => { if (!editor.IsDisposed) editor.Dispose(); }); }
+			finally { app.UI(() => { if (!editor.IsDisposed) editor.Close(); }); }
 			Assert.Equal(notes - 1, Count("SELECT COUNT(*) FROM Notes"));
 		}
 

@@ -196,7 +196,7 @@ namespace Tests.App
 				app.LeftClick(tree, link);
 				Assert.True(CloseShown("h18 budget question"));
 			}
-			finally { OnUI(() => editor.Dispose()); }
+			finally { OnUI(() => editor.Close()); }
 
 			click("Delete");
 			Assert.Equal(inboxCount - 1, Count(inbox));

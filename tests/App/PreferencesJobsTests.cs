@@ -287,20 +287,34 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void TheDebugWindowWritesTheXmlBackupInDebugMode()
+		public void TheDebugWindowWritesTheXmlBackupInDebugModeAndRestoresIt()
 		{
 			string xml = Path.Combine(Solnotec.Settings.DataPath, "backup.xml");
+			Controller.InheritedActivity activity = app.NewActivity("h30 backed up");
 			Mode("debugMode", true); // as debugMode="true" in the settings file
 			try
 			{
-				Run(delegate
+				List<string> said = Run(delegate
 				{
 					app.Click("Debug Window");
 					Form debug = (Form)Get(Solnotec.App.MainForm, "winDebug");
 					((Button)Get(debug, "btnBackupToXml")).PerformClick();
+					activity.Name = "h30 renamed";
+					((Button)Get(debug, "btnRestoreFromXml")).PerformClick();
 					debug.Hide();
 				});
+				Assert.Empty(said);
 				Assert.Contains("Get started with Accomplice", File.ReadAllText(xml));
+				Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name = 'h30 backed up'"));
+				Assert.Equal(0, app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name = 'h30 renamed'"));
+				// The list shows the restored rows and answers a click on a list; a new activity is saved.
+				Assert.Contains("h30 backed up", app.UI(delegate
+				{
+					Call(Get(Get(Solnotec.App.MainForm, "dashboard"), "listsViewer"), "LoadFilterList", Solnotec.App.Controller.FilterLists.FindByName("Everything"));
+					return Array.ConvertAll(Solnotec.App.MainForm.ActivitiesList.GetFilteredInActivities(), a => a.Name);
+				}));
+				app.NewActivity("h30 after the restore");
+				Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name = 'h30 after the restore'"));
 			}
 			finally { Mode("debugMode", false); }
 		}
