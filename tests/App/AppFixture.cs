@@ -179,7 +179,7 @@ namespace Tests.App
 		{
 			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, area.X + area.Width / 2, area.Y + area.Height / 2, 0);
 			foreach (string name in new[] { "OnMouseDown", "OnClick", "OnMouseClick", "OnMouseUp" })
-				UI(() => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { name == "OnClick" ? EventArgs.Empty : e }));
+				UI(() => Call(control, name, name == "OnClick" ? EventArgs.Empty : e));
 		}
 
 		/// <summary>The client's own SOAP proxy on the stand-in: the tests play the other users through it.</summary>
