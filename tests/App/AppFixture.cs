@@ -72,18 +72,26 @@ namespace Tests.App
 
 			ManualResetEvent ready = new ManualResetEvent(false);
 			MainForm.AfterInitialize += delegate { ready.Set(); };
+			Exception failed = null;
 			ui = new Thread(delegate()
 			{
-				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-				timer.Tick += delegate { AnswerRegistration(timer); };
-				timer.Start();
-				Form = new Form1();
-				Application.Run(Form);
+				// A start that fails (say, with no display) fails this class's tests, not the whole run.
+				try
+				{
+					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+					timer.Tick += delegate { AnswerRegistration(timer); };
+					timer.Start();
+					Form = new Form1();
+					Application.Run(Form);
+				}
+				catch (Exception e) when (!ready.WaitOne(0)) { failed = e; ready.Set(); }
 			});
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.IsBackground = true;
 			ui.Start();
-			Assert.True(ready.WaitOne(TimeSpan.FromMinutes(3)), "the program did not start");
+			bool started = ready.WaitOne(TimeSpan.FromMinutes(3)) && failed == null;
+			if (!started) server.Kill();
+			Assert.True(started, "the program did not start " + failed);
 			Assert.True(Solnotec.App.Initialized);
 		}
 
