@@ -78,7 +78,7 @@ namespace Solnotec
 			columnSet.SortedColumns.Add(columnSet.Columns["DisplayOrder"], true);
 			tree.Override.Sort = Infragistics.Win.UltraWinTree.SortType.Ascending;
 			tree.Override.LabelEdit = Infragistics.Win.DefaultableBoolean.False;
-			tree.Override.NodeStyle = Infragistics.Win.UltraWinTree.NodeStyle.Standard;
+			tree.Override.NodeStyle = Infragistics.Win.UltraWinTree.NodeStyle.CheckBox;
 
 			// Setup tooltips!
 			tree.MouseEnterElement += new Infragistics.Win.UIElementEventHandler(tree_MouseEnterElement);

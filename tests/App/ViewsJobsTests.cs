@@ -169,6 +169,16 @@ namespace Tests.App
 				AppFixture.ContextMenuClick(tree, "Hide");
 			});
 			Assert.Equal(nodes - 1, app.UI(() => tree.Nodes.Count));
+			// Shown again by a click on its check box in Tools › Manage Activities Lists.
+			app.Click("Manage Activities Filters");
+			app.UI(delegate
+			{
+				UltraTree manager = (UltraTree)Get(Get(Get(Main, "dashboard"), "filterListsManager"), "tree");
+				UltraTreeNode node = manager.Nodes.Cast<UltraTreeNode>().First(n => n.Text == list.Name);
+				node.EnsureVisible();
+				app.LeftClick(manager, node.UIElement.GetDescendant(typeof(global::Infragistics.Win.CheckIndicatorUIElement)).Rect);
+			});
+			Assert.Equal(nodes, app.UI(() => tree.Nodes.Count));
 
 			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
 			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));
