@@ -219,7 +219,9 @@ namespace Tests.App
 					if (columns.Items[i].ToString() == "Date Due") columns.SetItemChecked(i, show);
 				((Button)Get(f, "btnOK")).PerformClick();
 			};
-			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
+			// As the grid shows it: no header of the column.
+			Func<bool> hidden = () => app.UI(() => !List.Grid.DisplayLayout.UIElement.ChildElements.OfType<global::Infragistics.Win.UltraWinGrid.HeaderUIElement>()
+				.Any(h => ((global::Infragistics.Win.UltraWinGrid.ColumnHeader)h.Header).Column.Key == "DueDate"));
 			app.With(due(false), () => app.Click("Choose Activity Columns..."));
 			Assert.True(hidden());
 			app.With(due(true), () => app.Click("Choose Activity Columns..."));

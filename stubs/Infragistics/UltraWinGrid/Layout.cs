@@ -258,7 +258,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public string Caption { get; set; }
 		public object Tag { get; set; }
 		public string ToolTipText { get; set; }
-		public int VisiblePosition { get; set; } = -1;
+		int visiblePosition = -1;
+		public int VisiblePosition { get { return visiblePosition; } set { if (visiblePosition != value) { visiblePosition = value; (this as ColumnHeader)?.Column.Changed(); } } }
 		public int Height { get; set; } = 20;
 		public bool Enabled { get; set; } = true;
 	}
@@ -290,8 +291,12 @@ namespace Infragistics.Win.UltraWinGrid
 		public int Index { get; internal set; }
 		public UltraGridBand Band { get; internal set; }
 		public ColumnHeader Header { get; private set; }
-		public bool Hidden { get; set; }
-		public int Width { get; set; }
+		bool hidden;
+		int width;
+		public bool Hidden { get { return hidden; } set { if (hidden != value) { hidden = value; Changed(); } } }
+		public int Width { get { return width; } set { if (width != value) { width = value; Changed(); } } }
+		/// <summary>Shown columns, their order or widths changed: the grid lays itself out again.</summary>
+		internal void Changed() { if (Band != null && Band.Grid != null) Band.Grid.RowsChanged(); }
 		public int MinWidth { get; set; }
 		public int MaxWidth { get; set; }
 		public bool LockedWidth { get; set; }
