@@ -44,6 +44,8 @@ namespace Tests.App
 				Call(list, "SetFilter", UpdatesList.UpdateFilter.All);
 				Call(Get(Main, "dashboard"), "btnWatches_Click", null, EventArgs.Empty);
 				UltraGrid grid = (UltraGrid)Get(list, "updatesGrid");
+				// The group strip's buttons lie above the headers.
+				Assert.True(grid.Top + grid.DisplayLayout.UIElement.ChildElements.OfType<HeaderUIElement>().Min(h => h.Rect.Top) >= ((Control)Get(list, "chkAll")).Bottom);
 				// Selecting a row reads it (the first one selected); Mark as Read reads all selected.
 				foreach (UltraGridRow r in grid.Selected.Rows.Cast<UltraGridRow>().ToArray()) r.Selected = false;
 				foreach (var entry in entries) grid.Rows.Cast<UltraGridRow>().First(r => entry.Id.Equals(r.Cells["Id"].Value)).Selected = true;

@@ -14,7 +14,8 @@ namespace Infragistics.Win.UltraWinGrid
 		protected override void PositionChildElements()
 		{
 			UltraGrid g = Grid;
-			int y = Rect.Top;
+			int y = Rect.Top + g.GroupByBoxHeight;
+			if (y > Rect.Top) ChildElements.Add(new GroupByBoxUIElement(this) { Rect = new Rectangle(Rect.Left, Rect.Top, Rect.Width, y - Rect.Top) });
 			if (g.Rows == null) return;
 			UltraGridBand band = g.Rows.Band;
 			if (band.ColHeadersVisible)
@@ -171,6 +172,13 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		internal FilterDropDownButtonUIElement(UIElement parent) : base(parent) { }
 		protected override void DrawForeground(ref UIElementDrawParams p) { p.DrawString(Rect, "\u25BE", false, false); }
+	}
+
+	/// <summary>The group-by box: a strip in the box's appearance (grouping by dragged headers is left out).</summary>
+	public class GroupByBoxUIElement : UIElement
+	{
+		internal GroupByBoxUIElement(UIElement parent) : base(parent) { }
+		public override AppearanceBase ElementAppearance { get { return ((UltraGrid)Control).DisplayLayout.GroupByBox.Find("Appearance"); } }
 	}
 
 	public class GroupByRowUIElement : UIElement

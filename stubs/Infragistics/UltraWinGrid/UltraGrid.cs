@@ -259,7 +259,9 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			get { int pad = layout.Override.CellPadding < 0 ? 2 : layout.Override.CellPadding; return Math.Max(layout.Override.DefaultRowHeight, Font.Height + 2 * pad + 2); }
 		}
-		int RowsAreaTop { get { return rows != null && rows.Band.ColHeadersVisible ? HeaderHeight : 0; } }
+		/// <summary>The group-by box's strip above the headers, shown in the OutlookGroupBy view style.</summary>
+		internal int GroupByBoxHeight { get { return layout.ViewStyleBand == ViewStyleBand.OutlookGroupBy && !layout.GroupByBox.Hidden ? 2 * HeaderHeight : 0; } }
+		int RowsAreaTop { get { return GroupByBoxHeight + (rows != null && rows.Band.ColHeadersVisible ? HeaderHeight : 0); } }
 		int PageRows { get { return Math.Max(1, (ClientSize.Height - RowsAreaTop) / RowHeight); } }
 
 		internal List<UltraGridRow> VisibleRowList()
