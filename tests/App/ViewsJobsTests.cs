@@ -169,6 +169,16 @@ namespace Tests.App
 				AppFixture.ContextMenuClick(tree, "Hide");
 			});
 			Assert.Equal(nodes - 1, app.UI(() => tree.Nodes.Count));
+			// Shown again by a click on its check box in Tools › Manage Activities Lists.
+			app.Click("Manage Activities Filters");
+			app.UI(delegate
+			{
+				UltraTree manager = (UltraTree)Get(Get(Get(Main, "dashboard"), "filterListsManager"), "tree");
+				UltraTreeNode node = manager.Nodes.Cast<UltraTreeNode>().First(n => n.Text == list.Name);
+				node.EnsureVisible();
+				app.LeftClick(manager, node.UIElement.GetDescendant(typeof(global::Infragistics.Win.CheckIndicatorUIElement)).Rect);
+			});
+			Assert.Equal(nodes, app.UI(() => tree.Nodes.Count));
 
 			app.UI(() => Solnotec.App.Controller.FilterLists.MoveAfter(new[] { list }, null));
 			Assert.Equal(list.Id, app.UI(() => ((Controller.InheritedFilterList)Solnotec.App.Controller.FilterLists.Select("", "DisplayOrder")[0]).Id));
@@ -209,7 +219,9 @@ namespace Tests.App
 					if (columns.Items[i].ToString() == "Date Due") columns.SetItemChecked(i, show);
 				((Button)Get(f, "btnOK")).PerformClick();
 			};
-			Func<bool> hidden = () => app.UI(() => List.Grid.DisplayLayout.Bands[0].Columns["DueDate"].Hidden);
+			// As the grid shows it: no header of the column.
+			Func<bool> hidden = () => app.UI(() => !List.Grid.DisplayLayout.UIElement.ChildElements.OfType<global::Infragistics.Win.UltraWinGrid.HeaderUIElement>()
+				.Any(h => ((global::Infragistics.Win.UltraWinGrid.ColumnHeader)h.Header).Column.Key == "DueDate"));
 			app.With(due(false), () => app.Click("Choose Activity Columns..."));
 			Assert.True(hidden());
 			app.With(due(true), () => app.Click("Choose Activity Columns..."));
