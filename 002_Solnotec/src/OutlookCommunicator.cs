@@ -1257,7 +1257,7 @@ namespace Solnotec
     static string GetHashFromActivity(Controller.InheritedActivity activity, bool ignoreOnMyPlate)
     {
       string retVal = "";
-      if (activity.Status==(int)Controller.Statuses.Pending)
+      if (activity.Status==(int)Controller.Statuses.Active)
         retVal += "A";
       else if (activity.Status == (int)Controller.Statuses.Completed)
         retVal += "C";
@@ -1368,7 +1368,7 @@ namespace Solnotec
           activity.SetStatus((int)Controller.Statuses.Filed);
       }
       else // task.Status==SyncTaskStatus.InProgress || task.Status==SyncTaskStatus.NotStarted
-        activity.SetStatus((int)Controller.Statuses.Pending);
+        activity.SetStatus((int)Controller.Statuses.Active);
       
       if (task.Importance == SyncImportance.High)
         activity.SetImportance((int)Controller.Importances.Must);

@@ -62,7 +62,8 @@ namespace Tests.App
 		}
 
 		bool posted;
-		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled.</summary>
+		string offered;
+		/// <summary>Clicks Apply, then Close, in the sync's confirmation dialog as they become enabled; offered keeps the first.</summary>
 		bool ApplyThenClose(Form form)
 		{
 			// A conflict (both sides changed) is resolved in the task's favour.
@@ -70,12 +71,13 @@ namespace Tests.App
 			if (form.GetType().Name != "SyncTasksConfirmationDialog") return false;
 			Button go = (Button)Get(form, "btnContinue");
 			// Clicked after this answer returns, so that a dialog the click opens is answered too.
-			if (go.Enabled && !posted) { posted = true; form.BeginInvoke((Action)(() => { posted = false; go.PerformClick(); })); }
+			if (go.Enabled && !posted) { offered = offered ?? go.Text; posted = true; form.BeginInvoke((Action)(() => { posted = false; go.PerformClick(); })); }
 			return true;
 		}
 
 		int SyncTasks()
 		{
+			offered = null;
 			app.Answer = ApplyThenClose;
 			try { OnUI(() => app.Click("Activities with Outlook Tasks")); }
 			finally { app.Answer = null; }
@@ -116,6 +118,17 @@ namespace Tests.App
 			open.SaveChanges(0);
 			SyncTasks();
 			Assert.Equal(1, ActivitiesNamed("h18 flights (task)"));
+		}
+
+		[Fact]
+		public void ASecondTaskSyncRightAfterTheFirstHasNothingToApply()
+		{
+			Put(Folder(Tags.PR_IPM_TASK_ENTRYID), "IPM.Task", new MapiUnicode(Subject, "h32 call the bank"));
+			SyncTasks();
+			SyncTasks();
+			// The dialog finds both sides synchronized and offers only Close; the not-started task's activity is Active.
+			Assert.Equal("Close", offered);
+			Assert.Equal((int)Controller.Statuses.Active, OnUI(() => ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h32 call the bank'")[0]).Status));
 		}
 
 		/// <summary>Shows a dashboard pane (its "View …" box checked, as a user does) and returns it.</summary>
