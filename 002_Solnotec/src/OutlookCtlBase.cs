@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Solnotec
@@ -134,7 +136,7 @@ namespace Solnotec
 			set { viewSize = value; ShowEvents(); }
 		}
 
-		/// <summary>The calendar events shown (a table with Subject, StartTime and EndTime), or null.</summary>
+		/// <summary>The calendar events shown (a table with Subject, StartTime, EndTime and IsRecurring), or null.</summary>
 		protected virtual DataTable Events
 		{
 			get { return null; }
@@ -163,14 +165,25 @@ namespace Solnotec
 				return;
 			DateTime from = DateTime.Today, to = from.AddDays(viewSize == ViewSizes.Small ? 1 : 7);
 			DataView view = new DataView(events, string.Format(System.Globalization.CultureInfo.InvariantCulture,
-				"StartTime < #{0:MM/dd/yyyy}# AND EndTime >= #{1:MM/dd/yyyy}#", to, from), "StartTime", DataViewRowState.CurrentRows);
-			lstEvents.BeginUpdate();
-			lstEvents.Items.Clear();
+				"StartTime < #{0:MM/dd/yyyy}# AND (EndTime >= #{1:MM/dd/yyyy}# OR IsRecurring)", to, from), "StartTime", DataViewRowState.CurrentRows);
+			// A recurring event is listed at each of its occurrences in the range.
+			List<KeyValuePair<DateTime, string>> shown = new List<KeyValuePair<DateTime, string>>();
 			foreach (DataRowView row in view)
 			{
-				DateTime start = (DateTime)row["StartTime"];
-				string when = viewSize == ViewSizes.Small ? start.ToShortTimeString() : string.Format("{0:ddd} {0:t}", start);
-				lstEvents.Items.Add(new ListViewItem(new string[] { when, row["Subject"] as string }));
+				RecurrencePattern pattern = (row.Row as CalendarEvent)?.RecurrencePattern;
+				if (pattern == null)
+					shown.Add(new KeyValuePair<DateTime, string>((DateTime)row["StartTime"], row["Subject"] as string));
+				else
+					for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d;
+						(d = pattern.GetNextOccurrence(after)) >= after && d < to - (pattern.StartTime - pattern.StartDate); after = d.AddTicks(1))
+						shown.Add(new KeyValuePair<DateTime, string>(d + (pattern.StartTime - pattern.StartDate), row["Subject"] as string));
+			}
+			lstEvents.BeginUpdate();
+			lstEvents.Items.Clear();
+			foreach (KeyValuePair<DateTime, string> evt in shown.OrderBy(e => e.Key))
+			{
+				string when = viewSize == ViewSizes.Small ? evt.Key.ToShortTimeString() : string.Format("{0:ddd} {0:t}", evt.Key);
+				lstEvents.Items.Add(new ListViewItem(new string[] { when, evt.Value }));
 			}
 			lstEvents.EndUpdate();
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using MAPI33;
 using MAPI33.MapiTypes;
@@ -35,11 +36,11 @@ namespace Tests.App
 			store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
 			IMAPIFolder calendar = (IMAPIFolder)unk;
 
-			// Daily at 09:00-09:30 for 5 days, set in a zone 2 hours east of UTC with no daylight time
+			// Daily at 09:00-09:30 for 5 days from yesterday, set in a zone 2 hours east of UTC with no daylight time
 			// (its series dates are that zone's midnights, in minutes since 1601).
 			const int bias = -120;
-			DateTime zoneToday = DateTime.UtcNow.AddMinutes(-bias).Date, nine = DateTime.SpecifyKind(zoneToday.AddHours(9).AddMinutes(bias), DateTimeKind.Utc);
-			int day0 = (int)(DateTime.SpecifyKind(zoneToday, DateTimeKind.Utc).ToFileTimeUtc() / 600000000);
+			DateTime zoneFirst = DateTime.UtcNow.AddMinutes(-bias).Date.AddDays(-1), nine = DateTime.SpecifyKind(zoneFirst.AddHours(9).AddMinutes(bias), DateTimeKind.Utc);
+			int day0 = (int)(DateTime.SpecifyKind(zoneFirst, DateTimeKind.Utc).ToFileTimeUtc() / 600000000);
 			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
 			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
 			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(0);
@@ -84,6 +85,9 @@ namespace Tests.App
 				Assert.Equal(nine.ToLocalTime(), (DateTime)Get(pattern, "StartTime"));
 				Assert.Equal(5, (int)Get(pattern, "Occurrences"));
 				Assert.Equal(4, ((DateTime)Get(pattern, "EndDate") - (DateTime)Get(pattern, "StartDate")).TotalDays);
+				// The week's list has a row at each occurrence not over before today, in time order.
+				var due = Enumerable.Range(0, 5).Select(i => nine.AddDays(i).ToLocalTime()).Where(t => t.AddMinutes(30) >= DateTime.Today).Select(t => string.Format("{0:ddd} {0:t}", t));
+				Assert.Equal(due, OnUI(() => list.Items.Cast<ListViewItem>().Where(item => item.SubItems[1].Text == "h18b stand-up").Select(item => item.Text).ToList()));
 			}
 			// The pane is left as it was found: the day's view, hidden.
 			finally { OnUI(() => { pane.ViewSize = CalendarCtl.ViewSizes.Small; ((CheckBox)Get(pane, "chkView")).Checked = false; return 0; }); }
