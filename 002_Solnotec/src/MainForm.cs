@@ -599,7 +599,7 @@ namespace Solnotec
 						// Subactivities (if any), file/cancel mode
 						//
 						if (e.SubActivitiesAction !=
-								DeleteActivityDialog.SubActivityActions.Delete)
+								DeleteActivityDialog.SubActivityActions.KeepStatus)
 						{
 							int status2Set = e.SubActivitiesAction ==
 								DeleteActivityDialog.SubActivityActions.File ?
@@ -674,7 +674,7 @@ namespace Solnotec
 						// Subactivities (if any), file/cancel mode
 						//
 						if (e.SubActivitiesAction !=
-								DeleteActivityDialog.SubActivityActions.Delete)
+								DeleteActivityDialog.SubActivityActions.KeepStatus)
 						{
 							int status2Set = e.SubActivitiesAction ==
 								DeleteActivityDialog.SubActivityActions.File ?

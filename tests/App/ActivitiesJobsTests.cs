@@ -67,6 +67,14 @@ namespace Tests.App
 
 		static void Press(Form form, string button) { ((IButtonControl)Get(form, button)).PerformClick(); }
 
+		/// <summary>Clicks a choice of an option set as a user does, where the choice shows in the dialog.</summary>
+		static void Choose(Form form, string options, string text)
+		{
+			Control set = (Control)Get(form, options);
+			foreach (RadioButton choice in set.Controls)
+				if (choice.Text == text && set.ClientRectangle.IntersectsWith(choice.Bounds)) choice.PerformClick();
+		}
+
 		/// <summary>Clicks a day of a month calendar where it is drawn.</summary>
 		void ClickDay(MonthCalendar month, DateTime day)
 		{
@@ -236,14 +244,21 @@ namespace Tests.App
 			int notes = app.CountInDatabase("SELECT COUNT(*) FROM Notes");
 			Answering<DeleteActivityDialog>(d =>
 			{
-				// Clicked as a user does, where the choice shows in the dialog.
-				Control notes = (Control)Get(d, "optNotes");
-				foreach (RadioButton choice in notes.Controls)
-					if (choice.Text == "Delete notes" && notes.ClientRectangle.IntersectsWith(choice.Bounds)) choice.PerformClick();
+				Choose(d, "optNotes", "Delete notes");
 				Press(d, "btnOK");
 			}, () => ListClick("Row_Delete", a));
 			Assert.Equal(0, Count("Name = 'h15 delete'"));
 			Assert.Equal(notes - 1, app.CountInDatabase("SELECT COUNT(*) FROM Notes"));
+		}
+
+		[Fact]
+		public void DeleteDialogKeepsTheSubActivitiesStatus()
+		{
+			Activity top = New("h31 keep");
+			Activity sub = Named(OnUI(() => List.AddNew(top, Controller.RelativeActivityRelations.AsLastChild)), "h31 keep child");
+			OnUI(delegate { sub.Status = (int)Controller.Statuses.Pending; });
+			Answering<DeleteActivityDialog>(d => { Choose(d, "optSubActivities", "Keep current status"); Press(d, "btnOK"); }, () => ListClick("Row_Delete", top));
+			Assert.Equal(1, Count("Name = 'h31 keep child' AND Status = " + (int)Controller.Statuses.Pending));
 		}
 	}
 }
