@@ -821,9 +821,9 @@ namespace Solnotec {
 
 		public static readonly string[] RoleDescriptions = new string[] {"Nothing", "Delegate", "Organizer", "Monitor"};
 
-		public static readonly string[] AcceptanceDescriptions = new string[] {"Undecided", "Accepted", "Rejected"};
+		// Indexed by the Acceptances, Importances and Statuses values.
+		public static readonly string[] AcceptanceDescriptions = new string[] {"Not Sent", "Sent", "Received", "Accepted", "Rejected", "Tentative", "Deleted", "Modified", "Unshared"};
 
-		// Indexed by the Importances and Statuses values.
 		public static readonly string[] ImportanceDescriptions = new string[] {"None", "Want", "Should", "Must"};
 
 		public static readonly string[] StatusDescriptions = new string[] {"Active", 

@@ -126,6 +126,16 @@ namespace Tests.App
 			app.Server().GetNMessages1(me, me, out waiting);
 			Assert.Equal(0, waiting);
 		}
+
+		[Fact]
+		public void TeamCellTipShowsTheAcceptedShare()
+		{
+			var shared = ShareWithOther("Team tip");
+			Answer(shared.Item1, shared.Item2, Id(), "Team tip");
+			app.Click("Send/Receive");
+			ActivitiesList list = app.UI(() => Solnotec.App.MainForm.ActivitiesList);
+			AppFixture.WaitFor(() => app.UI(() => (string)Call(list, "GetTeamToolTip", list.ActivityToRow(shared.Item3).Cells["Team"])).Contains("Teamtip (Owner): Accepted"));
+		}
 			NameValue[] Find(string email)
 		{
 			NameValue[] found;
