@@ -1077,7 +1077,7 @@ namespace Solnotec
             // 
             // toolTip
             // 
-            this.toolTip.AutomaticDelay = 0;
+            this.toolTip.InitialDelay = 0;
             // 
             // NotesShareControl
             // 

@@ -196,6 +196,22 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void TheSubActivitiesBoxShowsItsTipWhereThePointerRestsAndTheProgramGoesOn()
+		{
+			NotesShareControl linked = app.UI(() => Solnotec.App.MainForm.ActivitiesList.LinkedNotesControl);
+			Control box = (Control)Get(linked, "chkFilterBySelectedActivity");
+			ToolTip tip = (ToolTip)Get(linked, "toolTip");
+			// Mono's tip timer takes no zero time: the shown tip would end the program, and this run with it.
+			Assert.True(tip.AutoPopDelay > 0);
+			bool shown = false;
+			tip.Popup += (s, e) => shown = e.AssociatedControl == box;
+			app.UI(() => { app.Form.Activate(); Call(box, "OnMouseEnter", EventArgs.Empty); });
+			WaitFor(() => shown, 5);
+			System.Threading.Thread.Sleep(500);
+			app.UI(() => Call(box, "OnMouseLeave", EventArgs.Empty));
+		}
+
+		[Fact]
 		public void ImportNotesFromRtfAndTextFilesTruncatingTheLongOne()
 		{
 			string rtf = Path16("import.rtf"), txt = Path16("import.txt"), big = Path16("big.txt");
