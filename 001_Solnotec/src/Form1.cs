@@ -46,9 +46,10 @@ namespace Solnotec
 		/// Nesting counter, not a flag. While it is above zero, OnSizeChanged and OnLocationChanged
 		/// return without recording anything, so size, position and state changes made by code are
 		/// not saved as user choices. Every increment must be paired with a decrement, or nothing
-		/// is recorded again.
+		/// is recorded again. It starts at one, so that the changes made before OnLoad (Mono scales the
+		/// form by AutoScaleBaseSize then) do not overwrite the stored size; OnLoad sets it to zero.
 		/// </summary>
-		private int									sizeLocGuard;
+		private int									sizeLocGuard = 1;
 		#endregion Data members
 
 

@@ -22,8 +22,22 @@ namespace Tests.App
 		[Fact]
 		public void ExitStoresTheSettingsAndEndsTheProcess()
 		{
+			string database = ExitACopy("exit");
+			Assert.Equal(1, Convert.ToInt32(Sql(database, "SELECT COUNT(*) FROM Settings WHERE settingsName = 'AppSetting.FormSize'")));
+		}
+
+		[Fact]
+		public void TheWindowKeepsTheSizeStoredAtTheLastExit()
+		{
+			string database = ExitACopy("size", "INSERT INTO Settings (settingsName, stringValue) VALUES ('AppSetting.FormSize', '1108,807')");
+			Assert.Equal("1108,807", Sql(database, "SELECT stringValue FROM Settings WHERE settingsName = 'AppSetting.FormSize'"));
+		}
+
+		/// <summary>Starts a copy on a copy of the profile (no stored size, then this SQL), closes its window and waits for it to end; gives its database.</summary>
+		string ExitACopy(string name, params string[] sql)
+		{
 			app.Click("Force Save");
-			string profile = Path.Combine(app.Root, "exit-profile");
+			string profile = Path.Combine(app.Root, name + "-profile");
 			Copy(Path.Combine(app.Root, "profile"), profile);
 			string database = Path.Combine(profile, "Default", "data", "userdata.fdb");
 			// The copy's user is named apart from the first program's, it reaches no server (the first
@@ -32,6 +46,7 @@ namespace Tests.App
 			Sql(database, "UPDATE Contacts SET Alias = 'exit' WHERE Alias = 'ann'");
 			Sql(database, "DELETE FROM Settings WHERE settingsName IN ('AppSetting.FormSize', 'UserPreference.ShowWelcomeScreen')");
 			Sql(database, "INSERT INTO Settings (settingsName, stringValue) VALUES ('UserPreference.ShowWelcomeScreen', 'False')");
+			foreach (string line in sql) Sql(database, line);
 
 			string exe = Path.Combine(Path.GetDirectoryName(typeof(ExitJobTests).Assembly.Location), "..", "AccompliceApp", "AccompliceApp.exe");
 			using (Process program = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + profile + "\"") { UseShellExecute = false }))
@@ -48,7 +63,7 @@ namespace Tests.App
 				Close(display, window);
 				Assert.True(program.WaitForExit(60000), "the program did not end");
 			}
-			Assert.Equal(1, Convert.ToInt32(Sql(database, "SELECT COUNT(*) FROM Settings WHERE settingsName = 'AppSetting.FormSize'")));
+			return database;
 		}
 
 		static void Copy(string from, string to)
