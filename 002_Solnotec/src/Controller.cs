@@ -819,9 +819,9 @@ namespace Solnotec {
 			}
 		}
 
-		public static readonly string[] RoleDescriptions = new string[] {"Nothing", "Delegate", "Organizer", "Monitor"};
+		// Indexed by the Roles, Acceptances, Importances and Statuses values.
+		public static readonly string[] RoleDescriptions = new string[] {"Not Shared", "Observer", "Contributor", null, null, "Requestor", "Lead"};
 
-		// Indexed by the Acceptances, Importances and Statuses values.
 		public static readonly string[] AcceptanceDescriptions = new string[] {"Not Sent", "Sent", "Received", "Accepted", "Rejected", "Tentative", "Deleted", "Modified", "Unshared"};
 
 		public static readonly string[] ImportanceDescriptions = new string[] {"None", "Want", "Should", "Must"};

@@ -249,6 +249,28 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void HoveringASharedActivityInTheDashboardShowsItBesideTheRow()
+		{
+			app.Online();
+			string hal = Guid.NewGuid().ToString("N");
+			app.Server().RegisterUser3(hal, hal, new[] { "hal.hover@example.org" }, new[] { "" }, "Hal", "Hover", "hal", "1.0", "");
+			Controller.InheritedActivity a = app.NewActivity("h35 hovered", app.AddContact("hal.hover@example.org"));
+			app.UI(() => Call(a, "ChangeOnMyPlate"));
+			app.Click("ExpandCollapseToDashboard");
+			try
+			{
+				object narrow = Get(Get(Main, "dashboard"), "activitiesListNarrow");
+				Control viewer = (Control)Get(narrow, "miniViewer");
+				// As the hover timer does once the pointer rests on the row's text; leaving the row hides it.
+				app.UI(() => Call(narrow, "ShowActivityInMiniViewer", a, ((UltraTree)Get(narrow, "treeActivities")).Nodes.Cast<UltraTreeNode>().First(n => Call(narrow, "NodeToActivity", n) == a).UIElement));
+				Assert.Equal(new[] { "True", "h35 hovered", "Lead" }, app.UI(() => new[] { viewer.Visible.ToString(), ((Control)Get(viewer, "groupBox")).Text, ((Control)Get(viewer, "lblRole")).Text }));
+				app.UI(() => Call(narrow, "treeActivities_MouseLeaveElement", null, null));
+				Assert.False(app.UI(() => viewer.Visible));
+			}
+			finally { app.Click("ExpandCollapseToDashboard"); }
+		}
+
+		[Fact]
 		public void ExportCopiesTheShownActivitiesToTheClipboardAsTsv()
 		{
 			string[] shown = app.UI(delegate
