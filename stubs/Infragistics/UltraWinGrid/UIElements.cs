@@ -126,7 +126,7 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			ControlPaint.DrawBorder3D(p.Graphics, Rect, Border3DStyle.RaisedInner);
 			string t = Cell.Text;
-			if (t.Length > 0) p.DrawString(RectInsideBorders, t, false, false);
+			if (t.Length > 0 && ((Appearance)ElementAppearance).ForegroundAlpha != Alpha.Transparent) p.DrawString(RectInsideBorders, t, false, false);
 		}
 	}
 
