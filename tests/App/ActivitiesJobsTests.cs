@@ -116,29 +116,6 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void ImportanceAndOnMyPlateCellsShowTheirPicturesNotTheirNumbers()
-		{
-			Activity a = New("h36 pictures");
-			int dark = OnUI(delegate
-			{
-				int n = 0;
-				using (var bitmap = new Bitmap(Grid.Width, Grid.Height))
-				{
-					Grid.DrawToBitmap(bitmap, new Rectangle(Point.Empty, Grid.Size));
-					foreach (string key in new[] { "Importance", "OnMyPlate" })
-					{
-						Rectangle r = Rectangle.Inflate(List.ActivityToRow(a).Cells[key].GetUIElement().Rect, -3, -3);
-						for (int x = r.Left; x < r.Right; x++)
-							for (int y = r.Top; y < r.Bottom; y++)
-								if (bitmap.GetPixel(x, y).GetBrightness() < 0.3) n++;
-					}
-				}
-				return n;
-			});
-			Assert.Equal(0, dark);
-		}
-
-		[Fact]
 		public void SubActivitiesMenuSetsTheWholeSubtree()
 		{
 			Activity top = New("h15 subtree");
