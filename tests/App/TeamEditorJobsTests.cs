@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Solnotec;
 using Xunit;
 using static Tests.App.AppFixture;
@@ -46,6 +47,33 @@ namespace Tests.App
 				string[] messages, names;
 				app.Server().GetAllInboundMessages1(erin, erin, out messages, out names);
 				return (messages ?? new string[0]).Any(m => m.Contains("Shared in the team editor") && m.Contains("<activityShare"));
+			});
+		}
+
+		[Fact]
+		public void TeamEditorAddsATypedAddress()
+		{
+			app.Online();
+			string fay = Guid.NewGuid().ToString("N");
+			app.Server().RegisterUser3(fay, fay, new[] { "fay.typed@example.org" }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
+			Controller.InheritedContact contact = app.AddContact("fay.typed@example.org");
+			Controller.InheritedActivity activity = app.NewActivity("Typed into the team editor");
+			app.UI(delegate
+			{
+				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
+				Call(list, "HandleRowContextMenu", list.ActivityToRow(activity), "Row_Share");
+				TeamEditor editor = (TeamEditor)Get(list, "dropdownTeamEditor");
+				Control box = (Control)Get(editor, "tebAdd");
+				box.Focus();
+				// Each key as the run loop hands it on: preprocessed (command keys), then to the box.
+				foreach (char c in "fay.typed@example.org\r")
+				{
+					Message down = Message.Create(box.Handle, 0x100, (IntPtr)(c == '\r' ? (int)Keys.Enter : (int)Keys.A), IntPtr.Zero), chr = Message.Create(box.Handle, 0x102, (IntPtr)c, IntPtr.Zero);
+					if (box.PreProcessControlMessage(ref down) != PreProcessControlState.MessageProcessed) Call(box, "WndProc", down);
+					if (c != '\r') Call(box, "WndProc", chr);
+				}
+				Assert.Contains(contact, (Controller.InheritedContact[])Call(editor, "GetTeamMembers", true));
+				Call(editor, "btnCancel_Click", null, EventArgs.Empty);
 			});
 		}
 	}

@@ -318,13 +318,44 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			if (Tools.Find(key) is PopupControlContainerTool container && container.Control != null)
 			{
-				if (container.DropItem == null) CreateItem(container, false); // the drop-down that holds the control
+				if (container.Popup == null) container.Popup = CreatePopup(container);
 				container.Control.Visible = true; // a form designer leaves the container's control hidden (and placed elsewhere) until it drops down
 				container.Control.Location = Point.Empty;
-				container.DropItem.DropDown.Show(screenLocation);
+				container.Popup.Location = screenLocation;
+				container.Popup.Show(this.container?.FindForm());
+				if (Raise) AfterToolDropdown?.Invoke(this, new ToolDropdownEventArgs(container));
 				return;
 			}
 			CreateContextMenu(key).Show(screenLocation);
+		}
+
+		/// <summary>
+		/// A borderless window that holds the control while it drops down, and closes when the user clicks
+		/// on its form. Not a ToolStripDropDown: under Mono that takes the keys from the controls
+		/// it holds, and a key in a user control inside it breaks Mono's lookup of menu shortcuts.
+		/// </summary>
+		private Form CreatePopup(PopupControlContainerTool tool)
+		{
+			Form popup = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, ClientSize = tool.Control.Size };
+			popup.Controls.Add(tool.Control);
+			Application.AddMessageFilter(new PopupCloser(popup));
+			popup.VisibleChanged += (s, e) => { if (!popup.Visible) { tool.OnCloseup(); if (Raise) AfterToolCloseup?.Invoke(this, new ToolDropdownEventArgs(tool)); } };
+			return popup;
+		}
+
+		/// <summary>Closes a popup when a mouse button goes down on a control of the form that owns it.</summary>
+		private sealed class PopupCloser : IMessageFilter
+		{
+			private readonly Form popup;
+			public PopupCloser(Form popup) { this.popup = popup; }
+			public bool PreFilterMessage(ref Message m)
+			{
+				const int LButtonDown = 0x201, RButtonDown = 0x204, NcLButtonDown = 0xA1, NcRButtonDown = 0xA4;
+				if (popup.Visible && (m.Msg == LButtonDown || m.Msg == RButtonDown || m.Msg == NcLButtonDown || m.Msg == NcRButtonDown)
+					&& Control.FromHandle(m.HWnd)?.FindForm() is Form f && f == popup.Owner)
+					popup.Hide();
+				return false;
+			}
 		}
 
 		/// <summary>A menu of the popup menu tool with this key, looked up when it opens (the tool may be added later).</summary>

@@ -172,10 +172,11 @@ namespace Infragistics.Win.UltraWinToolbars
 	public abstract class PopupToolBase : ToolBase
 	{
 		internal ToolStripDropDownItem DropItem;
+		internal Form Popup;
 		protected PopupToolBase(string key) : base(key) { }
-		public bool IsOpen => DropItem != null && DropItem.DropDown.Visible;
+		public bool IsOpen => DropItem != null && DropItem.DropDown.Visible || Popup != null && Popup.Visible;
 		public event ToolDropdownEventHandler AfterToolCloseup;
-		public void ClosePopup() { DropItem?.HideDropDown(); }
+		public void ClosePopup() { DropItem?.HideDropDown(); Popup?.Hide(); }
 		internal void OnCloseup() { AfterToolCloseup?.Invoke(ToolbarsManager, new ToolDropdownEventArgs(this)); }
 	}
 
