@@ -339,8 +339,22 @@ namespace Infragistics.Win.UltraWinToolbars
 			Form popup = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, ClientSize = tool.Control.Size };
 			popup.Controls.Add(tool.Control);
 			Application.AddMessageFilter(new PopupCloser(popup));
-			popup.VisibleChanged += (s, e) => { if (!popup.Visible) { tool.OnCloseup(); if (Raise) AfterToolCloseup?.Invoke(this, new ToolDropdownEventArgs(tool)); } };
+			Control focused = null; // the form's control that had focus gets it back when the popup closes
+			popup.VisibleChanged += (s, e) =>
+			{
+				if (popup.Visible) { focused = FocusedIn(popup.Owner); return; }
+				focused?.Focus();
+				tool.OnCloseup();
+				if (Raise) AfterToolCloseup?.Invoke(this, new ToolDropdownEventArgs(tool));
+			};
 			return popup;
+		}
+
+		private static Control FocusedIn(Control c)
+		{
+			if (c == null || c.Focused) return c;
+			foreach (Control child in c.Controls) { Control f = FocusedIn(child); if (f != null) return f; }
+			return null;
 		}
 
 		/// <summary>Closes a popup when a mouse button goes down on a control of the form that owns it.</summary>
