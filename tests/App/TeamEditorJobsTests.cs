@@ -76,5 +76,28 @@ namespace Tests.App
 				Call(editor, "btnCancel_Click", null, EventArgs.Empty);
 			});
 		}
+
+		[Fact]
+		public void TeamCellSharesWithATypedAddress()
+		{
+			app.Online();
+			string quinn = Guid.NewGuid().ToString("N");
+			app.Server().RegisterUser3(quinn, quinn, new[] { "quinn.cell@example.org" }, new[] { "" }, "Quinn", "Quill", "quinn", "1.0", "");
+			app.AddContact("quinn.cell@example.org");
+			Controller.InheritedActivity activity = app.NewActivity("Typed into the Team cell");
+			Assert.Equal("quinn; ann;", app.UI(delegate
+			{
+				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
+				var grid = (global::Infragistics.Win.UltraWinGrid.UltraGrid)Get(list, "grid");
+				grid.ActiveCell = list.ActivityToRow(activity).Cells["Team"];
+				grid.PerformAction(global::Infragistics.Win.UltraWinGrid.UltraGridAction.EnterEditMode);
+				// Typed after the owner's name, then Enter ends the edit.
+				RichTextBox box = (RichTextBox)Get(list, "TeamEditBox");
+				box.AppendText(" quinn.cell@example.org");
+				box.Modified = true;
+				grid.PerformAction(global::Infragistics.Win.UltraWinGrid.UltraGridAction.ExitEditMode);
+				return list.ActivityToRow(activity).Cells["Team"].Text;
+			}));
+		}
 	}
 }

@@ -593,7 +593,7 @@ namespace Infragistics.Win.UltraWinGrid
 			string text = editBox == null ? null : editBox.Text;
 			EditCell = null;
 			if (editBox != null) { Controls.Remove(editBox); editBox.Dispose(); editBox = null; }
-			editor.ExitEditMode(true, false);
+			editor.ExitEditMode(true, !cancel);
 			// An editor's value is written when the edit changed it; a value the program gave the cell meanwhile stays.
 			if (!cancel && text == null && !Equals(value, editStart)) cell.Value = value;
 			else if (!cancel && text != null && text != cell.Text)
