@@ -171,12 +171,18 @@ namespace Solnotec
 			foreach (DataRowView row in view)
 			{
 				RecurrencePattern pattern = (row.Row as CalendarEvent)?.RecurrencePattern;
+				string subject = row["Subject"] as string;
 				if (pattern == null)
-					shown.Add(new KeyValuePair<DateTime, string>((DateTime)row["StartTime"], row["Subject"] as string));
-				else
-					for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d;
-						(d = pattern.GetNextOccurrence(after)) >= after && d < to - (pattern.StartTime - pattern.StartDate); after = d.AddTicks(1))
-						shown.Add(new KeyValuePair<DateTime, string>(d + (pattern.StartTime - pattern.StartDate), row["Subject"] as string));
+				{
+					shown.Add(new KeyValuePair<DateTime, string>((DateTime)row["StartTime"], subject));
+					continue;
+				}
+				// Occurrences are dates; each starts at the series' time of day. Past the series' end,
+				// GetNextOccurrence gives its last date again, which ends the loop.
+				TimeSpan start = pattern.StartTime - pattern.StartDate;
+				for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d;
+					(d = pattern.GetNextOccurrence(after)) >= after && d + start < to; after = d.AddTicks(1))
+					shown.Add(new KeyValuePair<DateTime, string>(d + start, subject));
 			}
 			lstEvents.BeginUpdate();
 			lstEvents.Items.Clear();
