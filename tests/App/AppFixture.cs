@@ -193,6 +193,14 @@ namespace Tests.App
 		/// <summary>The client's own SOAP proxy on the stand-in: the tests play the other users through it.</summary>
 		public Solnotec.AccompliceService.AccompliceService Server() { return new Solnotec.AccompliceService.AccompliceService { Url = ServerUri }; }
 
+		/// <summary>Registers another user with this e-mail on the stand-in, under a new id; returns its public id.</summary>
+		public string Other(string email, string first, string last, string alias)
+		{
+			string id = Guid.NewGuid().ToString("N");
+			Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, first, last, alias, "1.0", "");
+			return id;
+		}
+
 		/// <summary>The other user takes its messages off the stand-in, as its own Send/Receive does.</summary>
 		public string[] Mailbox(string id)
 		{

@@ -19,8 +19,7 @@ namespace Tests.App
 		public void AcceptingThenLeavingAReceivedShareTellsTheRequestor()
 		{
 			app.Online();
-			string email = "gus.leave@example.org", gus = Guid.NewGuid().ToString("N"), me = app.UI(() => Solnotec.App.Identity.PublicId);
-			app.Server().RegisterUser3(gus, gus, new[] { email }, new[] { "" }, "Gus", "Gum", "gus", "1.0", "");
+			string email = "gus.leave@example.org", gus = app.Other(email, "Gus", "Gum", "gus"), me = app.UI(() => Solnotec.App.Identity.PublicId);
 			app.NewActivity("Template of Gus's offer", app.AddContact(email));
 			app.Click("Send/Receive");
 			string message = null;

@@ -19,8 +19,7 @@ namespace Tests.App
 		public void ContactsMenuShowsTheMembersCopyAndGoToMyVersionComesBack()
 		{
 			app.Online();
-			string email = "fay.copy@example.org", fay = Guid.NewGuid().ToString("N"), copy = Guid.NewGuid().ToString("N");
-			app.Server().RegisterUser3(fay, fay, new[] { email }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
+			string email = "fay.copy@example.org", fay = app.Other(email, "Fay", "Fir", "fay"), copy = Guid.NewGuid().ToString("N");
 			Controller.InheritedActivity mine = app.NewActivity("Seen in Fay's copy", app.AddContact(email));
 			app.Click("Send/Receive");
 			string me = app.UI(() => Solnotec.App.Identity.PublicId), message = null;

@@ -27,12 +27,7 @@ namespace Tests.App
 		static string Id() { return Guid.NewGuid().ToString("N"); }
 
 		/// <summary>Registers another user with this e-mail; returns its public id.</summary>
-		string Other(string email)
-		{
-			string id = Id();
-			app.Server().RegisterUser3(id, id, new[] { email }, new[] { "" }, "Bob", "Birch", email.Split('@')[0], "1.0", "");
-			return id;
-		}
+		string Other(string email) { return app.Other(email, "Bob", "Birch", email.Split('@')[0]); }
 
 		/// <summary>Shares a new activity with a new user and sends it; returns that user's id and the message it got.</summary>
 		Tuple<string, string, Controller.InheritedActivity> ShareWithOther(string name)

@@ -19,8 +19,7 @@ namespace Tests.App
 		public void TeamEditorSharesAnActivityWithAContact()
 		{
 			app.Online();
-			string email = "erin.team@example.org", erin = Guid.NewGuid().ToString("N");
-			app.Server().RegisterUser3(erin, erin, new[] { email }, new[] { "" }, "Erin", "Elm", "erin", "1.0", "");
+			string email = "erin.team@example.org", erin = app.Other(email, "Erin", "Elm", "erin");
 			Controller.InheritedContact contact = app.AddContact(email);
 			Controller.InheritedActivity activity = app.NewActivity("Shared in the team editor");
 			app.UI(delegate
@@ -54,8 +53,7 @@ namespace Tests.App
 		public void TeamEditorAddsATypedAddress()
 		{
 			app.Online();
-			string fay = Guid.NewGuid().ToString("N");
-			app.Server().RegisterUser3(fay, fay, new[] { "fay.typed@example.org" }, new[] { "" }, "Fay", "Fir", "fay", "1.0", "");
+			app.Other("fay.typed@example.org", "Fay", "Fir", "fay");
 			Controller.InheritedContact contact = app.AddContact("fay.typed@example.org");
 			Controller.InheritedActivity activity = app.NewActivity("Typed into the team editor");
 			app.UI(delegate
@@ -81,8 +79,7 @@ namespace Tests.App
 		public void TeamCellSharesWithATypedAddress()
 		{
 			app.Online();
-			string quinn = Guid.NewGuid().ToString("N");
-			app.Server().RegisterUser3(quinn, quinn, new[] { "quinn.cell@example.org" }, new[] { "" }, "Quinn", "Quill", "quinn", "1.0", "");
+			app.Other("quinn.cell@example.org", "Quinn", "Quill", "quinn");
 			app.AddContact("quinn.cell@example.org");
 			Controller.InheritedActivity activity = app.NewActivity("Typed into the Team cell");
 			Assert.Equal("quinn; ann;", app.UI(delegate

@@ -252,8 +252,7 @@ namespace Tests.App
 		public void HoveringASharedActivityInTheDashboardShowsItBesideTheRow()
 		{
 			app.Online();
-			string hal = Guid.NewGuid().ToString("N");
-			app.Server().RegisterUser3(hal, hal, new[] { "hal.hover@example.org" }, new[] { "" }, "Hal", "Hover", "hal", "1.0", "");
+			app.Other("hal.hover@example.org", "Hal", "Hover", "hal");
 			Controller.InheritedActivity a = app.NewActivity("h35 hovered", app.AddContact("hal.hover@example.org"));
 			app.UI(() => Call(a, "ChangeOnMyPlate"));
 			app.Click("ExpandCollapseToDashboard");
