@@ -178,10 +178,11 @@ namespace Solnotec
 					continue;
 				}
 				// Occurrences are dates; each starts at the series' time of day. Past the series' end,
-				// GetNextOccurrence gives its last date again, which ends the loop.
+				// GetNextOccurrence gives its last date again, or DateTime.MaxValue (also where the last
+				// occurrence was changed), either of which ends the loop.
 				TimeSpan start = pattern.StartTime - pattern.StartDate;
 				for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d;
-					(d = pattern.GetNextOccurrence(after)) >= after && d + start < to; after = d.AddTicks(1))
+					(d = pattern.GetNextOccurrence(after)) >= after && d != DateTime.MaxValue && d + start < to; after = d.AddTicks(1))
 					shown.Add(new KeyValuePair<DateTime, string>(d + start, subject));
 			}
 			lstEvents.BeginUpdate();

@@ -25,8 +25,7 @@ namespace Tests.App
 			return (Tags)((uint)tags[0] | (uint)type);
 		}
 
-		[Fact]
-		public void RecurringAppointmentInAnotherZoneShowsInTheDashboardCalendarWithItsOccurrences()
+		static IMAPIFolder Calendar()
 		{
 			MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.Extended, out IMAPISession session);
 			session.OpenMsgStore(IntPtr.Zero, global::MAPI33.Helpers.EntryIds.Stores.Default(session), IMsgStore.IID, IMAPISession.FLAGS.BestAccess, out IMsgStore store);
@@ -34,7 +33,45 @@ namespace Tests.App
 			store.OpenEntry(inbox, Guid.Empty, IMsgStore.FLAGS.Modify, out MAPI.TYPE type, out IUnknown unk);
 			((IMAPIProp)unk).GetProps(new[] { Tags.PR_IPM_APPOINTMENT_ENTRYID }, 0, out Value[] v);
 			store.OpenEntry(ENTRYID.Create(((MapiBinary)v[0]).Value), Guid.Empty, IMsgStore.FLAGS.Modify, out type, out unk);
-			IMAPIFolder calendar = (IMAPIFolder)unk;
+			return (IMAPIFolder)unk;
+		}
+
+		/// <summary>Shows the calendar pane for the week, as a user does, and gives the subject's rows once it lists them (the pane is left as it was found).</summary>
+		static System.Collections.Generic.List<string> Rows(string subject, Action<System.Data.DataRow> check = null)
+		{
+			CalendarCtl pane = OnUI(() =>
+			{
+				var c = (CalendarCtl)Get(Get(Solnotec.App.MainForm, "dashboard"), "CalendarControl");
+				((CheckBox)Get(c, "chkView")).Checked = true;
+				c.ViewSize = CalendarCtl.ViewSizes.Large;
+				return c;
+			});
+			try
+			{
+				ListView list = (ListView)Get(pane, "lstEvents");
+				var events = (System.Data.DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Calendar");
+				System.Data.DataRow evt = null;
+				for (int i = 0; i < 100 && evt == null; i++)
+				{
+					evt = OnUI(() =>
+					{
+						foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject)
+							return events.Select("Subject = '" + subject + "'")[0];
+						return null;
+					});
+					if (evt == null) System.Threading.Thread.Sleep(100);
+				}
+				Assert.NotNull(evt);
+				check?.Invoke(evt);
+				return OnUI(() => list.Items.Cast<ListViewItem>().Where(item => item.SubItems[1].Text == subject).Select(item => item.Text).ToList());
+			}
+			finally { OnUI(() => { pane.ViewSize = CalendarCtl.ViewSizes.Small; ((CheckBox)Get(pane, "chkView")).Checked = false; return 0; }); }
+		}
+
+		[Fact]
+		public void RecurringAppointmentInAnotherZoneShowsInTheDashboardCalendarWithItsOccurrences()
+		{
+			IMAPIFolder calendar = Calendar();
 
 			// Daily at 09:00-09:30 for 5 days from yesterday, set in a zone 2 hours east of UTC with no daylight time
 			// (its series dates are that zone's midnights, in minutes since 1601).
@@ -55,42 +92,49 @@ namespace Tests.App
 				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1), new MapiBinary(Named(calendar, 33331, TagTypes.PT_BINARY), zone.ToArray()) }, out SPropProblem[] p);
 			m.SaveChanges(0);
 
-			// As a user shows the calendar pane for the week.
-			CalendarCtl pane = OnUI(() =>
+			// The week's list has a row at each occurrence not over before today, in time order.
+			var due = Enumerable.Range(0, 5).Select(i => nine.AddDays(i).ToLocalTime()).Where(t => t.AddMinutes(30) >= DateTime.Today).Select(t => string.Format("{0:ddd} {0:t}", t));
+			Assert.Equal(due, Rows("h18b stand-up", evt =>
 			{
-				var c = (CalendarCtl)Get(Get(Solnotec.App.MainForm, "dashboard"), "CalendarControl");
-				((CheckBox)Get(c, "chkView")).Checked = true;
-				c.ViewSize = CalendarCtl.ViewSizes.Large;
-				return c;
-			});
-			try
-			{
-				ListView list = (ListView)Get(pane, "lstEvents");
-				var events = (System.Data.DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Calendar");
-				System.Data.DataRow evt = null;
-				for (int i = 0; i < 100 && evt == null; i++)
-				{
-					evt = OnUI(() =>
-					{
-						foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == "h18b stand-up")
-							return events.Select("Subject = 'h18b stand-up'")[0];
-						return null;
-					});
-					if (evt == null) System.Threading.Thread.Sleep(100);
-				}
-				Assert.NotNull(evt);
 				Assert.True((bool)Get(evt, "IsRecurring"));
 				object pattern = Get(evt, "RecurrencePattern");
 				// 09:00 in that zone is 07:00 UTC, whatever the zone here.
 				Assert.Equal(nine.ToLocalTime(), (DateTime)Get(pattern, "StartTime"));
 				Assert.Equal(5, (int)Get(pattern, "Occurrences"));
 				Assert.Equal(4, ((DateTime)Get(pattern, "EndDate") - (DateTime)Get(pattern, "StartDate")).TotalDays);
-				// The week's list has a row at each occurrence not over before today, in time order.
-				var due = Enumerable.Range(0, 5).Select(i => nine.AddDays(i).ToLocalTime()).Where(t => t.AddMinutes(30) >= DateTime.Today).Select(t => string.Format("{0:ddd} {0:t}", t));
-				Assert.Equal(due, OnUI(() => list.Items.Cast<ListViewItem>().Where(item => item.SubItems[1].Text == "h18b stand-up").Select(item => item.Text).ToList()));
-			}
-			// The pane is left as it was found: the day's view, hidden.
-			finally { OnUI(() => { pane.ViewSize = CalendarCtl.ViewSizes.Small; ((CheckBox)Get(pane, "chkView")).Checked = false; return 0; }); }
+			}));
+		}
+
+		[Fact]
+		public void ASeriesWhoseLastOccurrenceWasMovedIsListedWithItsOtherOccurrences()
+		{
+			IMAPIFolder calendar = Calendar();
+			// Daily at 09:00-09:30 for 5 days from yesterday, in this machine's zone; the last one moved to 14:00
+			// (one changed entry, and the hidden attachment that holds its original date).
+			DateTime first = DateTime.Today.AddDays(-1), nine = first.AddHours(9).ToUniversalTime(), moved = first.AddDays(4).AddHours(14);
+			int day0 = (int)(DateTime.SpecifyKind(first, DateTimeKind.Utc).ToFileTimeUtc() / 600000000), at = day0 + 4 * 1440 + 14 * 60;
+			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
+			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
+			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(1); w.Write(at);
+			w.Write(day0); w.Write(day0 + 4 * 1440); w.Write(0x3006); w.Write(0x3009); w.Write(9 * 60); w.Write(9 * 60 + 30);
+			w.Write((short)1); w.Write(at); w.Write(at + 30); w.Write(at); w.Write((short)0); w.Write(0); w.Write(0);
+
+			calendar.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			m.CreateAttach(Guid.Empty, 0, out uint n, out IAttachment a);
+			a.SetProps(new Value[] { new MapiBoolean((Tags)0x7FFE000B, true) }, out SPropProblem[] p);
+			a.OpenProperty(Tags.PR_ATTACH_DATA_OBJ, IMessage.IID, 0, IMAPIProp.FLAGS.Create, out IUnknown e);
+			((IMessage)e).SetProps(new Value[] { new MapiSysTime(Tags.PR_StartDate, moved.Date.ToUniversalTime()),
+				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), moved.ToUniversalTime()) }, out p);
+			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, "IPM.Appointment"), new MapiUnicode((Tags)0x0037001F, "h33 moved"),
+				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), nine), new MapiSysTime(Named(calendar, 33294, TagTypes.PT_SYSTIME), nine.AddMinutes(30)),
+				new MapiBoolean(Named(calendar, 33315, TagTypes.PT_BOOLEAN), true), new MapiBinary(Named(calendar, 33302, TagTypes.PT_BINARY), blob.ToArray()),
+				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1) }, out p);
+			m.SaveChanges(0);
+
+			// Today's and the next two days' occurrences come first, then the moved one.
+			var rows = Rows("h33 moved");
+			Assert.Equal(Enumerable.Range(1, 3).Select(i => string.Format("{0:ddd} {0:t}", first.AddDays(i).AddHours(9))), rows.Take(3));
+			Assert.Equal(4, rows.Count);
 		}
 	}
 }
