@@ -177,13 +177,16 @@ namespace Solnotec
 					shown.Add(new KeyValuePair<DateTime, string>((DateTime)row["StartTime"], subject));
 					continue;
 				}
-				// Occurrences are dates; each starts at the series' time of day. Past the series' end,
-				// GetNextOccurrence gives its last date again, or DateTime.MaxValue (also where the last
-				// occurrence was changed), either of which ends the loop.
+				// Occurrences are dates; each starts at the series' time of day, but a changed one is
+				// given at its own start. Past the series' end, GetNextOccurrence gives its last date
+				// again, or DateTime.MaxValue (also where the last occurrence was changed), either of
+				// which ends the loop.
 				TimeSpan start = pattern.StartTime - pattern.StartDate;
-				for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d;
-					(d = pattern.GetNextOccurrence(after)) >= after && d != DateTime.MaxValue && d + start < to; after = d.AddTicks(1))
-					shown.Add(new KeyValuePair<DateTime, string>(d + start, subject));
+				VarianceData[] changed = pattern.Variances;
+				for (DateTime after = from - (pattern.EndTime - pattern.StartDate), d, at;
+					(d = pattern.GetNextOccurrence(after)) >= after && d != DateTime.MaxValue
+					&& (at = Array.Exists(changed, v => !v.deleted && v.startDate == d) ? d : d + start) < to; after = d.AddTicks(1))
+					shown.Add(new KeyValuePair<DateTime, string>(at, subject));
 			}
 			lstEvents.BeginUpdate();
 			lstEvents.Items.Clear();

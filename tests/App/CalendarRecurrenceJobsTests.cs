@@ -131,10 +131,8 @@ namespace Tests.App
 				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1) }, out p);
 			m.SaveChanges(0);
 
-			// Today's and the next two days' occurrences come first, then the moved one.
-			var rows = Rows("h33 moved");
-			Assert.Equal(Enumerable.Range(1, 3).Select(i => string.Format("{0:ddd} {0:t}", first.AddDays(i).AddHours(9))), rows.Take(3));
-			Assert.Equal(4, rows.Count);
+			// Today's and the next two days' occurrences, then the moved one at its own time.
+			Assert.Equal(new[] { 1, 2, 3 }.Select(i => first.AddDays(i).AddHours(9)).Concat(new[] { moved }).Select(t => string.Format("{0:ddd} {0:t}", t)), Rows("h33 moved"));
 		}
 	}
 }
