@@ -219,6 +219,25 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void RestingOnAnEmailFillsTheTipWithItsSubjectAndBody()
+		{
+			Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h41 lunch on friday"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Shall we try the new place?"));
+			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
+			var grid = (global::Infragistics.Win.UltraWinGrid.UltraGrid)Get(ctl, "grid");
+			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
+			Assert.True(Until(() => (row = grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().FirstOrDefault(r => "h41 lunch on friday".Equals(r.Cells["Subject"].Value))) != null));
+			// The pointer rests on the middle of the row, over an element inside one of its cells.
+			var tip = OnUI(() =>
+			{
+				Rectangle r = row.GetUIElement().Rect;
+				Call(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+				return ((global::Infragistics.Win.UltraWinToolTip.UltraToolTipManager)Get(ctl, "ultraToolTipManager1")).GetUltraToolTip(grid);
+			});
+			Assert.Equal("h41 lunch on friday", tip.ToolTipTitle);
+			Assert.StartsWith("Shall we try the new place?", tip.ToolTipText);
+		}
+
+		[Fact]
 		public void CalendarInTheDashboardShowsTodaysAppointmentsThenTheWeeks()
 		{
 			IMAPIFolder calendar = Folder(Tags.PR_IPM_APPOINTMENT_ENTRYID);

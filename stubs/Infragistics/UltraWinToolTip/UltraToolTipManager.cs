@@ -79,7 +79,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		}
 	}
 
-	/// <summary>Base of helpers that fill a control's tip from the element under the mouse: when the mouse enters another element, PrepareToolTip fills the tip, or the tip is cleared when it returns false.</summary>
+	/// <summary>Base of helpers that fill a control's tip from the element under the mouse: when the mouse enters another element, PrepareToolTip is offered it and then the elements holding it, deepest first; the first it accepts fills the tip, or the tip is cleared when it accepts none.</summary>
 	public abstract class UltraToolTipContextHelperBase : IDisposable
 	{
 		private UIElement last;
@@ -102,7 +102,8 @@ namespace Infragistics.Win.UltraWinToolTip
 			if (element == last) return;
 			last = element;
 			UltraToolTipInfo info = manager.GetUltraToolTip(Control);
-			if (element == null || !PrepareToolTip(element, info))
+			while (element != null && !PrepareToolTip(element, info)) element = element.Parent;
+			if (element == null)
 				info.ToolTipText = null;
 			else
 				info.Changed?.Invoke();
