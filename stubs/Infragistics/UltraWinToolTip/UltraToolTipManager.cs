@@ -49,7 +49,8 @@ namespace Infragistics.Win.UltraWinToolTip
 		public Appearance Appearance { get; set; } = new Appearance();
 		public ToolTipDisplayStyle DisplayStyle { get; set; }
 		public ToolTipImage ToolTipImage { get; set; }
-		public int AutoPopDelay { get { return tip.AutoPopDelay; } set { if (value > 0) tip.AutoPopDelay = value; } }
+		/// <summary>0: the tip stays while the pointer rests (Mono's timer takes no 0, so the longest interval stands for it).</summary>
+		public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value > 0 ? value : int.MaxValue; } }
 		public int InitialDelay { get { return tip.InitialDelay; } set { tip.InitialDelay = value; } }
 
 		public void SetUltraToolTip(Control control, UltraToolTipInfo info)
