@@ -30,19 +30,9 @@ namespace Infragistics.Win.UltraWinToolTip
 	{
 		private readonly ToolTip tip = new ToolTip();
 		private readonly Dictionary<Control, UltraToolTipInfo> infos = new Dictionary<Control, UltraToolTipInfo>();
+		private Control entered;
 
-		public UltraToolTipManager()
-		{
-			tip.Popup += (s, e) =>
-			{
-				UltraToolTipInfo info;
-				if (e.AssociatedControl != null && infos.TryGetValue(e.AssociatedControl, out info))
-				{
-					tip.ToolTipTitle = info.ToolTipTitle ?? "";
-					tip.ToolTipIcon = info.ToolTipImage == ToolTipImage.Info ? ToolTipIcon.Info : info.ToolTipImage == ToolTipImage.Warning ? ToolTipIcon.Warning : info.ToolTipImage == ToolTipImage.Error ? ToolTipIcon.Error : ToolTipIcon.None;
-				}
-			};
-		}
+		public UltraToolTipManager() { }
 		public UltraToolTipManager(IContainer container) : this() { container?.Add(this); }
 
 		public Control ContainingControl { get; set; }
@@ -55,14 +45,23 @@ namespace Infragistics.Win.UltraWinToolTip
 
 		public void SetUltraToolTip(Control control, UltraToolTipInfo info)
 		{
+			if (!infos.ContainsKey(control)) control.MouseEnter += (s, e) => { entered = control; Title(infos[control]); };
 			infos[control] = info;
 			info.Changed = () => Apply(control, info);
 			Apply(control, info);
 		}
 
+		/// <summary>Mono sizes the tip for its title and icon when it shows it and when SetToolTip changes the shown tip, so the title and icon of the control the pointer entered are set before.</summary>
 		private void Apply(Control control, UltraToolTipInfo info)
 		{
+			if (control == entered) Title(info);
 			tip.SetToolTip(control, info.Enabled == DefaultableBoolean.False ? null : info.ToolTipText);
+		}
+
+		private void Title(UltraToolTipInfo info)
+		{
+			tip.ToolTipTitle = info.ToolTipTitle ?? "";
+			tip.ToolTipIcon = info.ToolTipImage == ToolTipImage.Info ? ToolTipIcon.Info : info.ToolTipImage == ToolTipImage.Warning ? ToolTipIcon.Warning : info.ToolTipImage == ToolTipImage.Error ? ToolTipIcon.Error : ToolTipIcon.None;
 		}
 
 		/// <summary>The control's tip, made empty on first use.</summary>
@@ -89,6 +88,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		{
 			Control = control;
 			manager = toolTipManager;
+			manager.GetUltraToolTip(control);	// made before the pointer enters, so that the manager sees it enter
 			control.MouseMove += OnMouseMove;
 		}
 		public Control Control { get; }
