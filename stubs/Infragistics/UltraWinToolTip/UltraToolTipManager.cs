@@ -30,38 +30,38 @@ namespace Infragistics.Win.UltraWinToolTip
 	{
 		private readonly ToolTip tip = new ToolTip();
 		private readonly Dictionary<Control, UltraToolTipInfo> infos = new Dictionary<Control, UltraToolTipInfo>();
+		private Control entered;
 
-		public UltraToolTipManager()
-		{
-			tip.Popup += (s, e) =>
-			{
-				UltraToolTipInfo info;
-				if (e.AssociatedControl != null && infos.TryGetValue(e.AssociatedControl, out info))
-				{
-					tip.ToolTipTitle = info.ToolTipTitle ?? "";
-					tip.ToolTipIcon = info.ToolTipImage == ToolTipImage.Info ? ToolTipIcon.Info : info.ToolTipImage == ToolTipImage.Warning ? ToolTipIcon.Warning : info.ToolTipImage == ToolTipImage.Error ? ToolTipIcon.Error : ToolTipIcon.None;
-				}
-			};
-		}
+		public UltraToolTipManager() { }
 		public UltraToolTipManager(IContainer container) : this() { container?.Add(this); }
 
 		public Control ContainingControl { get; set; }
 		public Appearance Appearance { get; set; } = new Appearance();
 		public ToolTipDisplayStyle DisplayStyle { get; set; }
 		public ToolTipImage ToolTipImage { get; set; }
-		public int AutoPopDelay { get { return tip.AutoPopDelay; } set { if (value > 0) tip.AutoPopDelay = value; } }
+		/// <summary>0: the tip stays while the pointer rests (Mono's timer takes no 0, so the longest interval stands for it).</summary>
+		public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value > 0 ? value : int.MaxValue; } }
 		public int InitialDelay { get { return tip.InitialDelay; } set { tip.InitialDelay = value; } }
 
 		public void SetUltraToolTip(Control control, UltraToolTipInfo info)
 		{
+			if (!infos.ContainsKey(control)) control.MouseEnter += (s, e) => { entered = control; Title(infos[control]); };
 			infos[control] = info;
 			info.Changed = () => Apply(control, info);
 			Apply(control, info);
 		}
 
+		/// <summary>Mono sizes the tip for its title and icon when it shows it and when SetToolTip changes the shown tip, so the title and icon of the control the pointer entered are set before.</summary>
 		private void Apply(Control control, UltraToolTipInfo info)
 		{
+			if (control == entered) Title(info);
 			tip.SetToolTip(control, info.Enabled == DefaultableBoolean.False ? null : info.ToolTipText);
+		}
+
+		private void Title(UltraToolTipInfo info)
+		{
+			tip.ToolTipTitle = info.ToolTipTitle ?? "";
+			tip.ToolTipIcon = info.ToolTipImage == ToolTipImage.Info ? ToolTipIcon.Info : info.ToolTipImage == ToolTipImage.Warning ? ToolTipIcon.Warning : info.ToolTipImage == ToolTipImage.Error ? ToolTipIcon.Error : ToolTipIcon.None;
 		}
 
 		/// <summary>The control's tip, made empty on first use.</summary>
@@ -79,7 +79,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		}
 	}
 
-	/// <summary>Base of helpers that fill a control's tip from the element under the mouse: when the mouse enters another element, PrepareToolTip fills the tip, or the tip is cleared when it returns false.</summary>
+	/// <summary>Base of helpers that fill a control's tip from the element under the mouse: when the mouse enters another element, PrepareToolTip is offered it and then the elements holding it, deepest first; the first it accepts fills the tip, or the tip is cleared when it accepts none.</summary>
 	public abstract class UltraToolTipContextHelperBase : IDisposable
 	{
 		private UIElement last;
@@ -88,6 +88,7 @@ namespace Infragistics.Win.UltraWinToolTip
 		{
 			Control = control;
 			manager = toolTipManager;
+			manager.GetUltraToolTip(control);	// made before the pointer enters, so that the manager sees it enter
 			control.MouseMove += OnMouseMove;
 		}
 		public Control Control { get; }
@@ -102,7 +103,8 @@ namespace Infragistics.Win.UltraWinToolTip
 			if (element == last) return;
 			last = element;
 			UltraToolTipInfo info = manager.GetUltraToolTip(Control);
-			if (element == null || !PrepareToolTip(element, info))
+			while (element != null && !PrepareToolTip(element, info)) element = element.Parent;
+			if (element == null)
 				info.ToolTipText = null;
 			else
 				info.Changed?.Invoke();
