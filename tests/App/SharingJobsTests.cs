@@ -131,6 +131,21 @@ namespace Tests.App
 			ActivitiesList list = app.UI(() => Solnotec.App.MainForm.ActivitiesList);
 			AppFixture.WaitFor(() => app.UI(() => (string)Call(list, "GetTeamToolTip", list.ActivityToRow(shared.Item3).Cells["Team"])).Contains("Teamtip (Owner): Accepted"));
 		}
+
+		[Fact]
+		public void AMemberInvitedByAddressIsNamedInMyCopy()
+		{
+			var shared = ShareWithOther("Invited by Bob");
+			// Bob invites an address that has no account, as his program does, and adds it to his team.
+			NameValue[][] invited;
+			app.Server().FindUsersByEmails2(shared.Item1, shared.Item1, new[] { "carol.invited@example.org" }, true, new[] { "Carol" }, new[] { "Cole" }, new[] { "" }, out invited);
+			string bobShare = Regex.Match(shared.Item2, "<activityShare [^>]*ContactId=\"" + shared.Item1 + "\"[^>]*/>").Value;
+			string carolShare = Regex.Replace(bobShare, " Id=\"\\w+\"", " Id=\"" + Id() + "\"").Replace("ContactId=\"" + shared.Item1, "ContactId=\"" + Value(invited[0], "Id"));
+			Answer(shared.Item1, shared.Item2.Replace(bobShare, bobShare + carolShare), Id(), "Invited by Bob");
+			app.Click("Send/Receive");
+			ActivitiesList list = app.UI(() => Solnotec.App.MainForm.ActivitiesList);
+			AppFixture.WaitFor(() => app.UI(() => (string)Call(list, "GetTeamToolTip", list.ActivityToRow(shared.Item3).Cells["Team"])).Contains("Carol Cole"));
+		}
 			NameValue[] Find(string email)
 		{
 			NameValue[] found;
