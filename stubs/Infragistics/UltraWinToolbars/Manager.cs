@@ -321,7 +321,8 @@ namespace Infragistics.Win.UltraWinToolbars
 				if (container.Popup == null) container.Popup = CreatePopup(container);
 				container.Control.Visible = true; // a form designer leaves the container's control hidden (and placed elsewhere) until it drops down
 				container.Control.Location = Point.Empty;
-				container.Popup.Location = screenLocation;
+				Rectangle area = Screen.FromPoint(screenLocation).WorkingArea; // wholly on the screen, as a drop-down opens
+				container.Popup.Location = new Point(Math.Max(area.Left, Math.Min(screenLocation.X, area.Right - container.Popup.Width)), Math.Max(area.Top, Math.Min(screenLocation.Y, area.Bottom - container.Popup.Height)));
 				container.Popup.Show(this.container?.FindForm());
 				if (Raise) AfterToolDropdown?.Invoke(this, new ToolDropdownEventArgs(container));
 				return;
