@@ -78,6 +78,19 @@ namespace Solnotec
 		}
 
 		/// <summary>
+		/// Centres the form on its owner within the owner's screen, as .NET's CenterParent does:
+		/// Mono's centres it only, so beside an owner at the screen's edge it ran off the screen.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			if (Owner == null) return;
+			Rectangle area = Screen.FromControl(Owner).WorkingArea;
+			StartPosition = FormStartPosition.Manual;
+			Location = new Point(Math.Max(area.Left, Math.Min(Owner.Left + (Owner.Width - Width) / 2, area.Right - Width)), Math.Max(area.Top, Math.Min(Owner.Top + (Owner.Height - Height) / 2, area.Bottom - Height)));
+		}
+
+		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
 		protected override void Dispose( bool disposing )
