@@ -68,6 +68,30 @@ namespace Tests.App
 			finally { OnUI(() => { pane.ViewSize = CalendarCtl.ViewSizes.Small; ((CheckBox)Get(pane, "chkView")).Checked = false; return 0; }); }
 		}
 
+		/// <summary>The recurrence blob of a daily series at 09:00-09:30 for 5 days from day0 (minutes since 1601 of its first date),
+		/// with the occurrences that start at these minutes as its changed entries.</summary>
+		static byte[] FiveDaysAtNine(int day0, params int[] moved)
+		{
+			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
+			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
+			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(moved.Length); foreach (int at in moved) w.Write(at);
+			w.Write(day0); w.Write(day0 + 4 * 1440); w.Write(0x3006); w.Write(0x3009); w.Write(9 * 60); w.Write(9 * 60 + 30);
+			w.Write((short)moved.Length); foreach (int at in moved) { w.Write(at); w.Write(at + 30); w.Write(at); w.Write((short)0); }
+			w.Write(0); w.Write(0);
+			return blob.ToArray();
+		}
+
+		/// <summary>A recurring appointment in the calendar, from nine (UTC) for 30 minutes, not yet saved.</summary>
+		static IMessage Series(IMAPIFolder calendar, string subject, DateTime nine, byte[] blob, params Value[] more)
+		{
+			calendar.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, "IPM.Appointment"), new MapiUnicode((Tags)0x0037001F, subject),
+				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), nine), new MapiSysTime(Named(calendar, 33294, TagTypes.PT_SYSTIME), nine.AddMinutes(30)),
+				new MapiBoolean(Named(calendar, 33315, TagTypes.PT_BOOLEAN), true), new MapiBinary(Named(calendar, 33302, TagTypes.PT_BINARY), blob),
+				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1) }.Concat(more).ToArray(), out SPropProblem[] p);
+			return m;
+		}
+
 		[Fact]
 		public void RecurringAppointmentInAnotherZoneShowsInTheDashboardCalendarWithItsOccurrences()
 		{
@@ -78,19 +102,9 @@ namespace Tests.App
 			const int bias = -120;
 			DateTime zoneFirst = DateTime.UtcNow.AddMinutes(-bias).Date.AddDays(-1), nine = DateTime.SpecifyKind(zoneFirst.AddHours(9).AddMinutes(bias), DateTimeKind.Utc);
 			int day0 = (int)(DateTime.SpecifyKind(zoneFirst, DateTimeKind.Utc).ToFileTimeUtc() / 600000000);
-			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
-			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
-			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(0);
-			w.Write(day0); w.Write(day0 + 4 * 1440); w.Write(0x3006); w.Write(0x3009); w.Write(9 * 60); w.Write(9 * 60 + 30); w.Write((short)0); w.Write(0); w.Write(0);
 			var zone = new MemoryStream(); var z = new BinaryWriter(zone);
 			z.Write(bias); z.Write(0); z.Write(0); for (int i = 0; i < 18; i++) z.Write((short)0);
-
-			calendar.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
-			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, "IPM.Appointment"), new MapiUnicode((Tags)0x0037001F, "h18b stand-up"),
-				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), nine), new MapiSysTime(Named(calendar, 33294, TagTypes.PT_SYSTIME), nine.AddMinutes(30)),
-				new MapiBoolean(Named(calendar, 33315, TagTypes.PT_BOOLEAN), true), new MapiBinary(Named(calendar, 33302, TagTypes.PT_BINARY), blob.ToArray()),
-				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1), new MapiBinary(Named(calendar, 33331, TagTypes.PT_BINARY), zone.ToArray()) }, out SPropProblem[] p);
-			m.SaveChanges(0);
+			Series(calendar, "h18b stand-up", nine, FiveDaysAtNine(day0), new MapiBinary(Named(calendar, 33331, TagTypes.PT_BINARY), zone.ToArray())).SaveChanges(0);
 
 			// The week's list has a row at each occurrence not over before today, in time order.
 			var due = Enumerable.Range(0, 5).Select(i => nine.AddDays(i).ToLocalTime()).Where(t => t.AddMinutes(30) >= DateTime.Today).Select(t => string.Format("{0:ddd} {0:t}", t));
@@ -112,23 +126,13 @@ namespace Tests.App
 			// Daily at 09:00-09:30 for 5 days from yesterday, in this machine's zone; the last one moved to 14:00
 			// (one changed entry, and the hidden attachment that holds its original date).
 			DateTime first = DateTime.Today.AddDays(-1), nine = first.AddHours(9).ToUniversalTime(), moved = first.AddDays(4).AddHours(14);
-			int day0 = (int)(DateTime.SpecifyKind(first, DateTimeKind.Utc).ToFileTimeUtc() / 600000000), at = day0 + 4 * 1440 + 14 * 60;
-			var blob = new MemoryStream(); var w = new BinaryWriter(blob);
-			w.Write(0x30043004); w.Write((short)0x200A); w.Write(0); w.Write(0); w.Write(1440); w.Write(0);
-			w.Write(0x2022); w.Write(5); w.Write(0); w.Write(0); w.Write(1); w.Write(at);
-			w.Write(day0); w.Write(day0 + 4 * 1440); w.Write(0x3006); w.Write(0x3009); w.Write(9 * 60); w.Write(9 * 60 + 30);
-			w.Write((short)1); w.Write(at); w.Write(at + 30); w.Write(at); w.Write((short)0); w.Write(0); w.Write(0);
-
-			calendar.CreateMessage(Guid.Empty, IMAPIFolder.FLAGS.Default, out IMessage m);
+			int day0 = (int)(DateTime.SpecifyKind(first, DateTimeKind.Utc).ToFileTimeUtc() / 600000000);
+			IMessage m = Series(calendar, "h33 moved", nine, FiveDaysAtNine(day0, day0 + 4 * 1440 + 14 * 60));
 			m.CreateAttach(Guid.Empty, 0, out uint n, out IAttachment a);
 			a.SetProps(new Value[] { new MapiBoolean((Tags)0x7FFE000B, true) }, out SPropProblem[] p);
 			a.OpenProperty(Tags.PR_ATTACH_DATA_OBJ, IMessage.IID, 0, IMAPIProp.FLAGS.Create, out IUnknown e);
 			((IMessage)e).SetProps(new Value[] { new MapiSysTime(Tags.PR_StartDate, moved.Date.ToUniversalTime()),
 				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), moved.ToUniversalTime()) }, out p);
-			m.SetProps(new Value[] { new MapiString((Tags)0x001A001E, "IPM.Appointment"), new MapiUnicode((Tags)0x0037001F, "h33 moved"),
-				new MapiSysTime(Named(calendar, 33293, TagTypes.PT_SYSTIME), nine), new MapiSysTime(Named(calendar, 33294, TagTypes.PT_SYSTIME), nine.AddMinutes(30)),
-				new MapiBoolean(Named(calendar, 33315, TagTypes.PT_BOOLEAN), true), new MapiBinary(Named(calendar, 33302, TagTypes.PT_BINARY), blob.ToArray()),
-				new MapiInt32(Named(calendar, 33329, TagTypes.PT_LONG), 1) }, out p);
 			m.SaveChanges(0);
 
 			// Today's and the next two days' occurrences, then the moved one at its own time.
