@@ -619,6 +619,8 @@ namespace Solnotec
 		/// </summary>
 		internal void SetWatermark()
 		{
+			// The list is drawn again, with the new hint or (with the preference off) none.
+			grid.Invalidate();
 			// The contact is looked up for every owner but is used only when the owner is not the
 			// current user.
 			Controller.InheritedContact contact =

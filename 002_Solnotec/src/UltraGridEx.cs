@@ -244,7 +244,7 @@ namespace Solnotec
 
 	/// <summary>
 	/// Draws where a dragged item would drop in the activities grid: a line above or below a
-	/// row, or the row framed when the drop goes onto it.
+	/// row, or the row framed when the drop goes onto it; and the list's watermark while it shows no row.
 	/// </summary>
 	public class GridExDrawFilter : IUIElementDrawFilter
 	{
@@ -307,6 +307,8 @@ namespace Solnotec
 
 		public DrawPhase GetPhasesToFilter(ref UIElementDrawParams drawParams)
 		{
+			if (drawParams.Element is UltraGridUIElement)
+				return App.Preferences.ShowWatermarks && grid.Rows.FilteredInRowCount == 0 ? DrawPhase.AfterDrawElement : DrawPhase.None;
 			RowUIElement rowElement = drawParams.Element as RowUIElement;
 			return rowElement != null && dropRow != null && rowElement.Row == dropRow ? DrawPhase.AfterDrawElement : DrawPhase.None;
 		}
@@ -314,6 +316,12 @@ namespace Solnotec
 		public bool DrawElement(DrawPhase drawPhase, ref UIElementDrawParams drawParams)
 		{
 			Rectangle rect = drawParams.Element.Rect;
+			if (drawParams.Element is UltraGridUIElement)
+			{
+				TextRenderer.DrawText(drawParams.Graphics, activitiesList.Watermark, grid.Font, rect, SystemColors.GrayText,
+					TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+				return false;
+			}
 			using (Pen pen = new Pen(grid.ColorBetweeRowIndicator, 2))
 			{
 				switch (dropLinePosition)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Solnotec;
@@ -100,6 +102,32 @@ namespace Tests.App
 					Solnotec.Settings.Store();
 				});
 			}
+		}
+
+		[Fact]
+		public void AnEmptyActivitiesListShowsItsWatermarkWhileThePreferenceIsOn()
+		{
+			ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
+			app.Online();
+			app.Other("hal.none@example.org", "Hal", "Hill", "hal");
+			Controller.InheritedContact none = app.AddContact("hal.none@example.org");
+			// The middle of the contact's empty list, painted as on the screen, shows ink (its watermark) or only its background.
+			Func<bool, bool> inked = on =>
+			{
+				Preferences(f => { f.ShowWatermarks = on; Press(f, "btnOK"); });
+				return app.UI(delegate
+				{
+					using (Bitmap b = new Bitmap(list.Grid.Width, list.Grid.Height))
+					{
+						list.Grid.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+						Color back = b.GetPixel(b.Width / 4, b.Height / 3);
+						return Enumerable.Range(b.Width / 4, b.Width / 2).Any(x => Enumerable.Range(b.Height / 3, b.Height / 3).Any(y => b.GetPixel(x, y) != back));
+					}
+				});
+			};
+			app.UI(() => list.Owner = none.Id);
+			try { Assert.Equal(new[] { true, false }, new[] { inked(true), inked(false) }); }
+			finally { app.UI(() => list.Owner = Solnotec.App.Identity.Id); Preferences(f => { f.ShowWatermarks = true; Press(f, "btnOK"); }); }
 		}
 
 		[Fact]
