@@ -68,7 +68,7 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				Rectangle r = g.ColumnRect(col, Rect.Top, Rect.Height, g.Indent(Row));
 				if (Row.Cells[col].Hidden) continue;
-				ChildElements.Add(new CellUIElement(this, Row.Cells[col]) { Rect = r, BorderStyle = UIElementBorderStyle.Solid });
+				ChildElements.Add(new CellUIElement(this, Row.Cells[col]) { Rect = r, BorderStyle = Row.Band.Resolve(o => o.BorderStyleCell) });
 			}
 		}
 	}
@@ -105,7 +105,10 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 		protected override void DrawForeground(ref UIElementDrawParams p)
 		{
-			using (var pen = new Pen(SystemColors.ControlLight)) p.Graphics.DrawRectangle(pen, Rect.X, Rect.Y, Rect.Width - 1, Rect.Height - 1);
+			// With no cell borders only the row's lines above and below are drawn, none between the columns.
+			using (var pen = new Pen(SystemColors.ControlLight))
+				if (BorderStyle != UIElementBorderStyle.None) p.Graphics.DrawRectangle(pen, Rect.X, Rect.Y, Rect.Width - 1, Rect.Height - 1);
+				else { p.Graphics.DrawLine(pen, Rect.Left, Rect.Top, Rect.Right - 1, Rect.Top); p.Graphics.DrawLine(pen, Rect.Left, Rect.Bottom - 1, Rect.Right - 1, Rect.Bottom - 1); }
 		}
 	}
 
@@ -124,7 +127,7 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 		protected override void DrawForeground(ref UIElementDrawParams p)
 		{
-			ControlPaint.DrawBorder3D(p.Graphics, Rect, Border3DStyle.RaisedInner);
+			if (((Appearance)ElementAppearance).BorderAlpha != Alpha.Transparent) ControlPaint.DrawBorder3D(p.Graphics, Rect, Border3DStyle.RaisedInner);
 			string t = Cell.Text;
 			if (t.Length > 0 && ((Appearance)ElementAppearance).ForegroundAlpha != Alpha.Transparent) p.DrawString(RectInsideBorders, t, false, false);
 		}

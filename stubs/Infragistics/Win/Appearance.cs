@@ -130,6 +130,7 @@ namespace Infragistics.Win
 			if (target.BorderColor.IsEmpty) target.BorderColor = BorderColor;
 			if (target.Image == null) target.Image = Image;
 			if (target.ForegroundAlpha == Alpha.Default) target.ForegroundAlpha = ForegroundAlpha;
+			if (target.BorderAlpha == Alpha.Default) target.BorderAlpha = BorderAlpha;
 			if (target.Cursor == null) target.Cursor = Cursor;
 			if (target.TextHAlign == HAlign.Default) target.TextHAlign = TextHAlign;
 			if (target.TextVAlign == VAlign.Default) target.TextVAlign = TextVAlign;
