@@ -60,7 +60,7 @@ namespace Solnotec
 
 			grid.DisplayLayout.ScrollBounds = Infragistics.Win.UltraWinGrid.ScrollBounds.ScrollToFill;
 			grid.DisplayLayout.EmptyRowSettings.ShowEmptyRows = true;
-			grid.DisplayLayout.Override.BorderStyleCell = Infragistics.Win.UIElementBorderStyle.Solid;
+			SetVerticalDividers();
 			grid.DisplayLayout.Override.BorderStyleRow = Infragistics.Win.UIElementBorderStyle.Solid;
 			grid.DisplayLayout.Override.CellAppearance.BorderColor = Color.FromArgb(234, 233, 225);
 			grid.DisplayLayout.Override.RowAppearance.BorderColor = Color.FromArgb(234, 233, 225);
@@ -88,6 +88,14 @@ namespace Solnotec
 			{
 				rowToSelect.Selected = true;
 			}
+		}
+
+		/// <summary>
+		/// Draws the lines between the columns only while the preference asks for them.
+		/// </summary>
+		internal void SetVerticalDividers()
+		{
+			grid.DisplayLayout.Override.BorderStyleCell = App.Preferences.DrawVerticalDividers ? Infragistics.Win.UIElementBorderStyle.Solid : Infragistics.Win.UIElementBorderStyle.None;
 		}
 
 		//! Gets an explicitly named column within the band.

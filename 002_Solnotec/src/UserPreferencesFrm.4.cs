@@ -308,6 +308,7 @@ namespace Solnotec
 			App.Preferences.DeletedTasksCauseActivityDeletion = this.DeletedTasksCauseActivityDeletion;
 			App.Preferences.ShowWatermarks = this.ShowWatermarks;
 			App.Preferences.DrawVerticalDividers = this.DrawVerticalDividers;
+			App.MainForm.ActivitiesList.SetVerticalDividers();
 			App.Preferences.SoundsEnabled = this.SoundsEnabled;
 			App.Preferences.ReminderSoundsEnabled = this.ReminderSoundsEnabled;
 
