@@ -995,9 +995,7 @@ namespace Solnotec
 					ctc.FirstName = GetNameValueByName(items, firstField).ToString();
 					ctc.LastName = GetNameValueByName(items, lastField).ToString();
 					ctc.Email = GetNameValueByName(items, emailField).ToString();
-					// A user invited by address has no alias on the server yet; the names its inviter gave stand for it.
-					string alias = GetNameValueByName(items, aliasField).ToString();
-					ctc.Alias = App.Controller.CreateValidAlias(alias.Length > 0 ? alias : ctc.FullName);
+					ctc.Alias = AliasFromServer(items);
 					ctc.Validated = UserStatusFromServer(items);
 
 					App.Controller.Contacts.AddContact(ctc);

@@ -764,6 +764,14 @@ public partial class Communicator{
 		return UserStatusFromServer((UserRegistrationType) GetNameValueByName(nameValues, statusField));
 	}
 
+	// A user invited by address has no alias on the server yet; the names its inviter gave stand for it.
+	internal static string AliasFromServer(AccompliceService.NameValue[] nameValues)
+	{
+		string alias = GetNameValueByName(nameValues, aliasField).ToString();
+		return App.Controller.CreateValidAlias(alias.Length > 0 ? alias
+			: (GetNameValueByName(nameValues, firstField) + " " + GetNameValueByName(nameValues, lastField)).Trim());
+	}
+
 }
 
 }

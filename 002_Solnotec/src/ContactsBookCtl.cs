@@ -990,7 +990,7 @@ namespace Solnotec
                 {
                     c = (Controller.InheritedContact)App.Controller.Contacts.NewContact(); 
                     c.PublicId = publicId;
-                    c.Alias = App.Controller.CreateValidAlias(Communicator.GetNameValueByName(data, aliasKey).ToString());
+                    c.Alias = Communicator.AliasFromServer(data);
                 }
 
                 c.FirstName = Communicator.GetNameValueByName(data, "First").ToString();
@@ -1158,7 +1158,7 @@ namespace Solnotec
                 // from the server's alias.
                 if (!ValidateAlias(row.Cells[aliasKey].Text, row, null))
                 {
-                    row.Cells[aliasKey].Value = App.Controller.CreateValidAlias(Communicator.GetNameValueByName(props, aliasKey).ToString());
+                    row.Cells[aliasKey].Value = Communicator.AliasFromServer(props);
                 }
 
                 row.Cells[validatedKey].Value = Communicator.UserStatusFromServer(props);

@@ -880,7 +880,7 @@ namespace Solnotec
 									existingContact.FirstName = (string)Communicator.GetNameValueByName (uInfo, "First");
 									existingContact.LastName = (string)Communicator.GetNameValueByName (uInfo, "Last");
 									existingContact.Email = (string)Communicator.GetNameValueByName (uInfo, "Email");
-									existingContact.Alias = CreateValidAlias((string)Communicator.GetNameValueByName (uInfo, "Alias"));
+									existingContact.Alias = Communicator.AliasFromServer(uInfo);
 									existingContact.Validated = valid;
 									Contacts.AddContact(existingContact);
 								}

@@ -327,8 +327,7 @@ namespace Solnotec
                     newContact = App.Controller.Contacts.NewContact();
                     newContact.Email = Communicator.GetNameValueByName(nvs, "Email").ToString();
                     newContact.PublicId = Communicator.GetNameValueByName(nvs, "Id").ToString();
-                    newContact.Alias = App.Controller.CreateValidAlias(
-                      Communicator.GetNameValueByName(nvs, "Alias").ToString());
+                    newContact.Alias = Communicator.AliasFromServer(nvs);
                     newContact.FirstName = Communicator.GetNameValueByName(nvs, "First").ToString();
                     newContact.LastName = Communicator.GetNameValueByName(nvs, "Last").ToString();
                     newContact.Validated = Communicator.UserStatusFromServer(nvs);

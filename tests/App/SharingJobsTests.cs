@@ -146,6 +146,15 @@ namespace Tests.App
 			ActivitiesList list = app.UI(() => Solnotec.App.MainForm.ActivitiesList);
 			AppFixture.WaitFor(() => app.UI(() => (string)Call(list, "GetTeamToolTip", list.ActivityToRow(shared.Item3).Cells["Team"])).Contains("Carol Cole"));
 		}
+
+		[Fact]
+		public void AnAddressAnotherUserInvitedIsNamedInMyContactsBook()
+		{
+			string alice = Other("alice.inviter@example.org");
+			NameValue[][] invited;
+			app.Server().FindUsersByEmails2(alice, alice, new[] { "cora.invited@example.org" }, true, new[] { "Cora" }, new[] { "Cole" }, new[] { "" }, out invited);
+			Assert.Equal("Cora Cole", app.AddContact("cora.invited@example.org").Alias);
+		}
 			NameValue[] Find(string email)
 		{
 			NameValue[] found;
