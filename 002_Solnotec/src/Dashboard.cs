@@ -139,6 +139,7 @@ namespace Solnotec
                 // enabled for any sync set other than None.
                 calendarFilter.Enabled = App.SyncController != null && App.SyncController.SyncSet == SyncSet.MAPI;
                 emailFilter.Enabled = App.SyncController != null && App.SyncController.SyncSet != SyncSet.None;
+            RefreshOutlookEnabled();
         }
  
 		/// <summary> 
@@ -1225,6 +1226,21 @@ namespace Solnotec
         #endregion
 
         #region OLGroupBoxes
+
+        /// <summary>
+        /// Shows the e-mail and calendar groups only while the preferences show them, and ticks the
+        /// box of a shown pane whose items are loaded at start, so they are listed with no click.
+        /// </summary>
+        internal void RefreshOutlookEnabled()
+        {
+            grpEmail.Visible = App.Preferences.ShowEMail;
+            grpCalendar.Visible = App.Preferences.ShowCalendar;
+            // A group's splitter is shown while the group is, with its pane expanded in it.
+            splitterCalendarEmail.Visible = App.Preferences.ShowEMail && emailFilter.State == OLGroupBoxState.MinusRight;
+            splitterListsCalendar.Visible = App.Preferences.ShowCalendar && calendarFilter.State == OLGroupBoxState.MinusRight;
+            emailMapiCtl.Checked |= App.Preferences.ShowEMail && App.Preferences.LoadEMailsAtStartup;
+            calendarMapiCtl.Checked |= App.Preferences.ShowCalendar && App.Preferences.LoadCalendarAtStartup;
+        }
 
         private void calendarFilter_ShowEvent(object groupBox, ShowInOutGroupBoxEventArgs args)
         {

@@ -1918,6 +1918,7 @@ namespace Solnotec
 			this.ExitActivityEditing();
 			this.ExitNoteEditing();
 			sf.ShowDialog(this);
+			dashboard.RefreshOutlookEnabled();
 		}
 
 		public void Backup()

@@ -7,8 +7,8 @@ using System.Windows.Forms;
 namespace Solnotec
 {
 	/// <summary>
-	/// A dashboard pane showing Outlook data. The data is read only once the user ticks the check
-	/// box, which asks for it.
+	/// A dashboard pane showing Outlook data. The data is read only once the check box is ticked,
+	/// by the user or at start by the preferences (Dashboard.RefreshOutlookEnabled).
 	/// </summary>
 	public class OutlookCtlBase : System.Windows.Forms.UserControl
 	{
@@ -32,6 +32,12 @@ namespace Solnotec
 		{
 			get { return toolTip.GetToolTip(chkView); }
 			set { toolTip.SetToolTip(chkView, value); }
+		}
+
+		public bool Checked
+		{
+			get { return chkView.Checked; }
+			set { chkView.Checked = value; }
 		}
 
 		/// <summary>The name of the Outlook folder shown.</summary>

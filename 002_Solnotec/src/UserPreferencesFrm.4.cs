@@ -268,6 +268,7 @@ namespace Solnotec
 
 				App.Preferences.ShowCalendar = this.ShowCalendar;
 				App.Preferences.LoadCalendarAtStartup = this.LoadCalendarAtStartup;
+				App.MainForm.dashboard.RefreshOutlookEnabled();
 
 				App.Preferences.UseEmailImportance = this.UseEmailImportance;
 

@@ -158,6 +158,21 @@ namespace Tests.App
 			}
 		}
 
+		/// <summary>
+		/// Ticks the welcome screen's e-mail and calendar boxes (Help › Welcome Screen, then Start), which show both in the
+		/// dashboard; their panes' boxes, cleared first, are ticked by it again, so the panes list what the store holds now.
+		/// </summary>
+		public void ShowOutlook()
+		{
+			UI(() => { foreach (string pane in new[] { "emailMapiCtl", "calendarMapiCtl" }) ((CheckBox)Get(Get(Get(Solnotec.App.MainForm, "dashboard"), pane), "chkView")).Checked = false; });
+			With<StartForm>(f =>
+			{
+				foreach (string box in new[] { "chkEnableEmail", "chkEnableCalendar" })
+					((global::Infragistics.Win.UltraWinEditors.UltraCheckEditor)Get(f, box)).Checked = true;
+				Call(f, "btnClose_Click", null, EventArgs.Empty);
+			}, () => Click("Welcome Screen"));
+		}
+
 		/// <summary>Clicks the main window's menu or toolbar item of this key, as a user does.</summary>
 		public void Click(string key)
 		{

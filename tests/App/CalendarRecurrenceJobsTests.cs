@@ -36,9 +36,10 @@ namespace Tests.App
 			return (IMAPIFolder)unk;
 		}
 
-		/// <summary>Shows the calendar pane for the week, as a user does, and gives the subject's rows once it lists them (the pane is left as it was found).</summary>
-		static System.Collections.Generic.List<string> Rows(string subject, Action<System.Data.DataRow> check = null)
+		/// <summary>Shows the calendar pane (its group shown from the welcome screen) for the week, as a user does, and gives the subject's rows once it lists them (the pane is left as it was found).</summary>
+		System.Collections.Generic.List<string> Rows(string subject, Action<System.Data.DataRow> check = null)
 		{
+			app.ShowOutlook();
 			CalendarCtl pane = OnUI(() =>
 			{
 				var c = (CalendarCtl)Get(Get(Solnotec.App.MainForm, "dashboard"), "CalendarControl");

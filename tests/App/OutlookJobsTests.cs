@@ -131,12 +131,11 @@ namespace Tests.App
 			Assert.Equal((int)Controller.Statuses.Active, OnUI(() => ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h32 call the bank'")[0]).Status));
 		}
 
-		/// <summary>Shows a dashboard pane (its "View …" box checked, as a user does) and returns it.</summary>
-		static Control Pane(string name)
+		/// <summary>Shows a dashboard pane (its group shown and its "View …" box ticked from the welcome screen, as a user does) and returns it.</summary>
+		Control Pane(string name)
 		{
-			Control pane = (Control)Get(Get(Solnotec.App.MainForm, "dashboard"), name);
-			((CheckBox)Get(pane, "chkView")).Checked = true;
-			return pane;
+			app.ShowOutlook();
+			return OnUI(() => (Control)Get(Get(Solnotec.App.MainForm, "dashboard"), name));
 		}
 
 		/// <summary>Waits, letting the window's events run, until the condition holds.</summary>
@@ -162,7 +161,7 @@ namespace Tests.App
 			IMessage mail = Put(inbox, "IPM.Note", new MapiUnicode(Subject, "h18 budget question"), new MapiUnicode((Tags)0x0C1A001F, "Bob Stone"),
 				new MapiUnicode((Tags)0x0C1F001F, "bob@example.org"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Can we talk about the budget?"));
 			int inboxCount = Count(inbox), deleted = Count(Folder(Tags.PR_IPM_WASTEBASKET_ENTRYID));
-			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
+			object ctl = Get(Pane("EmailControl"), "emailCtl");
 			object grid = Get(ctl, "grid");
 			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
 			Assert.True(Until(() =>
@@ -222,7 +221,7 @@ namespace Tests.App
 		public void RestingOnAnEmailFillsTheTipWithItsSubjectAndBody()
 		{
 			Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h41 lunch on friday"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow), new MapiUnicode((Tags)0x1000001F, "Shall we try the new place?"));
-			object ctl = OnUI(() => Get(Pane("EmailControl"), "emailCtl"));
+			object ctl = Get(Pane("EmailControl"), "emailCtl");
 			var grid = (global::Infragistics.Win.UltraWinGrid.UltraGrid)Get(ctl, "grid");
 			global::Infragistics.Win.UltraWinGrid.UltraGridRow row = null;
 			Assert.True(Until(() => (row = grid.Rows.Cast<global::Infragistics.Win.UltraWinGrid.UltraGridRow>().FirstOrDefault(r => "h41 lunch on friday".Equals(r.Cells["Subject"].Value))) != null));
@@ -247,13 +246,28 @@ namespace Tests.App
 			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 dentist"), new MapiSysTime(start, today.AddHours(15).ToUniversalTime()), new MapiSysTime(end, today.AddHours(16).ToUniversalTime()));
 			Put(calendar, "IPM.Appointment", new MapiUnicode(Subject, "h18 review"), new MapiSysTime(start, today.AddDays(2).AddHours(10).ToUniversalTime()), new MapiSysTime(end, today.AddDays(2).AddHours(11).ToUniversalTime()));
 
-			CalendarCtl pane = OnUI(() => (CalendarCtl)Pane("CalendarControl"));
+			CalendarCtl pane = (CalendarCtl)Pane("CalendarControl");
 			ListView list = (ListView)Get(pane, "lstEvents");
 			Func<string, string> when = subject => OnUI(() => { foreach (ListViewItem item in list.Items) if (item.SubItems[1].Text == subject) return item.Text; return null; });
 			Assert.True(Until(() => when("h18 dentist") != null));
 			Assert.Null(when("h18 review"));
 			OnUI(() => pane.ViewSize = CalendarCtl.ViewSizes.Large);
 			Assert.EndsWith(" " + today.AddDays(2).AddHours(10).ToShortTimeString(), when("h18 review"));
+		}
+
+		[Fact]
+		public void TheWelcomeScreenShowsTheEmailAndCalendarPanesListingAndPreferencesTakeOneAway()
+		{
+			object dashboard = Get(Solnotec.App.MainForm, "dashboard");
+			Func<string, bool> shown = name => OnUI(() => ((Control)Get(dashboard, name)).Visible);
+			app.ShowOutlook();
+			// Both groups are shown, their panes ticked so that they list with no click.
+			Assert.True(shown("grpEmail") && shown("grpCalendar"));
+			Assert.True(OnUI(() => ((CheckBox)Get(Get(dashboard, "emailMapiCtl"), "chkView")).Checked && ((CheckBox)Get(Get(dashboard, "calendarMapiCtl"), "chkView")).Checked));
+			// Clearing "Show my e-mails in the dashboard." in Tools › Preferences takes the Email group away.
+			app.With<UserPreferencesFrm>(f => { f.ShowEMail = false; ((Button)Get(f, "btnOK")).PerformClick(); }, () => app.Click("Preferences"));
+			Assert.False(shown("grpEmail"));
+			Assert.True(shown("grpCalendar"));
 		}
 
 		[Fact]
@@ -319,7 +333,7 @@ namespace Tests.App
 		{
 			IMessage mail = Put(Folder(0), "IPM.Note", new MapiUnicode(Subject, "h18 contract signed"), new MapiSysTime((Tags)0x0E060040, DateTime.UtcNow));
 			mail.GetProps(new[] { Tags.PR_ENTRYID }, 0, out Value[] eid);
-			OnUI(() => Pane("EmailControl"));
+			Pane("EmailControl");
 			DataTable emails = (DataTable)Get(Get(typeof(Solnotec.App), "SyncController"), "Emails");
 			Assert.True(Until(() => emails.Select("Subject = 'h18 contract signed'").Length == 1));
 			var activity = OnUI(() => (Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'Get started with Accomplice'")[0]);
