@@ -1227,14 +1227,21 @@ namespace Solnotec
 
         #region OLGroupBoxes
 
+        // Whether the e-mail and calendar groups were shown when the preferences were last applied.
+        bool emailShown = true, calendarShown = true;
+
         /// <summary>
         /// Shows the e-mail and calendar groups only while the preferences show them, and ticks the
         /// box of a shown pane whose items are loaded at start, so they are listed with no click.
+        /// A group that the welcome screen or the preferences newly show opens.
         /// </summary>
         internal void RefreshOutlookEnabled()
         {
-            grpEmail.Visible = App.Preferences.ShowEMail;
-            grpCalendar.Visible = App.Preferences.ShowCalendar;
+            bool openEmail = App.Preferences.ShowEMail && !emailShown, openCalendar = App.Preferences.ShowCalendar && !calendarShown;
+            grpEmail.Visible = emailShown = App.Preferences.ShowEMail;
+            grpCalendar.Visible = calendarShown = App.Preferences.ShowCalendar;
+            if (openEmail && emailFilter.Enabled) emailFilter.State = OLGroupBoxState.MinusRight;
+            if (openCalendar && calendarFilter.Enabled) calendarFilter.State = OLGroupBoxState.MinusRight;
             // A group's splitter is shown while the group is, with its pane expanded in it.
             splitterCalendarEmail.Visible = App.Preferences.ShowEMail && emailFilter.State == OLGroupBoxState.MinusRight;
             splitterListsCalendar.Visible = App.Preferences.ShowCalendar && calendarFilter.State == OLGroupBoxState.MinusRight;

@@ -259,9 +259,9 @@ namespace Tests.App
 		public void TheWelcomeScreenShowsTheEmailAndCalendarPanesListingAndPreferencesTakeOneAway()
 		{
 			object dashboard = Get(Solnotec.App.MainForm, "dashboard");
-			Func<string, bool> shown = name => OnUI(() => ((Control)Get(dashboard, name)).Visible);
+			Func<string, bool> shown = name => OnUI(() => ((global::Infragistics.Win.Misc.UltraExpandableGroupBox)Get(dashboard, name)) is var g && g.Visible && g.Expanded);
 			app.ShowOutlook();
-			// Both groups are shown, their panes ticked so that they list with no click.
+			// Both groups are shown and open, their panes ticked so that they list with no click.
 			Assert.True(shown("grpEmail") && shown("grpCalendar"));
 			Assert.True(OnUI(() => ((CheckBox)Get(Get(dashboard, "emailMapiCtl"), "chkView")).Checked && ((CheckBox)Get(Get(dashboard, "calendarMapiCtl"), "chkView")).Checked));
 			// Clearing "Show my e-mails in the dashboard." in Tools › Preferences takes the Email group away.
