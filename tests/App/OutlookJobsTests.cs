@@ -305,7 +305,16 @@ namespace Tests.App
 				return false;
 			};
 			try { OnUI(() => app.Click("Preferences")); }
-			finally { app.Answer = null; }
+			finally
+			{
+				app.Answer = null;
+				// The profile is taken away again, so that it is not offered to the program started later under this user.
+				using (var profiles = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\Windows Messaging Subsystem\Profiles", true))
+				{
+					profiles.DeleteSubKeyTree("h18 Work");
+					profiles.DeleteValue("DefaultProfile");
+				}
+			}
 			Assert.Contains("Microsoft Outlook", clients);
 			Assert.Contains("h18 Work", profileNames);
 			Assert.Equal(0, OnUI(() => Solnotec.App.Controller.OutlookSyncs.Count));
