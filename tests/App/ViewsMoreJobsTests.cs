@@ -104,12 +104,13 @@ namespace Tests.App
 			Assert.True(inked);
 
 			// The print dialog is answered OK; the PDF printer writes the job under the user's PDF folder (cups-pdf.conf: Out ${HOME}/PDF).
+			// Mono's status window ("Printing") comes and goes by itself while the job is sent.
 			DateTime start = DateTime.Now;
 			string said = null, printed = "", folder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 			app.With<Form>(f =>
 			{
 				if (f.Text == "Print") f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-				else { said = f.GetType().Name + " '" + f.Text + "'"; f.Close(); }
+				else if (f.Text != "Printing") { said = f.GetType().Name + " '" + f.Text + "'"; f.Close(); }
 			}, () => app.Click("Print..."));
 			Assert.Null(said);
 			WaitFor(() => (printed = Printed(folder, start)).Contains("Page " + pages.Length), 60);

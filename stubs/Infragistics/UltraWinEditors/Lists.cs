@@ -121,9 +121,11 @@ namespace Infragistics.Win.UltraWinEditors
 		public Point ItemOrigin { get; set; }
 		public int TextIndentation { get; set; }
 		public DefaultableBoolean UseFlatMode { get; set; }
-		public bool UseMnemonics { get; set; }
+		public bool UseMnemonics { get { return useMnemonics; } set { useMnemonics = value; foreach (RadioButton b in buttons) b.UseMnemonic = value; PerformLayout(); } }
+		private bool useMnemonics;
 		public void BeginInit() { }
-		public void EndInit() { SyncItems(); }
+		/// <summary>The designer sets the items, size and spacing in any order; they are laid out once all are set.</summary>
+		public void EndInit() { SyncItems(); PerformLayout(); }
 		public Appearance CheckedAppearance { get; set; } = new Appearance();
 		public int ItemSpacingVertical { get; set; }
 		public int ItemSpacingHorizontal { get; set; }
@@ -138,20 +140,31 @@ namespace Infragistics.Win.UltraWinEditors
 			shown.Clear();
 			foreach (RadioButton b in buttons) { Controls.Remove(b); b.Dispose(); }
 			buttons.Clear();
-			int x = ItemOrigin.X, y = ItemOrigin.Y, columnWidth = 0;
 			foreach (ValueListItem v in Items)
 			{
-				RadioButton b = new RadioButton { Text = v.DisplayText, AutoSize = true, Checked = shown.Count == checkedIndex, UseMnemonic = UseMnemonics };
-				// Items go down a column and start the next column where the height is full, so a set one item high shows them in a row.
-				if (y > ItemOrigin.Y && y + b.PreferredSize.Height > Height) { x += columnWidth + ItemSpacingHorizontal; y = ItemOrigin.Y; columnWidth = 0; }
-				b.Bounds = new Rectangle(new Point(x, y), b.PreferredSize);
-				columnWidth = Math.Max(columnWidth, b.Width);
+				RadioButton b = new RadioButton { Text = v.DisplayText, Checked = shown.Count == checkedIndex, UseMnemonic = UseMnemonics };
 				int index = shown.Count;
 				b.CheckedChanged += (s, e) => { if (b.Checked) CheckedIndex = index; };
-				y += b.PreferredSize.Height + ItemSpacingVertical;
 				shown.Add(v);
 				buttons.Add(b);
 				Controls.Add(b);
+			}
+			PerformLayout();
+		}
+
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			base.OnLayout(levent);
+			// Items, each as high as its text and as wide as its round check and text, go down a column and start the next column
+			// where the height is full, so a set one item high shows them in a row.
+			int x = ItemOrigin.X, y = ItemOrigin.Y, columnWidth = 0, height = Math.Max(Font.Height, 13) + 1;
+			TextFormatFlags prefix = UseMnemonics ? TextFormatFlags.Default : TextFormatFlags.NoPrefix;
+			foreach (RadioButton b in buttons)
+			{
+				if (y > ItemOrigin.Y && y + height > Height) { x += columnWidth + ItemSpacingHorizontal; y = ItemOrigin.Y; columnWidth = 0; }
+				b.Bounds = new Rectangle(x, y, TextRenderer.MeasureText(b.Text, b.Font, Size.Empty, prefix).Width + 20, height);
+				columnWidth = Math.Max(columnWidth, b.Width);
+				y += height + ItemSpacingVertical;
 			}
 		}
 
