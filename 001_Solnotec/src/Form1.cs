@@ -1603,7 +1603,7 @@ namespace Solnotec
 			int			n = App.Communicator.CountMessagesToSyncIn + App.Communicator.CountMessagesToSyncOut;
 			if( n > 0 )
 			{
-				btnSendReceive.SharedProps.AppearancesSmall.Appearance.ImageAlpha = Infragistics.Win.Alpha.Transparent;
+				btnSendReceive.SharedProps.AppearancesSmall.Appearance.ImageAlpha = Infragistics.Win.Alpha.Opaque;
 				btnSendReceive.SharedProps.AppearancesSmall.Appearance.ResetAlphaLevel();
 				btnSendReceive.SharedProps.AppearancesSmall.Appearance.FontData.Bold = Infragistics.Win.DefaultableBoolean.True;
 			}
