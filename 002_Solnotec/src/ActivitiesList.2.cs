@@ -57,8 +57,8 @@ namespace Solnotec
 			}
 			else
 			{
-				this.primaryBand.Override.AllowDelete = DefaultableBoolean.True;
-				this.primaryBand.Override.AllowUpdate = DefaultableBoolean.True;
+				this.primaryBand.Override.AllowDelete = DefaultableBoolean.False;
+				this.primaryBand.Override.AllowUpdate = DefaultableBoolean.False;
 				this.activitiesListToolbarsManager.Tools["New"].SharedProps.Enabled = false;
 				this.activitiesListToolbarsManager.Tools["Delete"].SharedProps.Enabled = false;
 				this.btnMyActivities.Checked = false;
