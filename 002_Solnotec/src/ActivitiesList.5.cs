@@ -283,7 +283,9 @@ namespace Solnotec {
       }
       internal bool SetHasFilteredInDescendant( UltraGridRow row, RowStruct[] subRowStructs ) {
          RowStruct rowStruct = RowToStruct( row );
-         return SetHasFilteredInDescendant( rowStruct, subRowStructs );
+         bool results = SetHasFilteredInDescendant( rowStruct, subRowStructs );
+         SetHasFilteredInDescendant( row, rowStruct );
+         return results;
       }
       private void SetHasFilteredInDescendantForAncestors( UltraGridRow parentRow, bool newValue ) {
          for( UltraGridRow ancestorRow = parentRow; ancestorRow != null; ancestorRow = GetParentRow( ancestorRow ) ) {
