@@ -369,7 +369,7 @@ namespace Solnotec
             importance_NoImportance.SharedProps.Caption = "None";
             importance_NoImportance.SharedProps.Category = "Importances";
             importance_NoImportance.SharedProps.ShowInCustomizer = false;
-            importance_NoImportance.Tag = 1;
+            importance_NoImportance.Tag = 0;
             ImportanceSelectorPopupMenu.SharedProps.Caption = "ImportanceSelector";
             ImportanceSelectorPopupMenu.SharedProps.Category = "Importances";
             ImportanceSelectorPopupMenu.SharedProps.ShowInCustomizer = false;
