@@ -82,6 +82,7 @@ namespace Solnotec
 			if (x is string || y is string)
 			{
 				// Null or empty text sorts after any non-empty text.
+				if ((x == DBNull.Value || x.ToString() == "") && (y == DBNull.Value || y.ToString() == "")) return XEqualsY;
 				if (x == DBNull.Value || x.ToString() == "") return XGreaterThanY;
 				if (y == DBNull.Value || y.ToString() == "") return XLessThanY;
 				return string.Compare((string)x, (string)y);
