@@ -571,9 +571,9 @@ namespace Solnotec
 					// The list owner's own comment and empty comments are left out.
 					if (Util.IsRowThere(shared) && shared.Owner != this.owner && shared.Comment != "")
 					{
-						if (sb.Length != 0)
-							sb.Append("Team's Progress:\r\n");
-						sb.AppendFormat("  {0}: {1}", shared.OwnerName, shared.Comment);
+						if (sb.Length == 0)
+							sb.Append("Team's Progress:");
+						sb.AppendFormat("\r\n  {0}: {1}", shared.OwnerName, shared.Comment);
 					}
 				}
 			}
