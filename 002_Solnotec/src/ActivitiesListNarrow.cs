@@ -56,7 +56,7 @@ namespace Solnotec
 
         public void Init(bool bindingEnabled)
         {
-            this.bindingEnabled = bindingEnabled;
+            this.bindingEnabled = false;
             view = new DataView(App.Controller.Activities);
             App.Controller.RegisterBinding(this, App.Controller.Activities);
             // Only rows owned by the current identity and marked on the plate reach the tree. A
