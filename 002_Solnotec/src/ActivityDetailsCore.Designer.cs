@@ -399,7 +399,7 @@ namespace Solnotec
 
             respondToControlEvents = false;
 
-            if (Util.IsRowThere(activity))
+            if (Util.IsRowThere(activity) && this.cmbImportance.Value is Int32)
             {
                 AppLog.OpenContainerEntry(AppLog.ObjectTypes.Activity, activity.Id, AppLog.UserActions.ChangeActivity, activity.Owner, null,
                     String.Format("Changed {0} on activity #{1} ('{2}')", "Importance", activity.LocalId, activity.Name));
@@ -422,7 +422,7 @@ namespace Solnotec
 
             respondToControlEvents = false;
 
-            if (Util.IsRowThere(activity))
+            if (Util.IsRowThere(activity) && this.cmbStatus.Value is Int32)
             {
                 AppLog.OpenContainerEntry(AppLog.ObjectTypes.Activity, activity.Id, AppLog.UserActions.ChangeActivity, activity.Owner, null,
                     String.Format("Changed {0} on activity #{1} ('{2}')", "Status", activity.LocalId, activity.Name));
