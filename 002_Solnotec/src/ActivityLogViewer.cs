@@ -714,9 +714,10 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 					string s = ((o != null) ? Solnotec.Controller.ImportanceDescriptions[(int) o] : valueAfter);
 					return String.Format("{0} is now {1}", displayName, s);
 				case "Status":
+					return String.Format("{0} is now {1}", displayName, valueAfter);
 				case "OnMyPlate":
-					// Both Status and OnMyPlate changes are described as on-plate toggles, based
-					// only on whether the new value equals On.
+					// OnMyPlate changes are described as on-plate toggles, based only on whether
+					// the new value equals On.
 					if (valueAfter == Solnotec.Controller.OnMyPlates.On.ToString()) {
 						return "Put on my plate";
 					}
@@ -790,8 +791,11 @@ WHERE CAST(AE.created AS DATE) > @startDate AND CAST(AE.created AS DATE) <= @end
 
 		private void cmbWhen_ValueChanged(object sender, System.EventArgs e)
 		{
-			// This cast assumes the value is one of the listed integer items. The combo is an
-			// editable drop-down, so typed text would not cast.
+			// Only the listed integer items are used. The combo is an editable drop-down, so
+			// typed text that is not an integer is ignored.
+			if (!(this.cmbWhen.Value is int)) {
+				return;
+			}
 			int numPastDays = (int) this.cmbWhen.Value;
 			this.startDate = Date.Today.AddDays(-numPastDays);
 			this.LoadTree();
