@@ -54,7 +54,7 @@ namespace Solnotec
 			SetParent(Handle, IntPtr.Zero);
 			// ShowWindow is called directly because the control is no longer in a parent's control
 			// tree once reparented.
-			ShowWindow(Handle, 1);	// SW_SHOWNORMAL
+			ShowWindow(Handle, 4);	// SW_SHOWNOACTIVATE
 		}
 
 		protected override void WndProc(ref Message m)

@@ -1,10 +1,10 @@
 /* Stand-in for the two Windows user32 functions that ActivityMiniViewer.ShowFloating calls to float
    the dashboard's activity pop-up over the main window: SetParent(hwnd, 0) and ShowWindow(hwnd,
-   SW_SHOWNORMAL). Under Mono's X11 driver a control's Handle is its client X window, inside Mono's
-   outer window for the control, which for a control with no parent lies in Mono's hidden foster
+   SW_SHOWNOACTIVATE). Under Mono's X11 driver a control's Handle is its client X window, inside
+   Mono's outer window for the control, which for a control with no parent lies in Mono's hidden foster
    window. SetParent moves that outer window to the root window (the only new parent the program
    gives) where it stands, at its Location, which the caller set in screen coordinates, with no
-   window-manager frame (override-redirect). ShowWindow (SW_SHOWNORMAL, the only command given)
+   window-manager frame (override-redirect). ShowWindow (SW_SHOWNOACTIVATE, the only command given)
    shows the control through Mono's own Control.Show, so that its Visible and Hide() keep working,
    creates its child controls as Windows' WM_SHOWWINDOW does (CreateControl, which Mono runs only
    on a visible control) and raises it. Solnotec.dll.config maps the DllImports here. */
