@@ -210,9 +210,16 @@ namespace Solnotec
 		#region AdsContainer Formatting
 		private void Format()
 		{
-			// Enum.Parse throws on an unknown color name rather than returning null, so the White
-			// fallback never runs for an unknown name.
-			Object value = Enum.Parse(typeof(KnownColor), App.AdServer.AdsBackColor, true);
+			// Enum.Parse throws on an unknown color name rather than returning null, so a failed
+			// parse leaves value null and the White fallback runs.
+			Object value = null;
+			try
+			{
+				value = Enum.Parse(typeof(KnownColor), App.AdServer.AdsBackColor, true);
+			}
+			catch (ArgumentException)
+			{
+			}
 			if (value != null)
 				this.BackColor = Color.FromKnownColor((KnownColor) value);
 			else
@@ -234,7 +241,7 @@ namespace Solnotec
 				linkLabel.Size = new Size(App.AdServer.AdsFormattedWidth, linkLineHeight * App.AdServer.AdsFormattedLines);
 				// Resets labels to fully opaque; LoadAds lowers this again before any fade-in.
 				linkLabel.Appearance.AlphaLevel = 255;
-				linkLabel.Appearance.ForegroundAlpha = Alpha.Transparent;
+				linkLabel.Appearance.ForegroundAlpha = Alpha.UseAlphaLevel;
 			}
 			ResumeLayout();
 		}
