@@ -183,7 +183,7 @@ namespace Solnotec
 			ce.EndTime = endTime;
 			ce.Subject = string.Empty;
 			ce.Save();
-			return null;
+			return ce;
 		}
 
 		public CalendarEvent NewCalendarEvent( DateTime date )
@@ -206,7 +206,7 @@ namespace Solnotec
 			ce.EndTime = new DateTime(date.Year,date.Month,date.Day,23,59,59);
 			ce.Subject = string.Empty;
 			ce.Save();
-			return null;
+			return ce;
 		}
 
 		private DataRowChangeEventHandler calendarEventAdded;
