@@ -81,7 +81,7 @@ namespace Solnotec
 						backupTimer.Interval = backupInterval;
 						backupTimer.Start();
 					}
-					else
+					else if(!BackupEnabled)
 					{
 						backupTimer.Stop();
 					}
@@ -106,7 +106,7 @@ namespace Solnotec
 						backupTimer.Interval = backupInterval;
 						backupTimer.Start();
 					}
-					else
+					else if(!BackupEnabled)
 					{
 						backupTimer.Stop();
 					}
@@ -131,7 +131,7 @@ namespace Solnotec
 						backupTimer.Interval = backupInterval;
 						backupTimer.Start();
 					}
-					else
+					else if(!BackupEnabled)
 					{
 						backupTimer.Stop();
 					}
@@ -372,7 +372,7 @@ namespace Solnotec
 			// At 10:25, m = 625, so the digit index is 625/40 = 15 and the bit is 625/10 % 4 = 2.
 			// Digit 15 gets the value 4 ORed into it. Marking the same 10 minutes twice leaves the
 			// string unchanged.
-			DateTime now = DateTime.Now;
+			DateTime now = DateTime.Now.ToUniversalTime();
 			int m = (int)now.TimeOfDay.TotalMinutes;
 			int i = m/4/10;
 			int j = m/10%4;
