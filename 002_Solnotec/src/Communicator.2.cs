@@ -163,6 +163,7 @@ namespace Solnotec
         internal Hashtable BuildFixActivityResponseMessages()
         {
             ArrayList toContacts = App.Controller.MissingRows.GetAllNeedsContacts();
+            bool syncListsCreated = false;
             Hashtable messages = new Hashtable();
 
             foreach (int userId in toContacts)
@@ -180,15 +181,16 @@ namespace Solnotec
                 if (found != null && found.Length > 0)
                 {
                     // syncLists is a shared field that SendMessages resets to null in its finally
-                    // block. Finding it non-null means an earlier build was never sent, and
-                    // reusing it would mix that build's rows into this one.
-                    if (syncLists != null)
+                    // block. Finding it non-null before this call creates it means an earlier
+                    // build was never sent, and reusing it would mix that build's rows into this one.
+                    if (!syncListsCreated && syncLists != null)
                     {
                         throw new Exception("Detected syncLists was not null-ed.");
                     }
-                    else
+                    else if (!syncListsCreated)
                     {
                         syncLists = new Hashtable();
+                        syncListsCreated = true;
                     }
 
                     foreach (Controller.InheritedMissingRow missingRow in found)
