@@ -232,7 +232,7 @@ namespace Solnotec
 					for (i=0; i<extraAttributeValuePairs.Length; i++)
 					{
 						// Each pair is { name, value }; an inner array shorter than two throws and
-						// is swallowed by the catch below.
+						// is traced and passed on by the catch below.
 						xmlWriter.WriteAttributeString(extraAttributeValuePairs[i][0], extraAttributeValuePairs[i][1]);
 					}
 				}
@@ -254,9 +254,16 @@ namespace Solnotec
 							column.Type == FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp
 							)
 						{
-							// Unlike the attribute branch, this cast has no empty-value guard, so
-							// a DBNull time here throws and is caught by the outer handler.
-							value = XmlConvert.ToString((DateTime) row[column.Name]);
+							// As in the attribute branch, a DBNull time becomes an empty value
+							// instead of a failed cast.
+							if (row[column.Name] == DBNull.Value)
+							{
+								value = "";
+							}
+							else
+							{
+								value = XmlConvert.ToString((DateTime) row[column.Name]);
+							}
 						}
 						else
 						{
@@ -297,9 +304,10 @@ namespace Solnotec
 			}
 			catch (Exception ex)
 			{
-				// Any failure is only traced, so an element may be left open in the writer and the
-				// caller is not told.
+				// Any failure is traced and passed on, so the caller does not send a half-written
+				// document.
 				Trace.WriteLineIf(App.TraceSwitch.TraceError, String.Format("Error in Communicator.WriteRow(), row = {0} columns = {1}: {2}", row, columns, ex.Message));
+				throw;
 			}
 		}
 		#endregion
