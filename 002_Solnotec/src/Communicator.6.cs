@@ -397,12 +397,10 @@ namespace Solnotec
 
 												if (OldValue != strNew)
 												{
-													if (c.EnumType != null)
+													if (c.EnumType != null && !string.IsNullOrEmpty(OldValue) && strNew != "")
 													{
-														// Enum columns are logged as integers. int.Parse
-														// throws if either side is not numeric; for example,
-														// an old value of "" would throw here and end the
-														// batch.
+														// Enum columns are logged as integers when both
+														// sides hold a value.
 														AppLog.AddFieldEntry(activity.Id, c.Name, int.Parse(OldValue), int.Parse(strNew), c.EnumType);
 													}
 													else
@@ -738,9 +736,8 @@ namespace Solnotec
 						}
 						else
 						{
-							// The key for the lookup is childId, which is a base id, not the child
-							// row id.
-							Controller.InheritedActivitiesRelation relationChanged = App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(childId, Controller.NULLID);
+							// The key for the lookup is the child row id.
+							Controller.InheritedActivitiesRelation relationChanged = App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(child.Id, Controller.NULLID);
 							// Check to see if incoming is both from the same place and to the same place as one that we have, but is not named the same
 							// this can happen if a user cuts and pastes an activity (such that the activity remains the same but the relation changes)
 							if (App.Controller.ActivityBases.FindByPublicId(sourceParentId) != null && App.Controller.ActivityBases.FindByPublicId(sourceChildId) != null)
@@ -781,9 +778,8 @@ namespace Solnotec
 						if (App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(activity.Id, Controller.NULLID) == null)
 						{
 							activity.SetRelation(null, Controller.RelativeActivityRelations.AsNextPeer);
-							// MyCopy is dereferenced without a null check. An activity without our
-							// copy throws here and ends the batch.
-							if (activity.Requestor == senderId || activity.MyCopy.GetActivitiesRelation() == null)
+							// Our copy is only moved when it exists.
+							if (activity.MyCopy != null && (activity.Requestor == senderId || activity.MyCopy.GetActivitiesRelation() == null))
 							{
 								if (activity.MyCopy.GetActivitiesRelation() == null || !activity.MyCopy.GetActivitiesRelation().IsParentIdNull())
 								{
@@ -795,10 +791,9 @@ namespace Solnotec
 
 					foreach (DictionaryEntry entry in relationsChanged)
 					{
-						// The keys and values are local ids, but they are looked up as public ids
-						// through ToString.
-						Controller.InheritedActivity activity = App.Controller.Activities.FindByPublicId(entry.Key.ToString());
-						Controller.InheritedActivity activityParent = App.Controller.Activities.FindByPublicId(entry.Value.ToString());
+						// The keys and values are local ids.
+						Controller.InheritedActivity activity = App.Controller.Activities.FindById((int)entry.Key) as Controller.InheritedActivity;
+						Controller.InheritedActivity activityParent = App.Controller.Activities.FindById((int)entry.Value) as Controller.InheritedActivity;
 
 						if (activity == null)
 						{
@@ -833,6 +828,7 @@ namespace Solnotec
 			}
 			else
 			{
+				bool relationCheckSuspended = false;
 				try
 				{
 					SyncLog(App.TraceSwitch.TraceInfo, "ProcessIncomingActivityRelations start");
@@ -843,9 +839,9 @@ namespace Solnotec
 					XmlNode activitiesRelationsNode = doc.GetElementsByTagName("activitiesRelations")[0];
 					// Constraint and loop checks are off while relations are rebuilt one by one,
 					// because intermediate states may break them. ResumeRelationConstraintCheck is
-					// reached only on success, so an exception leaves constraint checking
-					// suspended.
+					// called on success and, if still suspended, in the catch.
 					App.Controller.SuspendRelationConstraintCheck();
+					relationCheckSuspended = true;
 					App.Controller.ActivitiesRelations.CheckRelationLoops = false;
 					foreach (XmlNode node in activitiesRelationsNode)
 					{
@@ -992,6 +988,7 @@ namespace Solnotec
 					ProcessIncomingSyncObjects(senderId, doc);
 
 					App.Controller.ResumeRelationConstraintCheck();
+					relationCheckSuspended = false;
 
 					Trace.WriteLineIf(App.TraceSwitch.TraceInfo, string.Format("=========> Phase 1 ({0}): {1}", App.Controller.Contacts.FindById(senderId).Alias, DateTime.Now.Subtract(start).TotalSeconds));
 					start = DateTime.Now;
@@ -1036,14 +1033,17 @@ namespace Solnotec
 
 						Trace.WriteLineIf(App.TraceSwitch.TraceInfo, string.Format("=========> Phase 2 ({0}): {1}", App.Controller.Contacts.FindById(senderId).Alias, DateTime.Now.Subtract(start).TotalSeconds));
 						start = DateTime.Now;
-
-						// Loop checking is turned off here and in the catch, not turned back on.
-						App.Controller.ActivitiesRelations.CheckRelationLoops = false;
 					}
+					// Loop checking is turned back on here and in the catch.
+					App.Controller.ActivitiesRelations.CheckRelationLoops = true;
 				}
 				catch (Exception ex)
 				{
-					App.Controller.ActivitiesRelations.CheckRelationLoops = false;
+					App.Controller.ActivitiesRelations.CheckRelationLoops = true;
+					if (relationCheckSuspended)
+					{
+						App.Controller.ResumeRelationConstraintCheck();
+					}
 					ProcessSyncException(ex);
 				}
 			}
