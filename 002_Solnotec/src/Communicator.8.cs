@@ -722,7 +722,7 @@ namespace Solnotec
 						{
 							ls = LineStatus.UserNotVerified;
 						}
-						else
+						else if( !App.Identity.Registered )
 						{
 							ls = LineStatus.ServerError;
 						}
@@ -736,13 +736,17 @@ namespace Solnotec
 							{
 								tip = "Please, verify your registered e-mail(s)";
 							}
-							else
+							else if( !App.Identity.Registered )
 							{
 								tip = "Cannot work online because you are not registered.\r\nFor more information, please see the Help topic on registration.";
 							}
-							// CanTalkToServer is set only when there is no upgrade notice to show.
-							_CanTalkToServer = true;
+							else
+							{
+								tip = App.StatusBarData.LineStatusTip;
+							}
 						}
+						// CanTalkToServer is set whether or not there is an upgrade notice to show.
+						_CanTalkToServer = true;
 						break;
 				}
 				App.StatusBarData.SetLineStatus( ls, tip );
