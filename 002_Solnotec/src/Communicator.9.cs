@@ -652,16 +652,18 @@ public partial class Communicator{
 					// loop below does not delete them again.
 					if(foundemail.Status != Controller.EmailStatus.Deleted) {
 						switch(foundemail.Status) {
+						case Controller.EmailStatus.New:
 						case Controller.EmailStatus.Verified:
 						case Controller.EmailStatus.Registered:
-							// Both Verified and Registered local rows land here. An email the
-							// server still reports as Verified is therefore listed in the message
-							// again on every reply, not only on change.
+							// New, Verified and Registered local rows land here. An email is
+							// listed in the message only when its state changes.
 							if (emailState == Controller.EmailStatus.Registered) {
-								registeredEmails.Add(emailValStr);
+								if (foundemail.Status != Controller.EmailStatus.Registered)
+									registeredEmails.Add(emailValStr);
 							}
 							else if (emailState == Controller.EmailStatus.Verified) {
-								verifiedEmails.Add(emailValStr);
+								if (foundemail.Status != Controller.EmailStatus.Verified)
+									verifiedEmails.Add(emailValStr);
 								// Clearing the code here keeps a just-verified email out of the
 								// wrong-code list below.
 								foundemail.Code = string.Empty;							}
