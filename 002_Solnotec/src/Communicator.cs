@@ -448,7 +448,7 @@ PLEASE READ the Help topic about multiple computer use BEFORE PROCEEDING.";
 						Controller.InheritedActivity activity = App.Controller.Activities.FindById(comm.LocalId) as Controller.InheritedActivity;
 						// Only the owner's copy of an activity is sent; copies from other people
 						// are left in the queue untouched.
-						if (activity.Owner != App.Identity.Id)
+						if (!Util.IsRowThere(activity) || activity.Owner != App.Identity.Id)
 						{
 							continue;
 						}
