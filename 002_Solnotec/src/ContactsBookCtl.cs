@@ -591,11 +591,11 @@ namespace Solnotec
                 {
                     this.Height -= 8 + grpEx.Height;
                 }
-                else if (grpEx.Expanded)
+                else if (grpEx.Expanded && !prevExpanded)
                 {
                     this.Height += grpExPanel.Height;
                 }
-                else
+                else if (!grpEx.Expanded && prevExpanded)
                 {
                     this.Height -= grpExPanel.Height;
                 }
