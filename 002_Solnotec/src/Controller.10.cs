@@ -613,9 +613,9 @@ namespace Solnotec
 		}
 
 		public void AddActivitiesNote(Controller.InheritedActivitiesNotesLink activitiesNote) {
-			// The two ids are added as numbers if they are numeric, so different pairs with the
-			// same sum share one key and the later link replaces the earlier one.
-			this.activitiesNotes[activitiesNote.ActivityBaseId + activitiesNote.NoteId] = activitiesNote;
+			// The two ids are joined as text with a separator, so each pair has its own key and
+			// only a link for the same pair replaces an earlier one.
+			this.activitiesNotes[activitiesNote.ActivityBaseId.ToString() + "|" + activitiesNote.NoteId.ToString()] = activitiesNote;
 		}
 		
 		public void AddActivitiesRelations(Controller.InheritedActivitiesRelation activitiesRelation) {
@@ -624,9 +624,9 @@ namespace Solnotec
 		}
  
 		public void AddActivitiesShare(Controller.InheritedActivitiesShare share) {
-			// The key joins the three values as text with no separator, so different triples can
-			// produce the same string; the first share added under a key is kept.
-			string key = share.ActivityBaseId.ToString() + share.ContactId.ToString() + share.RoleType.ToString();
+			// The key joins the three values as text with a separator, so each triple has its own
+			// string; the first share added under a key is kept.
+			string key = share.ActivityBaseId.ToString() + "|" + share.ContactId.ToString() + "|" + share.RoleType.ToString();
 			//Exceptional behavior here : we don't overwrite activites shares added before
 			if (!(activitiesShares.ContainsKey(key)))
 							activitiesShares[key] = share;
@@ -645,9 +645,14 @@ namespace Solnotec
 		}
 		
 		public Controller.InheritedActivitiesShare GetActivityShare(int activityId, int contactId) {
-			// A new array is never equal to any stored key, because Hashtable compares arrays by
-			// reference, and shares are stored under string keys; this lookup returns null.
-			return (Controller.InheritedActivitiesShare) this.activitiesShares[new int[]{activityId, contactId}];
+			// Shares are stored under string keys that also hold the role, so the stored shares
+			// are searched for the first one matching the activity and contact.
+			foreach (Controller.InheritedActivitiesShare share in this.activitiesShares.Values) {
+				if (share.ActivityBaseId == activityId && share.ContactId == contactId) {
+					return share;
+				}
+			}
+			return null;
 		}
 
 		public Controller.InheritedActivitiesRelation GetActivitiesRelation(int parentId, int childId) {
