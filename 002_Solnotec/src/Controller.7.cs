@@ -1326,8 +1326,8 @@ namespace Solnotec
 				try
 				{
 					// Delete only marks these rows. A row that was added and never accepted is
-					// removed from the collection outright, which would disturb this loop.
-					foreach (Controller.InheritedOutlookSync sync in this.Rows)
+					// removed from the collection outright, so this loop runs over a copy.
+					foreach (Controller.InheritedOutlookSync sync in this.Select())
 					{
 						sync.Delete();
 					}
