@@ -80,7 +80,7 @@ namespace Solnotec
 			InheritedActivitiesShare[] iShareRows = App.Controller.ActivitiesShares.Select(
 				"sharer = '" + oldContact.Id + "'") as InheritedActivitiesShare[];
 			foreach (InheritedActivitiesShare iShareRow in iShareRows)
-				iShareRow.ContactId = newContact.Id;			
+				iShareRow.Sharer = newContact.Id;			
 
 			InheritedNotesShare[] nShareRows = App.Controller.NotesShares.Select(
 				" contactid = '" + oldContact.Id + "'") as InheritedNotesShare[];
