@@ -264,6 +264,10 @@ namespace Solnotec
 			// the range branch the date is set first and then the combo. If both a date and a
 			// relative value are passed, the relative value wins: the combo handler clears the
 			// date.
+			this.originalNullableDateBefore = nullableDateBefore;
+			this.originalRelativeDateBefore = relativeDateBefore;
+			this.originalNullableDateAfter = nullableDateAfter;
+			this.originalRelativeDateAfter = relativeDateAfter;
 			this.LoadValues(nullableDateBefore, relativeDateBefore, nullableDateAfter, relativeDateAfter);
 
 			// The buttons are wired after the initial values are loaded.
@@ -540,7 +544,7 @@ namespace Solnotec
 			// 
 			// cmbBefore
 			// 
-			this.cmbBefore.DropDownStyle = Infragistics.Win.DropDownStyle.DropDown;
+			this.cmbBefore.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
 			this.cmbBefore.Location = new System.Drawing.Point(144, 128);
 			this.cmbBefore.Name = "cmbBefore";
 			this.cmbBefore.TabIndex = 6;
@@ -591,7 +595,7 @@ namespace Solnotec
 			// 
 			// cmbAfter
 			// 
-			this.cmbAfter.DropDownStyle = Infragistics.Win.DropDownStyle.DropDown;
+			this.cmbAfter.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
 			this.cmbAfter.Location = new System.Drawing.Point(144, 88);
 			this.cmbAfter.Name = "cmbAfter";
 			this.cmbAfter.TabIndex = 1;
