@@ -3661,10 +3661,10 @@ namespace Solnotec
 			const int n = 10;
 			const int niter = 10000;
 			double[] d = new double[niter];
-			d[0] = (double) Stopwatch.GetTimestamp();
+			double t0 = (double) Stopwatch.GetTimestamp();
 			for(int i = 0; i < niter; i++)
 			{
-				d[i] = (Stopwatch.GetTimestamp()-d[0]) * 1000000000000 / Stopwatch.Frequency;
+				d[i] = (Stopwatch.GetTimestamp()-t0) * 1000000000000 / Stopwatch.Frequency;
 			}
 			double[] dret = ProtocolHelper.CalculateTime(d, n);
 			string ret = "";
