@@ -255,10 +255,12 @@ namespace Solnotec
     }
 
     private void ultraButton1_Click(object sender, System.EventArgs e) {
-      // CurrentRowIndex is -1 when no grid row is selected. The grid's row index is used directly
-      // as an index into the Activities table rows.
+      // CurrentRowIndex is -1 when no grid row is selected. The grid's row index is resolved
+      // through the grid's binding list, so sorting or filtering picks the row shown.
       if (this.activitiesGrid.CurrentRowIndex >= 0) {
-        InheritedActivity row = (InheritedActivity)App.Controller.Activities.Rows[this.activitiesGrid.CurrentRowIndex];
+        CurrencyManager cm = (CurrencyManager)this.BindingContext[this.activitiesGrid.DataSource, this.activitiesGrid.DataMember];
+        DataRowView view = cm.List[this.activitiesGrid.CurrentRowIndex] as DataRowView;
+        InheritedActivity row = view == null ? null : view.Row as InheritedActivity;
         if (row != null)
           row.Unshare();
       }
