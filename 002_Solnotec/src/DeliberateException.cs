@@ -177,7 +177,7 @@ namespace Solnotec
 				// The lookup finds the description whatever the tag's casing. For tag "vdd" and
 				// message "x" this gives "vdd - VarianceData.Deserialize(): x". An unregistered
 				// tag gives "tag: x".
-				string description = (string)registeredTags [tag];
+				string description = tag == null ? null : (string)registeredTags [tag];
 
 				return string.Format ( "{0}{1}: {2}",
 								tag,
@@ -193,9 +193,9 @@ namespace Solnotec
 		{
 			tag = tag.ToLower ();
 
-			// A tag of "any" throws here whether or not it was enabled. The check runs after
-			// lowercasing, so any casing of it matches.
-			if ( tag == "any" || throwingTags.Contains ( tag ) ) {
+			// Every tag throws here once "any" has been enabled. The check runs after
+			// lowercasing, so any casing of the tag matches.
+			if ( throwingTags.Contains ( "any" ) || throwingTags.Contains ( tag ) ) {
 				throw new DeliberateException ( tag, message );
 			}
 		}
@@ -205,9 +205,9 @@ namespace Solnotec
 		/// </summary>
 		public static void Throw ( string tag )
 		{
-			// Only the lowercase literal "any" throws unconditionally here. Other tags are
+			// Every tag throws here once "any" has been enabled. Other tags are
 			// lowercased before the lookup, but the exception keeps the caller's casing.
-			if ( tag == "any" || throwingTags.Contains ( tag.ToLower () ) ) {
+			if ( throwingTags.Contains ( "any" ) || throwingTags.Contains ( tag.ToLower () ) ) {
 				throw new DeliberateException ( tag );
 			}
 		}
