@@ -138,7 +138,10 @@ namespace Solnotec
 			IAsyncResult ar = dlgt.BeginInvoke(readValue, callback, obj);
 			// The delegate is kept so End can call EndInvoke on the same instance; each entry is
 			// removed again in End, so every Begin must be matched by an End.
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		public virtual void EndSetRead(IAsyncResult ar)
@@ -148,10 +151,17 @@ namespace Solnotec
 				return;
 			}
 			// An IAsyncResult not issued by this class finds no delegate and is ignored.
-			SetReadDlgt dlgt = (SetReadDlgt)arDelgt[ar];
+			SetReadDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (SetReadDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -170,7 +180,10 @@ namespace Solnotec
 			}
 			OpenDlgt dlgt = new OpenDlgt(OpenImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, callback, obj);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		public virtual void EndOpen(IAsyncResult ar)
@@ -179,10 +192,17 @@ namespace Solnotec
 			{
 				return;
 			}
-			OpenDlgt dlgt = (OpenDlgt)arDelgt[ar];
+			OpenDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (OpenDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -202,7 +222,10 @@ namespace Solnotec
 			}
 			ReplyDlgt dlgt = new ReplyDlgt(ReplyImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, all, callback, obj);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		public virtual void EndReply(IAsyncResult ar)
@@ -211,10 +234,17 @@ namespace Solnotec
 			{
 				return;
 			}
-			ReplyDlgt dlgt = (ReplyDlgt)arDelgt[ar];
+			ReplyDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (ReplyDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -236,7 +266,10 @@ namespace Solnotec
 			// Unlike the other Begin methods, the caller's state object is not passed on, so the
 			// callback sees a null AsyncState.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, callback, null);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		public virtual void EndForward(IAsyncResult ar)
@@ -245,10 +278,17 @@ namespace Solnotec
 			{
 				return;
 			}
-			ForwardDlgt dlgt = (ForwardDlgt)arDelgt[ar];
+			ForwardDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (ForwardDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -270,7 +310,10 @@ namespace Solnotec
 			// The caller's state argument is dropped here as well; AsyncState is null in the
 			// callback.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, moveToDeletedFolder, callback, null);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;		
 		}
 		public virtual void EndDelete(IAsyncResult ar)
@@ -279,10 +322,17 @@ namespace Solnotec
 			{
 				return;
 			}
-			DeleteDlgt dlgt = (DeleteDlgt)arDelgt[ar];
+			DeleteDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (DeleteDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -302,7 +352,10 @@ namespace Solnotec
 			MoveToFolderDlgt dlgt = new MoveToFolderDlgt(MoveToFolderImpl);
 			// The caller's state argument is not forwarded; AsyncState is null in the callback.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, EntryId, callback, null);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;		
 		}
 		public virtual void EndMoveToFolder(IAsyncResult ar)
@@ -311,10 +364,17 @@ namespace Solnotec
 			{
 				return;
 			}
-			MoveToFolderDlgt dlgt = (MoveToFolderDlgt)arDelgt[ar];
+			MoveToFolderDlgt dlgt;
+			lock (arDelgt)
+			{
+				dlgt = (MoveToFolderDlgt)arDelgt[ar];
+				if (dlgt != null)
+				{
+					arDelgt.Remove(ar);
+				}
+			}
 			if (dlgt != null)
 			{
-				arDelgt.Remove(ar);
 				dlgt.EndInvoke(ar);
 			}
 		}
@@ -333,7 +393,10 @@ namespace Solnotec
 			}
 			GetRecipientListDlgt dlgt = new GetRecipientListDlgt(GetRecipientListImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(recipientType, includeMyself, callback, obj);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		protected virtual string[] GetRecipientListImpl(RecipientType recipientType, bool includeMyself)
@@ -349,10 +412,17 @@ namespace Solnotec
 		{
 			if (ar != null)
 			{
-				GetRecipientListDlgt dlgt = (GetRecipientListDlgt)arDelgt[ar];
+				GetRecipientListDlgt dlgt;
+				lock (arDelgt)
+				{
+					dlgt = (GetRecipientListDlgt)arDelgt[ar];
+					if (dlgt != null)
+					{
+						arDelgt.Remove(ar);
+					}
+				}
 				if (dlgt != null)
 				{
-					arDelgt.Remove(ar);
 					return dlgt.EndInvoke(ar);
 				}
 			}
@@ -372,7 +442,10 @@ namespace Solnotec
 			}
 			GetPlainTextBodyDlgt dlgt = new GetPlainTextBodyDlgt(GetPlainTextBodyImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(maxLength, callback, obj);
-			arDelgt[ar] = dlgt;
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
 			return ar;
 		}
 		/// <summary>
@@ -383,10 +456,17 @@ namespace Solnotec
 		{
 			if (ar != null)
 			{
-				GetPlainTextBodyDlgt dlgt = (GetPlainTextBodyDlgt)arDelgt[ar];
+				GetPlainTextBodyDlgt dlgt;
+				lock (arDelgt)
+				{
+					dlgt = (GetPlainTextBodyDlgt)arDelgt[ar];
+					if (dlgt != null)
+					{
+						arDelgt.Remove(ar);
+					}
+				}
 				if (dlgt != null)
 				{
-					arDelgt.Remove(ar);
 					return dlgt.EndInvoke(ar);
 				}
 			}
@@ -395,7 +475,7 @@ namespace Solnotec
 
 		/// <summary>
 		/// Shared across all emails and all threads; HybridDictionary is not synchronized for
-		/// concurrent writers, so overlapping Begin/End calls from several threads share this one
+		/// concurrent writers, so every access from the Begin/End calls takes a lock on this one
 		/// map.
 		/// </summary>
 		private static HybridDictionary arDelgt = new HybridDictionary();
