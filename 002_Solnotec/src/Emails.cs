@@ -180,10 +180,16 @@ namespace Solnotec
 
 		public virtual void EndFill (IAsyncResult ar)
 		{
-			// Rethrows any exception raised in FillImpl; the delegate is then not cleared, so a
-			// later BeginFill throws.
-			fillDlgt.EndInvoke (ar);
-			fillDlgt = null;
+			// Rethrows any exception raised in FillImpl; the delegate is cleared either way, so a
+			// later BeginFill can start.
+			try
+			{
+				fillDlgt.EndInvoke (ar);
+			}
+			finally
+			{
+				fillDlgt = null;
+			}
 		}
 
 		protected abstract void FillImpl ();
@@ -218,8 +224,14 @@ namespace Solnotec
 		}
 		public virtual void EndRefresh(IAsyncResult ar)
 		{
-			refreshDlgt.EndInvoke (ar);
-			refreshDlgt = null;
+			try
+			{
+				refreshDlgt.EndInvoke (ar);
+			}
+			finally
+			{
+				refreshDlgt = null;
+			}
 			// Refreshed listeners are raised from EndRefresh, on the caller's thread, not from
 			// RefreshImpl.
 			OnRefreshed ();
