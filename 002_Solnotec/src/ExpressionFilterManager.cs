@@ -40,7 +40,7 @@ namespace Solnotec
 
 		public ExpressionFilterBase this[string key]
 		{
-			get { return (ExpressionFilterBase) filters[key]; }
+			get { return filters[key] as ExpressionFilterBase; }
 		}
 		#endregion
 	
