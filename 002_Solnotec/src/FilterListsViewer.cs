@@ -501,7 +501,7 @@ namespace Solnotec
 			Controller.InheritedFilterList filterList = NodeToFilterList(e.Node);
 			// Code -4 to -2 get specific appearances, -1 marks a predefined list, 0 a user-defined
 			// one; other codes keep the tree's default node appearance.
-			if (!filterList.IsCodeNull())
+			if ((filterList != null) && !filterList.IsCodeNull())
 			{
 				switch (filterList.Code)
 				{
@@ -653,7 +653,10 @@ namespace Solnotec
 
 								// The new list takes the target's DisplayOrder, so it appears in
 								// that node's place, above it.
-								CreateNewProjectFilter(activity, filterList.DisplayOrder);
+								if (filterList != null)
+								{
+									CreateNewProjectFilter(activity, filterList.DisplayOrder);
+								}
 								break;
 							case TreeDragDropDrawFilter.DropLinePositionEnum.BelowNode:
 								// Create a new filter list based on the NEXT filter
@@ -683,7 +686,7 @@ namespace Solnotec
 									{
 										// Copy the filter list and restrict the copy to be a project list for this activity
 										string newName = string.Format("Project: {0} ({1})", activity.Name, filterList.Name);
-										string newDescription = string.Format("Sub-activities of {0} ({1})", activity.Name, filterList.Description);
+										string newDescription = string.Format("Sub-activities of {0} ({1})", activity.Name, filterList.IsDescriptionNull() ? "" : filterList.Description);
 										// The copy goes right after the original (DisplayOrder +
 										// 1), and only the copy receives the project restriction.
 										filterList = CopyFilterList(filterList, newName, newDescription);
