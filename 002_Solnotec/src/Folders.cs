@@ -128,7 +128,7 @@ namespace Solnotec{using System;using System.Data;using System.Collections;using
 						// AddFolders and AddStore drops the map afterwards. Id is assigned only
 						// after Populate accepts the row. StoreEntryId gets the store row's Id,
 						// not a MAPI entry ID.
-						if(rows[rowCount,0]is MapiBinary) {for(int colCount=0;colCount < Folder.getFolderContTableTags.Length;colCount++)row[colCount]=rows[rowCount,colCount];Folder folder=this.NewFolder();ENTRYID eid=folder.Populate(row,parentId);if(eid!=null) {object val=this.specialFolders[folder.EntryId];if(val!=null)folder.SpecialFolder=(SpecialFolder)val;folder.Id=this.NextId;folder.StoreEntryId=id;lock(this.sync) {this.AddFolder(folder);}MAPI.TYPE type;IUnknown unk;
+						if(rows[rowCount,0]is MapiBinary) {for(int colCount=0;colCount < Folder.getFolderContTableTags.Length;colCount++)row[colCount]=rows[rowCount,colCount];Folder folder=this.NewFolder();ENTRYID eid=folder.Populate(row,parentId);if(eid!=null) {object val=this.specialFolders[folder.EntryId];if(val!=null)folder.SpecialFolder=(SpecialFolder)val;folder.Id=this.NextId;folder.StoreEntryId=id;this.AddFolder(folder);MAPI.TYPE type;IUnknown unk;
 									// Each child is opened through its parent and walked depth
 									// first, so the call depth follows the folder depth.
 									System.Diagnostics.Trace.WriteLineIf(App.MapiTrace.TraceVerbose,"calling: parentFolder.OpenEntry( eid, Guid.Empty, IMAPIContainer.FLAGS.BestAccess, out type, out unk)","MAPI TRACE");MapiException.Call(parentFolder.OpenEntry(eid,@Guid.Empty,IMAPIContainer.FLAGS.BestAccess,out type,out unk),parentFolder);using(unk)using(IMAPIFolder subFolder=(IMAPIFolder)unk){this.AddFolders(subFolder,folder.Id,id);}}}}
