@@ -60,6 +60,7 @@ namespace Solnotec.IOutlook
 
 	public interface Attachments : Collection, Common, System.IDisposable, System.Collections.IEnumerable
 	{
+		Attachment this[object Index] { get; }
 		Attachment Add(object source, object type, object position, object displayName);
 		UserProperty Find(string Name, object Custom);
 	}
@@ -130,7 +131,7 @@ namespace Solnotec.IOutlook
 	public interface Inspectors : Collection, Common, System.IDisposable, System.Collections.IEnumerable
 	{
 		Inspector this[int index] { get; }
-		Inspector Add(MAPIFolder folder, OlFolderDisplayMode mode);
+		Inspector Add(object Item);
 	}
 
 	public interface Item : Common, System.IDisposable
