@@ -657,6 +657,7 @@ namespace Solnotec
                     if (firstChild.GetCanonicalOrder() < firstInRoot.GetCanonicalOrder())
                     {
                         firstChild.SetNextPeerId(firstInRoot.ActivityId);
+                        firstInRoot = firstChild;
                     }
                     else
                     {
@@ -1051,7 +1052,7 @@ namespace Solnotec
                     if (parent.IsFirstChildIdNull())
                         parent.SetFirstChildId(this.ActivityId);
                     else
-                        parent.GetLastChild(Controller.NULLID);
+                        parent.GetLastChild(Controller.NULLID).SetNextPeerId(this.ActivityId);
 
                 }
                 else
