@@ -271,8 +271,10 @@ namespace Solnotec
 			
 			public InheritedActivity GetParentActivity(DataRowVersion version)
 			{
-				int genericParentId = (int)this[App.Controller.ActivitiesRelations.ParentIdColumn, version];
-				return App.Controller.Activities.FindById(genericParentId) as InheritedActivity;
+				object genericParentId = this[App.Controller.ActivitiesRelations.ParentIdColumn, version];
+				if (genericParentId == DBNull.Value)
+					return null;
+				return App.Controller.Activities.FindById((int)genericParentId) as InheritedActivity;
 			}
 
 			public InheritedActivity ParentActivity
