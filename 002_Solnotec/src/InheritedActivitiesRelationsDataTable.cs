@@ -105,6 +105,8 @@ namespace Solnotec
 					InheritedActivitiesRelation relation = FindByActivityIdSharedTo(currentActivityId, sharedTo);
 					if (relation == null)
 						return ancestorId;
+					if (relation.ParentId == NULLID)
+						break;
 					ancestorId = currentActivityId = relation.ParentId;
 				}
 				return ancestorId;
@@ -470,6 +472,7 @@ namespace Solnotec
 							"Trying to set a nextPeerId of {0} on a relationship with id = {1} and activityId = {2} while another " +
 							"relationship (id = {3} and activityId = {4}) already has that nextPeerId",
 							proposedValue, row[IdColumn], row[ActivityIdColumn], previousOne.Id, previousOne.ActivityId);
+						throw new ApplicationException(problemMessage);
 					}
 				}
 			}
@@ -499,6 +502,7 @@ namespace Solnotec
 							"Trying to set a firstChildId of {0} on a relationship with id = {1} and activityId = {2} while another " +
 							"relationship (id = {3} and activityId = {4}) already has that firstChildId",
 							proposedValue, row[IdColumn], row[ActivityIdColumn], previousOne.Id, previousOne.ActivityId);
+						throw new ApplicationException(problemMessage);
 					}
 				}
 			}
@@ -664,7 +668,7 @@ namespace Solnotec
 				base.OnColumnChanged(e);
 				// The change is applied even without other signals when the row belongs to someone
 				// else or is the canonical (unshared) copy.
-				bool forceApply = (e.Row[OwnerColumn].ToString() != App.Identity.Id.ToString()) || (e.Row[SharedToColumn].ToString() == NULLID.ToString());
+				bool forceApply = (e.Row[OwnerColumn].ToString() != App.Identity.Id.ToString()) || e.Row.IsNull(SharedToColumn) || (e.Row[SharedToColumn].ToString() == NULLID.ToString());
 				App.Controller.MarkRowAsNeeded(e.Column, e.Row, Persistor.activitiesRelationsColumns, forceApply);
 			}
 
