@@ -379,7 +379,8 @@ namespace Solnotec
 			{
 				// Both duplicate checks run. ErrorProvider keeps one message per control, so the
 				// own-address message replaces the existing-contact one when both apply.
-				if(App.Controller.Contacts.GetContactByEmail(email) != null)
+				object existingByEmail = App.Controller.Contacts.GetContactByEmail(email);
+				if(existingByEmail != null && existingByEmail != (object)contact && (contact == null || existingByEmail != (object)contact.ContactObject))
 				{
 					error.SetError(edEmail, "Contact with this email already exists. Please enter unique email.");
 					e.Cancel = true;
@@ -403,7 +404,8 @@ namespace Solnotec
 			}
 			else
 			{
-				if(App.Controller.Contacts.GetContactByAlias(alias) != null)
+				object existingByAlias = App.Controller.Contacts.GetContactByAlias(alias);
+				if(existingByAlias != null && existingByAlias != (object)contact && (contact == null || existingByAlias != (object)contact.ContactObject))
 				{
 					error.SetError(edAlias, "Contact with this alias already exists. Please enter unique alias.");
 					e.Cancel = true;
