@@ -906,11 +906,16 @@ namespace Solnotec
 					RichTextBox box = new RichTextBox();
 					Cursor.Current = Cursors.WaitCursor;
 					string fileName;
+					Hashtable usedNames = new Hashtable();
 					foreach (Controller.InheritedNote note in notes)
 					{
 						box.Rtf = note.Contents;
 						fileName = Path.Combine(folder, "Note-" + note.Created.ToString("yyyy-MM-dd-HH-mm-ss")
 							+ ".rtf");
+						for (int n = 2; usedNames.Contains(fileName.ToLower()); ++n)
+							fileName = Path.Combine(folder, "Note-" + note.Created.ToString("yyyy-MM-dd-HH-mm-ss")
+								+ "-" + n + ".rtf");
+						usedNames[fileName.ToLower()] = true;
 						box.SaveFile(fileName);
 						if (setFileTimes)
 						{
