@@ -151,24 +151,26 @@ namespace Solnotec
 					MethodInfo mi = obj.GetType().GetMethod("GetLastError");
 					if (mi != null)
 					{
-						MAPI33.MAPIERROR mapiError = null;
-						mi.Invoke(obj, new object[] { hr, mapiError });
+						object[] args = new object[] { hr, null };
+						mi.Invoke(obj, args);
+						MAPI33.MAPIERROR mapiError = args[1] as MAPI33.MAPIERROR;
 						if (mapiError != null)
 						{
 							throw new MapiException(hr, mapiError);
 						}
 					}
 				}
-				catch (Exception ex)
+				catch (Exception ex) when (!(ex is MapiException))
 				{
-					// Errors while fetching extended info, including the richer exception thrown
-					// inside the try, are caught here and only traced.
+					// Errors while fetching extended info are caught here and only traced; the
+					// richer exception thrown inside the try passes on to the caller.
 					System.Diagnostics.Trace.WriteLineIf(
 						App.TraceSwitch.TraceVerbose, 
 						Util.GetAllExceptionMessages(ex), "TRACE");
 				}
 			}
-			// Reached on every failure, so callers get the basic exception holding just the code.
+			// Reached when there is no extended info, so callers get the exception holding just the
+			// code.
 			throw new MapiException(hr);
 		}
 	}
