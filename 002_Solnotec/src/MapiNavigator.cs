@@ -785,9 +785,12 @@ namespace Solnotec
 					//TableModified.EventType
 					switch( tableModified.TableEvent )
 					{
-						// A whole-table change is reported like a row change, using the
-						// notification's Index as the item key.
+						// A whole-table change has no binary Index, so it is reported as a change
+						// with no item key.
 						case MAPI33.MapiNotifications.TableModified.EventType.TableChanged:
+							changes.Add( new SyncObjectChangeDesc( SyncObjectChangeType.Changed, null, tableModified.Row ) );
+							break;
+
 						case MAPI33.MapiNotifications.TableModified.EventType.RowModified:
 							changes.Add( new SyncObjectChangeDesc( SyncObjectChangeType.Changed, ( (MAPI33.MapiTypes.MapiBinary)tableModified.Index ).Value, tableModified.Row ) );
 							break;
