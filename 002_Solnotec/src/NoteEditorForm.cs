@@ -508,6 +508,8 @@ namespace Solnotec
 				new NoteChangeEventHandler(Notes_NoteDeleted);
 			App.Controller.ActivitiesNotes.ActivitiesNotesLinkDeleted -=
 				new ActivitiesNotesLinkChangeEventHandler(ActivitiesNotes_ActivitiesNotesLinkDeleted);
+			App.Controller.NoteAttachments.NoteAttachmentAdded -=
+				new DataRowChangeEventHandler(NoteAttachments_NoteAttachmentAdded);
 			App.Controller.NoteAttachments.NoteAttachmentChanged -=
 				new NoteAttachmentChangeEventHandler(NoteAttachments_NoteAttachmentChanged);
 			App.Controller.NoteAttachments.NoteAttachmentDeleted -=
@@ -523,6 +525,10 @@ namespace Solnotec
 				Unsubscribe();
 
 				base.OnClosing(e);
+			}
+			else
+			{
+				e.Cancel = true;
 			}
 		}
 
@@ -602,6 +608,8 @@ namespace Solnotec
 				return;
 
 			InheritedNoteAttachment a = e.Row as InheritedNoteAttachment;
+			if (!Util.IsRowThere(note) || !Util.IsRowThere(a) || ((object)a.Note != (object)note))
+				return;
 			miniModeAttachments.AddAttachments(new InheritedNoteAttachment[] { a });
 		}
 
@@ -1049,7 +1057,7 @@ namespace Solnotec
 			if (ClipboardUtil.HasEmailData(data))
 				return DragDropEffects.Move;
 			else if (ClipboardUtil.HasFiles(data))
-				return DragDropEffects.Move;
+				return DragDropEffects.Link;
 			else if (ClipboardUtil.HasURL(data))
 				return DragDropEffects.Link;
 			else if (data.GetDataPresent(typeof(string)))
