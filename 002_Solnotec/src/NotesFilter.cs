@@ -54,7 +54,10 @@ namespace Solnotec
 			sliderLevels = new NotesShareControl.ActivityFilterLevels[] {
 					NotesShareControl.ActivityFilterLevels.Selected,
 					NotesShareControl.ActivityFilterLevels.SelectedAndSubs,
-					default(NotesShareControl.ActivityFilterLevels)
+					// NotesShareControl has no level for the activities above, so this position
+					// filters as SelectedAndSubs.
+					NotesShareControl.ActivityFilterLevels.SelectedAndSubs,
+					NotesShareControl.ActivityFilterLevels.All
 				};
 
 			// Same index order as sliderLevels; each label's Tag is set to its index in Init.
