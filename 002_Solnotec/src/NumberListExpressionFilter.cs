@@ -125,9 +125,16 @@ namespace Solnotec
 						+ choiceName + "' for column '" + columnName + "'";
 					throw new ArgumentException(msg);
 				}
-				// Unlike the int indexer, this does not update numTrue, isClear or isDirty, so
-				// GetExpression can return a stale result.
+				// Unlike the int indexer, this does not throw when no choice is left allowed.
+				if (choices[index] == value)
+					return;
 				choices[index] = value;
+				if (value)
+					++numTrue;
+				else
+					--numTrue;
+				isClear = numTrue == length;
+				isDirty = true;
 			}
 		}
 
@@ -204,7 +211,7 @@ namespace Solnotec
 			for (int i = 0; i < choices.Length; ++i)
 			{
 				if (choices[i])
-					chosenValues[j++] = i.ToString();
+					chosenValues[j++] = choiceValues[i].ToString();
 			}
 
 			expression = String.Format("{0} IN ({1})", columnName, String.Join(",", chosenValues));
