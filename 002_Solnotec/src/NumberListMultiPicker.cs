@@ -196,10 +196,12 @@ namespace Solnotec
 
 			// save choices
 			int i = 0;
-			// Nodes are indexed by position, so they line up with choices only when no description
-			// is empty; a skipped entry shifts every later one.
+			// Nodes exist only for entries with a description, so entries with an empty
+			// description are stepped over to keep nodes and choices lined up.
 			foreach (Infragistics.Win.UltraWinTree.UltraTreeNode node in treeOptions.Nodes)
 			{
+				while (descriptions[i] == "")
+					++i;
 				bool isChecked = node.CheckedState == CheckState.Checked;
 				choices[i++] = isChecked;
 			}
