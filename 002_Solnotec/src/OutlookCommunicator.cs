@@ -627,7 +627,7 @@ namespace Solnotec
             {
               if (activityHash != taskHash)
               {
-                taskOverridesActivity = true;
+                activityOverridesTask = true;
                 taskOMPToActivity = true;
               }
             }
@@ -1176,7 +1176,8 @@ namespace Solnotec
       // activitiesProcessed is raised even when the handler returns early or throws. This keeps it
       // in step with activitiesToProcess, which DoTaskCreation raises once per saved task, so
       // IsItDoneYet can reach equality.
-      ++syncTasksState.activitiesProcessed;
+      if (syncTasksState != null)
+        ++syncTasksState.activitiesProcessed;
       IsItDoneYet();
     } // Tasks_SyncOutTaskAdding()
     
