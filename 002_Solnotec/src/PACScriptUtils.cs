@@ -1120,13 +1120,13 @@ namespace Solnotec
                     }
                     else if (plist[0] is int && plist[1] is int && plist[2] is int)
                     {
-                        return TimeRange((int)plist[0], (int)plist[1], (int)plist[2]);
+                        return false;
                     }
                     break;
                 case 4:
                     if (plist[0] is int && plist[1] is int && plist[2] is int && plist[3] is string)
                     {
-                        return TimeRange((int)plist[0], (int)plist[1], (int)plist[2], (string)plist[3]);
+                        return false;
                     }
                     else if (plist[0] is int && plist[1] is int && plist[2] is int && plist[3] is int)
                     {
@@ -1140,13 +1140,13 @@ namespace Solnotec
                     }
                     else if (plist[0] is int && plist[1] is int && plist[2] is int && plist[3] is int && plist[4] is int)
                     {
-                        return TimeRange((int)plist[0], (int)plist[1], (int)plist[2], (int)plist[3], (int)plist[4]);
+                        return false;
                     }
                     break;
                 case 6:
                     if (plist[0] is int && plist[1] is int && plist[2] is int && plist[3] is int && plist[4] is int && plist[5] is string)
                     {
-                        return TimeRange((int)plist[0], (int)plist[1], (int)plist[2], (int)plist[3], (int)plist[4], (string)plist[5]);
+                        return false;
                     }
                     else if (plist[0] is int && plist[1] is int && plist[2] is int && plist[3] is int && plist[4] is int && plist[5] is int)
                     {
