@@ -9,7 +9,7 @@ namespace Solnotec
     internal class ROTUtils
     {
         internal const int S_OK = 0;
-        internal const int S_FALSE = 0;
+        internal const int S_FALSE = 1;
 
         /// <summary>
         /// PreserveSig is false, so a failing HRESULT is raised as an exception instead of being
