@@ -514,7 +514,7 @@ namespace Solnotec
 			{
 				// Compares against the selection, not curFont, and applies the new font only when
 				// they differ.
-				if (rtfText.SelectionFont.Bold != value)
+				if (rtfText.SelectionFont == null  ||  rtfText.SelectionFont.Bold != value)
 				{
 					if (value)
 						curFont = new System.Drawing.Font(curFont, curFont.Style | System.Drawing.FontStyle.Bold);
@@ -532,7 +532,7 @@ namespace Solnotec
 			get {return curFont.Italic;}
 			set
 			{
-				if (rtfText.SelectionFont.Italic != value)
+				if (rtfText.SelectionFont == null  ||  rtfText.SelectionFont.Italic != value)
 				{
 					if (value)
 						curFont = new System.Drawing.Font(curFont, curFont.Style | System.Drawing.FontStyle.Italic);
@@ -550,7 +550,7 @@ namespace Solnotec
 			get {return curFont.Underline;}
 			set
 			{
-				if (rtfText.SelectionFont.Underline != value)
+				if (rtfText.SelectionFont == null  ||  rtfText.SelectionFont.Underline != value)
 				{
 					if (value)
 						curFont = new System.Drawing.Font(curFont, curFont.Style | System.Drawing.FontStyle.Underline);
@@ -686,57 +686,63 @@ namespace Solnotec
 			// This stops the Checked changes below from raising ToolClick again. It is turned back
 			// on before focus returns to the text.
 			this.tlbRTEdit.EventManager.AllEventsEnabled = false;
-			string key;
-			object index;
-			// Font, FontSize and Color are not in this table. Their values are applied when the
-			// dropdown closes, in tlbMgr_AfterToolCloseup.
-			if ((key = e.Tool.Key) != null && (index = _names2[key]) != null)
+			try
 			{
-				switch ((int)index)
+				string key;
+				object index;
+				// Font, FontSize and Color are not in this table. Their values are applied when the
+				// dropdown closes, in tlbMgr_AfterToolCloseup.
+				if ((key = e.Tool.Key) != null && (index = _names2[key]) != null)
 				{
-					case 0: 
-						this.Cut();
-						break;
-					case 1: 
-						this.Copy();
-						break;
-					case 2: 
-						this.Paste();
-						break;
-					case 3: 
-						this.Bold = !this.Bold;
-						break;
-					case 4: 
-						this.Italic = !this.Italic;
-						break;
-					case 5: 
-						this.Underline = !this.Underline;
-						break;
-					// The alignment buttons are checked by hand so that exactly one stays checked.
-					case 6: 
-						this.Alignment = HorizontalAlignment.Left;
-						this.toolLeft.Checked = true;
-						this.toolCenter.Checked = false;
-						this.toolRight.Checked = false;
-						break;
-					case 7: 
-						this.Alignment = HorizontalAlignment.Center;
-						this.toolLeft.Checked = false;
-						this.toolCenter.Checked = true;
-						this.toolRight.Checked = false;
-						break;
-					case 8: 
-						this.Alignment = HorizontalAlignment.Right;
-						this.toolLeft.Checked = false;
-						this.toolCenter.Checked = false;
-						this.toolRight.Checked = true;
-						break;
-					case 9: 
-						this.Bullets = !this.Bullets;
-						break;
+					switch ((int)index)
+					{
+						case 0: 
+							this.Cut();
+							break;
+						case 1: 
+							this.Copy();
+							break;
+						case 2: 
+							this.Paste();
+							break;
+						case 3: 
+							this.Bold = !this.Bold;
+							break;
+						case 4: 
+							this.Italic = !this.Italic;
+							break;
+						case 5: 
+							this.Underline = !this.Underline;
+							break;
+						// The alignment buttons are checked by hand so that exactly one stays checked.
+						case 6: 
+							this.Alignment = HorizontalAlignment.Left;
+							this.toolLeft.Checked = true;
+							this.toolCenter.Checked = false;
+							this.toolRight.Checked = false;
+							break;
+						case 7: 
+							this.Alignment = HorizontalAlignment.Center;
+							this.toolLeft.Checked = false;
+							this.toolCenter.Checked = true;
+							this.toolRight.Checked = false;
+							break;
+						case 8: 
+							this.Alignment = HorizontalAlignment.Right;
+							this.toolLeft.Checked = false;
+							this.toolCenter.Checked = false;
+							this.toolRight.Checked = true;
+							break;
+						case 9: 
+							this.Bullets = !this.Bullets;
+							break;
+					}
 				}
 			}
-			this.tlbRTEdit.EventManager.AllEventsEnabled = true;
+			finally
+			{
+				this.tlbRTEdit.EventManager.AllEventsEnabled = true;
+			}
 			rtfText.Focus();
 		}
 
