@@ -332,12 +332,14 @@ namespace Solnotec
 				if ( value == 0 || value == maxOccurrences )
 				{
 					noEndDate = true;
+					terminatesOn = TerminatesOn.Never;
 					occurrences = maxOccurrences;
 					endDate = DateTime.MaxValue;
 				}
 				else
 				{
 					noEndDate = false;
+					terminatesOn = TerminatesOn.Number;
 					occurrences = value;
 					AdjustEndDate();
 				}
@@ -374,10 +376,12 @@ namespace Solnotec
 				{
 					noEndDate = true;
 					occurrences = maxOccurrences;
+					terminatesOn = TerminatesOn.Never;
 				}
 				else
 				{
 					noEndDate = false;
+					terminatesOn = TerminatesOn.Date;
 					AdjustOccurrences();
 				}
 			}
@@ -687,10 +691,11 @@ namespace Solnotec
 					return d;
 
 				case RecurrenceType.Monthly:
-					// Adds the length of the current month, not a calendar month. Example: January
-					// 31 plus 31 days gives March 3.
+					// Adds calendar months, then moves to dayOfMonth, clamped to the length of the
+					// target month. Example: January 31 gives February 28, then March 31.
 					for ( int i = 0; i < interval; i++ )
-						d += new TimeSpan( DateTime.DaysInMonth( d.Year, d.Month ), 0, 0, 0 );
+						d = d.AddMonths( 1 );
+					d = d.AddDays( Math.Min( dayOfMonth, DateTime.DaysInMonth( d.Year, d.Month ) ) - d.Day );
 					return d;
 
 				case RecurrenceType.MonthNth:
@@ -736,10 +741,18 @@ namespace Solnotec
 
 			if ( d != DateTime.MaxValue )
 			{
-				for ( int i = 0; i < changed.Count && !((VarianceData)changed[ i ]).deleted; i++ )
+				for ( int i = 0; i < changed.Count; i++ )
 				{
 					if ( ((VarianceData)changed[ i ]).baseDate == d.Date  )
-						d = DateTime.MaxValue;
+					{
+						d = NextDate( d );
+						if ( d > endDate )
+						{
+							d = DateTime.MaxValue;
+							break;
+						}
+						i = -1;
+					}
 				}
 			}
 
@@ -801,7 +814,7 @@ namespace Solnotec
 					else
 					{
 						int d = ( endDate - item ).Days;
-						occurrences = d/interval + ( ( d%interval == 0 )? 1 : 0 );
+						occurrences = d/interval + 1;
 					}
 					break;
 
@@ -835,7 +848,7 @@ namespace Solnotec
 					occurrences = 0;
 					while ( item <= endDate )
 					{
-						item = endDate.AddMonths( 1 );
+						item = item.AddMonths( interval );
 						occurrences++;
 					}
 					break;
@@ -947,8 +960,7 @@ namespace Solnotec
 												"MAPI TRACE" );
 											MapiException.Call( att.OpenProperty( MAPI33.Tags.AttachDataOBJ,
 												MAPI33.IMessage.IID, 0, MAPI33.IMAPIProp.FLAGS.Default, out unk ), att );
-											using ( unk )
-												attachments[ i ] = (MAPI33.IMessage)unk;
+											attachments[ i ] = (MAPI33.IMessage)unk;
 										}
 									}
 								}
