@@ -128,7 +128,7 @@ namespace Solnotec
                     {
                         ht.Add(r.ParentId, r);
                     }
-                    else
+                    else if (!object.ReferenceEquals(ht[r.ParentId], r))
                     {
                         MessageBox.Show("Error, multiple chain ends for parent " + r.ParentId + ", for this activity: " + r.Activity.Name);
                         bad = true;
