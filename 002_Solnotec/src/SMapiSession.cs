@@ -344,6 +344,7 @@ namespace Solnotec
 				int retCode = smapi.MapiSaveMail(session,
 					wnd == null ? IntPtr.Zero : wnd.Handle,
 					msgPtr, flags, messageIDBuffer);
+				MessageDesc.Cleanup(msgPtr, true);
 				switch (retCode)
 				{
 					case SMapiException.SUCCESS_SUCCESS:
@@ -484,7 +485,7 @@ namespace Solnotec
 				Marshal.StructureToPtr(recipients[i], recipientPtr, false);
 				nativeRecips[i] = recipientPtr;
 				Marshal.WriteIntPtr(recipsPtr, recipientPtr);
-				recipsPtr = (IntPtr)(recipsPtr.ToInt64() + Marshal.SizeOf(IntPtr.Size));
+				recipsPtr = (IntPtr)(recipsPtr.ToInt64() + IntPtr.Size);
 			}
 
 			int nNewRecips;
@@ -505,9 +506,9 @@ namespace Solnotec
 			for (int i = 0; i < nNewRecips; i++)
 			{
 				IntPtr pRecip = Marshal.ReadIntPtr(recipsPtr);
-				MapiRecipDesc mapiRecipDesc = (MapiRecipDesc)Marshal.PtrToStructure(recipsPtr, typeof(MapiRecipDesc));
+				MapiRecipDesc mapiRecipDesc = (MapiRecipDesc)Marshal.PtrToStructure(pRecip, typeof(MapiRecipDesc));
 				newRecips[i] = mapiRecipDesc.MarshalToManaged();
-				recipsPtr = (IntPtr)(recipsPtr.ToInt64() + Marshal.SizeOf(IntPtr.Size));
+				recipsPtr = (IntPtr)(recipsPtr.ToInt64() + IntPtr.Size);
 			}
 			// The returned array was allocated by the client, so it is released through
 			// MapiFreeBuffer.
