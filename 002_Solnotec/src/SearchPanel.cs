@@ -446,6 +446,7 @@ namespace Solnotec
 			SetMaxLabelWidth();
 
 			// clean up search text
+			string rawSearchText = searchText;
 			searchText = ProcessSearchText(searchText);
 
 			// dont act on empty search text
@@ -455,7 +456,7 @@ namespace Solnotec
 			}
 
 			// save it for potential redo later
-			this.searchText = searchText;
+			this.searchText = rawSearchText;
 
 			// activities
 			int activityCount = SearchActivities(searchText,
