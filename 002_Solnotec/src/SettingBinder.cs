@@ -157,7 +157,7 @@ namespace Solnotec {
         if (valu is string) { // from string to PointF or SizeF
           string a = (string)valu;
           int comma = a.IndexOf(',');
-          float val1 = float.Parse(a.Substring(0, comma)), val2 = float.Parse(a.Substring(comma + 1));
+          float val1 = float.Parse(a.Substring(0, comma), System.Globalization.CultureInfo.InvariantCulture), val2 = float.Parse(a.Substring(comma + 1), System.Globalization.CultureInfo.InvariantCulture);
           return (_This == typeof(PointF)) ? (object)new PointF(val1, val2) : (object)new SizeF(val1, val2);
         } else {  // from PointF to string
           float val1, val2;
@@ -169,7 +169,7 @@ namespace Solnotec {
             val1 = ((SizeF)valu).Width;
             val2 = ((SizeF)valu).Height;
           }
-          return string.Format("{0},{1}", val1, val2);
+          return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", val1, val2);
         }
       }
       
@@ -214,7 +214,7 @@ namespace Solnotec {
             if (!CanConvertFrom(indexes[j], pi[j].ParameterType)) break;
             typeCount++;
           }
-          if (typeCount == indexes.Length && CanConvertFrom(returnType, match[i].GetType())) return match[i];
+          if (typeCount == indexes.Length && CanConvertFrom(returnType, match[i].PropertyType)) return match[i];
         }
       }
       return null;
