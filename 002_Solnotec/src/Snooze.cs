@@ -187,7 +187,6 @@ namespace Solnotec {
             // ultraCalendarInfo1.DataBindingsForOwners
             // 
             this.ultraCalendarInfo1.DataBindingsForOwners.BindingContextControl = this;
-            this.ultraCalendarInfo1.MaxDate = new System.DateTime(2020, 1, 31, 0, 0, 0, 0);
             this.ultraCalendarInfo1.MaxSelectedDays = 1;
             this.ultraCalendarInfo1.MinDate = new System.DateTime(1900, 1, 1, 0, 0, 0, 0);
             this.ultraCalendarInfo1.SelectTypeActivity = Infragistics.Win.UltraWinSchedule.SelectType.SingleAutoDrag;
