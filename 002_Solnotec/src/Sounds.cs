@@ -42,6 +42,7 @@ namespace Solnotec
 		[DllImport("winmm.dll", CharSet = CharSet.Auto)]
 		private static extern bool PlaySound(
 			IntPtr ptr,
+			int hmod,
 			[MarshalAs(UnmanagedType.I4)] SND falgs);
 
 		/// <summary>
@@ -103,8 +104,17 @@ namespace Solnotec
 				IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0); 
 				// For synchronous execution PlaySound blocks until the sound completes.
 				// For asynchronous execution the byte array cannot be freed until complete.
-				PlaySound(ptr, SND.SND_ASYNC|SND.SND_MEMORY|SND.SND_NOWAIT); 
-				pinnedHandle.Free();
+				if (PlaySound(ptr, 0, SND.SND_ASYNC|SND.SND_MEMORY|SND.SND_NOWAIT))
+				{
+					// Starting a new sound stops the previous one, so its buffer can be released.
+					if (playingHandle.IsAllocated)
+						playingHandle.Free();
+					playingHandle = pinnedHandle;
+				}
+				else
+				{
+					pinnedHandle.Free();
+				}
 			}
 		}
 
@@ -166,6 +176,11 @@ namespace Solnotec
 		/// Must equal the manifest-name prefix of the embedded wave files.
 		/// </summary>
 		private static string directoryName = "Solnotec.Sounds";
+
+		/// <summary>
+		/// Keeps the buffer of the sound currently playing from memory pinned.
+		/// </summary>
+		private static GCHandle playingHandle;
 
 	}
 }
