@@ -440,61 +440,66 @@ namespace Solnotec
 			{
 				App.Controller.SuspendAutoPersist();
 				
-				// Create a Hashtable of Ids -> Objects for fast lookup later
-				string id = "";
-				string parId = "";
-				Hashtable idTable = new Hashtable();
-				foreach (DataRowView row in dv)
+				try
 				{
-					string rowTableId = row["Id"].ToString();
-					if (!idTable.ContainsKey(rowTableId))
-						idTable.Add(rowTableId, (Controller.InheritedActivity)row["Activity"]);
-				}
-
-				// Establish linkages
-				foreach (DataRowView row in dv)
-				{
-					Controller.InheritedActivity thisAct = (Controller.InheritedActivity)row["Activity"];
-					bool mother_created = false;
-					if (map.colParentId != -1 && map.colId != -1)
+					// Create a Hashtable of Ids -> Objects for fast lookup later
+					string id = "";
+					string parId = "";
+					Hashtable idTable = new Hashtable();
+					foreach (DataRowView row in dv)
 					{
-						id = (string)row["Id"];
-						parId = (string)row["ParentId"];
-						string thisName = (thisAct == null ? "<null>" : thisAct.Name);
+						string rowTableId = row["Id"].ToString();
+						if (!idTable.ContainsKey(rowTableId))
+							idTable.Add(rowTableId, (Controller.InheritedActivity)row["Activity"]);
+					}
 
-						if (parId.Length != 0)
+					// Establish linkages
+					foreach (DataRowView row in dv)
+					{
+						Controller.InheritedActivity thisAct = (Controller.InheritedActivity)row["Activity"];
+						bool mother_created = false;
+						if (map.colParentId != -1 && map.colId != -1)
 						{
-							if (idTable.ContainsKey(parId))
+							id = (string)row["Id"];
+							parId = (string)row["ParentId"];
+							string thisName = (thisAct == null ? "<null>" : thisAct.Name);
+
+							if (parId.Length != 0)
 							{
-								Controller.InheritedActivity col_parent = (idTable[parId] as Controller.InheritedActivity);
-								string colName = (col_parent == null ? "<null>" : col_parent.Name);
-								string errmsg = "Error in creating link between activity '{0}' (Id='{1}') and activity '{2}' (Id='{3}'): {4}";
-								try
+								if (idTable.ContainsKey(parId))
 								{
-									thisAct.SetParent(col_parent, autoShare, autoShare, autoShare); // auto share has to be before setting parent
-									mother_created = true;
-									createdLinks++;
+									Controller.InheritedActivity col_parent = (idTable[parId] as Controller.InheritedActivity);
+									string colName = (col_parent == null ? "<null>" : col_parent.Name);
+									string errmsg = "Error in creating link between activity '{0}' (Id='{1}') and activity '{2}' (Id='{3}'): {4}";
+									try
+									{
+										thisAct.SetParent(col_parent, autoShare, autoShare, autoShare); // auto share has to be before setting parent
+										mother_created = true;
+										createdLinks++;
+									}
+									catch (Exception e)
+									{
+										DialogProcessErrors(String.Format(errmsg, thisName, id, colName, parId, e.Message));
+									}
 								}
-								catch (Exception e)
+								else
 								{
-									DialogProcessErrors(String.Format(errmsg, thisName, id, colName, parId, e.Message));
+									string errmsg = "Error in creating link for activity '{0}' (Id='{1}'): parent Id='{2}' not found";
+									DialogProcessErrors(String.Format(errmsg, thisName, id, parId));
 								}
-							}
-							else
-							{
-								string errmsg = "Error in creating link for activity '{0}' (Id='{1}'): parent Id='{2}' not found";
-								DialogProcessErrors(String.Format(errmsg, thisName, id, parId));
 							}
 						}
-					}
-					if (!mother_created)
-					{
-						if (Util.IsRowThere(defaultParent))
-							thisAct.SetParent(defaultParent, autoShare, autoShare, autoShare); // auto share has to be before setting parent
+						if (!mother_created)
+						{
+							if (Util.IsRowThere(defaultParent))
+								thisAct.SetParent(defaultParent, autoShare, autoShare, autoShare); // auto share has to be before setting parent
+						}
 					}
 				}
-
-				App.Controller.ResumeAutoPersist();
+				finally
+				{
+					App.Controller.ResumeAutoPersist();
+				}
 			}
 
 			return createdLinks;
