@@ -423,7 +423,7 @@ namespace Solnotec
 			Point pt = new Point(ctr.Location.X + 2, ctr.Location.Y + 2);
 			MoveCursor(parent.PointToScreen(pt), 200);
 
-			int lParam = MakeLong(ctr.Location.X + 2, ctr.Location.Y + 2);
+			int lParam = MakeLong(2, 2);
 			SendMessage(ctr.Handle, WM_LBUTTONDOWN, 0, lParam); 
 			SendMessage(ctr.Handle, WM_LBUTTONUP, 0, lParam); 
 		}
