@@ -250,7 +250,7 @@ namespace Solnotec
 			string[] fixFiles=Directory.GetFiles(fixFilesPath, "*.fix");
 			appliedFixFiles=new ArrayList();
 			bool containsDefaultDatabaseFix=false;
-			if ((fixFiles.Length>0) && (QueryApplyFixes != null))
+			if (fixFiles.Length>0)
 			{
 				string[] fixesToApply=new string[fixFiles.Length];
 				int i;
@@ -265,7 +265,10 @@ namespace Solnotec
 					}
 				}
 				QueryApplyFixesEventArgs ea = new QueryApplyFixesEventArgs(fixesToApply);
-				QueryApplyFixes(this, ea);
+				if (QueryApplyFixes != null)
+				{
+					QueryApplyFixes(this, ea);
+				}
 				// Cancelling skips every fix and returns false, so no switch to a fixed database
 				// happens for this run.
 				if (ea.Cancel)
@@ -346,6 +349,13 @@ namespace Solnotec
 					{
 						errorMessage=string.Format("Exiting after error in fix file {0}", fixFileName);
 						AddLogEntry(errorMessage);
+						for (int j=appliedFixFiles.Count-1;j>=0;j--)
+						{
+							if (Path.GetFileName((string)appliedFixFiles[j]).IndexOf("__")==-1)
+							{
+								appliedFixFiles.RemoveAt(j);
+							}
+						}
 						RemoveTemporaryFiles(true);
 						throw new AbortException(errorMessage);
 					}
@@ -461,10 +471,13 @@ namespace Solnotec
 					// The confirmation and the temporary copy happen once, before the first step
 					// of the first pending upgrade. If nothing is pending, the live database is
 					// never copied.
-					if (isFirstUpgrade && BeforeFirstUpgrade!=null)
+					if (isFirstUpgrade)
 					{
 						CancelEventArgs ae=new CancelEventArgs();
-						BeforeFirstUpgrade(this, ae);
+						if (BeforeFirstUpgrade!=null)
+						{
+							BeforeFirstUpgrade(this, ae);
+						}
 						Application.DoEvents();
 						if (ae.Cancel)
 						{
@@ -577,13 +590,14 @@ namespace Solnotec
 			catch(Exception ex)
 			{
 				// InvokeMember wraps a method's own exception, so the inner one is rethrown. An
-				// exception without an inner exception is swallowed, and the step is logged as
-				// done.
+				// exception without an inner exception is rethrown as it is.
 				if (ex.InnerException!=null)
 				{
 					AddLogEntry("METHOD Exception: "+ex.InnerException.Message+"\n\n"+ex.InnerException.StackTrace);
 					throw ex.InnerException;
 				}
+				AddLogEntry("METHOD Exception: "+ex.Message+"\n\n"+ex.StackTrace);
+				throw;
 			}		
 			AddLogEntry("METHOD: "+methodString);
 		}
