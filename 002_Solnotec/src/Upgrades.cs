@@ -780,15 +780,16 @@ namespace Solnotec
 					}
 				daActivitiesRelations.InsertCommand = cbActivitiesRelations.GetInsertCommand();
 				daActivitiesRelations.Update(ds, "ActivitiesRelations");
+				trans.Commit();
 				}
 			catch (Exception exc)
 				{
 				Console.WriteLine(exc.Message);
+				trans.Rollback();
+				throw;
 				}
 			finally
 				{
-				// This commits even when an exception was caught and only written to the console.
-				trans.Commit();
 				conn.Close();
 				}
 			}
@@ -1408,9 +1409,8 @@ namespace Solnotec
 					}
 				foreach (DbTable tbl in TABLES2)
 					{
-					// This compares against "Syncs", but the table is registered as "syncs", so
-					// this branch is not taken for it.
-					if (tbl.name == "Syncs")
+					// The syncs table is copied into Comms with its sync state and reason.
+					if (tbl.name == "syncs")
 						{
 						foreach (DataRow dr in localIds.Tables[tbl.name].Rows)
 							{
@@ -1446,6 +1446,10 @@ namespace Solnotec
 								{
 								strId = "activitybaseid";
 								}
+							if (tbl.name == "activitybases" && SeenTempActivityBaseIds.ContainsKey(dr[strId]))
+								{
+								SeenTempActivityBaseIds[dr[strId]] = dr[tbl.localId];
+								}
 							// Activity bases already referenced by share changes or shares are
 							// skipped at this point. Their share-change rows are resolved
 							// afterwards.
@@ -1473,10 +1477,10 @@ namespace Solnotec
 										rowb["localId"] = drb[tbl.localId];
 										rowb["syncState"] = drb["syncState"];
 										rowb["syncReason"] = drb["syncReason"];
-										if (!PublicLocalIdHash.ContainsKey(row["publicId"]))
+										if (!PublicLocalIdHash.ContainsKey(rowb["publicId"]))
 											{
-											PublicLocalIdHash.Add(row["publicId"], row["localId"]);
-											tblComms.Rows.Add(row);
+											PublicLocalIdHash.Add(rowb["publicId"], rowb["localId"]);
+											tblComms.Rows.Add(rowb);
 											}
 										}
 									}
