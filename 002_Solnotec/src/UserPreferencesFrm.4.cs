@@ -498,9 +498,9 @@ namespace Solnotec
 		}
 
 		/// <summary>
-		/// A null EmailClient stands for the system default client. Once Microsoft Outlook has been
-		/// chosen, choosing it again returns before SetProfiles, even if another client was picked
-		/// in between. Other clients always reach SetProfiles.
+		/// A null EmailClient stands for the system default client. Choosing Microsoft Outlook again
+		/// right after it returns before SetProfiles; picking another client in between resets this.
+		/// Other clients always reach SetProfiles.
 		/// </summary>
 		private void cmbEmailClients_AfterCloseUp(object sender, EventArgs e)
 		{
@@ -522,6 +522,7 @@ namespace Solnotec
 			else
 			{
 				chkLoadEmailsAtStart.Text = string.Format("Start {0} and load my emails as soon as I start Accomplice.", client);
+				lastMapiClient = null;
 				this.chkShowCalendar.Enabled = false;
 				this.chkStartCalCtl.Enabled = false;
 			}
@@ -559,6 +560,7 @@ namespace Solnotec
 				if(ReferenceEquals(currentProfiles, profiles))
 					return;
 				currentProfiles = profiles;
+				cmbEmailProfiles.Items.Clear();
 
 				Infragistics.Win.ValueListItem vli;
 				foreach(String prof in profiles)
