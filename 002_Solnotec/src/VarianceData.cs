@@ -373,7 +373,7 @@ namespace Solnotec
 
 		/// <summary>
 		/// Example: with only RemindBefore set, 12 + 2 + 4 = 18 bytes. With only Subject "Lunch",
-		/// 14 + 2 + 5 + 2 + 10 = 33 bytes, plus 8 + 12 = 20 for the Unicode header, giving 53.
+		/// 14 + 2 + 2 + 5 + 2 + 10 = 35 bytes, plus 8 + 12 = 20 for the Unicode header, giving 55.
 		/// </summary>
 		public int GetBlobSize()
 		{
@@ -384,7 +384,7 @@ namespace Solnotec
 			if ( ( changes & ChangedProp.Subject ) != ChangedProp.None )
 			{
 				// An extra 2 bytes for the second field
-				size += sizeof( short ) + Encoding.ASCII.GetByteCount( subject )
+				size += sizeof( short ) + sizeof( short ) + Encoding.ASCII.GetByteCount( subject )
 						+ sizeof( short ) + Encoding.Unicode.GetByteCount( subject );
 			}
 
