@@ -217,25 +217,40 @@ namespace Solnotec
 			{
 				System.Net.IPAddress ipDhcpSrvr = System.Net.IPAddress.Parse(ai.dhcpSrvrAddr);
 				Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-				IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ai.ipAddress[0]), dhcpWpadFromPort);
-				socket.Bind(endPoint);
-				socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
-				socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, sendTimeout);
-				socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, receiveTimeout);
-
-				byte[] msg = BuildDHCPMsg(ai);
-				socket.SendTo(msg, new IPEndPoint(IPAddress.Broadcast, dhcpWpadToPort));
-
-				byte[] reply = new byte[1024];
-				IPEndPoint listenEP = new IPEndPoint(IPAddress.Any, dhcpWpadFromPort);
-				EndPoint remoteEP = (EndPoint)listenEP;
-				int replyLen = socket.ReceiveFrom(reply, ref remoteEP);
-
-				string str = GetDHCPReplyUrl(reply, replyLen);
-				if (str != null && str.Length > 0)
+				try
 				{
-					System.Diagnostics.Trace.WriteLineIf(App.TraceSwitch.TraceInfo, "Using DHCP, discovered PAC URL: "+str, "TRACE"); 
-					return str;
+					IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ai.ipAddress[0]), dhcpWpadFromPort);
+					socket.Bind(endPoint);
+					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
+					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, sendTimeout);
+					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, receiveTimeout);
+
+					byte[] msg = BuildDHCPMsg(ai);
+					socket.SendTo(msg, new IPEndPoint(IPAddress.Broadcast, dhcpWpadToPort));
+
+					byte[] reply = new byte[1024];
+					IPEndPoint listenEP = new IPEndPoint(IPAddress.Any, dhcpWpadFromPort);
+					EndPoint remoteEP = (EndPoint)listenEP;
+					int replyLen = 0;
+					try
+					{
+						replyLen = socket.ReceiveFrom(reply, ref remoteEP);
+					}
+					catch (SocketException)
+					{
+						// no reply on this adapter..
+					}
+
+					string str = GetDHCPReplyUrl(reply, replyLen);
+					if (str != null && str.Length > 0)
+					{
+						System.Diagnostics.Trace.WriteLineIf(App.TraceSwitch.TraceInfo, "Using DHCP, discovered PAC URL: "+str, "TRACE"); 
+						return str;
+					}
+				}
+				finally
+				{
+					socket.Close();
 				}
 			}
 			return null;
