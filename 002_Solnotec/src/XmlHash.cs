@@ -120,7 +120,7 @@ namespace Solnotec
 				case TypeCode.Int32:
 				case TypeCode.String:
 					if(compact)
-						node = doc.CreateElement(obj.ToString());
+						node = doc.CreateElement(XmlConvert.EncodeName(obj.ToString()));
 					else
 					{
 						node = doc.CreateElement(obj.GetType().ToString());
