@@ -55,15 +55,21 @@ namespace Infragistics.Win.UltraWinCalcManager
 		/// <summary>
 		/// Returns whether the event group will fire events.
 		/// </summary>
-		/// <param name="group">Group to query (only AllEvents is checked)</param>
+		/// <param name="group">Group to query</param>
 		/// <returns>true if the event group will fire events</returns>
 		public bool IsEnabled( CalcManagerEventGroups group )
 		{
 			switch ( group )
 			{
-				// Only AllEvents is answered; querying ErrorEvents always returns false even if
-				// all of its events are enabled.
 				case CalcManagerEventGroups.AllEvents: return (this.AllEventsEnabled);
+				// ErrorEvents is enabled only when all of its events are enabled.
+				case CalcManagerEventGroups.ErrorEvents:
+					foreach ( int index in this.FormulaErrorEventIndexes )
+					{
+						if ( !base.IsEnabled( index ) )
+							return false;
+					}
+					return true;
 			}
 
 			return false;
@@ -81,6 +87,8 @@ namespace Infragistics.Win.UltraWinCalcManager
 					// disabling ErrorEvents silences value conversion requests too.
 					this.formulaErrorEventIndexes = new int[] 
 					{
+						(int)CalcManagerEventIds.FormulaCalculationError, 
+						(int)CalcManagerEventIds.FormulaReferenceError, 
 						(int)CalcManagerEventIds.FormulaCircularityError, 
 						(int)CalcManagerEventIds.FormulaSyntaxError, 
 						(int)CalcManagerEventIds.ParseValue, 
