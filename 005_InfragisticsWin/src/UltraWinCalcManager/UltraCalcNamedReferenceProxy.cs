@@ -64,7 +64,7 @@ namespace Infragistics.Win.UltraWinCalcManager {
 				if (value != null) {
 					UltraCalcErrorValue error = value.Value as UltraCalcErrorValue;
 							
-					if (error != null) {
+					if (error != null && this.namedReference.ParentCollection != null) {
 						// Reporting assumes the named reference is in a collection that has a
 						// manager.
 						this.namedReference.ParentCollection.CalcManager.RaiseFormulaError(
