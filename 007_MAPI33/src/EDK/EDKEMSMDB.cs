@@ -139,9 +139,9 @@ namespace MAPI33.EDK
 			
 			// Marshaling out
 			PropAttrs = null;
-			// Attributes are copied out only for this warning result. On every other result,
-			// success included, PropAttrs is null.
-			if ( retVal == MAPIConstants.MAPI_W_ERRORS_RETURNED )
+			// Attributes are copied out on success and on this warning result. On every other
+			// result, PropAttrs is null.
+			if ( retVal == 0 || retVal == MAPIConstants.MAPI_W_ERRORS_RETURNED )
 			{
 				PropAttrs = new PropAttributes[propattr.Length];
 				for ( int i = 0 ; i < propattr.Length ; i++ )
