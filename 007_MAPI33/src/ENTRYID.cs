@@ -309,7 +309,7 @@ namespace MAPI33
                 return false;
             // Lengths are checked before the flag fields, so IDs of different length are unequal
             // without comparing anything else.
-            if (left.ab.Length != right.ab.Length)
+            if (left.ab != null && left.ab.Length != right.ab.Length)
                 return false;
             if (left.Flag != right.Flag)
                 return false;
@@ -324,7 +324,7 @@ namespace MAPI33
 
             // The lengths are known to be equal here, so using right's length as the bound is
             // valid for both arrays.
-            if (0 < right.ab.Length)
+            if (right.ab != null && 0 < right.ab.Length)
             {
                 do
                 {
