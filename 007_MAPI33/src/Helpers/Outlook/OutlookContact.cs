@@ -671,7 +671,7 @@ namespace MAPI33.Helpers.Outlook
 				//
 				// mailing address and componenents 
 				//
-				if (this.MailingAddressType == ContactAddresses.MailingAddressTypes.None )
+				if (this.MailingAddress == null)
 				{
 					// With no mailing type, every mailing-address property is removed, so no copy
 					// of an earlier choice is left on the message.
