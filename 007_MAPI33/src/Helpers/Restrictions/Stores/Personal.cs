@@ -114,9 +114,9 @@ namespace MAPI33.Helpers.Restrictions.Stores
 		/// </summary>
 		public static implicit operator Restriction(Default restriction)
 		{
-			MapiBoolean Default_Profile = new MapiBoolean(Tags.PR_DEFAULT_PROFILE, true);
+			MapiBoolean Default_Profile = new MapiBoolean(Tags.PR_DEFAULT_STORE, true);
 
-			return new Compare(Tags.PR_DEFAULT_PROFILE, Compare.TYPES.Equal, Default_Profile);
+			return new Compare(Tags.PR_DEFAULT_STORE, Compare.TYPES.Equal, Default_Profile);
 		}
 	}
 }
