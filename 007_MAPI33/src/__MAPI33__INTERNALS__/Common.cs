@@ -158,9 +158,9 @@ namespace __MAPI33__INTERNALS__
 					{
 						ReadStates[i] = new MAPI33.READSTATE();
 						if ( ReadStates[i] == null ) throw new System.OutOfMemoryException();
-						// Records are read at a fixed 12-byte stride. For example, element 2
-						// starts 24 bytes past lpReadState.
-						_ReadState * pReadState = (_ReadState *) ((uint)lpReadState + (i*12));
+						// Records are read at the stride of the native record type. For example,
+						// element 2 starts 2 * sizeof(_ReadState) bytes past lpReadState.
+						_ReadState * pReadState = lpReadState + i;
 						ReadStates[i].Flags = (MAPI33.READSTATE.SYNC)pReadState->ulFlags; 
 						// SourceKey stays null when the native key pointer is null, even if
 						// cbSourceKey is non-zero.
