@@ -22,7 +22,7 @@ namespace Tests.App
 		}
 
 		[Fact]
-		public void ImportanceChangedInTheDetailsPanelShowsInItsChangeLog()
+		public void ImportanceAndStatusChangedInTheDetailsPanelShowInItsChangeLog()
 		{
 			ActivityDetailsPanel panel = app.UI(() => (ActivityDetailsPanel)Get(Get(Solnotec.App.MainForm, "activitiesListContainer"), "activityDetails"));
 			Func<List<string>> log = () => app.UI(delegate
@@ -47,6 +47,9 @@ namespace Tests.App
 			app.UI(delegate { ((UltraComboEditor)Get(Get(panel, "detailsCore"), "cmbImportance")).Value = (int)Controller.Importances.Must; });
 			app.Click("Force Save");
 			Assert.Contains(log(), t => t.Contains("Importance is now Must"));
+			app.UI(delegate { ((UltraComboEditor)Get(Get(panel, "detailsCore"), "cmbStatus")).Value = (int)Controller.Statuses.Completed; });
+			app.Click("Force Save");
+			Assert.Contains(log(), t => t.Contains("Status is now Completed"));
 		}
 	}
 }
