@@ -245,6 +245,18 @@ namespace Tests.App
 			Assert.Contains("Bob's second version", Updates("btnWatches_Click", "Activity Description"));
 		}
 
+		[Fact]
+		public void SendReceiveIconIsDrawnInFullWhileMessagesWait()
+		{
+			Other("eve.waiting@example.org");
+			app.NewActivity("Waiting to be sent", app.AddContact("eve.waiting@example.org"));
+			Func<global::Infragistics.Win.Appearance> look = () => ((global::Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)Get(app.Form, "mainAppToolbarsManager"))
+				.Tools["Send/Receive"].SharedProps.AppearancesSmall.Appearance;
+			AppFixture.WaitFor(() => app.UI(() => look().FontData.Bold == global::Infragistics.Win.DefaultableBoolean.True));
+			Assert.Equal(global::Infragistics.Win.Alpha.Opaque, app.UI(() => look().ImageAlpha));
+			app.Click("Send/Receive");
+		}
+
 		/// <summary>The updates list that a dashboard button (its Click handler) shows: the column's cells.</summary>
 		object[] Updates(string click, string column)
 		{
