@@ -303,11 +303,13 @@ namespace Solnotec
 					noEndDate = value;
 					if ( noEndDate )
 					{
+						terminatesOn = TerminatesOn.Never;
 						occurrences = maxOccurrences;
 						endDate = DateTime.MaxValue;
 					}
 					else
 					{
+						terminatesOn = TerminatesOn.Number;
 						occurrences = defOccurrences;
 						AdjustEndDate();
 					}
