@@ -1007,9 +1007,9 @@ namespace Solnotec
 					case ClipboardUtil.DataType.Contact:
 					case ClipboardUtil.DataType.Emails:
 					case ClipboardUtil.DataType.EmailRows:
-					case ClipboardUtil.DataType.Files:
 						return DragDropEffects.Move;
 
+					case ClipboardUtil.DataType.Files:
 					case ClipboardUtil.DataType.URL:
 						return DragDropEffects.Link;
 

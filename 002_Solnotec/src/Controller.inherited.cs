@@ -165,7 +165,7 @@ namespace Solnotec
 			}
 
             /// <summary>
-            /// URLs are linked and every other accepted type is moved.
+            /// Files and URLs are linked and every other accepted type is moved.
             /// </summary>
             public System.Windows.Forms.DragDropEffects GetDropEffect(System.Windows.Forms.IDataObject data)
             {
@@ -173,6 +173,7 @@ namespace Solnotec
                 {
                     case ClipboardUtil.DataType.None:
                         return System.Windows.Forms.DragDropEffects.None;
+                    case ClipboardUtil.DataType.Files:
                     case ClipboardUtil.DataType.URL:
                         return System.Windows.Forms.DragDropEffects.Link;
                     default:

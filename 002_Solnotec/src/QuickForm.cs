@@ -720,11 +720,11 @@ namespace Solnotec
 		}
 
 		/// <summary>
-		/// First match wins. E-mail and files move, a URL links, and anything else is refused.
+		/// First match wins. E-mail moves, files and a URL link, and anything else is refused.
 		/// </summary>
 		DragDropEffects GetAttachmentsEffect(IDataObject data) {
 			if (ClipboardUtil.HasEmailData(data)) return DragDropEffects.Move;
-			if (ClipboardUtil.HasFiles(data)) return DragDropEffects.Move;
+			if (ClipboardUtil.HasFiles(data)) return DragDropEffects.Link;
 			if (ClipboardUtil.HasURL(data)) return DragDropEffects.Link;
 			return DragDropEffects.None;
 		}
@@ -734,7 +734,7 @@ namespace Solnotec
 		/// </summary>
 		DragDropEffects GetAttachmentsOrTextEffect(IDataObject data) {
 			if (ClipboardUtil.HasEmailData(data)) return DragDropEffects.Move;
-			if (ClipboardUtil.HasFiles(data)) return DragDropEffects.Move;
+			if (ClipboardUtil.HasFiles(data)) return DragDropEffects.Link;
 			if (ClipboardUtil.HasURL(data)) return DragDropEffects.Link;
 			if (data.GetDataPresent(typeof(string))) return DragDropEffects.Copy;
 			return DragDropEffects.None;
