@@ -105,6 +105,22 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void ClosingTheNoteEditorAndPickingCancelKeepsItsEdit()
+		{
+			InheritedNote note = app.UI(() => Solnotec.App.Controller.Notes.AddNote(Util.TextToRtf("h42 kept open"), 35, (InheritedActivity[])null, Controller.NotePrivacy.Private));
+			NoteEditorForm editor = app.UI(() => { Notebook().ShowNoteEditor(note, false); return Application.OpenForms.OfType<NoteEditorForm>().Last(); });
+			try
+			{
+				app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit.SelectedText = "h42 unsaved ");
+				// Closing the window asks to save the edit; Cancel there leaves the editor open with it.
+				Answering(() => editor.Close(), "Cancel and Close", DialogResult.Cancel);
+				Assert.True(app.UI(() => editor.Visible));
+				Assert.Contains("h42 unsaved", app.UI(() => ((RTEditCtl)Get(editor, "rtEditCtl")).RTEdit.Text));
+			}
+			finally { Answering(() => { if (!editor.IsDisposed) editor.Close(); }, "Cancel and Close", DialogResult.No); }
+		}
+
+		[Fact]
 		public void NoteEditorDeletesItsNote()
 		{
 			InheritedNote note = app.UI(() => Solnotec.App.Controller.Notes.AddNote(Util.TextToRtf("h16 to delete in the editor"), 35, (InheritedActivity[])null, Controller.NotePrivacy.Private));
