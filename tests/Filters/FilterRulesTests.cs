@@ -57,6 +57,17 @@ namespace Tests.Filters
 		}
 
 		[Fact]
+		public void DatePickerCancelKeepsTheRestrictionItOpenedWith()
+		{
+			using (DateFilterPicker picker = new DateFilterPicker())
+			{
+				Tests.App.AppFixture.Call(picker, "Init", DBNull.Value, DateExpressionFilter.RelativeDates.Yesterday, DBNull.Value, DateExpressionFilter.RelativeDates.None);
+				Tests.App.AppFixture.Call(picker, "ResetAndFinish");
+				Assert.Equal(DateExpressionFilter.RelativeDates.Yesterday, Tests.App.AppFixture.Get(picker, "RelativeDateBefore"));
+			}
+		}
+
+		[Fact]
 		public void TextFiltersSearchTypes()
 		{
 			TextExpressionFilter f = new TextExpressionFilter("Comment");
