@@ -164,7 +164,7 @@ namespace Solnotec
 				XmlNode node;
 				
 				if(compact)
-					node = doc.CreateElement(strKey);
+					node = doc.CreateElement(XmlConvert.EncodeName(strKey));
 				else
 				{
 					node = doc.CreateElement("keyVal");
