@@ -69,7 +69,7 @@ namespace Solnotec{using System;using System.Data;using System.Collections;using
 		///Waits for the pending asynchronous Fill to complete.
 		///</summary>
 		///<param name="ar">The reference to the pending asynchronous request to finish.</param>
-		public void EndFill(IAsyncResult ar){this.fillDlgt.EndInvoke(ar);this.fillDlgt=null;}
+		public void EndFill(IAsyncResult ar){try{this.fillDlgt.EndInvoke(ar);}finally{this.fillDlgt=null;}}
 		///<summary>
 		///Fires the TableFilled event.
 		///</summary>

@@ -260,8 +260,12 @@ namespace Solnotec {
 		}
 
 		internal virtual void EndFill( IAsyncResult ar ) {
-			this.fillDlgt.EndInvoke( ar );
-			this.fillDlgt = null;
+			try {
+				this.fillDlgt.EndInvoke( ar );
+			}
+			finally {
+				this.fillDlgt = null;
+			}
 		}
 
 
