@@ -671,13 +671,20 @@ namespace Solnotec
 								else
 								{
 									filterList = NodeToFilterList(nextNode);
-									CreateNewProjectFilter(activity, filterList.DisplayOrder);
+									if (filterList != null)
+									{
+										CreateNewProjectFilter(activity, filterList.DisplayOrder);
+									}
 								}
 								break;
 							case TreeDragDropDrawFilter.DropLinePositionEnum.OnNode:
 								filterList = NodeToFilterList(node);
 								// Only user-defined lists (code 0) are edited in place; predefined
 								// ones are copied first and the copy is restricted.
+								if (filterList == null)
+								{
+									break;
+								}
 								if (filterList.Code != 0)
 								{
 									string message = string.Format("Would you like to copy the list '{0}' and restrict the copy to subactivities of '{1}'?", filterList.Name, activity.Name);
