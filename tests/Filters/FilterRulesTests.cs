@@ -101,6 +101,17 @@ namespace Tests.Filters
 		}
 
 		[Fact]
+		public void OwnerRoleFilterListsTheRolesValues()
+		{
+			NumberListExpressionFilter f = new NumberListExpressionFilter("OwnerRole", typeof(Controller.Roles));
+			bool[] choices = new bool[f.Length];
+			for (int i = 0; i < choices.Length; i++)
+				choices[i] = f.ChoiceValues[i] == (int)Controller.Roles.Requestor || f.ChoiceValues[i] == (int)Controller.Roles.Lead;
+			f.SetAll(f.ChoiceNames, choices);
+			Assert.Equal("OwnerRole IN (5,6)", f.GetExpression());
+		}
+
+		[Fact]
 		public void ManagerRoundTripsThroughFilterListsXml()
 		{
 			ActivitiesFilterManager m = new ActivitiesFilterManager();
