@@ -265,5 +265,22 @@ namespace Tests.App
 			Assert.Equal(created.AddDays(1), File.GetLastWriteTime(file));
 			Assert.Contains("h16 exported", app.UI(() => { var box = new RichTextBox(); box.LoadFile(file); return box.Text; }));
 		}
+
+		[Fact]
+		public void ExportKeepsEachOfTwoNotesMadeInTheSameSecond()
+		{
+			DateTime created = new DateTime(2019, 2, 3, 4, 5, 6);
+			foreach (string text in new[] { "h16 first twin", "h16 second twin" })
+			{
+				InheritedNote note = app.UI(() => Notebook().CreateNewNote(Util.TextToRtf(text), 35, null));
+				app.UI(() => { note.Created = created; note.Modified = created; });
+			}
+			string folder = Path16("export twins");
+			Directory.CreateDirectory(folder);
+			Answering(() => app.Click("Export Notes to Rich Text Files"), "Export Notes", DialogResult.OK, folder);
+			string texts = string.Join("|", Directory.GetFiles(folder, "Note-2019-02-03-04-05-06*.rtf").Select(f => app.UI(() => { var box = new RichTextBox(); box.LoadFile(f); return box.Text; })));
+			Assert.Contains("h16 first twin", texts);
+			Assert.Contains("h16 second twin", texts);
+		}
 	}
 }
