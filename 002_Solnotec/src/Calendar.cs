@@ -344,8 +344,14 @@ namespace Solnotec
 		}
 		public virtual void EndFill( IAsyncResult ar )
 		{
-			this.fillDlgt.EndInvoke( ar );
-			this.fillDlgt = null;
+			try
+			{
+				this.fillDlgt.EndInvoke( ar );
+			}
+			finally
+			{
+				this.fillDlgt = null;
+			}
 		}
 
 		public virtual void OnFilled()
