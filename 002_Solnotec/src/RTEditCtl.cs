@@ -569,7 +569,7 @@ namespace Solnotec
 			get {return rtfText.SelectionFont.Strikeout;}
 			set
 			{
-				if (rtfText.SelectionFont.Strikeout != value)
+				if (rtfText.SelectionFont == null  ||  rtfText.SelectionFont.Strikeout != value)
 				{
 					if (value)
 						curFont = new System.Drawing.Font(curFont, curFont.Style | System.Drawing.FontStyle.Strikeout);
