@@ -106,6 +106,25 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void TheInviteFormSavesAContactAlreadyInTheBook()
+		{
+			// The contacts book opens the invite form on one of its contacts, its own e-mail and alias filled in; OK keeps it.
+			Other("edna.edit@example.org");
+			Controller.InheritedContact contact = app.AddContact("edna.edit@example.org");
+			Assert.False(app.UI(() =>
+			{
+				using (InviteForm f = new InviteForm())
+				{
+					f.Contact = contact;
+					f.DialogResult = DialogResult.OK;
+					System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
+					Call(f, "InviteForm_Closing", f, e);
+					return e.Cancel;
+				}
+			}));
+		}
+
+		[Fact]
 		public void SharedActivityReachesTheOtherUserAndItsEditComesBack()
 		{
 			var shared = ShareWithOther("Shared with Bob");
