@@ -131,6 +131,21 @@ namespace Tests.App
 			Assert.Equal((int)Controller.Statuses.Active, OnUI(() => ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = 'h32 call the bank'")[0]).Status));
 		}
 
+		[Fact]
+		public void OverridingOutlookTasksGivesAChangedTaskItsActivitysName()
+		{
+			IMessage task = Put(Folder(Tags.PR_IPM_TASK_ENTRYID), "IPM.Task", new MapiUnicode(Subject, "h43 pay the rent"));
+			SyncTasks();
+			task.SetProps(new Value[] { new MapiUnicode(Subject, "h43 pay the rent (task)") }, out SPropProblem[] p);
+			task.SaveChanges(0);
+			// Preferences: activities override Outlook tasks.
+			app.UI(() => Solnotec.App.Preferences.ActivitiesOverrideOutlookTasks = true);
+			try { SyncTasks(); }
+			finally { app.UI(() => Solnotec.App.Preferences.ActivitiesOverrideOutlookTasks = false); }
+			Assert.Equal(1, ActivitiesNamed("h43 pay the rent"));
+			Assert.Equal(0, ActivitiesNamed("h43 pay the rent (task)"));
+		}
+
 		/// <summary>Shows a dashboard pane (its group shown and its "View …" box ticked from the welcome screen, as a user does) and returns it.</summary>
 		Control Pane(string name)
 		{
