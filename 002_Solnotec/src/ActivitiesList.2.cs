@@ -25,8 +25,7 @@ namespace Solnotec
 {
 	public partial class ActivitiesList : System.Windows.Forms.UserControl, IActivitiesFilterable, ISubscriber
 	{
-		// backing fields of the events raised in this file
-		EventHandler bc => FilterChanged; ActivityFilteredInEventHandler bd => ActivityFilteredIn; OwnerChangedEventHandler bf; ActivitiesSelectedEventHandler bg;
+		OwnerChangedEventHandler ownerChanged; ActivitiesSelectedEventHandler activitiesSelected;
 
 		#region Properties
 
@@ -72,9 +71,9 @@ namespace Solnotec
 			// Assigning the current view type runs the ViewType setter again under the new owner.
 			this.ViewType = viewType;
 			this.filterManager.OnExpressionChanged();
-			if(bf != null)
+			if(ownerChanged != null)
 			{
-				bf(this, new OwnerChangedEventArgs(contact));
+				ownerChanged(this, new OwnerChangedEventArgs(contact));
 			}
 
 			ownerSelectEventHandled = false;
@@ -488,9 +487,9 @@ namespace Solnotec
 			{
 				EnsureShow(selectedRow);
 			}
-			if(bc != null)
+			if(FilterChanged != null)
 			{
-				bc(this, new EventArgs());
+				FilterChanged(this, new EventArgs());
 			}
 		}
 
@@ -549,9 +548,9 @@ namespace Solnotec
 				ProcessAncestorsDisplay(parentRow);
 			}
 			grid.DisplayLayout.RefreshFilters();
-			if(bd != null)
+			if(ActivityFilteredIn != null)
 			{
-				bd(this, new ActivityFilteredInEventArgs(RowToActivity(row)));
+				ActivityFilteredIn(this, new ActivityFilteredInEventArgs(RowToActivity(row)));
 			}
 		}
 
@@ -612,13 +611,13 @@ namespace Solnotec
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				bf += value;
+				ownerChanged += value;
 			}
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				bf -= value;
+				ownerChanged -= value;
 			}
 		}
 
@@ -704,13 +703,13 @@ namespace Solnotec
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				bg += value;
+				activitiesSelected += value;
 			}
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				bg -= value;
+				activitiesSelected -= value;
 			}
 		}
 
@@ -720,12 +719,12 @@ namespace Solnotec
 		/// </summary>
 		public void OnActivitySelected()
 		{
-			if(bg != null)
+			if(activitiesSelected != null)
 			{
 				// The arguments are built only when there is a subscriber. Each getter reads the
 				// selection again.
 				ActivitiesSelectedEventArgs args = new ActivitiesSelectedEventArgs(GetSelectedRows(), GetSelectedActivities(), GetSelectedActivitiesIds(), GetSelectedActivityBaseIds(), this);
-				bg(this, args);
+				activitiesSelected(this, args);
 			}
 		}
 

@@ -337,8 +337,8 @@ namespace Solnotec
 					App.Controller.Settings.StoreSetting("ReceivedTime", DateTime.Now.Ticks.ToString(CultureInfo.InvariantCulture));
 				}
 				// Call the delegate here
-				if (this.gotNewShareRequests && this.bu != null) {
-					this.bu(this);
+				if (this.gotNewShareRequests && this.newShareRequest != null) {
+					this.newShareRequest(this);
 				}
 				App.StatusBarData.StatusBarMessage = string.Empty;
 				System.Diagnostics.Trace.WriteLineIf(App.TraceSwitch.TraceVerbose, "Debug: ending syncin()", "TRACE");

@@ -121,12 +121,12 @@ namespace Solnotec
 							}
 							// The event is raised only when handlers are attached, and only for
 							// activities owned by someone else.
-							if (bt != null)
+							if (activitiesForeignAdded != null)
 							{
 								if (activity.Owner != App.Identity.Id)
 								{
 									ActivitiesForeignAddedEventArgs ea = new ActivitiesForeignAddedEventArgs(activity);
-									this.bt(this, ea);
+									this.activitiesForeignAdded(this, ea);
 								}
 							}
 

@@ -820,8 +820,8 @@ namespace Solnotec
 
 		event System.EventHandler incomingMessagesBmpChanged
 		{
-			add{ bw += value; }
-			remove{ bw -= value; }
+			add{ incomingMessagesBmpChangedHandlers += value; }
+			remove{ incomingMessagesBmpChangedHandlers -= value; }
 		}
 		/// <summary>
 		/// Listen to this event to know when the IncomingMessagesBmp itself has changed
@@ -842,8 +842,8 @@ namespace Solnotec
 
 		event System.EventHandler incomingMessagesTipChanged
 		{
-			add{ bx += value; }
-			remove{ bx -= value; }
+			add{ incomingMessagesTipChangedHandlers += value; }
+			remove{ incomingMessagesTipChangedHandlers -= value; }
 		}
 		/// <summary>
 		/// Listen to this event to know when the IncomingMessagesTip has changed
@@ -956,8 +956,8 @@ namespace Solnotec
 			if( ( oldCountMessagesToSyncIn != 0 ) ^ ( countMessagesToSyncIn != 0 ) )
 			{
 				inBoxBmp = countMessagesToSyncIn == 0 ? inBoxEmptyBmp : inBoxFullBmp;
-				if( bw != null )
-					bw( this, EventArgs.Empty );
+				if( incomingMessagesBmpChangedHandlers != null )
+					incomingMessagesBmpChangedHandlers( this, EventArgs.Empty );
 			}
 
 			//tip
@@ -969,8 +969,8 @@ namespace Solnotec
 					( countMessagesToSyncIn == 0 ? noInMessages :
 					( countMessagesToSyncIn == 1 ? oneInMessage :
 					string.Format( inMessages, countMessagesToSyncIn ) ) );
-				if( bx != null )
-					bx( this, EventArgs.Empty );
+				if( incomingMessagesTipChangedHandlers != null )
+					incomingMessagesTipChangedHandlers( this, EventArgs.Empty );
 			}
 		}
 		#endregion
@@ -995,8 +995,8 @@ namespace Solnotec
 
 		event System.EventHandler outgoingMessagesBmpChanged
 		{
-			add{ bz += value; }
-			remove{ bz -= value; }
+			add{ outgoingMessagesBmpChangedHandlers += value; }
+			remove{ outgoingMessagesBmpChangedHandlers -= value; }
 		}
 		/// <summary>
 		/// Listen to this event to know when the OutgoingMessagesBmp itself has changed
@@ -1017,8 +1017,8 @@ namespace Solnotec
 
 		event System.EventHandler outgoingMessagesTipChanged
 		{
-			add{ ca += value; }
-			remove{ ca -= value; }
+			add{ outgoingMessagesTipChangedHandlers += value; }
+			remove{ outgoingMessagesTipChangedHandlers -= value; }
 		}
 		/// <summary>
 		/// Listen to this event to know when the OutgoingMessagesTip has changed

@@ -95,17 +95,17 @@ public partial class Communicator{
 					  ? msg.Insert(0, oneOutMessage).ToString()
 					  : msg.Insert(0, string.Format(outMessages, countMessagesToSyncOut)).ToString();
 				// signal that OutgoingMessagesTip changed
-				if(ca != null)
-					ca(this, EventArgs.Empty); 
+				if(outgoingMessagesTipChangedHandlers != null)
+					outgoingMessagesTipChangedHandlers(this, EventArgs.Empty); 
 			}
 
 			// True only when the outbox crosses between empty and non-empty, for example 0 to 3 or
-			// 3 to 0. A change from 3 to 5 keeps the current bitmap and raises no bz event.
+			// 3 to 0. A change from 3 to 5 keeps the current bitmap and raises no outgoingMessagesBmpChanged event.
 			if(!(prevCountSyncOut == 0) != !(countMessagesToSyncOut == 0)) { 
 				outBoxBmp = countMessagesToSyncOut == 0 ? outBoxEmptyBmp : outBoxFullBmp;
 				// signal that OutBoxBmp changed
-				if(bz != null)
-					bz(this, EventArgs.Empty); 
+				if(outgoingMessagesBmpChangedHandlers != null)
+					outgoingMessagesBmpChangedHandlers(this, EventArgs.Empty); 
 			}
 		}
 		catch(Exception exc) {
@@ -327,9 +327,9 @@ public partial class Communicator{
         		// we're telling the service
      		if (App.ConnectionOK && App.Identity.Validated && _LoggedIn) {
 			try {
-				if(bv != null) {
+				if(beforeSync != null) {
 					BeforeSyncEventArgs bse = new BeforeSyncEventArgs();
-					bv(this, bse);
+					beforeSync(this, bse);
 					// A handler that cancels stops every enqueue below, not just the sync.
 					if(bse.Cancel)
 						return true;

@@ -942,9 +942,7 @@ PLEASE READ the Help topic about multiple computer use BEFORE PROCEEDING.";
 				beforeSync -= value;
 			}
 		}
-		// names the raise code (Communicator.4/.6/.8/.9) uses for the events' backing fields
-		ActivitiesForeignAddedEventHandler bt => activitiesForeignAdded; NewShareRequestEventHandler bu => newShareRequest; BeforeSyncEventHandler bv => beforeSync;
-		System.EventHandler bw, bx, bz, ca; // incomingMessagesBmp/TipChanged, outgoingMessagesBmp/TipChanged (Communicator.8)
+		System.EventHandler incomingMessagesBmpChangedHandlers, incomingMessagesTipChangedHandlers, outgoingMessagesBmpChangedHandlers, outgoingMessagesTipChangedHandlers;
 
 		private System.EventHandler syncInStarted;
 		private System.EventHandler syncInFinished;

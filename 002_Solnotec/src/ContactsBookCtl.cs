@@ -472,34 +472,34 @@ namespace Solnotec
             LookupPanelVisible = LookupVisible.Expanded;
         }
 
-        private event LookupExtendedChangedHandler cc;
+        private event LookupExtendedChangedHandler lookupExtendedChanged;
         /// <summary>
         /// Occurs when the LookupPanel of the control is minimized or maximized indicating the change in the control height.
         /// </summary>
         public event LookupExtendedChangedHandler LookupExtendedChanged
         {
-            add { cc += value; }
-            remove { cc -= value; }
+            add { lookupExtendedChanged += value; }
+            remove { lookupExtendedChanged -= value; }
         }
 
-        private static event ContactBookChangedHandler cb;
+        private static event ContactBookChangedHandler contactBookChanged;
         /// <summary>
         /// Occurs when the contact book changes, for example a contact gets added or deleted.
         /// </summary>
         public static event ContactBookChangedHandler ContactBookChanged
         {
-            add { cb += value; }
-            remove { cb -= value; }
+            add { contactBookChanged += value; }
+            remove { contactBookChanged -= value; }
         }
 
-        private event ContactDblClickedHandler cd;
+        private event ContactDblClickedHandler contactDblClicked;
         /// <summary>
         /// Occurs when one of the contacts is double clicked.
         /// </summary>
         public event ContactDblClickedHandler ContactDblClicked
         {
-            add { cd += value; }
-            remove { cd -= value; }
+            add { contactDblClicked += value; }
+            remove { contactDblClicked -= value; }
         }
 
 
@@ -739,7 +739,7 @@ namespace Solnotec
 
                         // Subscribers are told about every contact handled here, including partly
                         // deleted ones, because their data is gone either way.
-                        if (cb != null) cb(this, new ContactBookChangedEventArgs(contact, true));
+                        if (contactBookChanged != null) contactBookChanged(this, new ContactBookChangedEventArgs(contact, true));
                     }
                     catch (Exception exc)
                     {
@@ -875,13 +875,13 @@ namespace Solnotec
 
         private void grid_DoubleClickRow(object sender, Infragistics.Win.UltraWinGrid.DoubleClickRowEventArgs e)
         {
-            if (cd != null && e.Row.ListObject != null)
+            if (contactDblClicked != null && e.Row.ListObject != null)
             {
                 Controller.InheritedContact contact = (Controller.InheritedContact)((System.Data.DataRowView)e.Row.ListObject).Row;
                 if (contact != null)
                 {
                     grid.PerformAction(UltraGridAction.ExitEditMode);
-                    cd(this, new ContactDblClickedEventArgs(contact));
+                    contactDblClicked(this, new ContactDblClickedEventArgs(contact));
                 }
             }
         }
@@ -895,9 +895,9 @@ namespace Solnotec
             }
             // The height change passed on is positive when expanding and negative when collapsing,
             // for example +56 and -56 with the panel's designed height.
-            if (cc != null)
+            if (lookupExtendedChanged != null)
             {
-                cc(
+                lookupExtendedChanged(
                     this,
                     new LookupExtendedChangedEventArgs(
                         grpEx.Expanded,
@@ -1015,7 +1015,7 @@ namespace Solnotec
                 row.Selected = true;
             }
 
-            if (cb != null) cb(this, new ContactBookChangedEventArgs(c));
+            if (contactBookChanged != null) contactBookChanged(this, new ContactBookChangedEventArgs(c));
         }
 
         private void btnDel_Click(object sender, System.EventArgs e)
@@ -1182,7 +1182,7 @@ namespace Solnotec
 
             validatingUserRecursionGuard = false;
 
-            if (cb != null) cb(this, new ContactBookChangedEventArgs((c)));
+            if (contactBookChanged != null) contactBookChanged(this, new ContactBookChangedEventArgs((c)));
 
             return true;
         }

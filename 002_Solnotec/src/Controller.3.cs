@@ -19,16 +19,16 @@ using Infragistics.Win.UltraWinTree;
 			public partial class InheritedActivitiesDataTable : SchemaTDS.ActivitiesDataTable {
 
 				public event ActivitiesStatusChangedEventHandler ActivitiesStatusChanged {
-					add { this.gh += value; }
-					remove { this.gh -= value; }
+					add { this.activitiesStatusChanged += value; }
+					remove { this.activitiesStatusChanged -= value; }
 				}
 				public event ActivitiesImportanceChangedEventHandler ActivitiesImportanceChanged {
-					add { this.gi += value; }
-					remove { this.gi -= value; }
+					add { this.activitiesImportanceChanged += value; }
+					remove { this.activitiesImportanceChanged -= value; }
 				}
 				public event ActivitiesOwnerRoleChangedEventHandler ActivitiesOwnerRoleChanged {
-					add { this.gj += value; }
-					remove { this.gj -= value; }
+					add { this.activitiesOwnerRoleChanged += value; }
+					remove { this.activitiesOwnerRoleChanged -= value; }
 				}
 				public delegate void ActivitiesNameChangedEventHandler(object sender, DataColumnChangeEventArgs e);
 				public delegate void ActivitiesTextFieldChangedEventHandler(object sender,
@@ -37,9 +37,7 @@ using Infragistics.Win.UltraWinTree;
 																			DataColumnChangeEventArgs e);
 				public delegate void ActivitiesImportanceChangedEventHandler(object sender, DataColumnChangeEventArgs e);
 				public delegate void ActivitiesOwnerRoleChangedEventHandler(object sender, DataColumnChangeEventArgs e);
-				// backing fields of the events above and of ActivitiesNameChanged/ActivitiesTextFieldChanged (Controller.2)
-				ActivitiesNameChangedEventHandler gf => ActivitiesNameChanged; ActivitiesTextFieldChangedEventHandler gg => ActivitiesTextFieldChanged;
-				ActivitiesStatusChangedEventHandler gh; ActivitiesImportanceChangedEventHandler gi; ActivitiesOwnerRoleChangedEventHandler gj; DataRowChangeEventHandler gk;
+				ActivitiesStatusChangedEventHandler activitiesStatusChanged; ActivitiesImportanceChangedEventHandler activitiesImportanceChanged; ActivitiesOwnerRoleChangedEventHandler activitiesOwnerRoleChanged; DataRowChangeEventHandler activityAdded;
 
 				bool hasChanges = false;
 
@@ -264,8 +262,8 @@ using Infragistics.Win.UltraWinTree;
 				} // PrepareToAddNewActivity
 
 				public event DataRowChangeEventHandler ActivityAdded {
-					add { this.gk += value; }
-					remove { this.gk -= value; }
+					add { this.activityAdded += value; }
+					remove { this.activityAdded -= value; }
 				}
 
 				/// <summary>
@@ -336,8 +334,8 @@ using Infragistics.Win.UltraWinTree;
 
 					// ActivityAdded is raised last, so listeners see the activity with its
 					// relation and shares already in place.
-					if (this.gk != null)
-						this.gk(this,
+					if (this.activityAdded != null)
+						this.activityAdded(this,
 								new DataRowChangeEventArgs(newActivity, DataRowAction.Add));
 				} // AddActivity
 
@@ -461,19 +459,19 @@ using Infragistics.Win.UltraWinTree;
 					base.OnColumnChanged(e);
 
 					// demultiplex changes to exposed fields
-					if (e.Column == this.NameColumn && this.gf != null)
-					    this.gf(this, e);
-					else if (e.Column == this.StatusColumn && this.gh != null)
-					    this.gh(this, e);
-					else if (e.Column == this.ImportanceColumn && this.gi != null)
-					    this.gi(this, e);
-					else if (e.Column == this.OwnerRoleColumn && this.gj != null)
-					    this.gj(this, e);
+					if (e.Column == this.NameColumn && this.ActivitiesNameChanged != null)
+					    this.ActivitiesNameChanged(this, e);
+					else if (e.Column == this.StatusColumn && this.activitiesStatusChanged != null)
+					    this.activitiesStatusChanged(this, e);
+					else if (e.Column == this.ImportanceColumn && this.activitiesImportanceChanged != null)
+					    this.activitiesImportanceChanged(this, e);
+					else if (e.Column == this.OwnerRoleColumn && this.activitiesOwnerRoleChanged != null)
+					    this.activitiesOwnerRoleChanged(this, e);
 
 					if (e.Column == this.NameColumn || e.Column == this.WhereWithColumn ||
 						e.Column == this.CommentColumn)
-					    if (this.gg != null)
-					        this.gg(this, e);
+					    if (this.ActivitiesTextFieldChanged != null)
+					        this.ActivitiesTextFieldChanged(this, e);
 
 					// Changes to rows owned by someone else are marked with notify set. The Owner
 					// value is compared as text against our identity id.

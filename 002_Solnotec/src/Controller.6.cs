@@ -14,7 +14,7 @@ namespace Solnotec {
 
             /// <summary>
             /// Carries the share whose acceptance moved from the received state to accepted or
-            /// rejected; raised from OnRowChanged through gm.
+            /// rejected; raised from OnRowChanged through ShareAcceptedRejectedEventHandleList.
             /// </summary>
             public class ShareAcceptedRejectedEventArgs : System.EventArgs {
                 private InheritedActivitiesShare share;
@@ -29,7 +29,6 @@ namespace Solnotec {
             }
 
             public delegate void ShareAcceptedRejectedEventHandler(object sender, ShareAcceptedRejectedEventArgs e);
-            ShareAcceptedRejectedEventHandler gm => ShareAcceptedRejectedEventHandleList; // raises ShareAcceptedRejected (InheritedActivitiesRelation.2)
 
             /// <summary>
             /// Returns every share row held by the given contact, across all items; the filter is
@@ -81,12 +80,12 @@ namespace Solnotec {
                     // The owner's activity takes its role from the share before the event below
                     // fires, so handlers see the updated role.
                     if (Util.IsRowThere(activity)) activity.OwnerRole = share.RoleType;
-                    if (gm != null) { // this needs to be before the clearing of the variable below
+                    if (ShareAcceptedRejectedEventHandleList != null) { // this needs to be before the clearing of the variable below
                         // The event fires only for a move out of the received state that ends in
                         // Accepted or Rejected; any other new value just clears the flag.
                         if (acceptanceChangingFromReceived) {                            
                             if (share.Acceptance == (int)Controller.Acceptances.Accepted || share.Acceptance == (int)Controller.Acceptances.Rejected) {
-                                gm(this, new ShareAcceptedRejectedEventArgs(share));
+                                ShareAcceptedRejectedEventHandleList(this, new ShareAcceptedRejectedEventArgs(share));
                             }
                         }
                     }

@@ -1072,7 +1072,7 @@ namespace Solnotec
                 }
             }
 
-            internal string ts()
+            internal string TreeString()
             {
                 string tree = Id+": ";
 
@@ -1102,17 +1102,17 @@ namespace Solnotec
                 return tree;
             }
 
-            internal static string ts( string name)
+            internal static string TreeString( string name)
             {
-                return ts( name, App.Identity.Id, NULLID);
+                return TreeString( name, App.Identity.Id, NULLID);
             }
 
-            internal static string ts( string name, int owner)
+            internal static string TreeString( string name, int owner)
             {
-                return ts( name, owner, NULLID);
+                return TreeString( name, owner, NULLID);
             }
 
-            internal static string ts( string name, int owner, int sharedTo )
+            internal static string TreeString( string name, int owner, int sharedTo )
             {
                 Controller.InheritedActivity[] activities = null;
                 
@@ -1143,7 +1143,7 @@ namespace Solnotec
                     }
 
                     if ( relations.Length != 0 )
-                        return relations[0].ts();
+                        return relations[0].TreeString();
 
                     return "Relation not found";
                 }

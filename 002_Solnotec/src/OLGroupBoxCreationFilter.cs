@@ -67,7 +67,7 @@ namespace Solnotec
 		// enabled/disabled filter
 		private bool enabled = true;
 		// event on showing or hiding content
-		private ShowInOutGroupBoxEventHandler ir = null;
+		private ShowInOutGroupBoxEventHandler showEvent = null;
 		// development help, identify the button
 		private string name = null;
 		// groupbox UI element applying the filter
@@ -83,8 +83,8 @@ namespace Solnotec
 
 		internal event ShowInOutGroupBoxEventHandler ShowEvent
 		{ 
-			add    { ir += value; }
-			remove { ir -= value; }
+			add    { showEvent += value; }
+			remove { showEvent -= value; }
 		}
 
 		#endregion Events
@@ -279,8 +279,8 @@ namespace Solnotec
 					// collapse
 					grpBox.Expanded = false;
 					// call event
-					if (ir != null)
-						ir(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.Hide));
+					if (showEvent != null)
+						showEvent(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.Hide));
 					break;
 				case OLGroupBoxState.MinusRight: // contents expanded
 					if (btnL != null && btnR != null)
@@ -291,8 +291,8 @@ namespace Solnotec
 					// expand
 					grpBox.Expanded = true;
 					// call event
-					if (ir != null)
-						ir(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.ShowInside));
+					if (showEvent != null)
+						showEvent(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.ShowInside));
 					break;
 				case OLGroupBoxState.DownMinus: // contents expand floating
 					if (btnL != null && btnR != null)
@@ -303,8 +303,8 @@ namespace Solnotec
 					// collapse
 					grpBox.Expanded = false; 
 					// call event
-					if (ir != null)
-						ir(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.ShowOutside));
+					if (showEvent != null)
+						showEvent(grpBox, new ShowInOutGroupBoxEventArgs(ShowInOutGroupBox.ShowOutside));
 					break;
 			}
 		}

@@ -72,7 +72,7 @@ namespace Solnotec
 		private static ArrayList	objects;
 		private static SettingBinder	binder;
 		private static StringDictionary	defaultSettings = null;
-		private static SettingsChangedHandler iv;
+		private static SettingsChangedHandler settingsChanged;
 
 		static Settings()
 		{
@@ -482,9 +482,9 @@ namespace Solnotec
 		public static event SettingsChangedHandler SettingsChanged
 		{
 			[MethodImpl( MethodImplOptions.Synchronized )]
-			add { iv += value; }
+			add { settingsChanged += value; }
 			[MethodImpl( MethodImplOptions.Synchronized )]
-			remove { iv -= value; }
+			remove { settingsChanged -= value; }
 		}
 
 		internal static string Get(string setting)
@@ -659,16 +659,16 @@ namespace Solnotec
 			App.Controller.ResumeAutoPersist();
 			// Handlers run once per batch, after the lock is released, and only if at least one
 			// value differed from what was stored.
-			if( iv != null  &&  eventArgs.IsAnySettingChanged() )
-				iv( eventArgs );
+			if( settingsChanged != null  &&  eventArgs.IsAnySettingChanged() )
+				settingsChanged( eventArgs );
 		}
 
 		public static void Store( object obj )
 		{
 			SettingsChangedEventArgs	eventArgs = new SettingsChangedEventArgs();
 			_Store( obj, SettingType.all, eventArgs );
-			if( iv != null  &&  eventArgs.IsAnySettingChanged() )
-				iv( eventArgs );
+			if( settingsChanged != null  &&  eventArgs.IsAnySettingChanged() )
+				settingsChanged( eventArgs );
 		}
 
 		public static void Store( SettingType propTypes )
@@ -679,16 +679,16 @@ namespace Solnotec
 				foreach( object obj in objects )
 					_Store( obj, propTypes, eventArgs );
 			App.Controller.ResumeAutoPersist();
-			if( iv != null  &&  eventArgs.IsAnySettingChanged() )
-				iv( eventArgs );
+			if( settingsChanged != null  &&  eventArgs.IsAnySettingChanged() )
+				settingsChanged( eventArgs );
 		}
 
 		public static void Store( object obj, SettingType propTypes )
 		{
 			SettingsChangedEventArgs	eventArgs = new SettingsChangedEventArgs();
 			_Store( obj, propTypes, eventArgs );
-			if( iv != null  &&  eventArgs.IsAnySettingChanged() )
-				iv( eventArgs );
+			if( settingsChanged != null  &&  eventArgs.IsAnySettingChanged() )
+				settingsChanged( eventArgs );
 		}
 
 		/// <summary>
