@@ -564,18 +564,18 @@ namespace Solnotec
 				// Acceptance values 1 and 2 get sent and received icons; any other value clears
 				// the icon.
 				lblAcceptance.Text = Controller.AcceptanceDescriptions[share.Acceptance];
-				if (share.Acceptance == 1)
+				if (share.Acceptance == (int)Controller.Acceptances.Sent)
 					lblAcceptance.Appearance.Image = Images.GetBitmap("Sent.bmp");
-				else if (share.Acceptance == 2)
+				else if (share.Acceptance == (int)Controller.Acceptances.Received)
 					lblAcceptance.Appearance.Image = Images.GetBitmap("Received.bmp");
 				else
 					lblAcceptance.Appearance.Image = null;
 
 				// A share still at acceptance 0 that someone else started is shown as acceptance
 				// 1, with the sent icon.
-				if (share.Acceptance == 0 && share.Sharer != App.Identity.Id)
+				if (share.Acceptance == (int)Controller.Acceptances.NotSent && share.Sharer != App.Identity.Id)
 				{
-					lblAcceptance.Text = Controller.AcceptanceDescriptions[1];
+					lblAcceptance.Text = Controller.AcceptanceDescriptions[(int)Controller.Acceptances.Sent];
 					lblAcceptance.Appearance.Image = Images.GetBitmap("Sent.bmp");
 				}
 

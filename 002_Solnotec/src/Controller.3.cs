@@ -142,16 +142,16 @@ using Infragistics.Win.UltraWinTree;
 					if (App.Preferences.UseEmailImportance) {
 						switch (email.Importance) {
 							case IOutlook.OlImportance.olImportanceLow:
-								newActivity.Importance = 1;
+								newActivity.Importance = (int)Importances.Want;
 								break;
 							case IOutlook.OlImportance.olImportanceNormal:
-								newActivity.Importance = 2;
+								newActivity.Importance = (int)Importances.Should;
 								break;
 							case IOutlook.OlImportance.olImportanceHigh:
-								newActivity.Importance = 3;
+								newActivity.Importance = (int)Importances.Must;
 								break;
 							default:
-								newActivity.Importance = 0;
+								newActivity.Importance = (int)Importances.None;
 								break;
 						}
 					}
@@ -177,16 +177,16 @@ using Infragistics.Win.UltraWinTree;
 					if (App.Preferences.UseEmailImportance) {
 						switch (email.Importance) {
 							case SyncImportance.Low:
-								newActivity.Importance = 1;
+								newActivity.Importance = (int)Importances.Want;
 								break;
 							case SyncImportance.Normal:
-								newActivity.Importance = 2;
+								newActivity.Importance = (int)Importances.Should;
 								break;
 							case SyncImportance.High:
-								newActivity.Importance = 3;
+								newActivity.Importance = (int)Importances.Must;
 								break;
 							default:
-								newActivity.Importance = 0;
+								newActivity.Importance = (int)Importances.None;
 								break;
 						}
 					}
@@ -721,7 +721,7 @@ using Infragistics.Win.UltraWinTree;
 					// shares with acceptances 1, 2 and 3 give NumContributors 3 and
 					// NumOutstandingContributors 2.
 					foreach (InheritedActivitiesShare contributorShare in contributorShares)
-						if (contributorShare.Acceptance == 1 || contributorShare.Acceptance == 2)
+						if (contributorShare.Acceptance == (int)Acceptances.Sent || contributorShare.Acceptance == (int)Acceptances.Received)
 							outstandingContributors++;
 					this.NumOutstandingContributors = outstandingContributors;
 				} // RefreshCache

@@ -666,10 +666,10 @@ namespace Solnotec
 				}
 				
 				base.OnColumnChanged(e);
-				// The change is applied even without other signals when the row belongs to someone
-				// else or is the canonical (unshared) copy.
-				bool forceApply = (e.Row[OwnerColumn].ToString() != App.Identity.Id.ToString()) || e.Row.IsNull(SharedToColumn) || (e.Row[SharedToColumn].ToString() == NULLID.ToString());
-				App.Controller.MarkRowAsNeeded(e.Column, e.Row, Persistor.activitiesRelationsColumns, forceApply);
+				// The change is not synced when the row belongs to someone else or is the canonical
+				// (unshared) copy.
+				bool dontSync = (e.Row[OwnerColumn].ToString() != App.Identity.Id.ToString()) || e.Row.IsNull(SharedToColumn) || (e.Row[SharedToColumn].ToString() == NULLID.ToString());
+				App.Controller.MarkRowAsNeeded(e.Column, e.Row, Persistor.activitiesRelationsColumns, dontSync);
 			}
 
 			override protected void OnRowChanged(DataRowChangeEventArgs e)
@@ -693,8 +693,8 @@ namespace Solnotec
 				// them and re-adding them.  We don't want that to trigger a sync action, since the delete and the
 				// add are to occur in huge numbers in a single sec, and achieve nothing.  We don't want the sync
 				// message to go, we don't want to ever see a delay sent either.
-				int activityId = (int)e.Row[App.Controller.ActivitiesRelations.IdColumn];
-				App.Controller.Comms.SetSync(activityId, SyncStates.NotShared, SyncReasons.Deleted, false);
+				int relationId = (int)e.Row[App.Controller.ActivitiesRelations.IdColumn];
+				App.Controller.Comms.SetSync(relationId, SyncStates.NotShared, SyncReasons.Deleted, false);
 				base.OnRowDeleting(e);
 			}
 

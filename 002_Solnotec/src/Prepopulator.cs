@@ -224,13 +224,13 @@ namespace Solnotec
 			MultiColumnTextExpressionFilter multiColumnUrgent = new MultiColumnTextExpressionFilter("Urgent");
 			multiColumnUrgent.Set("urgent", TextExpressionFilter.SearchTypes.Phrase, "Name,Comment,WhereWith");
 			
-			ContactListExpressionFilter requestorNotMe = new ContactListExpressionFilter(App.Controller.Activities.RequestorColumn.ColumnName);
-			// The same identity is used in both filters. false excludes it ("not me") and true
-			// matches it ("me").
-			requestorNotMe.Set(new int[] {App.Identity.Id}, false);
-			
 			ContactListExpressionFilter requestorMe = new ContactListExpressionFilter(App.Controller.Activities.RequestorColumn.ColumnName);
-			requestorMe.Set(new int[] {App.Identity.Id}, true);
+			// The same identity is used in both filters. false matches it ("me") and true
+			// excludes it ("not me").
+			requestorMe.Set(new int[] {App.Identity.Id}, false);
+			
+			ContactListExpressionFilter requestorNotMe = new ContactListExpressionFilter(App.Controller.Activities.RequestorColumn.ColumnName);
+			requestorNotMe.Set(new int[] {App.Identity.Id}, true);
 
 			// Create a bunch of ActivitiesFilterManagers for standard Filters
 			ActivitiesFilterManager filterManager;
@@ -292,7 +292,7 @@ namespace Solnotec
 
 			// Targetted for new and recently updated users
 			filterManager = new ActivitiesFilterManager();
-			filterManager.Filters.Add("Requestor", requestorMe);
+			filterManager.Filters.Add("Requestor", requestorNotMe);
 			filterManager.Filters.Add("Created", createdPastTwoDays);
 			PersistFilterManager(filterManager, "Recently Accepted", "Activities I've accepted within the past couple of days", true);
 
@@ -303,13 +303,13 @@ namespace Solnotec
 			
 			// Targetted for Lists in Others' Activities
 			filterManager = new ActivitiesFilterManager();
-			filterManager.Filters.Add("Requestor", requestorNotMe);
+			filterManager.Filters.Add("Requestor", requestorMe);
 			filterManager.Filters.Add("OwnerRole", ownerContributor);
 			filterManager.Filters.Add("Status", statusActiveAndPending);
 			PersistFilterManager(filterManager, "Owed To Me", "View this in Others' Activities: activities I requested to which the other person is contributing", false);
 
 			filterManager = new ActivitiesFilterManager();
-			filterManager.Filters.Add("Requestor", requestorMe);
+			filterManager.Filters.Add("Requestor", requestorNotMe);
 			filterManager.Filters.Add("OwnerRole", ownerContributor);
 			filterManager.Filters.Add("Status", statusActiveAndPending);
 			PersistFilterManager(filterManager, "What I Owe", "View this in My Activities: activities for someone else, to which I'm contributing", false);
