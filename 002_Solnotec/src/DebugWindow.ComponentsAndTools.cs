@@ -2644,7 +2644,7 @@ namespace Solnotec
 		}
 		#endregion
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void btnEscape_Click(object sender, System.EventArgs e)
 		{
 			txtEscapedFileName.Text = Solnotec.DataAccess.SchemaUpgradeHelper.EscapeString(this.txtRawFileName.Text);
@@ -2668,7 +2668,7 @@ namespace Solnotec
 		{
 		}
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void UpdateDateTimeTestFields()
 		{
 			if (this.mAccompliceData != null)
@@ -2903,7 +2903,7 @@ namespace Solnotec
 			this.rtbTest.Rtf = s;
 		}
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void btnChangeProfile_Click(object sender, System.EventArgs e)
 		{
 			if(true)
@@ -3334,7 +3334,7 @@ namespace Solnotec
 		{
 		}
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void btnSetHelperAbsolute_Click(object sender, System.EventArgs e)
 		{
 			MainWindow mainWindow = (MainWindow)this.MdiParent;
@@ -3357,7 +3357,7 @@ namespace Solnotec
 			Console.WriteLine("rtbTest_ContentsResized() .width {0}, .height {1}", e.NewRectangle.Width, e.NewRectangle.Height);
 		}
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void btnAlertSignUpPortal_Click(object sender, System.EventArgs e)
 		{
 			objTransactHelper.ExecuteDebugSql(Solnotec.DataAccess.SchemaUpgradeHelper.InsertSignUpPortalAlertedRow(Solnotec.DataAccess.GuidHelper.CreateNewGuid(), DateTime.Now, DateTime.Now));
@@ -3433,7 +3433,7 @@ namespace Solnotec
 		#endregion ColumnChanging
 		#endregion DataColumnChangeEventHandler
 
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void treeProperties_AfterSelect(object sender, Infragistics.Win.UltraWinTree.AfterNodeSelectEventArgs e)
 		{
 			eUltraMenu = UltraMenu.wmoPropertiesTreeProperties;
@@ -3679,7 +3679,7 @@ namespace Solnotec
 
 #endif
 		#region Key Handling
-#if FOREIGN_API // duplicates of DebugWindow.3/.4 or another product's API: stays out (see README)
+#if FOREIGN_API // duplicates of DebugWindow.DataAndProperties/.ChecksAndAds or another product's API: stays out (see README)
 		private void DebugWindow_KeyDown(object sender, KeyEventArgs e)
 		{
 			Console.WriteLine("DebugWindow key {0} event: {1}", e.ToString(), e.Handled);
