@@ -7,7 +7,7 @@ dotnet build -nologo -v q Accomplice.slnx
 # The tests start the program inside the runner's own process, so the runner carries the
 # program's settings file (its .config) and runs the tests without a separate app domain.
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* bin/Tests/
-cp 001_Solnotec/App.config bin/Tests/xunit.console.exe.config
+cp AccompliceApp/App.config bin/Tests/xunit.console.exe.config
 # Mono's file dialog opens in the last folder it kept (~/.mono/mwf_config), which an earlier run may
 # have removed; the tests' file dialogs start in the tests' own folder.
 mkdir -p ~/.mono

@@ -1,4 +1,4 @@
-// Stand-in for the pieces of the Infragistics calc manager library that 005's files use but that
+// Stand-in for the pieces of the Infragistics calc manager library that the calc manager's files use but that
 // are not in the repo: the component base, property ids, named references, string customizer,
 // the formula builder interface and two event delegates.
 namespace Infragistics.Win.UltraWinCalcManager

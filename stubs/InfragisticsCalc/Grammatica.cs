@@ -1,5 +1,5 @@
 // Stand-in for the resource class of the Grammatica parser runtime (PerCederberg.Grammatica),
-// which 005's UltraCalcManager points at its own string customizer. No parser is included.
+// which the calc manager's UltraCalcManager points at its own string customizer. No parser is included.
 namespace PerCederberg.Grammatica.Parser.Resources
 {
 	public sealed class SR

@@ -1,7 +1,7 @@
-// Stand-in for the Infragistics.Shared licensing types that 005's UltraCalcManager and
+// Stand-in for the Infragistics.Shared licensing types that the calc manager's UltraCalcManager and
 // UltraLicenseAttribute use. The licence check stays in force: the provider grants no licence,
 // so LicenseManager.Validate refuses every licensed component. Nothing here reads or writes the
-// registry keys that 005's UltraLicenseAttribute names.
+// registry keys that the calc manager's UltraLicenseAttribute names.
 namespace Infragistics.Shared
 {
 	using System;

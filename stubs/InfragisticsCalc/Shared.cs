@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics.Shared pieces (sub-object notifications, event manager base,
-// localized attributes, string resources, designer and editor bases) that 005 uses.
+// localized attributes, string resources, designer and editor bases) that the calc manager uses.
 namespace Infragistics.Shared
 {
 	using System;

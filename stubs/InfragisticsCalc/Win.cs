@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics.Win helpers (timer creation) and the Infragistics.Win.Design
-// editor bases that 005 uses.
+// editor bases that the calc manager uses.
 namespace Infragistics.Win
 {
 	using System.Windows.Forms;

@@ -1,5 +1,5 @@
 // Stand-in for the missing part of the MAPI33 library: restrictions, rule actions, sort orders,
-// the EDK helper functions, and the missing halves of 007's Helpers classes.
+// the EDK helper functions, and the missing halves of the MAPI33 part's Helpers classes.
 using System;
 using System.Collections;
 using System.DirectoryServices;
@@ -288,7 +288,7 @@ namespace MAPI33.StructsClasses
 
 namespace __MAPI33__INTERNALS__
 {
-	/// <summary>The EDK helper functions that 007's wrappers call.</summary>
+	/// <summary>The EDK helper functions that the MAPI33 part's wrappers call.</summary>
 	internal static unsafe class EDKAPI
 	{
 		internal static MAPI33.MapiTypes.Value ToValue(_SPropValue* value) => Module.epw(value);

@@ -1,4 +1,4 @@
-// Stand-in for the missing part of the MAPI33 library: the native MAPI structures that 007's
+// Stand-in for the missing part of the MAPI33 library: the native MAPI structures that the MAPI33 part's
 // code takes pointers to. Layouts follow the MAPI headers; nothing native is called on Linux.
 using System;
 using System.Runtime.InteropServices;

@@ -1,6 +1,6 @@
-// Stand-in for the missing halves of 007's Outlook helper classes: their properties, kept in the
+// Stand-in for the missing halves of the MAPI33 part's Outlook helper classes: their properties, kept in the
 // shared props table under the object's prefix (OutlookTask.AdjustValues reads them there), and
-// the FromIMessage readers that mirror the ToIMessage writers of 007.
+// the FromIMessage readers that mirror the ToIMessage writers of the MAPI33 part.
 using System;
 using System.Collections;
 using MAPI33.MapiTypes;

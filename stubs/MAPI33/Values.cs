@@ -1,5 +1,5 @@
 // Stand-in for the missing part of the MAPI33 library: the property value classes (the base
-// Value, the scalar types, and the stand-in halves of 007's array and binary classes).
+// Value, the scalar types, and the stand-in halves of the MAPI33 part's array and binary classes).
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
