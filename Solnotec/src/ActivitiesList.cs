@@ -158,7 +158,7 @@ namespace Solnotec
 					// the dashboard's current filter list. Init stores the owner itself, so
 					// SetOwner is not called here.
 					Init(ViewTypes.Tree, value, linkedNotesControl,
-						((Dashboard)App.MainForm.dashboard).CurrentFilterList);
+						App.MainForm.dashboard.CurrentFilterList);
 					return;
 				}
 

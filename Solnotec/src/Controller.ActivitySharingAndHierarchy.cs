@@ -989,8 +989,7 @@ namespace Solnotec
 				if (Mine == true && Tentative == true)
 					return ClipboardUtil.DataType.None;
 
-				ClipboardUtil.DataType dataType = ClipboardUtil.GetDataType(data);
-				return dataType;
+				return ClipboardUtil.GetDataType(data);
 			}
 
 			/// <summary>

@@ -105,24 +105,24 @@ public partial class Controller: SchemaTDS
         public enum TableType
         {
             None = 0,
-            Activity = (int)Ids.activitySeed,
-            ActivityBase = (int)Ids.activityBaseSeed,
-            Note = (int)Ids.noteSeed,
-            Share = (int)Ids.shareSeed,
-            Relation = (int)Ids.relationSeed,
-            Contact = (int)Ids.contactSeed,
-            NoteLink = (int)Ids.noteLinkSeed,
-            ShareChange = (int)Ids.shareChangeSeed,
-            OutlookSync = (int)Ids.outlookSyncSeed,
-            Sync = (int)Ids.syncSeed,
-            NotesShare = (int)Ids.notesShareSeed,
-            NoteAttachment = (int)Ids.noteAttachmentSeed,
-            FilterList = (int)Ids.filterListSeed,
-            Ads = (int)Ids.adsSeed,
-            AppLog = (int)Ids.appLogSeed,
-            LogField = (int)Ids.logFieldSeed,
-            Email = (int)Ids.emailSeed,
-            MissingRow = (int)Ids.missingRowSeed
+            Activity = Ids.activitySeed,
+            ActivityBase = Ids.activityBaseSeed,
+            Note = Ids.noteSeed,
+            Share = Ids.shareSeed,
+            Relation = Ids.relationSeed,
+            Contact = Ids.contactSeed,
+            NoteLink = Ids.noteLinkSeed,
+            ShareChange = Ids.shareChangeSeed,
+            OutlookSync = Ids.outlookSyncSeed,
+            Sync = Ids.syncSeed,
+            NotesShare = Ids.notesShareSeed,
+            NoteAttachment = Ids.noteAttachmentSeed,
+            FilterList = Ids.filterListSeed,
+            Ads = Ids.adsSeed,
+            AppLog = Ids.appLogSeed,
+            LogField = Ids.logFieldSeed,
+            Email = Ids.emailSeed,
+            MissingRow = Ids.missingRowSeed
         }
 
         const int activitySeed = 1;

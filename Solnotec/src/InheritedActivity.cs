@@ -575,8 +575,7 @@ namespace Solnotec {
 			}
 	
 			public Controller.InheritedContact[] GetLeads() {
-				Controller.InheritedContact[] leads = this.GetContactsByRole(Controller.Roles.Lead);
-				return leads;
+				return this.GetContactsByRole(Controller.Roles.Lead);
 			}
 	
 			public Controller.InheritedContact GetRequestor() {
@@ -584,8 +583,7 @@ namespace Solnotec {
 			}
 	
 			public Controller.InheritedContact[] GetContributors() {
-				Controller.InheritedContact[] contributors = this.GetContactsByRole(Controller.Roles.Contributor);
-				return contributors;
+				return this.GetContactsByRole(Controller.Roles.Contributor);
 			}
 	
 			/// <summary>
@@ -604,8 +602,7 @@ namespace Solnotec {
 			}
 	
 			public Controller.InheritedContact[] GetObservers() {
-				Controller.InheritedContact[] observers = this.GetContactsByRole(Controller.Roles.Observer);
-				return observers;
+				return this.GetContactsByRole(Controller.Roles.Observer);
 			}
 	
 			public bool IsShared() {

@@ -1630,8 +1630,7 @@ namespace Solnotec
 		/// </summary>
 		private string MakeDeleteSql(string tableName, DbColumn[] columnArray, string whereClause)
 		{
-			string ret = "DELETE FROM " + tableName + " WHERE " + whereClause;
-			return ret;
+			return "DELETE FROM " + tableName + " WHERE " + whereClause;
 		}
 
 		private string MakeCreateSql(string tableName, DbColumn[] columnArray)

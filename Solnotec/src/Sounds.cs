@@ -66,8 +66,7 @@ namespace Solnotec
 			// "Solnotec.Sounds.beep.wav"; it must match the embedded manifest name exactly, case
 			// included.
 			string soundPath = directoryName + "." + soundFileName;
-			Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(soundPath);
-			return s;
+			return Assembly.GetExecutingAssembly().GetManifestResourceStream(soundPath);
 		}
 
 		/// <summary>
