@@ -32,8 +32,8 @@ namespace Solnotec
 					bool fyi = false;
 
 					// Activity base
-					string sourceActivityBaseId = ((XmlAttribute)node.Attributes["ActivityBaseId"]).Value;
-					string sourceId = ((XmlAttribute)node.Attributes["Id"]).Value;
+					string sourceActivityBaseId = node.Attributes["ActivityBaseId"].Value;
+					string sourceId = node.Attributes["Id"].Value;
 					SyncLog(App.TraceSwitch.TraceInfo, 
 						string.Format("Received activity {0}, base of {1}", sourceId, sourceActivityBaseId));
 
@@ -69,7 +69,7 @@ namespace Solnotec
 									existingActivity.Id, sourceId, senderId));
 								existingActivity.DeleteTheirActivity();
 							}
-							SyncLog(App.TraceSwitch.TraceInfo, string.Format("New external activity found, creating '{0}'", ((XmlAttribute)node.Attributes["Id"]).Value));
+							SyncLog(App.TraceSwitch.TraceInfo, string.Format("New external activity found, creating '{0}'", node.Attributes["Id"].Value));
 							//Check for a local id and set the stored Id
 							int alocalId = App.Controller.Comms.GetLocalId(sourceId);
 							// When the public id already maps to a local id, that id is stored
@@ -87,7 +87,7 @@ namespace Solnotec
 							// The public-to-local id mapping is recorded before FillRow, so id
 							// lookups made while filling the row can already resolve this
 							// activity.
-							App.Controller.Comms.EnsurePublicId(((XmlAttribute)node.Attributes["Id"]).Value, activity.Id);
+							App.Controller.Comms.EnsurePublicId(node.Attributes["Id"].Value, activity.Id);
 							// Fill activity
 							FillRow(activity, node, Persistor.activitiesColumns);
 							// okToAdd is set only after the row is filled. AddActivity is expected
@@ -287,7 +287,7 @@ namespace Solnotec
 								newModifiedTime = XmlConvert.ToDateTime(GetNodeValue(node, "Modified", Persistor.CommunicateTypes.Attribute));
 							}
 
-							SyncLog(App.TraceSwitch.TraceInfo, string.Format("Updating existing activity '{0}'", ((XmlAttribute)node.Attributes["Id"]).Value));
+							SyncLog(App.TraceSwitch.TraceInfo, string.Format("Updating existing activity '{0}'", node.Attributes["Id"].Value));
 
 							// The change container is opened before the column loop, so every
 							// AddFieldEntry below is grouped under this one ChangeActivity entry.
@@ -532,7 +532,7 @@ namespace Solnotec
 
 				foreach (XmlNode node in notesNode)
 				{
-					string sourceid = ((XmlAttribute)node.Attributes["Id"]).Value;
+					string sourceid = node.Attributes["Id"].Value;
 					// A local id may already exist for a note that has no row yet, for example one
 					// reserved earlier as a reference placeholder.
 					int theLocalId = App.Controller.Comms.GetLocalId(sourceid);
@@ -590,10 +590,10 @@ namespace Solnotec
 							XmlNode activitiesNotes = doc.GetElementsByTagName("activitiesNotes")[0];
 							foreach (XmlNode anNode in activitiesNotes)
 							{
-								string theNoteId = ((XmlAttribute)anNode.Attributes["NoteId"]).Value;
+								string theNoteId = anNode.Attributes["NoteId"].Value;
 								if (theNoteId == sourceid)
 								{
-									string theActivityBaseId = ((XmlAttribute)anNode.Attributes["ActivityBaseId"]).Value;
+									string theActivityBaseId = anNode.Attributes["ActivityBaseId"].Value;
 									Controller.InheritedActivityBase activityBase = App.Controller.ActivityBases.FindByPublicId(theActivityBaseId);
 									if (activityBase != null)
 									{
@@ -710,11 +710,11 @@ namespace Solnotec
 					// Need to determine all entire relation trees which need to be updated in order to fix up unchanged relations
 					foreach (XmlNode node in activitiesRelationsNode)
 					{
-						string sourceParentId = ((XmlAttribute)node.Attributes["ParentId"]).Value;
-						string sourceChildId = ((XmlAttribute)node.Attributes["ChildId"]).Value;
+						string sourceParentId = node.Attributes["ParentId"].Value;
+						string sourceChildId = node.Attributes["ChildId"].Value;
 						int parentId = App.Controller.Comms.GetLocalId(sourceParentId);
 						int childId = App.Controller.Comms.GetLocalId(sourceChildId);
-						string sourceRelationId = ((XmlAttribute)node.Attributes["Id"]).Value;
+						string sourceRelationId = node.Attributes["Id"].Value;
 
 						// Public ids resolve to local base ids here, and the lookup finds the
 						// sender's version of each base.
@@ -845,10 +845,10 @@ namespace Solnotec
 					App.Controller.ActivitiesRelations.CheckRelationLoops = false;
 					foreach (XmlNode node in activitiesRelationsNode)
 					{
-						string sourceRelationId = ((XmlAttribute)node.Attributes["Id"]).Value;
-						string sourceParentId = ((XmlAttribute)node.Attributes["ParentId"]).Value;
-						string sourceFirstChildId = ((XmlAttribute)node.Attributes["FirstChildId"]).Value;
-						string sourceNextPeerId = ((XmlAttribute)node.Attributes["NextPeerId"]).Value;
+						string sourceRelationId = node.Attributes["Id"].Value;
+						string sourceParentId = node.Attributes["ParentId"].Value;
+						string sourceFirstChildId = node.Attributes["FirstChildId"].Value;
+						string sourceNextPeerId = node.Attributes["NextPeerId"].Value;
 
 						SyncLog(App.TraceSwitch.TraceInfo, "ProcessIncomingActivityRelations activityrelation =" + sourceRelationId);
 						Controller.InheritedActivity parent = App.Controller.Activities.FindByPublicId(sourceParentId);

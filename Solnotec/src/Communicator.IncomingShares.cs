@@ -26,18 +26,18 @@ namespace Solnotec
 				{
 					// Either we get given their Id in the XML, or we get given our Id through
 					// the service setting 
-					int id = App.Controller.Comms.GetLocalId(((XmlNode)(m.Attributes[idField])).Value);
+					int id = App.Controller.Comms.GetLocalId(m.Attributes[idField].Value);
 
-					string sid = ((XmlNode)(m.Attributes[idField])).Value;
+					string sid = m.Attributes[idField].Value;
 					
 					// Although the share needs to know who it's allocated to, it does not 
 					// have the name of that person, the sender id is also an XML node
-					string scicid = ((XmlNode)(m.Attributes["ContactId"])).Value;
-					string ssid = ((XmlNode)(m.Attributes["Sharer"])).Value;
+					string scicid = m.Attributes["ContactId"].Value;
+					string ssid = m.Attributes["Sharer"].Value;
 					Controller.InheritedContact sci = App.Controller.Contacts.FindByPublicId(scicid);
 					Controller.InheritedContact ss = App.Controller.Contacts.FindByPublicId(ssid);
 					
-					String sabid = ((XmlNode)(m.Attributes["ActivityBaseId"])).Value;
+					String sabid = m.Attributes["ActivityBaseId"].Value;
 					int abid = App.Controller.Comms.GetLocalId(sabid);
 
 					if (sci==null)
@@ -62,17 +62,17 @@ namespace Solnotec
 
 					// Log this
 					SyncLog(App.TraceSwitch.TraceInfo, 
-						"Processing share: "+((XmlNode)(m.Attributes[idField])).Value
-						+ " for contact " + sci.Id + " on activityBase " + ((XmlNode)(m.Attributes["ActivityBaseId"])).Value );
+						"Processing share: "+m.Attributes[idField].Value
+						+ " for contact " + sci.Id + " on activityBase " + m.Attributes["ActivityBaseId"].Value );
 
 					if (doMyShares && sci.Id != App.Identity.Id)
 					{
-						SyncLog(App.TraceSwitch.TraceInfo,string.Format("Skipping share {0} until we're processing others shares",((XmlNode)(m.Attributes[idField])).Value));						
+						SyncLog(App.TraceSwitch.TraceInfo,string.Format("Skipping share {0} until we're processing others shares",m.Attributes[idField].Value));						
 						continue;
 					}
 					else if (!doMyShares && sci.Id == App.Identity.Id)
 					{
-						SyncLog(App.TraceSwitch.TraceInfo,string.Format("Skipping share {0} until we're processing my shares",((XmlNode)(m.Attributes[idField])).Value));
+						SyncLog(App.TraceSwitch.TraceInfo,string.Format("Skipping share {0} until we're processing my shares",m.Attributes[idField].Value));
 						continue;
 					}
 
@@ -279,7 +279,7 @@ namespace Solnotec
 						
 						// Remove ALL old ones with this person on the object THAT HAVE THE SAME ROLE TYPE
 
-						int newType = int.Parse(((XmlNode)(m.Attributes["RoleType"])).Value);
+						int newType = int.Parse(m.Attributes["RoleType"].Value);
 						Controller.InheritedActivitiesShare[] otherShares = App.Controller.ActivitiesShares.GetSharesByBaseContact(share.ActivityBaseId,share.ContactId);
 						if (otherShares != null)
 						{
@@ -293,7 +293,7 @@ namespace Solnotec
 							}
 						}
 							
-						int acceptanceTMP = int.Parse(((XmlNode)(m.Attributes["Acceptance"])).Value);
+						int acceptanceTMP = int.Parse(m.Attributes["Acceptance"].Value);
 
 						// Suspend modification recording in activityshare updates, as the
 						// message that is creating this share change is enough,
@@ -317,7 +317,7 @@ namespace Solnotec
 						if (messageType == MessageType.Content)
 						{
 							// If it's attributing something on me
-							if ((((XmlNode)(m.Attributes["ContactId"])).Value == App.Identity.PublicId) )
+							if ((m.Attributes["ContactId"].Value == App.Identity.PublicId) )
 							{
 								// Notify for access to my version of this
 								SyncLog(App.TraceSwitch.TraceInfo,string.Format("Processing shareChange, I am modified on {0}",share.ActivityBaseId));
@@ -471,9 +471,9 @@ namespace Solnotec
 
 					bool isNewShareChange = false;
 
-					string xmlId = ((XmlNode)(m.Attributes[idField])).Value;
+					string xmlId = m.Attributes[idField].Value;
 					int id = App.Controller.Comms.GetLocalId(xmlId);        // Id can be NULLID
-					int acceptance = int.Parse(((XmlNode)(m.Attributes["Acceptance"])).Value);
+					int acceptance = int.Parse(m.Attributes["Acceptance"].Value);
 					
 					SyncLog(App.TraceSwitch.TraceInfo,string.Format("Received share change {0}",xmlId));
 
@@ -610,7 +610,7 @@ namespace Solnotec
 							continue;
 						}
 						// The publicId of the object on both sides
-						string syncPublicId = ((XmlNode)(m.Attributes["ObjectId"])).Value;
+						string syncPublicId = m.Attributes["ObjectId"].Value;
 
 						// If this publicId is not in OUR Comms table, IGNORE THIS SYNC
 						if(App.Controller.Comms.FindByPublicId(syncPublicId)==null)

@@ -32,15 +32,15 @@ namespace Solnotec
 				XmlNode activitiesNotesSection = doc.GetElementsByTagName("activitiesNotes")[0];
 				foreach (XmlNode row in activitiesNotesSection)
 				{
-					string baseGuid = ((XmlNode)row.Attributes["ActivityBaseId"]).Value;
+					string baseGuid = row.Attributes["ActivityBaseId"].Value;
 					// Local ids are looked up before the existence checks below, so they may be
 					// NULLID when a check fails. They are used only once both checks pass.
 					int baseId = App.Controller.Comms.GetLocalId(baseGuid);
 
-					string noteGuid = ((XmlNode)row.Attributes["NoteId"]).Value;
+					string noteGuid = row.Attributes["NoteId"].Value;
 					int noteId = App.Controller.Comms.GetLocalId(noteGuid);
 
-					string anGuid = ((XmlNode)row.Attributes[idField]).Value;
+					string anGuid = row.Attributes[idField].Value;
 					SyncLog(App.TraceSwitch.TraceInfo, string.Format("Processing activities note {0}, base {1}, note {2}", anGuid, baseGuid, noteGuid));
 
 					if(App.Controller.ActivityBases.FindByPublicId(baseGuid) == null)
@@ -86,11 +86,11 @@ namespace Solnotec
 			{
 				if (columnType == Persistor.CommunicateTypes.PublicId)
 				{
-					return ((XmlNode)rowNode.Attributes[columnName]).Value;
+					return rowNode.Attributes[columnName].Value;
 				}
 				else if (columnType == Persistor.CommunicateTypes.Attribute)
 				{
-					return ((XmlNode)rowNode.Attributes[columnName]).Value;
+					return rowNode.Attributes[columnName].Value;
 				}
 				else if (columnType == Persistor.CommunicateTypes.Element)
 				{

@@ -167,18 +167,18 @@ namespace Solnotec
 							Trace.WriteLineIf(App.TraceSwitch.TraceInfo, currentMessage, "TRACE CONTACT");
 							// The id, first, last and alias attributes are required. If any is
 							// missing, a NullReferenceException aborts the message.
-							senderId = ((XmlAttribute)contactMessage.Attributes["id"]).Value;
-							string senderFirstName = ((XmlAttribute)contactMessage.Attributes["first"]).Value;
-							string senderLastName = ((XmlAttribute)contactMessage.Attributes["last"]).Value;
-							string senderAlias = ((XmlAttribute)contactMessage.Attributes["alias"]).Value;
+							senderId = contactMessage.Attributes["id"].Value;
+							string senderFirstName = contactMessage.Attributes["first"].Value;
+							string senderLastName = contactMessage.Attributes["last"].Value;
+							string senderAlias = contactMessage.Attributes["alias"].Value;
 							string foundEmail = null;
 							string newId = null; 
 							Controller.ContactStatus senderStatus =
 								UserStatusFromServer((UserRegistrationType)(contactMessage.Attributes["status"] == null ? (int)UserRegistrationType.New : 
-								int.Parse(((XmlAttribute)contactMessage.Attributes["status"]).Value)));
+								int.Parse(contactMessage.Attributes["status"].Value)));
 							if (contactMessage.Attributes["newId"] != null)
 							{
-								newId = ((XmlAttribute)contactMessage.Attributes["newId"]).Value;
+								newId = contactMessage.Attributes["newId"].Value;
 							}
 							Trace.WriteLineIf(App.TraceSwitch.TraceInfo, string.Format("Received contact profile for {0}{1}",  
 								senderAlias, (newId == null ? string.Empty : " new Id: " + newId)), "TRACE CONTACT");
@@ -402,7 +402,7 @@ namespace Solnotec
 			// Each child of the first activities element must have the id attribute, or the
 			// request aborts. A missing activities element throws a NullReferenceException.
 			foreach (XmlNode activityElement in activitiesMessage) {
-				senderPublicId = ((XmlAttribute)activityElement.Attributes[idField]).Value;
+				senderPublicId = activityElement.Attributes[idField].Value;
 				App.Controller.MissingRows.AddMissingRow(senderPublicId, senderId, App.Identity.Id, 0);
 			}
 		}
@@ -429,7 +429,7 @@ namespace Solnotec
 				string activityBasePublicId;
 				foreach (XmlNode activityBaseElement in activityBasesMessage) {
 					// e.g. <activity id="2a" requestor="1a"...> 
-					activityBasePublicId = ((XmlAttribute)activityBaseElement.Attributes[idField]).Value; // 2a
+					activityBasePublicId = activityBaseElement.Attributes[idField].Value; // 2a
 					SyncLog(App.TraceSwitch.TraceInfo, "Receiving activityBaseId: " + activityBasePublicId);
 					Controller.InheritedActivityBase inboundActivityBaseRow = App.Controller.ActivityBases.FindByPublicId(activityBasePublicId);
 					if (inboundActivityBaseRow == null) {
