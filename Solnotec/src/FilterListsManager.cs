@@ -10,7 +10,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
-using Controller2 = Solnotec.Controller;
 
 namespace Solnotec
 {
@@ -396,7 +395,7 @@ namespace Solnotec
 
 		}
 
-		private Infragistics.Win.UltraWinTree.UltraTreeNode FilterListToNode(Controller2.InheritedFilterList filterList)
+		private Infragistics.Win.UltraWinTree.UltraTreeNode FilterListToNode(Controller.InheritedFilterList filterList)
 		{
 			// Deleted or detached rows are rejected before scanning. Only top-level nodes are
 			// searched, which is enough because the lists are a flat tree.
