@@ -611,7 +611,7 @@ namespace Solnotec
                 }
             }
 
-            internal global::System.Int32 npLoop()
+            internal global::System.Int32 NextPeerLoopLength()
             {
                 Int32 returnCount=0;
                 Controller.InheritedActivitiesRelation next = this.GetNextPeerRelation( SharedTo );
