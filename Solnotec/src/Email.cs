@@ -138,10 +138,7 @@ namespace Solnotec
 			IAsyncResult ar = dlgt.BeginInvoke(readValue, callback, obj);
 			// The delegate is kept so End can call EndInvoke on the same instance; each entry is
 			// removed again in End, so every Begin must be matched by an End.
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		public virtual void EndSetRead(IAsyncResult ar)
@@ -151,15 +148,7 @@ namespace Solnotec
 				return;
 			}
 			// An IAsyncResult not issued by this class finds no delegate and is ignored.
-			SetReadDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (SetReadDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			SetReadDlgt dlgt = (SetReadDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -180,10 +169,7 @@ namespace Solnotec
 			}
 			OpenDlgt dlgt = new OpenDlgt(OpenImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, callback, obj);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		public virtual void EndOpen(IAsyncResult ar)
@@ -192,15 +178,7 @@ namespace Solnotec
 			{
 				return;
 			}
-			OpenDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (OpenDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			OpenDlgt dlgt = (OpenDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -222,10 +200,7 @@ namespace Solnotec
 			}
 			ReplyDlgt dlgt = new ReplyDlgt(ReplyImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, all, callback, obj);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		public virtual void EndReply(IAsyncResult ar)
@@ -234,15 +209,7 @@ namespace Solnotec
 			{
 				return;
 			}
-			ReplyDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (ReplyDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			ReplyDlgt dlgt = (ReplyDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -266,10 +233,7 @@ namespace Solnotec
 			// Unlike the other Begin methods, the caller's state object is not passed on, so the
 			// callback sees a null AsyncState.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, callback, null);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		public virtual void EndForward(IAsyncResult ar)
@@ -278,15 +242,7 @@ namespace Solnotec
 			{
 				return;
 			}
-			ForwardDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (ForwardDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			ForwardDlgt dlgt = (ForwardDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -310,10 +266,7 @@ namespace Solnotec
 			// The caller's state argument is dropped here as well; AsyncState is null in the
 			// callback.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, moveToDeletedFolder, callback, null);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;		
 		}
 		public virtual void EndDelete(IAsyncResult ar)
@@ -322,15 +275,7 @@ namespace Solnotec
 			{
 				return;
 			}
-			DeleteDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (DeleteDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			DeleteDlgt dlgt = (DeleteDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -352,10 +297,7 @@ namespace Solnotec
 			MoveToFolderDlgt dlgt = new MoveToFolderDlgt(MoveToFolderImpl);
 			// The caller's state argument is not forwarded; AsyncState is null in the callback.
 			IAsyncResult ar = dlgt.BeginInvoke(wnd, EntryId, callback, null);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;		
 		}
 		public virtual void EndMoveToFolder(IAsyncResult ar)
@@ -364,15 +306,7 @@ namespace Solnotec
 			{
 				return;
 			}
-			MoveToFolderDlgt dlgt;
-			lock (arDelgt)
-			{
-				dlgt = (MoveToFolderDlgt)arDelgt[ar];
-				if (dlgt != null)
-				{
-					arDelgt.Remove(ar);
-				}
-			}
+			MoveToFolderDlgt dlgt = (MoveToFolderDlgt)TakeBack(ar);
 			if (dlgt != null)
 			{
 				dlgt.EndInvoke(ar);
@@ -393,10 +327,7 @@ namespace Solnotec
 			}
 			GetRecipientListDlgt dlgt = new GetRecipientListDlgt(GetRecipientListImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(recipientType, includeMyself, callback, obj);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		protected virtual string[] GetRecipientListImpl(RecipientType recipientType, bool includeMyself)
@@ -412,15 +343,7 @@ namespace Solnotec
 		{
 			if (ar != null)
 			{
-				GetRecipientListDlgt dlgt;
-				lock (arDelgt)
-				{
-					dlgt = (GetRecipientListDlgt)arDelgt[ar];
-					if (dlgt != null)
-					{
-						arDelgt.Remove(ar);
-					}
-				}
+				GetRecipientListDlgt dlgt = (GetRecipientListDlgt)TakeBack(ar);
 				if (dlgt != null)
 				{
 					return dlgt.EndInvoke(ar);
@@ -442,10 +365,7 @@ namespace Solnotec
 			}
 			GetPlainTextBodyDlgt dlgt = new GetPlainTextBodyDlgt(GetPlainTextBodyImpl);
 			IAsyncResult ar = dlgt.BeginInvoke(maxLength, callback, obj);
-			lock (arDelgt)
-			{
-				arDelgt[ar] = dlgt;
-			}
+			Keep(ar, dlgt);
 			return ar;
 		}
 		/// <summary>
@@ -456,15 +376,7 @@ namespace Solnotec
 		{
 			if (ar != null)
 			{
-				GetPlainTextBodyDlgt dlgt;
-				lock (arDelgt)
-				{
-					dlgt = (GetPlainTextBodyDlgt)arDelgt[ar];
-					if (dlgt != null)
-					{
-						arDelgt.Remove(ar);
-					}
-				}
+				GetPlainTextBodyDlgt dlgt = (GetPlainTextBodyDlgt)TakeBack(ar);
 				if (dlgt != null)
 				{
 					return dlgt.EndInvoke(ar);
@@ -479,6 +391,26 @@ namespace Solnotec
 		/// map.
 		/// </summary>
 		private static HybridDictionary arDelgt = new HybridDictionary();
+
+		/// <summary>Keeps the delegate that a Begin method started, under its IAsyncResult, for End.</summary>
+		private static void Keep(IAsyncResult ar, Delegate dlgt)
+		{
+			lock (arDelgt)
+			{
+				arDelgt[ar] = dlgt;
+			}
+		}
+
+		/// <summary>Takes back the delegate kept for this IAsyncResult; null for one not issued here.</summary>
+		private static Delegate TakeBack(IAsyncResult ar)
+		{
+			lock (arDelgt)
+			{
+				Delegate dlgt = (Delegate)arDelgt[ar];
+				arDelgt.Remove(ar);
+				return dlgt;
+			}
+		}
 
 		protected virtual void SetReadImpl(bool readValue)
 		{
