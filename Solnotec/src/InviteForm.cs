@@ -379,8 +379,7 @@ namespace Solnotec
 			{
 				// Both duplicate checks run. ErrorProvider keeps one message per control, so the
 				// own-address message replaces the existing-contact one when both apply.
-				object existingByEmail = App.Controller.Contacts.GetContactByEmail(email);
-				if(existingByEmail != null && existingByEmail != (object)contact && (contact == null || existingByEmail != (object)contact.ContactObject))
+				if(IsAnotherContact(App.Controller.Contacts.GetContactByEmail(email)))
 				{
 					error.SetError(edEmail, "Contact with this email already exists. Please enter unique email.");
 					e.Cancel = true;
@@ -404,13 +403,18 @@ namespace Solnotec
 			}
 			else
 			{
-				object existingByAlias = App.Controller.Contacts.GetContactByAlias(alias);
-				if(existingByAlias != null && existingByAlias != (object)contact && (contact == null || existingByAlias != (object)contact.ContactObject))
+				if(IsAnotherContact(App.Controller.Contacts.GetContactByAlias(alias)))
 				{
 					error.SetError(edAlias, "Contact with this alias already exists. Please enter unique alias.");
 					e.Cancel = true;
 				}
 			}
+		}
+
+		/// <summary>Whether a contact found by e-mail or alias is another one than the contact this form edits.</summary>
+		private bool IsAnotherContact(object found)
+		{
+			return found != null && found != (object)contact && (contact == null || found != (object)contact.ContactObject);
 		}
 
 		private void btnMoreInfo_Click(object sender, System.EventArgs e)
