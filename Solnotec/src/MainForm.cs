@@ -910,11 +910,10 @@ namespace Solnotec
 					foreach (Controller.InheritedNote note in notes)
 					{
 						box.Rtf = note.Contents;
-						fileName = Path.Combine(folder, "Note-" + note.Created.ToString("yyyy-MM-dd-HH-mm-ss")
-							+ ".rtf");
+						string stem = Path.Combine(folder, "Note-" + note.Created.ToString("yyyy-MM-dd-HH-mm-ss"));
+						fileName = stem + ".rtf";
 						for (int n = 2; usedNames.Contains(fileName.ToLower()); ++n)
-							fileName = Path.Combine(folder, "Note-" + note.Created.ToString("yyyy-MM-dd-HH-mm-ss")
-								+ "-" + n + ".rtf");
+							fileName = stem + "-" + n + ".rtf";
 						usedNames[fileName.ToLower()] = true;
 						box.SaveFile(fileName);
 						if (setFileTimes)
