@@ -1484,13 +1484,6 @@ namespace Solnotec
 											}
 										}
 									}
-								else if (tbl.name == "activitybases")
-									{
-									if (SeenTempActivityBaseIds.ContainsKey(dr[strId]))
-										{
-										SeenTempActivityBaseIds[dr[strId]] = dr[tbl.localId];
-										}
-									}
 								}
 							}
 						}
