@@ -1,4 +1,4 @@
-// Stand-in for the Infragistics.Win.CalcEngine types that the calc manager's calc manager uses. This is a plain
+// Stand-in for the Infragistics.Win.CalcEngine types that the calc manager uses. This is a plain
 // stand-in, not a formula engine: it has no formula parser or evaluator. Every formula it compiles
 // reports a syntax error saying so, references resolve by name, and the engine keeps the
 // formulas, functions and suspension state its callers hand it.
