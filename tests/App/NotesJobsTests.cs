@@ -55,6 +55,8 @@ namespace Tests.App
 		NotesShareControl Notebook() { return app.UI(() => Solnotec.App.MainForm.ShowNotebook()); }
 
 		string Path16(string name) { string d = Path.Combine(app.Root, "h16notes"); Directory.CreateDirectory(d); return Path.Combine(d, name); }
+		/// <summary>The text of an exported note file, as a rich text box reads it.</summary>
+		string RtfText(string file) { return app.UI(() => { var box = new RichTextBox(); box.LoadFile(file); return box.Text; }); }
 
 		[Fact]
 		public void LinkedPrivateAndPublicNotesFromAnActivity()
@@ -263,7 +265,7 @@ namespace Tests.App
 			string file = Path.Combine(folder, "Note-2019-01-02-03-04-05.rtf");
 			Assert.True(File.Exists(file));
 			Assert.Equal(created.AddDays(1), File.GetLastWriteTime(file));
-			Assert.Contains("h16 exported", app.UI(() => { var box = new RichTextBox(); box.LoadFile(file); return box.Text; }));
+			Assert.Contains("h16 exported", RtfText(file));
 		}
 
 		[Fact]
@@ -278,7 +280,7 @@ namespace Tests.App
 			string folder = Path16("export twins");
 			Directory.CreateDirectory(folder);
 			Answering(() => app.Click("Export Notes to Rich Text Files"), "Export Notes", DialogResult.OK, folder);
-			string texts = string.Join("|", Directory.GetFiles(folder, "Note-2019-02-03-04-05-06*.rtf").Select(f => app.UI(() => { var box = new RichTextBox(); box.LoadFile(f); return box.Text; })));
+			string texts = string.Join("|", Directory.GetFiles(folder, "Note-2019-02-03-04-05-06*.rtf").Select(RtfText));
 			Assert.Contains("h16 first twin", texts);
 			Assert.Contains("h16 second twin", texts);
 		}
