@@ -2070,8 +2070,7 @@ namespace Solnotec
 
 		/// <summary>
 		/// Restores the backup inputFile to a temp file with gbak, then copies it over outputFile.
-		/// Errors are traced and swallowed here, so the caller's state.x is not set by a failed
-		/// restore.
+		/// Errors are traced and rethrown, so a failed restore sets the caller's state.x.
 		/// </summary>
 		private void RestoreDB(string inputFile, string outputFile) {
 			string tempOut = System.IO.Path.GetTempFileName(); // Create in the temporary directory .
@@ -2107,6 +2106,7 @@ namespace Solnotec
 					System.IO.File.Copy(tempOut, outputFile, true);
 				} catch (Exception ex) {
 					System.Diagnostics.Trace.WriteLineIf(App.TraceSwitch.TraceError, "Backup error: " + Util.GetAllExceptionMessages(ex), "EXCEPTION");
+					throw;
 				} finally {
 					// The temp database is deleted in every case, including after a successful
 					// copy.
@@ -2206,8 +2206,8 @@ namespace Solnotec
 			string tempOut = System.IO.Path.GetTempFileName();
 			try {
 				FileInfo oldSizeI = new FileInfo(databasePath);
-				// CleanDB with two arguments rethrows any backup error, but restore errors are
-				// swallowed inside RestoreDB, so newSizeI may then describe an empty temp file.
+				// CleanDB with two arguments rethrows any backup or restore error, so the live file
+				// is replaced only by a restored database.
 				CleanDB(databasePath, tempOut);
 				FileInfo newSizeI = new FileInfo(tempOut);
 				if (oldSizeI.Length > newSizeI.Length) {

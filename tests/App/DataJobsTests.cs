@@ -60,5 +60,40 @@ namespace Tests.App
 			Assert.NotNull(copy);
 			Assert.True(new FileInfo(copy).Length > 0);
 		}
+
+		[Fact]
+		public void CompactDatabaseWhoseRestoreFailsKeepsTheFileAndSaysSo()
+		{
+			string data = Path.Combine(app.Root, "profile", "Default", "data", "userdata.fdb");
+			long size = new FileInfo(data).Length;
+			string caption = null;
+			WithFailingRestore(() => app.With<System.Windows.Forms.Form>(f => { caption = f.Text; f.Close(); }, () => app.Click("Compact Database File")));
+			Assert.Equal("Compact Database File: Error", caption);
+			Assert.Equal(size, new FileInfo(data).Length);
+		}
+
+		[Fact]
+		public void ForceBackupWhoseRestoreFailsReportsErrors()
+		{
+			string message = null;
+			WithFailingRestore(delegate
+			{
+				app.Click("Force Backup");
+				AppFixture.WaitFor(() => !(message = app.UI(() => Solnotec.App.StatusBarData.StatusBarMessage)).StartsWith("Backing up"), 60);
+			});
+			Assert.Equal("There were errors while backing up your data.", message);
+		}
+
+		/// <summary>Runs the job with a gbak first on the path that fails every restore (-c) and passes backups to the real one.</summary>
+		void WithFailingRestore(System.Action job)
+		{
+			string bin = Path.Combine(app.Root, "failing-restore");
+			Directory.CreateDirectory(bin);
+			File.WriteAllText(Path.Combine(bin, "gbak"), "#!/bin/sh\nfor a; do [ \"$a\" = -c ] && exit 1; done\nPATH=${PATH#*:} exec gbak \"$@\"\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "gbak")).WaitForExit();
+			string path = System.Environment.GetEnvironmentVariable("PATH");
+			System.Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+			try { job(); } finally { System.Environment.SetEnvironmentVariable("PATH", path); }
+		}
 	}
 }
