@@ -945,6 +945,7 @@ namespace Solnotec
 			catch (Exception exc)
 				{
 				Console.WriteLine(exc.Message);
+				throw;
 				}
 			}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Reflection;
 using FirebirdSql.Data.FirebirdClient;
@@ -39,6 +40,27 @@ namespace Tests.Core
 			Assert.Equal("Upgrade", asked);
 			Assert.Equal(13, Scalar(persistor, "SELECT intValue FROM Settings WHERE settingsName = 'LastAppliedUpgradeId'", null));
 			Assert.Equal(ByteArrayExt.GetHashCode(entryId), Scalar(persistor, "SELECT HashEntryId FROM OutlookSyncs WHERE Id = 1", null));
+		}
+
+		[Fact]
+		public void TheSharedTreeUpgradeFailsOnANextPeerWithoutARelation()
+		{
+			// Upgrade 6 copies the owner's outline for each contact; a relation whose next peer has none is an error, not the outline's end.
+			DataSet ds = new DataSet();
+			Table(ds, "Activities", "Id", "ActivityBaseId", "Owner", "Created", "Modified").Rows.Add("a1", "b1", "me", null, null);
+			ds.Tables["Activities"].Rows.Add("a2", "b2", "me", null, null);
+			Table(ds, "ActivitiesShares", "ActivityBaseId", "ContactId");
+			Table(ds, "Settings", "SettingsName", "StringValue").Rows.Add("IdentityId", "me");
+			DataRow first = Table(ds, "ActivitiesRelations", "Id", "ActivityId", "ParentId", "NextPeerId", "FirstChildId", "Owner", "SharedTo").Rows.Add("r1", "a1", null, "a2", null, "me", null);
+			MethodInfo setTreePosition = typeof(Upgrades).GetMethod("SetTreePosition", BindingFlags.NonPublic | BindingFlags.Static);
+			Assert.Throws<TargetInvocationException>(() => setTreePosition.Invoke(null, new object[] { first, null, null, new System.Collections.Hashtable(), ds }));
+		}
+
+		static DataTable Table(DataSet ds, string name, params string[] columns)
+		{
+			DataTable table = ds.Tables.Add(name);
+			foreach (string column in columns) table.Columns.Add(column);
+			return table;
 		}
 
 		static object Scalar(Persistor persistor, string sql, byte[] entry)
