@@ -309,6 +309,7 @@ namespace Solnotec
 			Form parentForm = FindForm();
 			if (parentForm == null) return;
 
+			parentForm.Closing += new CancelEventHandler(parentForm_Closing);
 			App.Controller.FilterLists.FilterListsOrderChanged += new EventHandler(FilterLists_FilterListsOrderChanged);
 		}
 
