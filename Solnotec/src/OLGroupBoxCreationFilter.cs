@@ -188,9 +188,10 @@ namespace Solnotec
 			// Only the header gets the custom buttons; every other element keeps its default
 			// children.
 			if (!(parent is GroupBoxHeaderUIElement)) return;
-			// remove other UIElements
-			foreach(UIElement element in parent.ChildElements)
+			// remove other UIElements, from the last one back, so a removal moves no element still to be seen
+			for (int i = parent.ChildElements.Count - 1; i >= 0; i--)
 			{
+				UIElement element = parent.ChildElements[i];
 				if (element is GroupBoxExpansionIndicatorUIElement || element is ButtonUIElement)
 				{
 					parent.ChildElements.Remove(element);
