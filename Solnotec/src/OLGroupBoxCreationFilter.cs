@@ -229,9 +229,11 @@ namespace Solnotec
 			if (grpBox == null && parent.Control != null)
 			{
 				grpBox = parent.Control as UltraExpandableGroupBox;
-				// EnterState returns early when the state is unchanged, so this call does not
-				// apply the initial state to the control.
-				EnterState(state);
+				// The state recorded so far is applied to the control. EnterState returns early
+				// when the state is unchanged, so the recorded state is entered from None.
+				OLGroupBoxState recorded = state;
+				state = OLGroupBoxState.None;
+				EnterState(recorded);
 				// Throws if the control is not an UltraExpandableGroupBox, because the cast result
 				// would be null.
 				name = grpBox.Name + ".Filter";
