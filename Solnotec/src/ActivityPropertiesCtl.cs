@@ -775,7 +775,7 @@ namespace Solnotec
 		private void anyCtrl_ValueChanged(object sender, System.EventArgs e)
 		{
 			// force onMyPlate manually if status (in)appropriate
-			if (sender == cmbStatus && 
+			if (sender == cmbStatus && cmbStatus.Value is int && 
 				(int) cmbStatus.Value != (int) Controller.Statuses.Active && 
 				(int) cmbStatus.Value != (int) Controller.Statuses.Pending)
 				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.Off;
