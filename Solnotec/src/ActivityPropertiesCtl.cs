@@ -712,6 +712,7 @@ namespace Solnotec
 			if (activity == null)
 				throw new System.ArgumentException("The activity cannot be null.", "activity");
 			this.activity = activity;
+			initialized = false;
 
 			// Limits typed text to the lengths of the backing dataset columns.
 			edComment.MaxLength = App.Controller.Activities.CommentColumn.MaxLength;
@@ -781,8 +782,8 @@ namespace Solnotec
 				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.Off;
 
 			// when an on-my-plate date has been set, force 'No'
-			// and warn if the date is not in the future
-			if (sender == datOnMyPlate && !IsOnMyPlateDateNull)
+			// and warn if the date is not in the future; Init shows the stored choice and date as they are
+			if (sender == datOnMyPlate && !IsOnMyPlateDateNull && initialized)
 			{
 				rdoOnMyPlate.Value = (int) Controller.OnMyPlates.Off;
 				// Compared with Now including the time of day, so a date earlier today already
