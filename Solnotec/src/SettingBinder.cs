@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Globalization;
 using System.Reflection;
+using System.Collections;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Drawing;
 
@@ -33,6 +35,28 @@ namespace Solnotec {
       public object[] args;
     }
     private const char delimiter = ',';
+
+    // Stored setting text is read back only as the setting's own type and the types its fields declare.
+    private class SettingTypeBinder : SerializationBinder {
+      private ArrayList allowed = new ArrayList();
+
+      public SettingTypeBinder(Type type) { Allow(type); }
+
+      private void Allow(Type type) {
+        if (type == null || allowed.Contains(type)) return;
+        allowed.Add(type);
+        if (type.HasElementType) Allow(type.GetElementType());
+        for (Type t = type; t != null; t = t.BaseType)
+          foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            if (!field.IsNotSerialized) Allow(field.FieldType);
+      }
+
+      public override Type BindToType(string assemblyName, string typeName) {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (!allowed.Contains(type)) throw new SerializationException("A stored setting may not hold a " + typeName);
+        return type;
+      }
+    }
 
     public override FieldInfo BindToField(BindingFlags bindingAttr, FieldInfo[] match, object valu, CultureInfo culture) {
       if (match == null) throw new ArgumentNullException("match");
@@ -176,6 +200,7 @@ namespace Solnotec {
       BinaryFormatter formatter = new BinaryFormatter();
       
       if (valu is string) { // from string to object
+        formatter.Binder = new SettingTypeBinder(type);
         using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(valu as string), false)) {
           return formatter.Deserialize(ms);
         }

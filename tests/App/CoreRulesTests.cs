@@ -1,4 +1,8 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Solnotec;
 using Xunit;
 
@@ -49,6 +53,19 @@ namespace Tests.App
 				+ "WHERE s.settingsName = 'IdentityId' AND c.Alias = 'ann' AND c.Id = " + id));
 			Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM Settings WHERE settingsName = 'IdentityToken' AND CAST(stringValue AS VARCHAR(64)) = '"
 				+ app.UI(() => Solnotec.App.Identity.Token) + "'"));
+		}
+
+		[Serializable]
+		public class Remembered { public List<string> Names = new List<string> { "a", "b" }; }
+
+		[Fact]
+		public void AStoredSettingReadsBackAsTheSettingsOwnTypeOnly()
+		{
+			SettingBinder binder = new SettingBinder();
+			string text = (string)binder.ChangeType(new Remembered(), typeof(string), null);
+			Assert.Equal(new[] { "a", "b" }, ((Remembered)binder.ChangeType(text, typeof(Remembered), null)).Names);
+			string other = (string)binder.ChangeType(new ArrayList { "a" }, typeof(string), null);
+			Assert.Throws<SerializationException>(() => binder.ChangeType(other, typeof(Remembered), null));
 		}
 	}
 }
