@@ -285,6 +285,7 @@ namespace Solnotec
     private void btnChangeProfile_Click(object sender, System.EventArgs e) {
       Solnotec.AccompliceService.AccompliceService service =
         new Solnotec.AccompliceService.AccompliceService();
+      service.Url = App.Communicator.ServerUrl;
       service.ConfigureUser(App.Identity.Token, App.Identity.PublicId, 
         App.Identity.FirstName, App.Identity.LastName, App.Identity.Alias,
         Settings.FullVersion);
@@ -295,7 +296,7 @@ namespace Solnotec
       string[] emails = emailAddresses.Split((";").ToCharArray()[0]);
       Solnotec.AccompliceService.AccompliceService service =
         new Solnotec.AccompliceService.AccompliceService();
-      service.Url = "http://services.example/AccompliceService/UserService.asmx";
+      service.Url = App.Communicator.ServerUrl;
 
       NameValue[][] publicIds;
       service.FindUsersByEmails2(App.Identity.Token, App.Identity.PublicId,

@@ -167,6 +167,7 @@ namespace Solnotec {
 
 		private void btnPingServer_Click(object sender, EventArgs e) {
       AccompliceService.AccompliceService ws = new AccompliceService.AccompliceService();
+			ws.Url = App.Communicator.ServerUrl;
 			int num = -1;
       AccompliceService.ReturnValues ret = ws.GetNMessages1(App.Identity.Token, App.Identity.PublicId, out num);
 			MessageBox.Show(ret.ToString());

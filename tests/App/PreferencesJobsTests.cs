@@ -348,6 +348,27 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void TheDebugWindowsServiceButtonsCallTheConfiguredService()
+		{
+			Mode("debugMode", true);
+			try
+			{
+				List<string> said = Run(delegate
+				{
+					app.Click("Debug Window");
+					Form debug = (Form)Get(Solnotec.App.MainForm, "winDebug");
+					((TextBox)Get(debug, "txtEmail")).Text = "ann@example.org";
+					Press(debug, "btnFindByEmail");
+					Press(debug, "btnChangeProfile");
+					Press(debug, "btnPingServer");
+					debug.Hide();
+				});
+				Assert.True(Has(said, "numMessages = "));
+			}
+			finally { Mode("debugMode", false); }
+		}
+
+		[Fact]
 		public void TheTestWindowOpensInTestMode()
 		{
 			string title = null;
