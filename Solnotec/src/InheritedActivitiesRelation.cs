@@ -328,15 +328,15 @@ namespace Solnotec
 			internal bool HasCanonicalAncestor(InheritedActivitiesRelation ancestor)
 			{
 				InheritedActivitiesRelation current = this;
-				// The loop stops before testing the root itself, so an ancestor with no parent is
-				// never matched.
+				// The loop stops at the root, which is tested after it, so an ancestor with no
+				// parent is matched too.
 				while (!current.IsParentIdNull())
 				{
 					if (current.ActivityId == ancestor.ActivityId)
 						return true;
 					current = App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(current.ParentId, NULLID);
 				}
-				return false;
+				return current.ActivityId == ancestor.ActivityId;
 			}
 
 			internal void DeleteSharedRelation()

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Solnotec;
 using Xunit;
+using static Tests.App.AppFixture;
 
 namespace Tests.App
 {
@@ -53,6 +54,18 @@ namespace Tests.App
 				+ "WHERE s.settingsName = 'IdentityId' AND c.Alias = 'ann' AND c.Id = " + id));
 			Assert.Equal(1, app.CountInDatabase("SELECT COUNT(*) FROM Settings WHERE settingsName = 'IdentityToken' AND CAST(stringValue AS VARCHAR(64)) = '"
 				+ app.UI(() => Solnotec.App.Identity.Token) + "'"));
+		}
+
+		static Controller.InheritedActivitiesRelation Relation(string activity)
+		{
+			int id = ((Controller.InheritedActivity)Solnotec.App.Controller.Activities.Select("Name = '" + activity + "'")[0]).Id;
+			return Solnotec.App.Controller.ActivitiesRelations.FindByActivityIdSharedTo(id, Controller.NULLID);
+		}
+
+		[Fact]
+		public void ARelationDescendsFromItsTopLevelAncestor()
+		{
+			Assert.True(app.UI(() => (bool)Call(Relation("Complete your registration process"), "HasCanonicalAncestor", Relation("Get started with Accomplice"))));
 		}
 
 		[Serializable]
