@@ -656,8 +656,14 @@ namespace Solnotec
 		}
 
 		public Controller.InheritedActivitiesRelation GetActivitiesRelation(int parentId, int childId) {
-			// Looks up by the sum of the two ids, while relations are stored by their own Id.
-			return (Controller.InheritedActivitiesRelation) this.activitiesRelations[parentId + childId];
+			// Relations are stored by their own Id, so the stored relations are searched for the
+			// first one joining the parent and the child.
+			foreach (Controller.InheritedActivitiesRelation relation in this.activitiesRelations.Values) {
+				if (relation.ParentId == parentId && relation.ActivityId == childId) {
+					return relation;
+				}
+			}
+			return null;
 		}
 		
 		public System.Collections.ICollection GetActivityBasesCollection() {

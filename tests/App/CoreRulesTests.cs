@@ -68,6 +68,15 @@ namespace Tests.App
 			Assert.True(app.UI(() => (bool)Call(Relation("Complete your registration process"), "HasCanonicalAncestor", Relation("Get started with Accomplice"))));
 		}
 
+		[Fact]
+		public void ASyncListFindsARelationByItsParentAndChild()
+		{
+			Controller.InheritedActivitiesRelation child = app.UI(() => Relation("Complete your registration process"));
+			SyncList list = new SyncList(0);
+			list.AddActivitiesRelations(child);
+			Assert.Same(child, list.GetActivitiesRelation(child.ParentId, child.ActivityId));
+		}
+
 		[Serializable]
 		public class Remembered { public List<string> Names = new List<string> { "a", "b" }; }
 
