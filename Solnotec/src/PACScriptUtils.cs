@@ -64,7 +64,7 @@ namespace Solnotec
          * the host's subdomain.
          *
          * localHostOrDomainIs("www.netscape.com", "www.netscape.com") = true
-         * localHostOrDomainIs("www.netscape.com", "www") = true
+         * localHostOrDomainIs("www", "www.netscape.com") = true
          * localHostOrDomainIs("www.mcom.com", "www.netscape.com") = false
          */
         public static bool LocalHostOrDomainIs(string host, string hostdom)
