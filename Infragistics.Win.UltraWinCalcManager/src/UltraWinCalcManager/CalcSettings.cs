@@ -134,18 +134,18 @@ namespace Infragistics.Win.UltraWinCalcManager
 						}
 					}
 
-					// if the expression is empty then remove the event handler for the property
+					// if the expression is empty then add the event handler for the property
 					if (isExpressionNull)
+					{
+						// With no formula the property is an input again, so the control's own
+						// change notifications feed its values to the calc manager.
+						HookPropertyChanged();
+					}
+					else if ( isFormulaNull )
 					{
 						// A formula now drives the property, so the control's own change
 						// notifications must stop feeding values back to the calc manager.
 						UnHookPropertyChanged();
-					}
-					else if ( isFormulaNull )
-					{
-						// HookPropertyChanged returns early whenever the formula is non-empty, so
-						// this call only attaches a handler in the cases that method allows.
-						HookPropertyChanged();
 					}
 				}
 			}
