@@ -252,6 +252,8 @@ namespace Solnotec
 			if (Monitor.TryEnter(this.sync))
 			{
 				ArrayList diffs = new ArrayList();
+				// Matching consumes elemKeys, so a failed poll puts this copy back.
+				ArrayList lastElemKeys = (ArrayList)elemKeys.Clone();
 				try
 				{
 					ArrayList currElemKeys = Session.GetMessageIds();
@@ -282,20 +284,22 @@ namespace Solnotec
 						diffs.Add(new SyncObjectChangeDesc(SyncObjectChangeType.Deleted, Encoding.ASCII.GetBytes(entryId), null));
 
 					// Replaces the cache only after a full pass; if an exception occurs first, the
-					// partly consumed list stays and the next poll reports the removed IDs as
-					// deleted.
+					// cache of the last pass is put back and the partial diffs are dropped, so the
+					// next poll compares against it again.
 					elemKeys = currElemKeys;
 				}
 				catch (Exception ex)
 				{
 					Trace.WriteLineIf(App.TraceSwitch.TraceError, ex.Message + "\n" + ex.StackTrace, "EXCEPTION");
+					elemKeys = lastElemKeys;
+					diffs.Clear();
 				}
 				finally
 				{
 					Monitor.Exit(this.sync);
 				}
 
-				// Runs even when the poll failed, in which case diffs may be partial or empty.
+				// Runs even when the poll failed, in which case diffs is empty.
 				SMapiEmails_EmailsChanged(this, new SyncObjectChangeEventArgs(diffs));
 			} // sync state
 		}
