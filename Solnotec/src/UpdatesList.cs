@@ -489,7 +489,7 @@ namespace Solnotec
 		{
 			// A row with a null ContactId keeps empty From, Action and Activity Description cells.
 			int contactId = -1;
-			if(e.Row.Cells["ContactId"].Value != null)
+			if(e.Row.Cells["ContactId"].Value is int)
 			{
 				contactId = (int)e.Row.Cells["ContactId"].Value;
 			}

@@ -55,6 +55,29 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void AnUpdateWithNoSenderIsListedWithAnEmptyFrom()
+		{
+			UpdatesList list = app.UI(() => (UpdatesList)Get(Get(Main, "updatesContainer"), "updatesList"));
+			Assert.Equal("", app.UI(delegate
+			{
+				Main.ShowUpdates();
+				Call(list, "SetFilter", UpdatesList.UpdateFilter.Updates);
+				// An entry stored with no contact, as the database allows.
+				Controller.InheritedAppLogEntry e = AppLog.OpenContainerEntry(AppLog.ObjectTypes.Activity, Main.ActivitiesList.GetFilteredInActivities()[0].Id,
+					AppLog.UserActions.ChangeActivity, Solnotec.App.Identity.Id, null, "h52 no sender");
+				AppLog.CloseContainerEntry();
+				e["ContactId"] = DBNull.Value;
+				e.NotificationType = (int)Controller.NotificationType.TheirActivityChange;
+				e.NotificationStatus = (int)Controller.NotificationStatus.Read;
+				e.NotificationCategory = (int)Controller.NotificationCategory.Update;
+				UltraGrid grid = (UltraGrid)Get(list, "updatesGrid");
+				UltraGridRow row = grid.Rows.Cast<UltraGridRow>().First(r => e.Id.Equals(r.Cells["Id"].Value));
+				row.Refresh(RefreshRow.FireInitializeRow);
+				return row.Cells["From"].Text;
+			}));
+		}
+
+		[Fact]
 		public void ImportFromSpreadsheetAddsTheGoodRowsAndListsTheBadOne()
 		{
 			int before = app.CountInDatabase("SELECT COUNT(*) FROM Activities WHERE Name LIKE 'h19b import%'");
