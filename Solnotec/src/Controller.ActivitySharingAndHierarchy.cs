@@ -313,10 +313,9 @@ namespace Solnotec
 
 					foreach (InheritedActivitiesShare share in shares)
 					{
-						// A deleted share is reported before any deletion changes are looked up,
-						// so ShareNotAccepted wins over ShareDeleted for the same share.
+						// A deleted share is reported before any deletion changes are looked up.
 						if (share.Acceptance == (int)Acceptances.Deleted)
-							return TentativeReason.ShareNotAccepted;
+							return TentativeReason.ShareDeleted;
 
 						string filter = String.Format("shareId = {0} and acceptance = {1}", share.Id, (int)Acceptances.Deleted);
 						InheritedShareChange[] r = 

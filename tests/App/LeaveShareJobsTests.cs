@@ -56,6 +56,22 @@ namespace Tests.App
 		}
 
 		[Fact]
+		public void MyCopyOfAShareMarkedDeletedIsNoLongerShared()
+		{
+			Func<Controller.InheritedActivity> offered;
+			ReceiveOffer("jo.deleted@example.org", "Jo", "Jay", out offered);
+			// My copy's tip, once my share is marked deleted.
+			Assert.StartsWith("This activity is no longer being shared with you.", app.UI(delegate
+			{
+				Controller.InheritedActivity mine = offered();
+				foreach (Controller.InheritedActivitiesShare share in Solnotec.App.Controller.ActivitiesShares.GetSharesByBaseContact(mine.ActivityBaseId, Solnotec.App.Identity.Id))
+					share.Acceptance = (int)Controller.Acceptances.Deleted;
+				ActivitiesList list = Solnotec.App.MainForm.ActivitiesList;
+				return (string)AppFixture.Call(list, "GetRowToolTip", list.ActivityToRow(mine));
+			}));
+		}
+
+		[Fact]
 		public void MergingTheContactWhoSharedKeepsMyShare()
 		{
 			Func<Controller.InheritedActivity> offered;
