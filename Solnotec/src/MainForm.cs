@@ -1723,9 +1723,16 @@ namespace Solnotec
 				if (activitiesPane.Index == paneIndex)
 					activitiesPane.Activate();
 				else if (notebookPane.Index == paneIndex)
+				{
+					// Read with the settings, before PaneActivate is subscribed: the pane is set up here.
+					EnsureNotebookInitialized();
 					notebookPane.Activate();
+				}
 				else if (updatesPane.Index == paneIndex)
+				{
+					EnsureUpdatesInitialized();
 					updatesPane.Activate();
+				}
 			}
 		}
 
