@@ -64,7 +64,7 @@ namespace Tests.App
 				Call(list, "SetFilter", UpdatesList.UpdateFilter.Updates);
 				// An entry stored with no contact, as the database allows.
 				Controller.InheritedAppLogEntry e = AppLog.OpenContainerEntry(AppLog.ObjectTypes.Activity, Main.ActivitiesList.GetFilteredInActivities()[0].Id,
-					AppLog.UserActions.ChangeActivity, Solnotec.App.Identity.Id, null, "h52 no sender");
+					AppLog.UserActions.ChangeActivity, Solnotec.App.Identity.Id, null, "no sender");
 				AppLog.CloseContainerEntry();
 				e["ContactId"] = DBNull.Value;
 				e.NotificationType = (int)Controller.NotificationType.TheirActivityChange;
