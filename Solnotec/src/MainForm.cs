@@ -1720,11 +1720,12 @@ namespace Solnotec
 				if (paneIndex == value)
 					return;
 				paneIndex = value;
+				// Read with the settings, before PaneActivate is subscribed, so the notebook and
+				// updates panes are set up here, as that handler would set them up.
 				if (activitiesPane.Index == paneIndex)
 					activitiesPane.Activate();
 				else if (notebookPane.Index == paneIndex)
 				{
-					// Read with the settings, before PaneActivate is subscribed: the pane is set up here.
 					EnsureNotebookInitialized();
 					notebookPane.Activate();
 				}
